@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Asset bundle reference for sprites.
+/// </summary>
+[System.Serializable]
+public class AssetBundleSprite : AssetBundleObject<Sprite> { }

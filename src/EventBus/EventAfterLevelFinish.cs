@@ -1,0 +1,5 @@
+namespace EventBus
+{
+    public class EventAfterLevelFinish : EventBase
+    { }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using System;
+
+namespace GooglePlayGames.BasicApi.Events
+{
+	public interface IEventsClient
+	{
+		void FetchAllEvents(DataSource source, Action<ResponseStatus, List<IEvent>> callback);
+
+		void FetchEvent(DataSource source, string eventId, Action<ResponseStatus, IEvent> callback);
+
+		/// <summary>
+		/// Steps are unsigned, so an event count can only be incremented.
+		/// </summary>
+		void IncrementEvent(string eventId, uint stepsToIncrement);
+	}
+}

@@ -1,0 +1,15 @@
+using Settings;
+
+public class LoadSettingsBundleTask : LoadInitialBundleTask
+{
+	public LoadSettingsBundleTask(string bundleName) : base(bundleName)
+	{
+		
+	}
+	
+	public override void DoPostAction()
+	{
+		base.DoPostAction();
+
+	}
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Xml.Serialization;
+using Match3;
+using Sledge.Utils;
+using UnityEngine;
+
+namespace Match3Level
+{
+    #region  LevelReward - general reward
+
+    /// <summary>
+    /// type and value are read from XML attributes; value maps to count.
+    /// </summary>
+    [Serializable]
+    public class LevelReward
+    {
+        [XmlAttribute("type")]
+        public SoftCurrencyType type;
+
+        [XmlAttribute("value")]
+        public int count;
+    }
+
+    #endregion
+
+}//namespace Match3Level

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ParticleSpawnDelay : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using Assets.Scripts.Core.GameData;
+using Sirenix.OdinInspector;
+using UnityEngine;
+
+namespace Products
+{
+  /// <summary>
+  /// Concrete asset type, so packs of Product can be created from the Create menu.
+  /// </summary>
+  [CreateAssetMenu(menuName = "Products/Packs/ProductsPack")]
+  public class ProductsPack : BaseGenericProductsPack<Product> {}
+}

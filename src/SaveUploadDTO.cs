@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class SaveUploadDTO {
+    public SaveUserData state;
+
+    public string lang;
+    public long previous;
+    public List<string> payments;
+}

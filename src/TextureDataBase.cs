@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Asset database that holds Sprite assets despite its name.
+/// </summary>
+[CreateAssetMenu(menuName = "AssetDataBase/Texture DataBase")]
+public class TextureDataBase : AssetDataBase<Sprite, AssetBundleSprite>
+{
+
+}

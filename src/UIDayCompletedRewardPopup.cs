@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using DG.Tweening;
+
+public class UIDayCompletedRewardPopup : UIMultiRewardPopup
+{
+
+}
