@@ -1,0 +1,16 @@
+// Stand-in for spine-csharp's Animation (Spine): an animation's name and duration in seconds (no
+// timeline is applied to any bone).
+namespace Spine
+{
+    public class Animation
+    {
+        public Animation(string name, float duration)
+        {
+            Name = name;
+            Duration = duration;
+        }
+
+        public string Name { get; private set; }
+        public float Duration { get; set; }
+    }
+}
