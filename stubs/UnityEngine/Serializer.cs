@@ -1,0 +1,154 @@
+// Part of the engine stand-in (no Unity type): Unity's serialization rules for fields (public or
+// [SerializeField], not static/readonly/[NonSerialized], of a serializable type), used by
+// Instantiate (copying fields with references remapped), JsonUtility and AssetFiles.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine
+{
+    internal static class Serializer
+    {
+        static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
+
+        internal static object Create(Type type)
+        {
+            if (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                return Activator.CreateInstance(type, true);
+            return RuntimeHelpers.GetUninitializedObject(type);
+        }
+
+        static bool EngineValue(Type t) => t.IsValueType && t.Assembly == typeof(Object).Assembly && !t.IsEnum;
+
+        // The fields Unity would serialize for this type, base classes first.
+        internal static FieldInfo[] Fields(Type type)
+        {
+            if (fieldCache.TryGetValue(type, out var fs)) return fs;
+            var list = new List<FieldInfo>();
+            for (var t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
+                list.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f =>
+                    !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.Name.Contains("<") &&
+                    (f.IsPublic || EngineValue(type) || f.IsDefined(typeof(SerializeField), true)) &&
+                    Serializable(f.FieldType)));
+            return fieldCache[type] = list.ToArray();
+        }
+
+        internal static Type Element(Type t) => t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+
+        internal static bool Serializable(Type t)
+        {
+            var e = Element(t);
+            if (e != null) return Element(e) == null && Serializable(e);
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || EngineValue(t)) return true;
+            if (t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t) || t.Namespace?.StartsWith("System") == true) return false;
+            return t.IsDefined(typeof(SerializableAttribute), false) || (t.Assembly == typeof(Object).Assembly && t.IsClass);
+        }
+
+        // ---- copying (Instantiate) ----
+        internal static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
+        {
+            foreach (var f in Fields(from.GetType())) f.SetValue(to, CloneValue(f.GetValue(from), map, depth));
+        }
+
+        static object CloneValue(object v, Dictionary<Object, Object> map, int depth)
+        {
+            switch (v)
+            {
+                case null: return null;
+                case Object o: return map.TryGetValue(o, out var r) ? r : o;
+                case string _: return v;
+                case Array a:
+                    var arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+                    for (int i = 0; i < a.Length; i++) arr.SetValue(CloneValue(a.GetValue(i), map, depth), i);
+                    return arr;
+                case IList l when Element(v.GetType()) != null:
+                    var list = (IList)Activator.CreateInstance(v.GetType());
+                    foreach (var x in l) list.Add(CloneValue(x, map, depth));
+                    return list;
+            }
+            var t = v.GetType();
+            if (t.IsPrimitive || t.IsEnum || EngineValue(t) || depth > 10) return v;
+            var copy = Create(t);
+            CopyFields(v, copy, map, depth + 1);
+            return copy;
+        }
+
+        // ---- JSON ----
+        internal static JObject ToJson(object obj)
+        {
+            var j = new JObject();
+            foreach (var f in Fields(obj.GetType())) j[f.Name] = WriteValue(f.GetValue(obj), 0);
+            return j;
+        }
+
+        static JToken WriteValue(object v, int depth)
+        {
+            switch (v)
+            {
+                case null: return JValue.CreateNull();
+                case Object o: return new JObject { ["instanceID"] = o ? o.GetInstanceID() : 0 };
+                case string s: return new JValue(s);
+                case Enum e: return new JValue(Convert.ToInt64(e));
+                case IList l: return new JArray(l.Cast<object>().Select(x => WriteValue(x, depth)));
+            }
+            if (v.GetType().IsPrimitive) return new JValue(v);
+            return depth > 10 ? new JObject() : ToJsonDepth(v, depth + 1);
+        }
+        static JObject ToJsonDepth(object v, int depth)
+        {
+            var j = new JObject();
+            foreach (var f in Fields(v.GetType())) j[f.Name] = WriteValue(f.GetValue(v), depth);
+            return j;
+        }
+
+        // Fills the object's serialized fields from the JSON keys that name them; others keep their value.
+        // resolve turns a reference token into an Object (null: references are not read).
+        internal static void FromJson(JObject j, object target, Func<JToken, Type, Object> resolve)
+        {
+            foreach (var f in Fields(target.GetType()))
+            {
+                var tok = j[f.Name];
+                if (tok == null) foreach (Serialization.FormerlySerializedAsAttribute a in f.GetCustomAttributes(typeof(Serialization.FormerlySerializedAsAttribute), false)) tok ??= j[a.oldName];
+                if (tok != null) f.SetValue(target, ReadValue(tok, f.FieldType, f.GetValue(target), resolve));
+            }
+        }
+
+        internal static object ReadValue(JToken tok, Type type, object current, Func<JToken, Type, Object> resolve)
+        {
+            if (typeof(Object).IsAssignableFrom(type)) return tok.Type == JTokenType.Null || resolve == null ? null : resolve(tok, type);
+            if (tok.Type == JTokenType.Null) return type.IsValueType ? Activator.CreateInstance(type) : null;
+            if (type.IsEnum) return tok.Type == JTokenType.String ? Enum.Parse(type, (string)tok, true) : Enum.ToObject(type, (long)tok);
+            if (type.IsPrimitive || type == typeof(string)) return tok.ToObject(type);
+            var e = Element(type);
+            if (e != null)
+            {
+                var items = ((JArray)tok).Select(x => ReadValue(x, e, null, resolve)).ToList();
+                if (type.IsArray) { var a = Array.CreateInstance(e, items.Count); for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i); return a; }
+                var l = (IList)Activator.CreateInstance(type);
+                foreach (var x in items) l.Add(x);
+                return l;
+            }
+            var obj = current ?? Create(type);
+            if (tok is JObject jo) FromJson(jo, obj, resolve);
+            return obj;
+        }
+
+        internal static Type FindType(string name)
+        {
+            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                var t = a.GetType(name);
+                if (t != null) return t;
+            }
+            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (var t in SafeTypes(a))
+                    if (t.Name == name || t.FullName == name) return t;
+            return null;
+        }
+        static Type[] SafeTypes(Assembly a) { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } }
+    }
+}
