@@ -36,6 +36,8 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public Transform transform => tr;
         public bool activeSelf => activeSelfFlag;
+        [Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
+        public bool active { get => activeInHierarchy; set => SetActive(value); }
         public bool activeInHierarchy => !destroyed && activeSelfFlag && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;
         public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();

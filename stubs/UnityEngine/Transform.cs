@@ -101,6 +101,16 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRot = Mul(localRot, q); else rotation = Mul(q, rotation);
         }
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            var len = (float)System.Math.Sqrt(axis.x * axis.x + axis.y * axis.y + axis.z * axis.z);
+            if (len < 1e-6f) return;
+            double half = angle * System.Math.PI / 360;
+            float s = (float)System.Math.Sin(half) / len;
+            var q = new Quaternion { x = axis.x * s, y = axis.y * s, z = axis.z * s, w = (float)System.Math.Cos(half) };
+            position = point + Rot(q, position - point);
+            rotation = Mul(q, rotation);
+        }
         public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
         public void LookAt(Vector3 target)
         {
