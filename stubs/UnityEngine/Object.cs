@@ -103,6 +103,8 @@ namespace UnityEngine
             if (t > 0f) Host.After(t, () => Destroy(obj));
             else Host.QueueDestroy(obj);
         }
+        [Obsolete("use Object.Destroy instead.")]
+        public static void DestroyObject(Object obj) => Destroy(obj, 0f);
         public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
         {
