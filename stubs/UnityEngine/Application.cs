@@ -11,26 +11,17 @@ namespace UnityEngine
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
     public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
     public enum CursorMode { Auto = 0, ForceSoftware = 1 }
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class Application
     {
         public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static event LogCallback logMessageReceived;
-        internal static void RaiseLog(string text, LogType type) => logMessageReceived?.Invoke(text, "", type);
 
         public static RuntimePlatform platform => Host.Platform;
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
         public static string version => Host.Version;
-        public static string identifier => "com.standin.game";
-        public static string productName => "Game";
         public static string persistentDataPath => Host.PersistentPath;
-        public static string temporaryCachePath => Host.PersistentPath;
-        public static string dataPath => Host.AssetsPath;
         public static string streamingAssetsPath => System.IO.Path.Combine(Host.AssetsPath, "StreamingAssets");
         public static string absoluteURL => "";
         public static SystemLanguage systemLanguage => SystemLanguage.English;
@@ -55,11 +46,8 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi { get; set; } = 320;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static Rect safeArea => new Rect(0, 0, width, height);
     }
 
     public static class SystemInfo
@@ -94,18 +82,11 @@ namespace UnityEngine
             if (!layers.TryGetValue(layerName, out var n)) layers[layerName] = n = 8 + layers.Count - 5;
             return n;
         }
-        public static string LayerToName(int layer) { foreach (var p in layers) if (p.Value == layer) return p.Key; return ""; }
-        public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) m |= 1 << NameToLayer(n); return m; }
     }
 
     public class MissingReferenceException : Exception
     {
         public MissingReferenceException() { }
         public MissingReferenceException(string message) : base(message) { }
-    }
-    public class UnityException : Exception
-    {
-        public UnityException() { }
-        public UnityException(string message) : base(message) { }
     }
 }

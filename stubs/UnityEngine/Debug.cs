@@ -22,7 +22,6 @@ namespace UnityEngine
         {
             if (!IsLogTypeAllowed(logType)) return;
             var text = message is Exception e ? e.ToString() : message?.ToString() ?? "Null";
-            Application.RaiseLog(text, logType);
             if (logType == LogType.Log) Console.WriteLine(text);
             else Console.Error.WriteLine(logType + ": " + text);
         }
@@ -31,7 +30,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static ILogger unityLogger { get; } = new Logger();
-        public static bool isDebugBuild => true;
         public static void Log(object message) => unityLogger.Log(LogType.Log, message);
         public static void Log(object message, Object context) => Log(message);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));

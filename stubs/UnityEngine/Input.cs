@@ -16,7 +16,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -46,10 +45,10 @@ namespace UnityEngine
                 bool had = lastTouches.TryGetValue(p.Key, out var before);
                 var delta = had ? new Vector2(p.Value.x - before.x, p.Value.y - before.y) : new Vector2(0, 0);
                 var phase = !had ? TouchPhase.Began : delta.x != 0 || delta.y != 0 ? TouchPhase.Moved : TouchPhase.Stationary;
-                list.Add(new Touch { fingerId = p.Key, position = p.Value, deltaPosition = delta, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = phase });
+                list.Add(new Touch { fingerId = p.Key, position = p.Value, deltaPosition = delta, deltaTime = Time.unscaledDeltaTime, phase = phase });
             }
             foreach (var p in lastTouches)
-                if (!fedTouches.ContainsKey(p.Key)) list.Add(new Touch { fingerId = p.Key, position = p.Value, tapCount = 1, phase = TouchPhase.Ended });
+                if (!fedTouches.ContainsKey(p.Key)) list.Add(new Touch { fingerId = p.Key, position = p.Value, phase = TouchPhase.Ended });
             touches = list.ToArray();
             lastTouches = new Dictionary<int, Vector2>(fedTouches);
             if (touches.Length > 0)
@@ -68,23 +67,14 @@ namespace UnityEngine
         }
 
         public static Vector3 mousePosition { get; private set; }
-        public static bool touchSupported => true;
-        public static bool multiTouchEnabled { get; set; } = true;
         public static int touchCount => touches.Length;
-        public static Touch[] GetTouches() => touches.ToArray();
         public static Touch GetTouch(int index) => touches[index];
         public static bool GetMouseButton(int button) => buttons.Contains(button);
         public static bool GetMouseButtonDown(int button) => buttons.Contains(button) && !lastButtons.Contains(button);
-        public static bool GetMouseButtonUp(int button) => !buttons.Contains(button) && lastButtons.Contains(button);
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !lastKeys.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && lastKeys.Contains(key);
-        public static bool GetButton(string buttonName) => named.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => named.Contains(buttonName) && !lastNamed.Contains(buttonName);
-        public static bool GetButtonUp(string buttonName) => !named.Contains(buttonName) && lastNamed.Contains(buttonName);
         public static float GetAxis(string axisName) => fedAxes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool anyKey => keys.Count > 0 || buttons.Count > 0;
-        public static bool anyKeyDown => keys.Any(k => !lastKeys.Contains(k)) || buttons.Any(b => !lastButtons.Contains(b));
     }
 }

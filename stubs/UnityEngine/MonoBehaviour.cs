@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         internal bool awoken, onEnabled, started;
 
-        public bool useGUILayout { get; set; } = true;
         public static void print(object message) => Debug.Log(message);
 
         // Brings the Awake/OnEnable/OnDisable state in line with the object's active state.

@@ -27,11 +27,6 @@ namespace UnityEngine
             get { var a = AnchorRef; var p = localPosition; return new Vector2(p.x - a.x, p.y - a.y); }
             set { var a = AnchorRef; localPosition = new Vector3(a.x + value.x, a.y + value.y, localPosition.z); }
         }
-        public Vector3 anchoredPosition3D
-        {
-            get { var a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-            set { anchoredPosition = new Vector2(value.x, value.y); localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
-        }
         public Rect rect
         {
             get
@@ -93,12 +88,6 @@ namespace UnityEngine
             corners[1] = TransformPoint(new Vector3(r.x, r.y + r.height, 0));
             corners[2] = TransformPoint(new Vector3(r.x + r.width, r.y + r.height, 0));
             corners[3] = TransformPoint(new Vector3(r.x + r.width, r.y, 0));
-        }
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            var r = rect;
-            corners[0] = new Vector3(r.x, r.y, 0); corners[1] = new Vector3(r.x, r.y + r.height, 0);
-            corners[2] = new Vector3(r.x + r.width, r.y + r.height, 0); corners[3] = new Vector3(r.x + r.width, r.y, 0);
         }
 
         internal override void CopyRect(Transform from)

@@ -15,20 +15,7 @@ namespace UnityEngine
         public static Object[] LoadAll(string path) => AssetFiles.LoadAll(Folder, path, typeof(Object));
         public static Object[] LoadAll(string path, Type systemTypeInstance) => AssetFiles.LoadAll(Folder, path, systemTypeInstance);
         public static T[] LoadAll<T>(string path) where T : Object => AssetFiles.LoadAll(Folder, path, typeof(T)).Cast<T>().ToArray();
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var r = new ResourceRequest { asset = AssetFiles.Load(Folder, path, type) };
-            r.Finish();
-            return r;
-        }
-        public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
     }
 
     public class TextAsset : Object

@@ -8,14 +8,8 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        static float levelLoadTime;
 
         internal static void Advance(float step)
         {
@@ -26,10 +20,9 @@ namespace UnityEngine
             deltaTime = step * timeScale;
             time += deltaTime;
         }
-        internal static void LevelLoaded() => levelLoadTime = time;
         internal static void Clear()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0;
             frameCount = 0;
             timeScale = 1f;
         }

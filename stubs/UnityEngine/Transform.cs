@@ -20,7 +20,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -36,7 +35,6 @@ namespace UnityEngine
             parentT = p;
             p?.children.Add(this);
         }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
         public int GetSiblingIndex() => parentT == null ? GameObject.sceneObjects.FindAll(g => g.transform.parentT == null).IndexOf(gameObject) : parentT.children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
@@ -60,7 +58,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
 
         // ---- local values ----
         public Vector3 localPosition { get => localPos; set => localPos = value; }
@@ -87,13 +84,6 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 p) => position + Rot(rotation, Mul(lossyScale, p));
         public Vector3 InverseTransformPoint(Vector3 p) => Div(Rot(Inv(rotation), p - position), lossyScale);
-        public Vector3 TransformDirection(Vector3 d) => Rot(rotation, d);
-        public Vector3 InverseTransformDirection(Vector3 d) => Rot(Inv(rotation), d);
-        public Vector3 TransformVector(Vector3 v) => Rot(rotation, Mul(lossyScale, v));
-        public Vector3 InverseTransformVector(Vector3 v) => Div(Rot(Inv(rotation), v), lossyScale);
-        public void Translate(Vector3 d) => Translate(d, Space.Self);
-        public void Translate(Vector3 d, Space relativeTo) => position = position + (relativeTo == Space.Self ? Rot(rotation, d) : d);
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
         public void Rotate(Vector3 euler, Space relativeTo)
         {
@@ -111,16 +101,6 @@ namespace UnityEngine
             position = point + Rot(q, position - point);
             rotation = Mul(q, rotation);
         }
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
-        public void LookAt(Vector3 target)
-        {
-            var d = target - position;
-            var len = (float)System.Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
-            if (len < 1e-6f) return;
-            float yaw = (float)(System.Math.Atan2(d.x, d.z) * 180 / System.Math.PI), pitch = (float)(-System.Math.Asin(d.y / len) * 180 / System.Math.PI);
-            rotation = Quaternion.Euler(new Vector3(pitch, yaw, 0));
-        }
-        public void LookAt(Transform target) => LookAt(target.position);
 
         internal void CopyLocal(Transform from) { localPos = from.localPos; localRot = from.localRot; localScl = from.localScl; CopyRect(from); }
         internal virtual void CopyRect(Transform from) { }

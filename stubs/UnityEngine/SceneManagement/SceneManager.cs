@@ -14,10 +14,7 @@ namespace UnityEngine.SceneManagement
         internal int handle;
         public string name { get; internal set; }
         public string path => "Assets/Scenes/" + name + ".unity";
-        public int buildIndex => -1;
-        public bool isLoaded { get { var h = handle; return SceneManager.loaded.Any(s => s.handle == h); } }
         public bool IsValid() => handle != 0;
-        public GameObject[] GetRootGameObjects() => GameObject.sceneObjects.Where(g => !g.destroyed && g.transform.parent == null && !g.dontDestroy).ToArray();
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
         public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object o) => o is Scene s && s.handle == handle;
@@ -32,14 +29,9 @@ namespace UnityEngine.SceneManagement
         static Scene active = loaded[0];
 
         public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
-        public static event UnityEngine.Events.UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount => loaded.Count;
         public static Scene GetActiveScene() => active;
-        public static bool SetActiveScene(Scene scene) { if (!scene.isLoaded) return false; var old = active; active = scene; activeSceneChanged?.Invoke(old, scene); return true; }
         public static Scene GetSceneByName(string name) => loaded.FirstOrDefault(s => s.name == name);
-        public static Scene GetSceneAt(int index) => loaded[index];
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => pending.Add((sceneName, mode, null, false));
@@ -69,7 +61,7 @@ namespace UnityEngine.SceneManagement
                 if (unload)
                 {
                     var s = GetSceneByName(name);
-                    if (s.IsValid()) { loaded.Remove(s); sceneUnloaded?.Invoke(s); }
+                    if (s.IsValid()) loaded.Remove(s);
                 }
                 else
                 {
@@ -77,11 +69,9 @@ namespace UnityEngine.SceneManagement
                     if (mode == LoadSceneMode.Single)
                     {
                         foreach (var go in GameObject.sceneObjects.Where(g => g.transform.parent == null && !g.dontDestroy).ToList()) go.DestroyNow();
-                        foreach (var s in loaded.ToList()) { loaded.Remove(s); sceneUnloaded?.Invoke(s); }
+                        loaded.Clear();
                         loaded.Add(scene);
-                        var old = active; active = scene;
-                        Time.LevelLoaded();
-                        activeSceneChanged?.Invoke(old, scene);
+                        active = scene;
                     }
                     else loaded.Add(scene);
                     sceneLoaded?.Invoke(scene, mode);
