@@ -55,7 +55,7 @@ namespace UnityEngine
                 var copy = (Object)Serializer.Create(original.GetType());
                 Serializer.CopyFields(original, copy, new Dictionary<Object, Object>());
                 copy.name = original.name + "(Clone)";
-                return copy;
+                return copy is ScriptableObject so ? ScriptableObject.Wake(so) : copy;
             }
             var map = new Dictionary<Object, Object>();
             var root = CloneTree(source, map);
@@ -63,7 +63,7 @@ namespace UnityEngine
                 if (pair.Key is Component from && !(from is Transform)) Serializer.CopyFields(from, pair.Value, map);
             root.name = source.name + "(Clone)";
             var t = root.transform;
-            if (parent != null) t.SetParent(parent, worldStays);
+            if (parent != null) t.Reparent(parent, worldStays);
             if (at.HasValue) { t.position = at.Value.Item1; t.rotation = at.Value.Item2; }
             root.InScene(true);
             return map[original];
@@ -91,7 +91,7 @@ namespace UnityEngine
                 map[c] = nc;
             }
             foreach (var child in src.transform.children)
-                CloneTree(child.gameObject, map).transform.SetParent(go.transform, false);
+                CloneTree(child.gameObject, map).transform.SetParentRaw(go.transform);
             return go;
         }
 

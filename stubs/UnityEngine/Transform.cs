@@ -24,10 +24,14 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == parentT) return;
+            Reparent(p, worldPositionStays);
+            if (gameObject.inScene || (p != null && p.gameObject.inScene)) { gameObject.InScene(false); gameObject.Refresh(); }
+        }
+        internal void Reparent(Transform p, bool worldPositionStays)
+        {
             Vector3 pos = position, scl = lossyScale; Quaternion rot = rotation;
             SetParentRaw(p);
             if (worldPositionStays) { position = pos; rotation = rot; localScale = Div(scl, parentT == null ? new Vector3(1, 1, 1) : parentT.lossyScale); }
-            if (gameObject.inScene || (p != null && p.gameObject.inScene)) { gameObject.InScene(false); gameObject.Refresh(); }
         }
         internal void SetParentRaw(Transform p)
         {
