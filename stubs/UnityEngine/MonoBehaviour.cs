@@ -46,7 +46,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            var m = Messages.Find(GetType(), methodName);
+            var m = Messages.Find(GetType(), methodName, true);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null), methodName);
         }
@@ -80,21 +80,22 @@ namespace UnityEngine
     // Finds and calls messages by name on a script, private and inherited methods included.
     internal static class Messages
     {
-        static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), MethodInfo> cache = new Dictionary<(Type, string, bool), MethodInfo>();
 
-        internal static MethodInfo Find(Type type, string name)
+        // The most derived method of that name with no parameter (or, when withArg, at most one).
+        internal static MethodInfo Find(Type type, string name, bool withArg = false)
         {
-            if (cache.TryGetValue((type, name), out var m)) return m;
+            if (cache.TryGetValue((type, name, withArg), out var m)) return m;
             for (var t = type; m == null && t != null && t != typeof(object); t = t.BaseType)
-                foreach (var cand in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (cand.Name == name && cand.GetParameters().Length <= 1 && !cand.ContainsGenericParameters) { m = cand; if (cand.GetParameters().Length == 0) break; }
-            return cache[(type, name)] = m;
+                foreach (var cand in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (cand.Name == name && cand.GetParameters().Length <= (withArg ? 1 : 0) && !cand.ContainsGenericParameters) { m = cand; if (cand.GetParameters().Length == 0) break; }
+            return cache[(type, name, withArg)] = m;
         }
 
         // Calls a message if the script has it; logs what it throws, as Unity does. Returns its result.
         internal static object Call(object target, string name, object arg = null)
         {
-            var m = Find(target.GetType(), name);
+            var m = Find(target.GetType(), name, arg != null);
             if (m == null) return null;
             try
             {
@@ -106,7 +107,7 @@ namespace UnityEngine
         }
         internal static bool Send(MonoBehaviour target, string name, object arg)
         {
-            if (target.destroyed || Find(target.GetType(), name) == null) return false;
+            if (target.destroyed || Find(target.GetType(), name, true) == null) return false;
             Call(target, name, arg);
             return true;
         }
