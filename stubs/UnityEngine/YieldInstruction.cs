@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.YieldInstruction and the engine's own yields: WaitForSeconds,
-// WaitForEndOfFrame, WaitForFixedUpdate and Coroutine (Host resumes them; see Host.Ready).
+// WaitForEndOfFrame and Coroutine (Host resumes them; see Host.Ready).
 using System.Collections;
 
 namespace UnityEngine
@@ -15,8 +15,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     // A running coroutine: the routine, its owner and what it waits for.
     public sealed class Coroutine : YieldInstruction
