@@ -1,0 +1,43 @@
+// Stand-in for UnityEngine.ParticleSystem: simulates no particle. Play/Stop/Clear keep the playing
+// state (with the children's systems when asked); a looping system plays until stopped, another
+// for its main module's duration (scaled time). The main module's settings are kept.
+namespace UnityEngine
+{
+    public class ParticleSystem : Component
+    {
+        public struct MinMaxGradient
+        {
+            public MinMaxGradient(Color color) { this.color = color; }
+            public Color color { get; set; }
+        }
+
+        public struct MainModule
+        {
+            private readonly ParticleSystem system;
+            internal MainModule(ParticleSystem system) { this.system = system; }
+            public float duration { get { return system.m_Duration; } set { system.m_Duration = value; } }
+            public bool loop { get { return system.m_Loop; } set { system.m_Loop = value; } }
+            public MinMaxGradient startColor { get { return system.m_StartColor; } set { system.m_StartColor = value; } }
+        }
+
+        [SerializeField] private float m_Duration = 5f;
+        [SerializeField] private bool m_Loop = true;
+        private MinMaxGradient m_StartColor = new MinMaxGradient(Color.white);
+        private bool playing;
+        private float startTime;
+
+        public MainModule main { get { return new MainModule(this); } }
+
+        public bool isPlaying { get { return playing && (m_Loop || Time.time - startTime <= m_Duration); } }
+        public bool isStopped { get { return !isPlaying; } }
+
+        private ParticleSystem[] Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
+
+        public void Play() { Play(true); }
+        public void Play(bool withChildren) { foreach (var s in Systems(withChildren)) { s.playing = true; s.startTime = Time.time; } }
+        public void Stop() { Stop(true); }
+        public void Stop(bool withChildren) { foreach (var s in Systems(withChildren)) s.playing = false; }
+        public void Clear() { Clear(true); }
+        public void Clear(bool withChildren) { }
+    }
+}

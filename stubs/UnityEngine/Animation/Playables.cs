@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.Playables (PlayableGraph, DirectorUpdateMode): a graph that only knows
+// whether it exists and is playing; it evaluates nothing.
+namespace UnityEngine.Playables
+{
+    public enum DirectorUpdateMode { DSPClock = 0, GameTime = 1, UnscaledGameTime = 2, Manual = 3 }
+
+    public struct PlayableGraph
+    {
+        internal class Handle { public bool playing; public bool destroyed; public DirectorUpdateMode mode = DirectorUpdateMode.GameTime; }
+        internal Handle handle;
+
+        public static PlayableGraph Create() { return new PlayableGraph { handle = new Handle() }; }
+        public bool IsValid() { return handle != null && !handle.destroyed; }
+        public bool IsPlaying() { return IsValid() && handle.playing; }
+        public void Play() { if (IsValid()) handle.playing = true; }
+        public void Stop() { if (IsValid()) handle.playing = false; }
+        public void Destroy() { if (handle != null) handle.destroyed = true; }
+        public void SetTimeUpdateMode(DirectorUpdateMode value) { if (IsValid()) handle.mode = value; }
+    }
+}

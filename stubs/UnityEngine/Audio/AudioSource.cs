@@ -1,0 +1,31 @@
+// Stand-in for UnityEngine.AudioSource: keeps clip, volume, loop and mute; Play starts a clock
+// (unscaled time) so that isPlaying and time read as a playing clip would; nothing is heard.
+// PlayOneShot clips are only counted.
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        private float m_Volume = 1f;
+        private bool playing;
+        private float startTime;
+
+        public AudioClip clip { get; set; }
+        public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public int oneShotsPlayed { get; private set; }
+
+        private float Elapsed { get { return Time.unscaledTime - startTime; } }
+
+        public bool isPlaying { get { return playing && clip != null && (loop || Elapsed < clip.length); } }
+        public float time
+        {
+            get { if (!playing || clip == null || clip.length <= 0) return 0; return loop ? Elapsed % clip.length : Mathf.Min(Elapsed, clip.length); }
+            set { startTime = Time.unscaledTime - value; }
+        }
+
+        public void Play() { playing = true; startTime = Time.unscaledTime; }
+        public void Stop() { playing = false; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) oneShotsPlayed++; }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for UnityEngine.EventSystems.RaycastResult: one hit of a raycaster.
+namespace UnityEngine.EventSystems
+{
+    public struct RaycastResult
+    {
+        public GameObject gameObject;
+        public BaseRaycaster module;
+        public float distance;
+        public int index;
+        public int depth;
+        public int sortingLayer;
+        public int sortingOrder;
+        public Vector3 worldPosition;
+        public Vector2 screenPosition;
+        public bool isValid { get { return module != null && gameObject != null; } }
+        public void Clear() { this = default(RaycastResult); }
+    }
+}
