@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.ParticleSystem: simulates no particle. Play/Stop/Clear keep the playing
 // state (with the children's systems when asked); a looping system plays until stopped, another
-// for its main module's duration (scaled time). The main module's settings are kept.
+// for its delay, duration and particle lifetime (scaled time). The main module's settings are kept.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -16,7 +16,6 @@ namespace UnityEngine
             private readonly ParticleSystem system;
             internal MainModule(ParticleSystem system) { this.system = system; }
             public float duration { get { return system.m_Duration; } set { system.m_Duration = value; } }
-            public bool loop { get { return system.m_Loop; } set { system.m_Loop = value; } }
             public MinMaxGradient startColor { get { return system.m_StartColor; } set { system.m_StartColor = value; } }
         }
 
@@ -27,9 +26,11 @@ namespace UnityEngine
         private float startTime;
 
         public MainModule main { get { return new MainModule(this); } }
+        public float duration { get { return m_Duration; } }
+        public float startLifetime { get; set; } = 5f;
+        public float startDelay { get; set; }
 
-        public bool isPlaying { get { return playing && (m_Loop || Time.time - startTime <= m_Duration); } }
-        public bool isStopped { get { return !isPlaying; } }
+        public bool isPlaying { get { return playing && (m_Loop || Time.time - startTime <= startDelay + m_Duration + startLifetime); } }
 
         private ParticleSystem[] Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 

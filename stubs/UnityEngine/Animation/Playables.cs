@@ -6,15 +6,13 @@ namespace UnityEngine.Playables
 
     public struct PlayableGraph
     {
-        internal class Handle { public bool playing; public bool destroyed; public DirectorUpdateMode mode = DirectorUpdateMode.GameTime; }
+        internal class Handle { public bool playing; public DirectorUpdateMode mode = DirectorUpdateMode.GameTime; }
         internal Handle handle;
 
         public static PlayableGraph Create() { return new PlayableGraph { handle = new Handle() }; }
-        public bool IsValid() { return handle != null && !handle.destroyed; }
-        public bool IsPlaying() { return IsValid() && handle.playing; }
+        public bool IsValid() { return handle != null; }
         public void Play() { if (IsValid()) handle.playing = true; }
         public void Stop() { if (IsValid()) handle.playing = false; }
-        public void Destroy() { if (handle != null) handle.destroyed = true; }
         public void SetTimeUpdateMode(DirectorUpdateMode value) { if (IsValid()) handle.mode = value; }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.AudioSource: keeps clip, volume, loop and mute; Play starts a clock
 // (unscaled time) so that isPlaying and time read as a playing clip would; nothing is heard.
-// PlayOneShot clips are only counted.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
@@ -13,7 +12,6 @@ namespace UnityEngine
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public int oneShotsPlayed { get; private set; }
 
         private float Elapsed { get { return Time.unscaledTime - startTime; } }
 
@@ -26,6 +24,6 @@ namespace UnityEngine
 
         public void Play() { playing = true; startTime = Time.unscaledTime; }
         public void Stop() { playing = false; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) oneShotsPlayed++; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

@@ -1,26 +1,18 @@
-// Stand-in for UnityEngine.Texture2D: a size and the pixels set on it (kept, read back); LoadImage
-// takes the size from a PNG's header and decodes nothing.
+// Stand-in for UnityEngine.Texture2D: a size; pixels set on it are checked against it and not kept
+// (nothing reads them back); LoadImage takes the size from a PNG's header and decodes nothing.
 namespace UnityEngine
 {
     public class Texture2D : Texture
     {
-        private Color[] pixels;
-
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { format = textureFormat; }
-
-        public TextureFormat format { get; private set; } = TextureFormat.ARGB32;
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
 
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
-            if (pixels == null || pixels.Length != width * height) pixels = new Color[width * height];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    pixels[(y + j) * width + x + i] = colors[j * blockWidth + i];
+            if (x < 0 || y < 0 || x + blockWidth > width || y + blockHeight > height || colors.Length < blockWidth * blockHeight)
+                throw new System.ArgumentException("Texture2D.SetPixels: block out of the texture or too few colours");
         }
-
-        public Color GetPixel(int x, int y) { return pixels == null ? new Color(0, 0, 0, 0) : pixels[y * width + x]; }
 
         public void Apply() { }
 
@@ -32,7 +24,6 @@ namespace UnityEngine
             {
                 width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
                 height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-                pixels = null;
                 return true;
             }
             return data[0] == 0xFF && data[1] == 0xD8;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Canvas: holds its render mode, camera and sorting; draws nothing.
+// Stand-in for UnityEngine.Canvas: holds its render mode, camera, sorting and scale; draws nothing.
 namespace UnityEngine
 {
     public class Canvas : Behaviour
@@ -9,18 +9,5 @@ namespace UnityEngine
         public string sortingLayerName { get; set; } = "Default";
         public bool overrideSorting { get; set; }
         public float scaleFactor { get; set; } = 1f;
-
-        public bool isRootCanvas { get { var p = transform.parent; return p == null || p.GetComponentInParent<Canvas>() == null; } }
-        public Canvas rootCanvas
-        {
-            get
-            {
-                var root = this;
-                for (var t = transform.parent; t != null; t = t.parent) { var c = t.GetComponent<Canvas>(); if (c != null) root = c; }
-                return root;
-            }
-        }
-
-        public static void ForceUpdateCanvases() { }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
         public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
 
         // Walks up from a transform: false when an enabled group on the way says so.
         internal static bool Allows(Transform t, bool raycasts)
@@ -18,7 +17,6 @@ namespace UnityEngine
                 {
                     if (!g.enabled) continue;
                     if (!(raycasts ? g.blocksRaycasts : g.interactable)) return false;
-                    if (g.ignoreParentGroups) return true;
                 }
             return true;
         }

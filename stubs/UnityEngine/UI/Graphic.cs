@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.UI.Graphic: the base of UI graphics. Keeps colour, material and raycast
-// target; the mesh is built (OnPopulateMesh, then the object's mesh effects) only when Rebuild is
-// called, and is kept in `mesh`; nothing is drawn.
+// target; SetVerticesDirty calls the registered dirty-vertices callbacks; the mesh is built
+// (OnPopulateMesh, then the object's mesh effects) only when Rebuild is called, and is kept in
+// `mesh`; nothing is drawn.
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -9,7 +11,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         private static Material s_DefaultUI;
-        public static Material defaultGraphicMaterial { get { return s_DefaultUI ?? (s_DefaultUI = new Material(Shader.Find("UI/Default"))); } }
 
         [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
@@ -19,21 +20,27 @@ namespace UnityEngine.UI
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; SetVerticesDirty(); } }
         public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
-        public virtual Material defaultMaterial { get { return defaultGraphicMaterial; } }
-        public virtual Material material { get { return m_Material != null ? m_Material : defaultMaterial; } set { m_Material = value; SetMaterialDirty(); } }
-        public virtual Material materialForRendering { get { return material; } }
+        // Unset, it is the shared default UI material.
+        public virtual Material material
+        {
+            get { return m_Material != null ? m_Material : s_DefaultUI ?? (s_DefaultUI = new Material(Shader.Find("UI/Default"))); }
+            set { m_Material = value; SetMaterialDirty(); }
+        }
         public virtual Texture mainTexture { get { return null; } }
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-        public CanvasRenderer canvasRenderer { get { var r = GetComponent<CanvasRenderer>(); return r != null ? r : gameObject.AddComponent<CanvasRenderer>(); } }
 
         /// <summary>The mesh built by the last Rebuild (kept for whoever reads it back).</summary>
         public VertexHelper mesh { get; } = new VertexHelper();
 
         public virtual void SetAllDirty() { SetLayoutDirty(); SetVerticesDirty(); SetMaterialDirty(); }
         public virtual void SetLayoutDirty() { }
-        public virtual void SetVerticesDirty() { verticesDirty = true; }
+        public virtual void SetVerticesDirty() { verticesDirty = true; if (onDirtyVertices != null) onDirtyVertices(); }
+
+        private UnityAction onDirtyVertices;
+        public void RegisterDirtyVerticesCallback(UnityAction action) { onDirtyVertices += action; }
+        public void UnregisterDirtyVerticesCallback(UnityAction action) { onDirtyVertices -= action; }
         public virtual void SetMaterialDirty() { materialDirty = true; }
 
         protected override void OnEnable() { base.OnEnable(); SetAllDirty(); }

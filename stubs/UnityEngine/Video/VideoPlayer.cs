@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Video.VideoPlayer: decodes nothing. Prepare raises prepareCompleted; Play
 // prepares if needed, raises started and then advances time by each frame's unscaled time; at the
-// clip's end it raises loopPointReached (and stops unless looping). Playing with no clip raises
+// clip's end it raises loopPointReached and stops. Playing with no clip raises
 // errorReceived.
 namespace UnityEngine.Video
 {
@@ -17,10 +17,8 @@ namespace UnityEngine.Video
         private VideoClip m_Clip;
         public VideoClip clip { get { return m_Clip; } set { m_Clip = value; isPrepared = false; isPlaying = false; time = 0; } }
         public RenderTexture targetTexture { get; set; }
-        public bool isLooping { get; set; }
         public bool isPrepared { get; private set; }
         public bool isPlaying { get; private set; }
-        public bool isPaused { get { return !isPlaying && time > 0; } }
         public double time { get; set; }
 
         public void Prepare()
@@ -47,7 +45,8 @@ namespace UnityEngine.Video
             if (!isPlaying || clip == null) return;
             time += Time.unscaledDeltaTime;
             if (time < clip.length) return;
-            if (isLooping) time = 0; else { isPlaying = false; time = clip.length; }
+            isPlaying = false;
+            time = clip.length;
             if (loopPointReached != null) loopPointReached(this);
         }
     }
