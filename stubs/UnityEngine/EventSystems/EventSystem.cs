@@ -10,7 +10,7 @@ namespace UnityEngine.EventSystems
     {
         private static readonly List<EventSystem> systems = new List<EventSystem>();
 
-        public static EventSystem current { get { return systems.Count > 0 ? systems[systems.Count - 1] : null; } }
+        public static EventSystem current { get { systems.RemoveAll(s => s == null); return systems.Count > 0 ? systems[systems.Count - 1] : null; } }
 
         protected override void OnEnable() { base.OnEnable(); systems.Remove(this); systems.Add(this); }
         protected override void OnDisable() { systems.Remove(this); base.OnDisable(); }
