@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.AssetBundle: a bundle is the folder Host.AssetsPath + "/AssetBundles/<name>"
 // of plain data files (formats: see AssetFiles), opened by name; LoadAsset returns what such a file
-// holds ("Assets/x/Name.asset" is looked up as "Assets/x/Name", then as "Name"), or null. A bundle
-// loads once until unloaded; Unload(true) destroys the assets taken from it.
+// holds ("Assets/x/Name.asset" is looked up as "Assets/x/Name", then as a file "Name.*" anywhere in
+// the bundle, any case), or null. A bundle loads once until unloaded; Unload(true) destroys the
+// assets taken from it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -71,7 +72,7 @@ namespace UnityEngine
         {
             if (!Alive() || string.IsNullOrEmpty(name)) return new Object[0];
             var all = AssetFiles.LoadAll(folder, Strip(name), type);
-            if (all.Length == 0) all = AssetFiles.LoadAll(folder, Path.GetFileName(Strip(name)), type);
+            if (all.Length == 0) all = AssetFiles.LoadAll(folder, ByName(name), type);
             return all.Select(Take).ToArray();
         }
 
@@ -89,7 +90,16 @@ namespace UnityEngine
         Object Find(string name, Type type)
         {
             if (!Alive() || string.IsNullOrEmpty(name)) return null;
-            return AssetFiles.Load(folder, Strip(name), type) ?? AssetFiles.Load(folder, Path.GetFileName(Strip(name)), type);
+            return AssetFiles.Load(folder, Strip(name), type) ?? AssetFiles.Load(folder, ByName(name), type);
+        }
+
+        // Where the bundle holds an asset of this file name (any folder, any case).
+        string ByName(string name)
+        {
+            var stem = Path.GetFileName(Strip(name));
+            var file = Directory.GetFiles(folder, "*", SearchOption.AllDirectories).OrderBy(f => f)
+                .FirstOrDefault(f => !f.EndsWith(".meta") && string.Equals(Path.GetFileNameWithoutExtension(f), stem, StringComparison.OrdinalIgnoreCase));
+            return file == null ? stem : Strip(Path.GetRelativePath(folder, file));
         }
 
         Object Take(Object asset)
