@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Networking.UnityWebRequest: a real HTTP request (HttpClient, see HttpTransfer)
 // started by SendWebRequest and finished over frames: isDone and the rest poll the transfer, the
-// frame loop is never blocked. A refused connection gives isNetworkError with Unity's error text,
-// an answer of 400 or more gives isHttpError with "HTTP/1.1 <code> <reason>".
+// frame loop is never blocked. A refused connection gives isNetworkError (result ConnectionError) with
+// Unity's error text, an answer of 400 or more gives isHttpError (result ProtocolError) with
+// "HTTP/1.1 <code> <reason>".
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +15,7 @@ namespace UnityEngine.Networking
     {
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         HttpTransfer transfer;
@@ -59,6 +61,7 @@ namespace UnityEngine.Networking
         public bool isDone => Poll();
         public bool isNetworkError { get { Poll(); return finished && transfer.NetworkError != null; } }
         public bool isHttpError { get { Poll(); return finished && code >= 400; } }
+        public Result result => !Poll() ? Result.InProgress : transfer.NetworkError != null ? Result.ConnectionError : code >= 400 ? Result.ProtocolError : Result.Success;
         public string error { get { Poll(); return err; } }
         public long responseCode { get { Poll(); return code; } }
         public float downloadProgress => Poll() ? 1f : 0f;
