@@ -210,7 +210,7 @@ namespace GameDevWare.Serialization.Serializers
                 var f = m as FieldInfo;
                 var p = m as PropertyInfo;
                 if ((f == null && p == null) || (p != null && p.GetIndexParameters().Length > 0) || (f != null && f.Name.Contains("k__BackingField"))) continue;
-                if (Attribute.IsDefined(m, typeof(IgnoreDataMemberAttribute)) || (f != null && f.IsNotSerialized)) continue;
+                if (Attribute.IsDefined(m, typeof(IgnoreDataMemberAttribute)) || Attribute.IsDefined(m, typeof(NonSerializedAttribute))) continue;
                 var dm = (DataMemberAttribute)Attribute.GetCustomAttribute(m, typeof(DataMemberAttribute));
                 if (contract ? dm == null : (f != null ? !f.IsPublic || f.IsInitOnly : p.GetGetMethod() == null || p.GetSetMethod() == null)) continue;
                 if (p != null && (p.GetGetMethod(true) == null || p.GetSetMethod(true) == null)) continue;
