@@ -8,9 +8,6 @@ namespace GameDevWare.Serialization
     [Flags]
     public enum SerializationOptions { None = 0, SuppressTypeInformation = 1 }
 
-    [Flags]
-    public enum DataMemberSerializationOptions { None = 0, NonSerialized = 1, Optional = 2, Required = 4 }
-
     public enum JsonToken { None, BeginArray, EndOfArray, BeginObject, EndOfObject, Member, Number, StringLiteral, DateTime, Boolean, Null, EndOfStream }
 
     /// <summary>The current token's value: Type is the CLR type of a plain value (long, double, string,
