@@ -1,4 +1,4 @@
-using Achievements;
+using static Achievements;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "AchievementsSettings", menuName = "Settings/Achievements Settings")]

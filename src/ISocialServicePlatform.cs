@@ -1,5 +1,5 @@
 using System;
-using Achievements;
+using static Achievements;
 
 public interface ISocialServicePlatform
 {

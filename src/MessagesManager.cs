@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FacebookActions;
 using RanchoBlast;
 using RanchoBlastAnalytics;
 using UnityEngine;
@@ -41,13 +40,13 @@ public class MessagesManager : SimpleMonoSingleton<MessagesManager>
     {
         DontDestroyOnLoad(gameObject);
         // If not yet logged in, the token is filled later by OnFbLogin; it stays null until then.
-        if (FacebookActions.FacebookActions.IsFacebookLoggedIn())
+        if (FacebookActions.IsFacebookLoggedIn())
         {
             _fbToken = AccessToken.CurrentAccessToken.TokenString;
         }
         else
         {
-            FacebookActions.FacebookActions.OnFbLogin += OnFbLogin;
+            FacebookActions.OnFbLogin += OnFbLogin;
         }
     }
 
@@ -58,7 +57,7 @@ public class MessagesManager : SimpleMonoSingleton<MessagesManager>
 
     void OnDestroy()
     {
-        FacebookActions.FacebookActions.OnFbLogin -= OnFbLogin;
+        FacebookActions.OnFbLogin -= OnFbLogin;
         if (GameServer.HasInstance)
         {
             GameServer.Instance.OnGetServerCheckData -= OnGetCheckServerDataHandler;
@@ -99,7 +98,7 @@ public class MessagesManager : SimpleMonoSingleton<MessagesManager>
     {
         // FbRequestCallBack is a single shared slot, so a second ask or send before the dialog
         // returns replaces this handler.
-        FacebookActions.FacebookActions.FbRequestCallBack = success =>
+        FacebookActions.FbRequestCallBack = success =>
         {
             if (success)
             {
@@ -114,10 +113,10 @@ public class MessagesManager : SimpleMonoSingleton<MessagesManager>
                 if(callBack != null) callBack();
                 // Friend count is sent as -1 when the player is not logged in to Facebook.
                 if(RanchoBlastAnalyticsController.HasInstance)
-                    RanchoBlastAnalyticsController.Instance.TrackAskLives(to.Count, FacebookActions.FacebookActions.IsFacebookLoggedIn() ? FacebookActions.FacebookActions.FriendsCounts : -1, GiftsCount);
+                    RanchoBlastAnalyticsController.Instance.TrackAskLives(to.Count, FacebookActions.IsFacebookLoggedIn() ? FacebookActions.FriendsCounts : -1, GiftsCount);
             }
         };
-        FacebookActions.FacebookActions.FacebookAskLives(to);
+        FacebookActions.FacebookAskLives(to);
     }
 
     public void SendLives(List<string> to, bool byRequest = false, Action callBack = null)
@@ -126,7 +125,7 @@ public class MessagesManager : SimpleMonoSingleton<MessagesManager>
         if (to.Count == 0)
             return;
 
-        FacebookActions.FacebookActions.FbRequestCallBack = success =>
+        FacebookActions.FbRequestCallBack = success =>
         {
             if (success)
             {
@@ -138,10 +137,10 @@ public class MessagesManager : SimpleMonoSingleton<MessagesManager>
                 ServerAPI.FbGiftsSend(data, null);
                 if(callBack != null) callBack();
                 if(RanchoBlastAnalyticsController.HasInstance)
-                    RanchoBlastAnalyticsController.Instance.TrackSendLives(to.Count, FacebookActions.FacebookActions.IsFacebookLoggedIn() ? FacebookActions.FacebookActions.FriendsCounts : -1);
+                    RanchoBlastAnalyticsController.Instance.TrackSendLives(to.Count, FacebookActions.IsFacebookLoggedIn() ? FacebookActions.FriendsCounts : -1);
             }
         };
-        FacebookActions.FacebookActions.FacebookSendLives(to);
+        FacebookActions.FacebookSendLives(to);
 
     }
 
@@ -283,7 +282,7 @@ public class MessagesManager : SimpleMonoSingleton<MessagesManager>
         List<string> itemsToRemove = new List<string>();
         foreach (var typedItem in items)
         {
-            var friendInfo = FacebookActions.FacebookActions.GetUserDataById(typedItem.FbId);
+            var friendInfo = FacebookActions.GetUserDataById(typedItem.FbId);
             if (friendInfo == null)
             {
                 itemsToRemove.Add(typedItem.FbId);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using FacebookActions;
 using RanchoBlast;
 using RanchoBlastAnalytics;
 using UnityEngine;
@@ -114,7 +113,7 @@ public class SharingManager : MonoSingleton<SharingManager>
 
     void ShareLinkWithLogin(SocialShareParams shareParam, Action callback)
     {
-        if (FacebookActions.FacebookActions.IsFacebookLoggedIn())
+        if (FacebookActions.IsFacebookLoggedIn())
         {
             if (ResourceManager.GetGeneralSettings().DebugMode2) Debug.Log("ShareLink: " + shareParam.GetFBShareLink());
             FB.ShareLink(
@@ -129,23 +128,23 @@ public class SharingManager : MonoSingleton<SharingManager>
         }
         else
         {
-            FacebookActions.FacebookActions.LoginToFbForPublishWithInternetChecking(hasInet =>
+            FacebookActions.LoginToFbForPublishWithInternetChecking(hasInet =>
             {
                 Debug.Log("[checkInetCallback] res: " + hasInet);
                 if (hasInet)
                 {
-                    FacebookActions.FacebookActions.FbLoginCallBack loginCallback = null;
+                    FacebookActions.FbLoginCallBack loginCallback = null;
                     // The handler removes itself on first call, so it runs once whether or not
                     // login succeeded.
                     loginCallback = x =>
                     {
-                        FacebookActions.FacebookActions.OnFbLogin -= loginCallback;
+                        FacebookActions.OnFbLogin -= loginCallback;
                         if (ResourceManager.GetGeneralSettings().DebugMode2) Debug.Log("[loginCallback] ShareLink: " + shareParam.GetFBShareLink());
                         // The share is postponed one frame after the login event instead of being
                         // called inside it.
                         StartCoroutine(ShareLinkDelayed(shareParam, callback));
                     };
-                    FacebookActions.FacebookActions.OnFbLogin += loginCallback;
+                    FacebookActions.OnFbLogin += loginCallback;
                 }
                 else
                 {
@@ -189,26 +188,26 @@ public class SharingManager : MonoSingleton<SharingManager>
     /// </summary>
     private void PostImage(WWWForm wwwForm, Action callback)
     {
-        if (FacebookActions.FacebookActions.HasPublishPermission())
+        if (FacebookActions.HasPublishPermission())
         {
             FB.API("me/photos", HttpMethod.POST, PostImageCallback, wwwForm);
             EventHelper.SafeCall(callback);
         }
         else
         {
-            FacebookActions.FacebookActions.LoginToFbForPublishWithInternetChecking(hasInet =>
+            FacebookActions.LoginToFbForPublishWithInternetChecking(hasInet =>
             {
                 if (hasInet)
                 {
-                    FacebookActions.FacebookActions.FbLoginCallBack loginCallback = null;
+                    FacebookActions.FbLoginCallBack loginCallback = null;
                     loginCallback = x =>
                     {
-                        FacebookActions.FacebookActions.OnFbLogin -= loginCallback;
-                        if (FacebookActions.FacebookActions.HasPublishPermission())
+                        FacebookActions.OnFbLogin -= loginCallback;
+                        if (FacebookActions.HasPublishPermission())
                             FB.API("me/photos", HttpMethod.POST, PostImageCallback, wwwForm);
                         EventHelper.SafeCall(callback);
                     };
-                    FacebookActions.FacebookActions.OnFbLogin += loginCallback;
+                    FacebookActions.OnFbLogin += loginCallback;
                 }
                 else
                 {

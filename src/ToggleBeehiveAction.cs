@@ -1,6 +1,6 @@
 using UnityEngine;
 using Match3Engine;
-using static Match3Level;
+using Match3Level;
 using Match3Engine.Creator;
 using System;
 

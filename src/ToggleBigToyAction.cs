@@ -2,7 +2,7 @@ using Match3Engine;
 using Match3Engine.Creator;
 using UnityEngine;
 using UnityEngine.Assertions;
-using static Match3Level;
+using Match3Level;
 
 /// <summary>
 /// Toggles a 2x2 big toy of chipType whose origin is the clicked slot and whose cells extend to x+1

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Achievements;
+using static Achievements;
 
 /// <summary>
 /// Achievement popup; SetData has no body, so it shows nothing of the achievement it is given.

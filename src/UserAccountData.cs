@@ -1,6 +1,6 @@
 using System;
 using Facebook.Unity;
-using SocialServices;
+using static SocialServices;
 
 /// <summary>
 /// Holds the player's linked social account ids, so a change of linked account can be detected by
