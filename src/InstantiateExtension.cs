@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// Instantiates a prefab or template as a child of a parent, placed first or last among its
+/// siblings and switched on or off. Called on the object that asks for the copy.
+/// </summary>
+public static class InstantiateExtension
+{
+    public static T InstantiateClone<T>(this Object owner, T prefab, Transform parent = null, Sibling sibling = Sibling.SetAsLastSibling, bool active = true) where T : Object
+    {
+        if (prefab == null)
+            return null;
+        T clone = parent != null ? Object.Instantiate(prefab, parent, false) : Object.Instantiate(prefab);
+        GameObject go = clone as GameObject ?? (clone is Component ? ((Component)(Object)clone).gameObject : null);
+        if (go != null)
+        {
+            if (sibling == Sibling.SetAsFirstSibling)
+                go.transform.SetAsFirstSibling();
+            else
+                go.transform.SetAsLastSibling();
+            go.SetActive(active);
+        }
+        return clone;
+    }
+
+    /// <summary>
+    /// The copy goes beside the template, under the template's own parent.
+    /// </summary>
+    public static T InstantiateClone<T>(this Object owner, T prefab, Sibling sibling, bool active = true) where T : Object
+    {
+        GameObject go = prefab as GameObject ?? (prefab is Component ? ((Component)(Object)prefab).gameObject : null);
+        return InstantiateClone(owner, prefab, go != null ? go.transform.parent : null, sibling, active);
+    }
+}
