@@ -223,24 +223,28 @@ public static class Language
         return !(AssetBundlesLoader.HasInstance && (AssetBundlesLoader.Instance.IsBundlesDisabled() || AssetBundlesLoader.Instance.IsAssetBundleLoaded("fonts")));
     }
 
+    /// <summary>
+    /// By the name of the system language ("Russian", "ChineseTraditional", ...); EN when none
+    /// matches.
+    /// </summary>
     private static LanguageCode FromSystemLanguage(SystemLanguage language)
     {
-        switch (language)
+        switch (language.ToString())
         {
-            case SystemLanguage.Russian: return LanguageCode.RU;
-            case SystemLanguage.ChineseSimplified: return LanguageCode.ZH_CN;
-            case SystemLanguage.ChineseTraditional: return LanguageCode.ZH_TW;
-            case SystemLanguage.Chinese: return LanguageCode.ZH_CN;
-            case SystemLanguage.French: return LanguageCode.FR;
-            case SystemLanguage.German: return LanguageCode.DE;
-            case SystemLanguage.Italian: return LanguageCode.IT;
-            case SystemLanguage.Spanish: return LanguageCode.ES;
-            case SystemLanguage.Indonesian: return LanguageCode.ID;
-            case SystemLanguage.Korean: return LanguageCode.KO;
-            case SystemLanguage.Japanese: return LanguageCode.JA;
-            case SystemLanguage.Turkish: return LanguageCode.TR;
-            case SystemLanguage.Norwegian: return LanguageCode.NO;
-            case SystemLanguage.Portuguese: return LanguageCode.PT_BR;
+            case "Russian": return LanguageCode.RU;
+            case "Chinese":
+            case "ChineseSimplified": return LanguageCode.ZH_CN;
+            case "ChineseTraditional": return LanguageCode.ZH_TW;
+            case "French": return LanguageCode.FR;
+            case "German": return LanguageCode.DE;
+            case "Italian": return LanguageCode.IT;
+            case "Spanish": return LanguageCode.ES;
+            case "Indonesian": return LanguageCode.ID;
+            case "Korean": return LanguageCode.KO;
+            case "Japanese": return LanguageCode.JA;
+            case "Turkish": return LanguageCode.TR;
+            case "Norwegian": return LanguageCode.NO;
+            case "Portuguese": return LanguageCode.PT_BR;
             default: return LanguageCode.EN;
         }
     }
