@@ -53,7 +53,7 @@ namespace DG.Tweening
             switch (animationType)
             {
                 case DOTweenAnimationType.Move:
-                    t = rect != null ? Tw.V3(rect, () => rect.anchoredPosition3D, v => rect.anchoredPosition3D = v, endValueV3, duration) : tr.DOMove(endValueV3, duration);
+                    t = rect != null ? rect.DOAnchorPos(new Vector2(endValueV3.x, endValueV3.y), duration) : tr.DOMove(endValueV3, duration);
                     break;
                 case DOTweenAnimationType.LocalMove:
                     t = tr.DOLocalMove(endValueV3, duration);
