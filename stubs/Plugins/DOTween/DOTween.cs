@@ -1,5 +1,5 @@
 // Stand-in for DOTween's static entry (DG.Tweening.DOTween): To/ToAlpha tweens of any getter/setter,
-// Sequence, and the calls on every tween with a target or id (Kill, Complete, Play, Pause, Restart).
+// Sequence, and the calls on every tween with a target or id (Kill, Complete, Play, Restart).
 using System;
 using UnityEngine;
 using DG.Tweening.Core;
@@ -9,8 +9,6 @@ namespace DG.Tweening
 {
     public static class DOTween
     {
-        public static float timeScale = 1f;
-
         public static void Init() { _ = TweenManager.Instance; }
 
         public static Sequence Sequence() { return TweenManager.Add(new Sequence()); }
@@ -77,19 +75,10 @@ namespace DG.Tweening
             return found.Count;
         }
 
-        public static int Play(object targetOrId) { return Play(targetOrId, null); }
-
         public static int Play(object target, object id)
         {
             var found = TweenManager.Roots(target, id);
             foreach (var t in found) t.DoPlay();
-            return found.Count;
-        }
-
-        public static int Pause(object targetOrId)
-        {
-            var found = TweenManager.Roots(targetOrId, null);
-            foreach (var t in found) t.DoPause();
             return found.Count;
         }
 

@@ -9,9 +9,7 @@ namespace DG.Tweening
 {
     public abstract class Tween
     {
-        public float timeScale = 1f;
-        public object id;
-        public object target;
+        internal object id, target;
 
         internal float duration, delay, elapsedDelay, elapsed;
         internal int loops = 1, completedLoops;
@@ -21,7 +19,7 @@ namespace DG.Tweening
         internal float overshoot = 1.70158f, period;
         internal bool autoKill = true, isIndependentUpdate, isRelative, isFrom;
         internal bool active = true, isPlaying = true, isComplete, startupDone, playedOnce, delayComplete, isSequenced;
-        internal TweenCallback onPlay, onPause, onStart, onUpdate, onStepComplete, onComplete, onKill;
+        internal TweenCallback onPlay, onStart, onUpdate, onStepComplete, onComplete, onKill;
 
         internal float FullDuration { get { return loops < 0 ? float.PositiveInfinity : duration * loops; } }
 
@@ -147,7 +145,6 @@ namespace DG.Tweening
         {
             if (!active || isSequenced || !isPlaying) return;
             isPlaying = false;
-            Call(onPause);
         }
 
         // As DOTween's safe mode: an error in a callback is logged and the tween goes on.

@@ -1,5 +1,5 @@
 // Stand-in for DOTween's TweenExtensions (DG.Tweening): the control calls on a tween (Play, Pause,
-// Restart, Rewind, Complete, Kill) and its state (IsActive, IsPlaying, IsComplete, Duration, Elapsed
+// Restart, Rewind, Complete, Kill) and its state (IsActive, IsPlaying, Duration, Elapsed
 // percentage, WaitForCompletion as a yield instruction). Calls on a killed tween do nothing.
 using UnityEngine;
 using DG.Tweening.Core;
@@ -34,8 +34,6 @@ namespace DG.Tweening
         public static bool IsActive(this Tween t) { return t != null && t.active; }
 
         public static bool IsPlaying(this Tween t) { return t != null && t.active && t.isPlaying; }
-
-        public static bool IsComplete(this Tween t) { return t != null && t.active && t.isComplete; }
 
         public static float Duration(this Tween t, bool includeLoops = true)
         {

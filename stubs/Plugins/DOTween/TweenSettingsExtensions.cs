@@ -13,18 +13,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween
-        {
-            if (t != null) t.overshoot = overshoot;
-            return t.SetEase(ease);
-        }
-
-        public static T SetEase<T>(this T t, Ease ease, float amplitude, float period) where T : Tween
-        {
-            if (t != null) { t.overshoot = amplitude; t.period = period; }
-            return t.SetEase(ease);
-        }
-
         public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween
         {
             if (t != null) { t.easeType = Ease.INTERNAL_Custom; t.easeCurve = animCurve; }
@@ -92,8 +80,6 @@ namespace DG.Tweening
         }
 
         public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPlay = action; return t; }
-
-        public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPause = action; return t; }
 
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }
 

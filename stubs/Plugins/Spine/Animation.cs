@@ -4,13 +4,13 @@ namespace Spine
 {
     public class Animation
     {
-        public Animation(string name, float duration)
+        internal Animation(string name, float duration)
         {
             Name = name;
             Duration = duration;
         }
 
         public string Name { get; private set; }
-        public float Duration { get; set; }
+        public float Duration { get; private set; }
     }
 }

@@ -51,7 +51,7 @@ namespace Spine
             if (delay <= 0)
             {
                 float duration = last.AnimationEnd;
-                delay += last.Loop && duration > 0 ? duration * (1 + (int)(last.trackTime / duration)) : Math.Max(duration, last.trackTime);
+                delay += last.loop && duration > 0 ? duration * (1 + (int)(last.trackTime / duration)) : Math.Max(duration, last.trackTime);
             }
             entry.delay = delay;
             last.next = entry;
@@ -62,7 +62,7 @@ namespace Spine
         {
             var animation = data.FindAnimation(animationName);
             if (animation == null) throw new ArgumentException("Animation not found: " + animationName, "animationName");
-            return new TrackEntry { Animation = animation, TrackIndex = trackIndex, Loop = loop };
+            return new TrackEntry { Animation = animation, loop = loop };
         }
 
         internal void Update(float delta)
@@ -72,7 +72,7 @@ namespace Spine
             {
                 var entry = tracks[i];
                 if (entry == null) continue;
-                float d = delta * entry.TimeScale;
+                float d = delta;
                 if (entry.delay > 0)
                 {
                     entry.delay -= d;
@@ -100,7 +100,7 @@ namespace Spine
         {
             float before = entry.trackTime, duration = entry.AnimationEnd;
             entry.trackTime += d;
-            bool complete = entry.Loop && duration > 0
+            bool complete = entry.loop && duration > 0
                 ? Math.Floor(entry.trackTime / duration) > Math.Floor(before / duration)
                 : before < duration && entry.trackTime >= duration || duration <= 0 && before == 0 && d > 0;
             if (complete) Raise(Complete, entry);

@@ -5,13 +5,10 @@ namespace Spine
     public class TrackEntry
     {
         internal TrackEntry next;
+        internal bool loop;
         internal float delay, trackTime;
 
         public Animation Animation { get; internal set; }
-        public int TrackIndex { get; internal set; }
-        public bool Loop { get; set; }
-        public float TimeScale { get; set; } = 1f;
         public float AnimationEnd { get { return Animation.Duration; } }
-        public float TrackTime { get { return trackTime; } set { trackTime = value; } }
     }
 }

@@ -71,7 +71,7 @@ namespace DG.Tweening.Core
                 if (!t.active || !t.isPlaying || t.isSequenced) continue;
                 var o = t.target as UnityEngine.Object;
                 if (!ReferenceEquals(o, null) && o == null) { t.DoKill(false); continue; }
-                float dt = (t.isIndependentUpdate ? unscaledDeltaTime : deltaTime) * t.timeScale * DOTween.timeScale;
+                float dt = (t.isIndependentUpdate ? unscaledDeltaTime : deltaTime);
                 try
                 {
                     t.Advance(dt);

@@ -27,7 +27,7 @@ namespace Spine.Unity
                 _animationName = value;
                 if (!valid) return;
                 var entry = state.GetCurrent(0);
-                if (entry != null && entry.Animation.Name == value && entry.Loop == loop) return;
+                if (entry != null && entry.Animation.Name == value && entry.loop == loop) return;
                 if (string.IsNullOrEmpty(value)) return;
                 state.SetAnimation(0, value, loop);
             }

@@ -1,7 +1,6 @@
 // Stand-in for spine-unity's SkeletonGraphic (Spine.Unity): the UI skeleton, a MaskableGraphic with a
 // Skeleton (from skeletonDataAsset, with initialSkinName) and an AnimationState that plays
-// startingAnimation from Initialize and moves in Update by Time.deltaTime (unscaled if unscaledTime)
-// times timeScale. OverrideTexture replaces the texture mainTexture reports; nothing is drawn.
+// startingAnimation from Initialize and moves in Update by Time.deltaTime times timeScale. OverrideTexture replaces the texture mainTexture reports; nothing is drawn.
 using UnityEngine;
 
 namespace Spine.Unity
@@ -13,16 +12,12 @@ namespace Spine.Unity
         public string startingAnimation;
         public bool startingLoop;
         public float timeScale = 1f;
-        public bool freeze;
-        public bool unscaledTime;
 
         private Texture overrideTexture;
         private Skeleton skeleton;
         private Spine.AnimationState state;
 
-        public SkeletonDataAsset SkeletonDataAsset { get { return skeletonDataAsset; } }
-        public bool IsValid { get { return skeleton != null; } }
-        public Skeleton Skeleton { get { Initialize(false); return skeleton; } }
+        private bool IsValid { get { return skeleton != null; } }
         public Spine.AnimationState AnimationState { get { Initialize(false); return state; } }
 
         public Texture OverrideTexture
@@ -47,11 +42,11 @@ namespace Spine.Unity
             if (!string.IsNullOrEmpty(startingAnimation)) state.SetAnimation(0, startingAnimation, startingLoop);
         }
 
-        public virtual void Update() { Update(unscaledTime ? Time.unscaledDeltaTime : Time.deltaTime); }
+        public virtual void Update() { Update(Time.deltaTime); }
 
         public virtual void Update(float deltaTime)
         {
-            if (!IsValid || freeze) return;
+            if (!IsValid) return;
             state.Update(deltaTime * timeScale);
         }
     }

@@ -15,7 +15,6 @@ namespace Spine.Unity
         [System.NonSerialized] internal Skeleton skeleton;
 
         public SkeletonDataAsset SkeletonDataAsset { get { return skeletonDataAsset; } }
-        public Skeleton Skeleton { get { Initialize(false); return skeleton; } }
 
         public virtual void Awake() { Initialize(false); }
 
