@@ -1,4 +1,4 @@
-// Part of the DOTween stand-in (DG.Tweening.Core): unclamped interpolation of the tweened value types
+// Stand-in for DOTween's value plug-ins (DG.Tweening.Core): unclamped interpolation of the tweened value types
 // (so eases that overshoot and incremental loops go past the ends), and the makers of the shortcut
 // tweens: a value from a getter to an end through a setter, on a target, or a blendable change by an
 // amount, added to whatever the value is on each step so that several of them combine.

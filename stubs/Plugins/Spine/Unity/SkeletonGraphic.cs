@@ -1,6 +1,7 @@
 // Stand-in for spine-unity's SkeletonGraphic (Spine.Unity): the UI skeleton, a MaskableGraphic with a
 // Skeleton (from skeletonDataAsset, with initialSkinName) and an AnimationState that plays
-// startingAnimation from Initialize and moves in Update by Time.deltaTime times timeScale. OverrideTexture replaces the texture mainTexture reports; nothing is drawn.
+// startingAnimation from Initialize and moves in Update by Time.deltaTime times timeScale.
+// OverrideTexture replaces the texture mainTexture reports; nothing is drawn.
 using UnityEngine;
 
 namespace Spine.Unity
