@@ -74,7 +74,7 @@ namespace DG.Tweening
             {
                 bool zero = zeroPending;
                 zeroPending = false;
-                for (int i = 0; i < items.Count; i++)
+                for (int i = 0; i < items.Count && active; i++)
                 {
                     var item = items[i];
                     if (item.callback != null)
@@ -86,7 +86,7 @@ namespace DG.Tweening
             }
             else
             {
-                for (int i = items.Count - 1; i >= 0; i--)
+                for (int i = items.Count - 1; i >= 0 && active; i--)
                 {
                     var item = items[i];
                     if (item.callback != null)

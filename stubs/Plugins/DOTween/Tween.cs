@@ -68,7 +68,7 @@ namespace DG.Tweening
             else
             {
                 if (toLoop - fromLoop > 1000) fromLoop = toLoop - 1;
-                for (int l = fromLoop; l <= toLoop; l++)
+                for (int l = fromLoop; l <= toLoop && active; l++)
                 {
                     if (l > fromLoop && loopType != LoopType.Yoyo) { RewindContent(); cur = 0; }
                     float target = ContentTime(l, l == toLoop ? Math.Min(duration, to - l * duration) : duration);
@@ -80,7 +80,7 @@ namespace DG.Tweening
             elapsed = to;
             isComplete = to >= full;
             Call(onUpdate);
-            if (isComplete && !wasComplete)
+            if (isComplete && !wasComplete && active)
             {
                 completedLoops = loops;
                 isPlaying = false;
