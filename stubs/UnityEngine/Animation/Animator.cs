@@ -22,6 +22,7 @@ namespace UnityEngine
         public int GetInteger(string name) { return Get<int>(name); }
         public void SetTrigger(string name) { parameters[name] = true; }
 
+        public void Play(string stateName) { }
         public void Update(float deltaTime) { }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
