@@ -6,21 +6,17 @@ namespace UnityEngine.Animations
 {
     public struct AnimationClipPlayable
     {
-        public AnimationClip clip { get; private set; }
-        public static AnimationClipPlayable Create(PlayableGraph graph, AnimationClip clip) { return new AnimationClipPlayable { clip = clip }; }
+        public static AnimationClipPlayable Create(PlayableGraph graph, AnimationClip clip) { return new AnimationClipPlayable(); }
     }
 
     public struct AnimationPlayableOutput
     {
-        public Animator target { get; private set; }
-        public AnimationClipPlayable source { get; private set; }
-
         public static AnimationPlayableOutput Create(PlayableGraph graph, string name, Animator target)
         {
             if (target != null) target.playableGraph = graph;
-            return new AnimationPlayableOutput { target = target };
+            return new AnimationPlayableOutput();
         }
 
-        public void SetSourcePlayable(AnimationClipPlayable playable) { source = playable; }
+        public void SetSourcePlayable(AnimationClipPlayable playable) { }
     }
 }

@@ -7,8 +7,9 @@ namespace UnityEngine
     {
         public struct MinMaxGradient
         {
-            public MinMaxGradient(Color color) { this.color = color; }
-            public Color color { get; set; }
+            [SerializeField] private Color m_Color;
+            public MinMaxGradient(Color color) { m_Color = color; }
+            public Color color { get { return m_Color; } set { m_Color = value; } }
         }
 
         public struct MainModule
@@ -21,16 +22,18 @@ namespace UnityEngine
 
         [SerializeField] private float m_Duration = 5f;
         [SerializeField] private bool m_Loop = true;
-        private MinMaxGradient m_StartColor = new MinMaxGradient(Color.white);
+        [SerializeField] private MinMaxGradient m_StartColor = new MinMaxGradient(Color.white);
+        [SerializeField] private float m_StartLifetime = 5f;
+        [SerializeField] private float m_StartDelay;
         private bool playing;
         private float startTime;
 
         public MainModule main { get { return new MainModule(this); } }
         public float duration { get { return m_Duration; } }
-        public float startLifetime { get; set; } = 5f;
-        public float startDelay { get; set; }
+        public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
+        public float startDelay { get { return m_StartDelay; } set { m_StartDelay = value; } }
 
-        public bool isPlaying { get { return playing && (m_Loop || Time.time - startTime <= startDelay + m_Duration + startLifetime); } }
+        public bool isPlaying { get { return playing && (m_Loop || Time.time - startTime <= m_StartDelay + m_Duration + m_StartLifetime); } }
 
         private ParticleSystem[] Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 

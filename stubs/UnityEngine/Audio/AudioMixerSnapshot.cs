@@ -4,11 +4,12 @@ namespace UnityEngine.Audio
 {
     public class AudioMixerSnapshot : Object
     {
-        public AudioMixer audioMixer { get; set; }
+        [SerializeField] private AudioMixer m_AudioMixer;
+        public AudioMixer audioMixer { get { return m_AudioMixer; } set { m_AudioMixer = value; } }
 
         public void TransitionTo(float timeToReach)
         {
-            if (audioMixer != null) audioMixer.currentSnapshot = this;
+            if (m_AudioMixer != null) m_AudioMixer.currentSnapshot = this;
         }
     }
 }

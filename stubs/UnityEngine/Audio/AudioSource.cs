@@ -4,14 +4,17 @@ namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
-        private float m_Volume = 1f;
+        [SerializeField] private AudioClip m_Clip;
+        [SerializeField] private float m_Volume = 1f;
+        [SerializeField] private bool m_Loop;
+        [SerializeField] private bool m_Mute;
         private bool playing;
         private float startTime;
 
-        public AudioClip clip { get; set; }
+        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public bool loop { get; set; }
-        public bool mute { get; set; }
+        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
+        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
 
         private float Elapsed { get { return Time.unscaledTime - startTime; } }
 

@@ -26,26 +26,17 @@ namespace UnityEngine.EventSystems
                 : a.depth != b.depth ? b.depth.CompareTo(a.depth) : a.distance.CompareTo(b.distance));
         }
 
-        private static PointerEventData NewPointer(GameObject target, Vector2 position)
-        {
-            var data = new PointerEventData(current) { position = position, pressPosition = position, eligibleForClick = true, clickTime = Time.unscaledTime, clickCount = 1 };
-            data.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = position };
-            data.pointerPressRaycast = data.pointerCurrentRaycast;
-            return data;
-        }
-
         /// <summary>Feeds a tap on target at a screen position: enter, down, up, click, exit; the click
         /// reaches the click handler up the parent chain when it is the object pressed. Returns
         /// whether a click handler got it.</summary>
         public static bool Click(GameObject target, Vector2 position = default(Vector2))
         {
-            var data = NewPointer(target, position);
+            var data = new PointerEventData(current) { position = position, pressPosition = position };
             data.pointerEnter = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
             var press = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             var clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             if (press == null) press = clickHandler;
             data.pointerPress = press;
-            data.rawPointerPress = target;
             ExecuteEvents.Execute(press, data, ExecuteEvents.pointerUpHandler);
             bool clicked = press != null && press == clickHandler && ExecuteEvents.Execute(press, data, ExecuteEvents.pointerClickHandler);
             if (data.pointerEnter != null) ExecuteEvents.Execute(data.pointerEnter, data, ExecuteEvents.pointerExitHandler);
@@ -75,12 +66,11 @@ namespace UnityEngine.EventSystems
         /// moves: down, begin drag, drag..., end drag, up (no click, as the pointer dragged).</summary>
         public static void Drag(GameObject target, Vector2 from, Vector2 to, int moves = 1)
         {
-            var data = NewPointer(target, from);
+            var data = new PointerEventData(current) { position = from, pressPosition = from };
             data.pointerEnter = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
             data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(target);
             data.dragging = true;
-            data.eligibleForClick = false;
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.beginDragHandler);
             for (int i = 1; i <= moves; i++)
             {

@@ -8,11 +8,8 @@ namespace UnityEngine.EventSystems
         public float distance;
         public int index;
         public int depth;
-        public int sortingLayer;
         public int sortingOrder;
         public Vector3 worldPosition;
         public Vector2 screenPosition;
-        public bool isValid { get { return module != null && gameObject != null; } }
-        public void Clear() { this = default(RaycastResult); }
     }
 }

@@ -6,11 +6,13 @@ namespace UnityEngine
     {
         internal readonly MaterialProperties properties = new MaterialProperties();
 
-        public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; name = source.name; properties.CopyFrom(source.properties); }
+        [SerializeField] private Shader m_Shader;
 
-        public Shader shader { get; set; }
+        public Material() { }
+        public Material(Shader shader) { m_Shader = shader; }
+        public Material(Material source) { m_Shader = source.m_Shader; name = source.name; properties.CopyFrom(source.properties); }
+
+        public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
         public void SetFloat(string name, float value) { properties.Set(name, value); }

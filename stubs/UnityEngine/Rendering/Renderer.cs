@@ -4,13 +4,16 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        private Material m_Material;
+        [SerializeField] private bool m_Enabled = true;
+        [SerializeField] private int m_SortingOrder;
+        [SerializeField] private string m_SortingLayerName = "Default";
+        [SerializeField] private Material m_Material;
         private bool instanced;
         private readonly MaterialPropertyBlock block = new MaterialPropertyBlock();
 
-        public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
+        public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
 
         public Material sharedMaterial { get { return m_Material; } set { m_Material = value; instanced = false; } }
 

@@ -1,10 +1,8 @@
-// Stand-in for UnityEngine.Rendering.SortingGroup: the sorting of a group of renderers, kept. (src/
-// files import UnityEngine.Rendering.)
+// Stand-in for UnityEngine.Rendering.SortingGroup: the namespace's one component, which src/ files
+// import; nothing calls it, so it holds nothing.
 namespace UnityEngine.Rendering
 {
     public class SortingGroup : Behaviour
     {
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
     }
 }

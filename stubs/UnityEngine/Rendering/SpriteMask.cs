@@ -3,7 +3,10 @@ namespace UnityEngine
 {
     public class SpriteMask : Renderer
     {
-        public Sprite sprite { get; set; }
-        public float alphaCutoff { get; set; } = 0.2f;
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private float m_MaskAlphaCutoff = 0.2f;
+
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public float alphaCutoff { get { return m_MaskAlphaCutoff; } set { m_MaskAlphaCutoff = value; } }
     }
 }

@@ -3,6 +3,7 @@ namespace UnityEngine
 {
     public class TextMesh : Component
     {
-        public string text { get; set; }
+        [SerializeField] private string m_Text;
+        public string text { get { return m_Text; } set { m_Text = value; } }
     }
 }

@@ -14,9 +14,10 @@ namespace UnityEngine.Video
         public event EventHandler loopPointReached;
         public event ErrorEventHandler errorReceived;
 
-        private VideoClip m_Clip;
+        [SerializeField] private VideoClip m_Clip;
+        [SerializeField] private RenderTexture m_TargetTexture;
         public VideoClip clip { get { return m_Clip; } set { m_Clip = value; isPrepared = false; isPlaying = false; time = 0; } }
-        public RenderTexture targetTexture { get; set; }
+        public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
         public bool isPrepared { get; private set; }
         public bool isPlaying { get; private set; }
         public double time { get; set; }
