@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.UI.Graphic: the base of UI graphics. Keeps colour, material and raycast
 // target; SetVerticesDirty calls the registered dirty-vertices callbacks; the mesh is built
 // (OnPopulateMesh, then the object's mesh effects) only when Rebuild is called, and is kept in
-// `mesh`; nothing is drawn.
+// the graphic; nothing is drawn.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -15,8 +15,7 @@ namespace UnityEngine.UI
         [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private bool m_RaycastTarget = true;
-        protected bool verticesDirty = true;
-        protected bool materialDirty = true;
+        private bool verticesDirty = true;
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; SetVerticesDirty(); } }
         public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
@@ -24,24 +23,21 @@ namespace UnityEngine.UI
         public virtual Material material
         {
             get { return m_Material != null ? m_Material : s_DefaultUI ?? (s_DefaultUI = new Material(Shader.Find("UI/Default"))); }
-            set { m_Material = value; SetMaterialDirty(); }
+            set { m_Material = value; }
         }
         public virtual Texture mainTexture { get { return null; } }
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 
-        /// <summary>The mesh built by the last Rebuild (kept for whoever reads it back).</summary>
-        public VertexHelper mesh { get; } = new VertexHelper();
+        // The mesh built by the last Rebuild.
+        internal VertexHelper mesh { get; } = new VertexHelper();
 
-        public virtual void SetAllDirty() { SetLayoutDirty(); SetVerticesDirty(); SetMaterialDirty(); }
-        public virtual void SetLayoutDirty() { }
+        public virtual void SetAllDirty() { SetVerticesDirty(); }
         public virtual void SetVerticesDirty() { verticesDirty = true; if (onDirtyVertices != null) onDirtyVertices(); }
 
         private UnityAction onDirtyVertices;
         public void RegisterDirtyVerticesCallback(UnityAction action) { onDirtyVertices += action; }
         public void UnregisterDirtyVerticesCallback(UnityAction action) { onDirtyVertices -= action; }
-        public virtual void SetMaterialDirty() { materialDirty = true; }
 
         protected override void OnEnable() { base.OnEnable(); SetAllDirty(); }
 
@@ -54,7 +50,7 @@ namespace UnityEngine.UI
                 foreach (var effect in GetComponents<BaseMeshEffect>())
                     if (effect.enabled) effect.ModifyMesh(mesh);
             }
-            verticesDirty = materialDirty = false;
+            verticesDirty = false;
         }
 
         // A quad over the rectangle in the graphic's colour.

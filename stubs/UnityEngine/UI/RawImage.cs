@@ -4,7 +4,7 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         [SerializeField] private Texture m_Texture;
-        public Texture texture { get { return m_Texture; } set { m_Texture = value; SetMaterialDirty(); } }
+        public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
         public override Texture mainTexture { get { return m_Texture; } }
     }
 }
