@@ -33,6 +33,8 @@ namespace UnityEngine.UI
         internal VertexHelper mesh { get; } = new VertexHelper();
 
         public virtual void SetAllDirty() { SetVerticesDirty(); }
+        // Nothing caches a material, so a material change needs no rebuild.
+        public virtual void SetMaterialDirty() { }
         public virtual void SetVerticesDirty() { verticesDirty = true; if (onDirtyVertices != null) onDirtyVertices(); }
 
         private UnityAction onDirtyVertices;
