@@ -13,8 +13,6 @@ namespace UnityEngine
         private AnimationClip current;
         private float endTime;
 
-        public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
-
         private AnimationClip Find(string name)
         {
             foreach (var c in m_Animations) if (c != null && c.name == name) return c;

@@ -41,7 +41,6 @@ namespace UnityEngine
         public void Play(bool withChildren) { foreach (var s in Systems(withChildren)) { s.playing = true; s.startTime = Time.time; } }
         public void Stop() { Stop(true); }
         public void Stop(bool withChildren) { foreach (var s in Systems(withChildren)) s.playing = false; }
-        public void Clear() { Clear(true); }
-        public void Clear(bool withChildren) { }
+        public void Clear() { }
     }
 }

@@ -1,14 +1,7 @@
-// Stand-in for UnityEngine.EventSystems.BaseEventData and AbstractEventData: the data an event
-// carries (its used flag).
+// Stand-in for UnityEngine.EventSystems.BaseEventData: the base of the data an event carries.
 namespace UnityEngine.EventSystems
 {
-    public abstract class AbstractEventData
-    {
-        public virtual bool used { get; private set; }
-        public virtual void Use() { used = true; }
-    }
-
-    public class BaseEventData : AbstractEventData
+    public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
     }

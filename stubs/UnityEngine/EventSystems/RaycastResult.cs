@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.RaycastResult: one hit of a raycaster.
+// Stand-in for UnityEngine.EventSystems.RaycastResult: one hit of a raycaster, with what orders it.
 namespace UnityEngine.EventSystems
 {
     public struct RaycastResult
@@ -6,10 +6,7 @@ namespace UnityEngine.EventSystems
         public GameObject gameObject;
         public BaseRaycaster module;
         public float distance;
-        public int index;
         public int depth;
         public int sortingOrder;
-        public Vector3 worldPosition;
-        public Vector2 screenPosition;
     }
 }

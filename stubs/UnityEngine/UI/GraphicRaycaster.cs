@@ -30,11 +30,7 @@ namespace UnityEngine.UI
                 if (!g.raycastTarget || !g.IsActive() || g.rectTransform == null) continue;
                 if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position, cam)) continue;
                 if (!Passes(g.transform, eventData.position, cam)) continue;
-                resultAppendList.Add(new RaycastResult
-                {
-                    gameObject = g.gameObject, module = this, depth = i, index = resultAppendList.Count,
-                    sortingOrder = c.sortingOrder, screenPosition = eventData.position, worldPosition = g.transform.position,
-                });
+                resultAppendList.Add(new RaycastResult { gameObject = g.gameObject, module = this, depth = i, sortingOrder = c.sortingOrder });
             }
         }
 

@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.UI.ScrollRect: keeps content, viewport, velocity and the normalized
-// position (0..1 per axis), which moves the content over the viewport as Unity does; a change of
-// position invokes onValueChanged. Nothing scrolls by itself.
+// Stand-in for UnityEngine.UI.ScrollRect: keeps content and viewport; the horizontal normalized
+// position (0..1) moves the content over the viewport as Unity does, and a change of position
+// invokes onValueChanged with both axes' positions. Nothing scrolls by itself.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -14,15 +14,9 @@ namespace UnityEngine.UI
 
         [SerializeField] private RectTransform m_Content;
         [SerializeField] private RectTransform m_Viewport;
-        [SerializeField] private bool m_Horizontal = true;
-        [SerializeField] private bool m_Vertical = true;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-        public Vector2 velocity { get; set; }
 
         private RectTransform View { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
 
@@ -47,17 +41,9 @@ namespace UnityEngine.UI
             if (axis == 0) p.x = -value * hidden; else p.y = (1 - value) * hidden;
             if (p == m_Content.anchoredPosition) return;
             m_Content.anchoredPosition = p;
-            onValueChanged.Invoke(normalizedPosition);
+            onValueChanged.Invoke(new Vector2(GetNormalized(0), GetNormalized(1)));
         }
 
         public float horizontalNormalizedPosition { get { return GetNormalized(0); } set { SetNormalized(value, 0); } }
-        public float verticalNormalizedPosition { get { return GetNormalized(1); } set { SetNormalized(value, 1); } }
-        public Vector2 normalizedPosition
-        {
-            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set { SetNormalized(value.x, 0); SetNormalized(value.y, 1); }
-        }
-
-        public void StopMovement() { velocity = Vector2.zero; }
     }
 }

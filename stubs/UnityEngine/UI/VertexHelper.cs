@@ -10,9 +10,6 @@ namespace UnityEngine.UI
         private readonly List<UIVertex> verts = new List<UIVertex>();
         private readonly List<int> indices = new List<int>();
 
-        public int currentVertCount { get { return verts.Count; } }
-        public int currentIndexCount { get { return indices.Count; } }
-
         public void Clear() { verts.Clear(); indices.Clear(); }
 
         public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = verts[i]; }
