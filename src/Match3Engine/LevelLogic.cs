@@ -4,7 +4,7 @@ using System.Linq;
 using DG.Tweening;
 using Match3Engine.Analyzing;
 using UnityEngine;
-using ChipType = Constants.ChipType;
+using ChipType = Match3Engine.Constants.ChipType;
 using PanelCollectingTask = Assets.Scripts.UI.Panels.PanelCollectingTask;
 using Assets.Scripts.UI.Panels;
 using Assets.Scripts.Core;

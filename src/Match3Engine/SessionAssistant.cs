@@ -1,0 +1,349 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Match3Engine
+{
+    /// <summary>
+    /// The session of one level. StartSession sets up the level logic (moves, goals, mini-logics)
+    /// on this object; a move (a tap on a group in SlotForChip) then matches, destroys, lets the
+    /// field fall and refill, and the counters here (animate, matching, gravity of moving chips,
+    /// ...) tell everyone when the field has settled. When a move has settled, the moves-changed
+    /// and completed-move events run once and the goals are checked: the level logic decides win
+    /// or loss.
+    /// </summary>
+    public class SessionAssistant : MonoSingleton<SessionAssistant>
+    {
+        public static int EventCount;
+        public static int coinsSpent;
+        public static GameObject fue;
+        public static readonly List<GameObject> ObjectsToDestroyOnSessionStart = new List<GameObject>();
+
+        public static Action OnSessionStart;
+        public static Action OnNextSessionStart;
+        public static Action OnNextSessionEnd;
+        public static Action OnLogicInitialized;
+        public static Action OnCompletedMove;
+        public static Action OnMovesCountWasChanged;
+        public static Action OnBoosterUsed;
+        public static Action<int> OnLevelWasStartedFirstTime;
+        public static Action<int> TutorWasCompleted;
+
+        /// <summary>
+        /// Seconds without a move before the hint shows.
+        /// </summary>
+        public const float HintDelay = 5f;
+
+        public int animate;
+        public int matching;
+        public int processing;
+        public int transporting;
+        public int timerBomb;
+        public int honey;
+        public int changes;
+        public int CannonBomb;
+        public int CannonShotsCount;
+        public int usedGoldValue;
+        public int IapDepositsOnSessionStart;
+        public int LevelFailsOnStart;
+        public bool showHint = true;
+        public bool IsTutorialTry;
+        public Dictionary<int, bool> impuls = new Dictionary<int, bool>();
+        public List<BoosterType> PurchasedBoosters = new List<BoosterType>();
+
+        private static CollectLevelLogic _logic;
+        private readonly List<Action> _nextMoveActions = new List<Action>();
+        private float _animateUntil;
+        private float _lastHintTime;
+        private int _movementId;
+        private int _lastMoves;
+        private bool _paused;
+        private bool _moveInProgress;
+        private bool _analyticsSent;
+
+        public static SessionAssistant main { get { return Instance; } }
+
+        public static CollectLevelLogic logic
+        {
+            get
+            {
+                if (!_logic && HasInstance)
+                    _logic = Instance.GetComponent<CollectLevelLogic>();
+                return _logic;
+            }
+        }
+
+        public static int MovesCount
+        {
+            get { return logic ? logic.MovesCount : 0; }
+            set
+            {
+                if (logic)
+                    logic.MovesCount = value;
+            }
+        }
+
+        public static bool IsPlaying
+        {
+            get { return HasInstance && logic && logic.IsPlaying && !logic.IsFinished && !Instance._paused; }
+        }
+
+        public static bool IsFueActive { get { return fue != null; } }
+
+        public int UnusedMovesCount { get { return logic && MovesCount != int.MaxValue ? Mathf.Max(0, MovesCount) : 0; } }
+
+        /// <summary>
+        /// Clears what a previous level left: counters, pending actions and the objects marked to
+        /// go when the next session starts.
+        /// </summary>
+        public static void Reset()
+        {
+            EventCount = 0;
+            coinsSpent = 0;
+            foreach (var go in ObjectsToDestroyOnSessionStart)
+                if (go)
+                    Destroy(go);
+            ObjectsToDestroyOnSessionStart.Clear();
+            if (!HasInstance)
+                return;
+            var s = Instance;
+            s.animate = s.matching = s.processing = s.transporting = s.timerBomb = s.honey = 0;
+            s.CannonBomb = s.CannonShotsCount = s.usedGoldValue = 0;
+            s.impuls.Clear();
+            s.PurchasedBoosters.Clear();
+            s._nextMoveActions.Clear();
+            s._paused = false;
+            s._moveInProgress = false;
+            s._analyticsSent = false;
+        }
+
+        public void StartSession()
+        {
+            var fd = FieldAssistant.main.fieldData;
+            if (OnNextSessionStart != null)
+            {
+                OnNextSessionStart();
+                OnNextSessionStart = null;
+            }
+            var l = logic;
+            if (!l)
+                l = _logic = gameObject.AddComponent<CollectLevelLogic>();
+            l.Initialize(fd);
+            _lastMoves = MovesCount;
+            _lastHintTime = Time.time;
+            _paused = false;
+            if (OnLogicInitialized != null)
+                OnLogicInitialized();
+            if (OnSessionStart != null)
+                OnSessionStart();
+            if (OnLevelWasStartedFirstTime != null && logic.FailsCount == 0)
+                OnLevelWasStartedFirstTime(LevelLoadController.CurrentLevel);
+        }
+
+        public void PauseSession()
+        {
+            _paused = true;
+            ControlAssistant.LockInput();
+        }
+
+        public void ContinueSession()
+        {
+            _paused = false;
+            ControlAssistant.UnlockInput();
+            RestartHint();
+        }
+
+        public void EndSession()
+        {
+            _paused = true;
+            TrySendAnalytics();
+            if (OnNextSessionEnd != null)
+            {
+                OnNextSessionEnd();
+                OnNextSessionEnd = null;
+            }
+        }
+
+        public void TrySendAnalytics()
+        {
+            if (_analyticsSent || !logic)
+                return;
+            _analyticsSent = true;
+            if (logic.IsComplete)
+                logic.TrackLevelCompleted();
+            else
+                logic.TrackLevelFailed();
+        }
+
+        public void TrackPurchasedBooster(BoosterType type, int count)
+        {
+            for (int i = 0; i < count; i++)
+                PurchasedBoosters.Add(type);
+        }
+
+        public static void BoosterUsed()
+        {
+            if (OnBoosterUsed != null)
+                OnBoosterUsed();
+        }
+
+        public void SelectBoosterChip(IBoostApplierChip chip)
+        {
+            if (logic)
+                logic.SelectBooster(chip.GetConnectedBooster(), chip);
+        }
+
+        public void AddNextMoveAction(Action action)
+        {
+            _nextMoveActions.Add(action);
+        }
+
+        public void After(float seconds, Action action)
+        {
+            StartCoroutine(AfterRoutine(seconds, action));
+        }
+
+        private IEnumerator AfterRoutine(float seconds, Action action)
+        {
+            yield return new WaitForSeconds(seconds);
+            action();
+        }
+
+        /// <summary>
+        /// Keeps the field counted as animating for the given seconds from now.
+        /// </summary>
+        public static void AnimateForSeconds(float seconds)
+        {
+            if (HasInstance)
+                Instance._animateUntil = Mathf.Max(Instance._animateUntil, Time.time + seconds);
+        }
+
+        public int GetMovementID()
+        {
+            return ++_movementId;
+        }
+
+        public void RestartHint()
+        {
+            _lastHintTime = Time.time;
+        }
+
+        private static bool AnyChipMoving()
+        {
+            return FieldAssistant.main && FieldAssistant.main.allChips.Any(c => c && c.IsMoving);
+        }
+
+        private static bool AnyChipMatching()
+        {
+            return FieldAssistant.main && FieldAssistant.main.allChips.Any(c => c && (c.destroing || (c.ChipBehaviour && c.ChipBehaviour.matching)));
+        }
+
+        private bool Busy()
+        {
+            return animate > 0 || matching > 0 || processing > 0 || transporting > 0 || Time.time < _animateUntil;
+        }
+
+        /// <summary>
+        /// Gravity runs unless the session is paused or chips are being moved by a transporter.
+        /// </summary>
+        public bool CanIGravity()
+        {
+            return !_paused && transporting == 0;
+        }
+
+        /// <summary>
+        /// New chips are made only once every match of the move has ended.
+        /// </summary>
+        public bool CanIGravity2()
+        {
+            return CanIGravity() && matching == 0 && !AnyChipMatching();
+        }
+
+        /// <summary>
+        /// The field is still: nothing animates, matches, moves or waits to be refilled.
+        /// </summary>
+        public bool CanIWait()
+        {
+            if (Busy() || AnyChipMoving() || AnyChipMatching())
+                return false;
+            return FieldAssistant.main == null || !FieldAssistant.main.allSlotGenerators.Any(g => g && !g.slot.GetChip() && !g.slot.GetBlock());
+        }
+
+        public bool CanIMatch()
+        {
+            return IsPlaying && !ControlAssistant.IsInputLocked && CanIWait();
+        }
+
+        public bool CanIBlast()
+        {
+            return CanIMatch();
+        }
+
+        /// <summary>
+        /// A tap may start a move while earlier chips still fall, but not during matches,
+        /// animations or with input locked.
+        /// </summary>
+        public bool CanIBlast2()
+        {
+            return IsPlaying && !ControlAssistant.IsInputLocked && !Busy() && !AnyChipMatching();
+        }
+
+        public bool CanIFinish()
+        {
+            return CanIWait() && timerBomb == 0 && CannonBomb == 0;
+        }
+
+        /// <summary>
+        /// Whether a booster or level event may put something else in this slot's place.
+        /// </summary>
+        public static bool CanReplaceChip(Slot slot, bool simple, bool withoutTransporters, bool withLocked = false)
+        {
+            if (!slot || slot.GetBlock() || slot.GetHoney() || slot.GetBlister() || slot.GetBigToyPart() || slot.GetBeehivePart())
+                return false;
+            if (!withLocked && slot.GetLock())
+                return false;
+            if (withoutTransporters && slot.GetTransporter())
+                return false;
+            var chip = slot.GetChip();
+            if (!chip || chip.destroing || chip.lockReplace || chip.powerup != Chip.PowerupType.Empty)
+                return false;
+            return !simple || Utils.IsStandardTile(chip.id);
+        }
+
+        /// <summary>
+        /// After every frame: when a move has settled, the queued next-move actions run, the
+        /// move events fire and the goals are checked.
+        /// </summary>
+        private void LateUpdate()
+        {
+            if (!logic || !logic.IsPlaying)
+                return;
+            int moves = MovesCount;
+            if (moves != _lastMoves)
+            {
+                _lastMoves = moves;
+                _moveInProgress = true;
+                EventCount++;
+                if (OnMovesCountWasChanged != null)
+                    OnMovesCountWasChanged();
+            }
+            if (!CanIWait())
+                return;
+            if (_moveInProgress)
+            {
+                _moveInProgress = false;
+                var actions = _nextMoveActions.ToList();
+                _nextMoveActions.Clear();
+                foreach (var a in actions)
+                    a();
+                if (OnCompletedMove != null)
+                    OnCompletedMove();
+                logic.CheckComplete();
+            }
+            if (showHint && Time.time - _lastHintTime > HintDelay)
+                _lastHintTime = Time.time;
+        }
+    }
+}
