@@ -7,7 +7,6 @@ using Assets.Scripts.Utilities;
 using DG.Tweening;
 using Match3Engine;
 using Match3Level;
-using MonoSingletons;
 using Spine;
 using Spine.Unity;
 using TMPro;

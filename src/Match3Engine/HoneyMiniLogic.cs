@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Match3Level;
-using MonoSingletons;
 using UnityEngine;
 
 namespace Match3Engine

@@ -1,4 +1,3 @@
-using MonoSingletons;
 using UnityEngine;
 using UnityEngine.UI;
 
