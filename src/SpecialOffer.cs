@@ -1,3 +1,4 @@
+using Assets.Scripts.Core;
 using OfferSegments;
 using System;
 using System.Collections.Generic;

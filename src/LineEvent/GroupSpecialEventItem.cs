@@ -1,3 +1,4 @@
+using Assets.Scripts.Core;
 using Assets.Scripts.Cutscene;
 using Products;
 using System.Collections.Generic;
