@@ -309,7 +309,9 @@ public partial class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
     private IEnumerator Fail(string bundleName)
     {
         _progress[bundleName] = 0f;
-        yield return new WaitForSecondsRealtime(RETRY_DELAY);
+        float retryTime = Time.unscaledTime + RETRY_DELAY;
+        while (Time.unscaledTime < retryTime)
+            yield return null;
         _loading.Remove(bundleName);
         if (OnAssetBundleLoad != null)
             OnAssetBundleLoad(bundleName);
