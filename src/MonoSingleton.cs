@@ -44,7 +44,6 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
             return _instance;
 
         GameObject go = prefab != null ? Instantiate(prefab) : new GameObject(typeof(T).Name);
-        go.name = typeof(T).Name;
         if (dontDestroyOnLoad)
             DontDestroyOnLoad(go);
         T component = go.GetComponent<T>();
