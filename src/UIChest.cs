@@ -100,4 +100,9 @@ public class UIChest : MonoBehaviour
 	{
 		EventHelper.SafeCall(OnClick, this);
 	}
+
+	protected T InstantiateClone<T>(T prefab, Transform parent, Sibling sibling, bool active = true) where T : UnityEngine.Object
+	{
+		return InstantiateExtension.InstantiateClone(this, prefab, parent, sibling, active);
+	}
 }
