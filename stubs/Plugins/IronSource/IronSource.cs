@@ -19,7 +19,7 @@ public class IronSource
     public void showRewardedVideo(string placementName)
     {
         PluginCallLog.Keep("IronSource", "showRewardedVideo", placementName);
-        IronSourceEvents.RaiseShowFailed(new IronSourceError(509, "No ads to show"));
+        IronSourceEvents.RaiseShowFailed(new IronSourceError());
     }
 }
 
@@ -36,10 +36,6 @@ public class IronSourceEvents : MonoBehaviour
 
 public class IronSourceError
 {
-    readonly int code;
-    readonly string description;
-    public IronSourceError(int errorCode, string errorDescription) { code = errorCode; description = errorDescription; }
-    public override string ToString() { return code + " : " + description; }
 }
 
 public class IronSourcePlacement

@@ -22,11 +22,11 @@ namespace SimpleJSON
 
         public virtual JSONNode this[int aIndex] { get { return new JSONLazyCreator(this, null); } set { } }
         public virtual JSONNode this[string aKey] { get { return new JSONLazyCreator(this, aKey); } set { } }
-        public virtual string Value { get { return ""; } set { } }
+        public virtual string Value { get { return ""; } }
         public virtual int Count { get { return 0; } }
         public virtual void Add(string aKey, JSONNode aItem) { }
 
-        // Setting a number or flag on a node replaces its value (JSONData) or creates it (placeholder).
+        // Setting a number on a node replaces its value (JSONData) or creates it (placeholder).
         internal virtual void Set(JSONData aData) { }
 
         public virtual int AsInt
@@ -34,16 +34,8 @@ namespace SimpleJSON
             get { int v; if (int.TryParse(Value, NumberStyles.Integer, Inv, out v)) return v; double d; return double.TryParse(Value, NumberStyles.Float, Inv, out d) ? (int)d : 0; }
             set { Set(new JSONData(value.ToString(Inv), JSONData.Kind.Number)); }
         }
-        public virtual float AsFloat
-        {
-            get { float v; return float.TryParse(Value, NumberStyles.Float, Inv, out v) ? v : 0f; }
-            set { Set(new JSONData(value.ToString("R", Inv), JSONData.Kind.Number)); }
-        }
-        public virtual bool AsBool
-        {
-            get { bool v; return bool.TryParse(Value, out v) ? v : !string.IsNullOrEmpty(Value); }
-            set { Set(new JSONData(value ? "true" : "false", JSONData.Kind.Bool)); }
-        }
+        public virtual float AsFloat { get { float v; return float.TryParse(Value, NumberStyles.Float, Inv, out v) ? v : 0f; } }
+        public virtual bool AsBool { get { bool v; return bool.TryParse(Value, out v) ? v : !string.IsNullOrEmpty(Value); } }
         public virtual JSONArray AsArray { get { return this as JSONArray; } }
         public virtual JSONClass AsObject { get { return this as JSONClass; } }
 
@@ -118,12 +110,9 @@ namespace SimpleJSON
         string value;
 
         public JSONData(string aData) { value = aData; kind = aData == null ? Kind.Null : Kind.String; }
-        public JSONData(int aData) : this(aData.ToString(CultureInfo.InvariantCulture), Kind.Number) { }
-        public JSONData(float aData) : this(aData.ToString("R", CultureInfo.InvariantCulture), Kind.Number) { }
-        public JSONData(bool aData) : this(aData ? "true" : "false", Kind.Bool) { }
         internal JSONData(string aData, Kind aKind) { value = aData; kind = aKind; }
 
-        public override string Value { get { return value; } set { this.value = value; kind = value == null ? Kind.Null : Kind.String; } }
+        public override string Value { get { return value; } }
         internal override void Set(JSONData aData) { value = aData.value; kind = aData.kind; }
 
         internal override void Write(StringBuilder sb)
@@ -143,7 +132,6 @@ namespace SimpleJSON
             get { return aIndex >= 0 && aIndex < list.Count ? list[aIndex] : new JSONLazyCreator(this, null); }
             set { if (aIndex >= 0 && aIndex < list.Count) list[aIndex] = value; else list.Add(value); }
         }
-        public override JSONNode this[string aKey] { get { return new JSONLazyCreator(this, null); } set { list.Add(value); } }
         public override int Count { get { return list.Count; } }
         public override void Add(string aKey, JSONNode aItem) { list.Add(aItem); }
         public void Add(JSONNode aItem) { list.Add(aItem); }
@@ -170,17 +158,11 @@ namespace SimpleJSON
             get { JSONNode n; return dict.TryGetValue(aKey, out n) ? n : new JSONLazyCreator(this, aKey); }
             set { Add(aKey, value); }
         }
-        public override JSONNode this[int aIndex]
-        {
-            get { return aIndex >= 0 && aIndex < order.Count ? dict[order[aIndex]] : new JSONLazyCreator(this, null); }
-            set { if (aIndex >= 0 && aIndex < order.Count) dict[order[aIndex]] = value; else Add(null, value); }
-        }
         public override int Count { get { return dict.Count; } }
 
-        /// <summary>A key already present is replaced in place; a null key gets a fresh unique one.</summary>
+        /// <summary>A key already present is replaced in place.</summary>
         public override void Add(string aKey, JSONNode aItem)
         {
-            if (aKey == null) aKey = System.Guid.NewGuid().ToString();
             if (!dict.ContainsKey(aKey)) order.Add(aKey);
             dict[aKey] = aItem;
         }
@@ -210,17 +192,6 @@ namespace SimpleJSON
 
         void Attach(JSONNode node) { parent.Add(key, node); }
 
-        public override JSONNode this[string aKey]
-        {
-            get { return new JSONLazyCreator(this, aKey); }
-            set { var c = new JSONClass(); c.Add(aKey, value); Attach(c); }
-        }
-        public override JSONNode this[int aIndex]
-        {
-            get { return new JSONLazyCreator(this, null); }
-            set { var a = new JSONArray(); a.Add(value); Attach(a); }
-        }
-        public override string Value { get { return ""; } set { Attach(new JSONData(value)); } }
         public override void Add(string aKey, JSONNode aItem) { var c = new JSONClass(); c.Add(aKey, aItem); Attach(c); }
         internal override void Set(JSONData aData) { Attach(aData); }
         public override JSONArray AsArray { get { var a = new JSONArray(); Attach(a); return a; } }
