@@ -48,15 +48,11 @@ namespace UnityEngine.Networking
             var body = uploadHandler?.data;
             transfer = HttpTransfer.Start(method, url, headers, body, body == null ? null : uploadHandler.contentType ?? "application/octet-stream");
             operation = new UnityWebRequestAsyncOperation(this);
-            Watch();
             return operation;
         }
 
         [Obsolete("Use SendWebRequest.")]
         public UnityWebRequestAsyncOperation Send() => SendWebRequest();
-
-        // Checks each frame so that the operation's completed event fires even when nobody polls.
-        void Watch() => Host.After(0f, () => { if (!isDone && transfer != null) Watch(); });
 
         public bool isDone => Poll();
         public bool isNetworkError { get { Poll(); return finished && transfer.NetworkError != null; } }
