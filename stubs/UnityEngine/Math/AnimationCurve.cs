@@ -47,19 +47,6 @@ namespace UnityEngine
                 + (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * dt * b.inTangent;
         }
 
-        public int AddKey(Keyframe key)
-        {
-            foreach (Keyframe k in Curve)
-                if (k.time == key.time) return -1;
-            Keyframe[] all = new Keyframe[Curve.Length + 1];
-            Curve.CopyTo(all, 0);
-            all[all.Length - 1] = key;
-            keys = all;
-            return Array.IndexOf(m_Curve, key);
-        }
-
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-
         public int MoveKey(int index, Keyframe key)
         {
             Keyframe[] all = keys;
@@ -72,13 +59,6 @@ namespace UnityEngine
         {
             if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
         }
     }
 }
