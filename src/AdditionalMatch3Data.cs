@@ -1,10 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using Assets.Scripts.Cutscene;
-using Rancho;
-using Match3;
 using UnityEngine;
-using Sledge.Utils;
 using Action = System.Action;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RewardSettings;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "AdvertisementRewardSettings", menuName = "Settings/Advertisement reward settings")]

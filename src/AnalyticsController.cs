@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Core;
-using FortuneCity;
 using Match3Engine;
 using Match3Engine.Utils;
 using Facebook.Unity;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Match3Engine;
-using Exceptions;
 using Assets.Scripts.Quests;
 
 public class AnimalAreaController

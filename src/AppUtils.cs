@@ -1,6 +1,5 @@
 using System;
 using System.Text.RegularExpressions;
-using CI.QuickSave;
 using UnityEngine;
 
 public static class AppUtils

@@ -6,7 +6,6 @@ using Assets.Scripts.Quests;
 using Assets.Scripts.Core;
 using System.Xml;
 using System.Linq;
-using Assets.Scripts.UI.Popups;
 
 //Link between quest step and gameobject
 public class Building

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Messages;
 /// <summary>
 /// Skin that activates itself, triggers attached instantiators, then forwards the transition to
 /// each child skin item.

@@ -1,7 +1,5 @@
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Quests;
-using Assets.Scripts.UI.Popups;
-using ScriptableObjects;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,6 +1,3 @@
-using Games.GreeenHouse;
-using Match3;
-using Match3.Configs;
 
 /// <summary>
 /// Fixed after construction: every property has a private setter and is set only in the

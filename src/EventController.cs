@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using GS;
 using GS.Models.Responses;
-using Match3.Scripts.Core;
 using Match3Engine;
 using UnityEngine.SceneManagement;
 

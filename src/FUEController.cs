@@ -1,5 +1,4 @@
 using Assets.Scripts.Core;
-using Assets.Scripts.Game.FUE;
 using System.Collections.Generic;
 using UnityEngine;
 

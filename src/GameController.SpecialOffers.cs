@@ -1,6 +1,5 @@
 using Assets.Scripts.Core;
 using Facebook.Unity;
-using GameModels;
 using GS;
 using System;
 using System.Collections;

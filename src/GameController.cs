@@ -1,14 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Analytics;
 using Assets.Scripts.Core;
-using Assets.Scripts.UI;
 using Assets.Scripts.Quests;
-using Assets.Scripts.Car;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Utilities;
-using Renlera.MessageCenter;
 
 using UnityEngine;
 using UnityEngine.Events;
@@ -16,13 +12,9 @@ using UnityEngine.Events;
 using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
 
-using SharingManager = Assets.Scripts.Utilities.SharingManager;
 using LootboxType = Lootbox.LootboxType;
 using System.Diagnostics;
-using Assets.Scripts.UI.LevelFinishedPopup;
-using Assets.Scripts.UI.BonusWindows;
 using System.Linq;
-using Assets.Scripts.Utilities.Debug;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using Debug = UnityEngine.Debug;
 

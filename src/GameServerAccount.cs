@@ -3,7 +3,6 @@ using System.Diagnostics;
 using GS.Models;
 using GS.Models.Requests;
 using GS.Models.Responses;
-using Tool.Send;
 using UnityEngine;
 
 public class GameServerAccount

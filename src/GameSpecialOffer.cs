@@ -1,5 +1,4 @@
 using Assets.Scripts.Core;
-using RanchoBlast.SpecialOffers;
 
 public class GameSpecialOffer : SpecialOffer
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Common;
 using Assets.Scripts.Core;
 using BackOfficeSDK;
 using DevToDev;

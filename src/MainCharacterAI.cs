@@ -5,12 +5,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using Assets.Scripts.Analytics;
-using Assets.Scripts.BuildingSystem;
-using Assets.Scripts.Common.Pass.PassersData;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Quests;
-using UI;
 using UnityEngine;
 
 public class MainCharacterAI : MonoBehaviour, IActionOwner

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RanchoBlast;
 using RanchoBlastAnalytics;
 using UnityEngine;
 using UnityEngine.Events;

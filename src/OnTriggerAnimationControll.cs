@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using CharacterSystem;
-using RanchoBlast;
 
 /// <summary>
 /// When a Player-tagged collider whose name matches a data entry enters, plays that entry's bool

@@ -5,7 +5,6 @@ using System.Net.Mime;
 using System.Runtime.Serialization;
 using Assets.Scripts.Events;
 using Assets.Scripts.Quests;
-using DataModel;
 using GameDevWare.Serialization;
 using GS.Models.Requests;
 using UnityEngine;

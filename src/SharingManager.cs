@@ -1,13 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using RanchoBlast;
 using RanchoBlastAnalytics;
 using UnityEngine;
 using UnityEngine.Events;
 using Object = UnityEngine.Object;
 
-using Assets.Scripts.Planet3D;
 using Assets.Scripts.Quests;
 using Facebook.Unity;
 using GS;

@@ -7,27 +7,6 @@ using GS.Utility;
 using RanchoBlast.Scripts.Core.OfferSegments.Behaviours;
 using UnityEngine;
 
-public interface ISpecialOffer
-{
-    CurrencyType CurrencyType { get; }
-    RewardsList RewardsList { get; }
-    string AssetName { get; }
-    string Id { get; }
-    string Group { get; }
-    int Percent { get; }
-    int OfferVersion { get; }
-
-    void Use();
-    bool IsSoldOut();
-
-    string GetLocalizedOldPriceText();
-    string GetLocalizedNewPriceText();
-    string GetPercentText();
-
-    bool IsTimedOffer();
-    int GetSecondsLeft();
-}
-
 public abstract class SpecialOffer : ISpecialOffer
 {
     public string Id { get; private set; }

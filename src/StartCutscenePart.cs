@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using Match3Engine;
-using Match3;
 using Match3Level;
 using RanchoBlastAnalytics;
 

@@ -3,7 +3,6 @@ using Sirenix.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Match3.Scripts.Core.Tools;
 
 public abstract class UIBaseProduct : MonoBehaviour
 {

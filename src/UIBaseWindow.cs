@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Match3Engine;
-using TPLib.Extensions;
-using TPUpdatableComponentsSystem;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 
@@ -316,7 +314,7 @@ public abstract class UIBaseWindow : MonoBehaviour
         {
 	        // A UIMatch3FUEWindow is not closed by escape when fueInProgress is set and IsEnded is
 	        // true. When this path returns early, escape subscribers are not notified.
-	        if (FUEController.fueInProgress && FUEController.fueInProgress.IsEnded && this is UIMatch3FUEWindow)
+	        if (Match3Engine.FUEController.fueInProgress && Match3Engine.FUEController.fueInProgress.IsEnded && this is UIMatch3FUEWindow)
 	        {
 		        return;
 	        }

@@ -1,4 +1,3 @@
-using GameCore.Runtime.Model;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

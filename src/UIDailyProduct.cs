@@ -1,7 +1,6 @@
 using System.Collections;
 using DG.Tweening;
 using UnityEngine;
-using Game;
 
 public class UIDailyProduct : UIAnimatedProduct
 {

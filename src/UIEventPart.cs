@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Cutscene;
 using UnityEngine;
 using Match3Engine;
-using Match3;
 using Match3Level;
-using OID;
 
 /// <summary>
 /// Attaches event child windows to host windows, now and whenever a host window is added later.

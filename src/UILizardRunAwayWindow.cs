@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Core;
 using Match3Engine;
 using Match3Engine.Core.EventSystem;
+using EventManager = Match3Engine.Core.EventSystem.EventManager;
 
 /// <summary>
 /// Window offering to pay coins to bring back escaped creatures so the level can go on.

@@ -546,7 +546,7 @@ public class UIMainController : MonoSingleton<UIMainController>
     {
         // An ended FUE step swallows the key here too, so neither the booster reset nor the
         // settings close runs.
-        if (FUEController.fueInProgress && FUEController.fueInProgress.IsEnded)
+        if (Match3Engine.FUEController.fueInProgress && Match3Engine.FUEController.fueInProgress.IsEnded)
             return;
         
         // A selected booster is only deselected. The match3 close happens on a later press.

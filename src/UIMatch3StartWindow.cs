@@ -1,4 +1,3 @@
-using Ixralia.Match2.Assets.Scripts.Managers;
 using Match3Engine;
 using TMPro;
 using UnityEngine;

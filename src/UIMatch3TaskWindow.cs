@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Match3;
 using UnityEngine;
 using TMPro;
 using Match3Engine;

@@ -1,4 +1,3 @@
-using Ixralia.Match2.Assets.Scripts.Managers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,15 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Assets.Scripts.Common.Managers;
 using Match3Engine;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Assets.Scripts.Common.UI;
 using UnityEngine.Events;
-using Ixralia.Match2.UserMailSystem.Models.Rewards;
 
 /// <summary>
 /// Shows the current safe pack, keys collected against the target, current safe rewards, and runs

@@ -7,6 +7,7 @@ using Assets.Scripts.Core;
 using Tournaments.UI;
 using Match3Engine;
 using Match3Engine.Core.EventSystem;
+using EventManager = Match3Engine.Core.EventSystem.EventManager;
 using TMPro;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using HighlightingSystem;
 using PiggyBank;
 using TMPro;
 using UnityEngine;

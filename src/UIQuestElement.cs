@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Analytics;
 using Assets.Scripts.Quests;
 using DG.Tweening;
 using Products;

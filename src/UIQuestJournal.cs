@@ -2,7 +2,6 @@ using System;
 using Assets.Scripts.Core;
 using Assets.Scripts.Quests;
 using RanchoBlastAnalytics;
-using RanchoBlastAnalytics.Events;
 using UnityEngine;
 
 public class UIQuestJournal : MonoBehaviour

@@ -1,13 +1,8 @@
 using Assets.Scripts.Core;
 using Assets.Scripts.Quests;
-using Assets.Scripts.Sound;
-using Assets.Scripts.UI.LockedElementPopup;
-using Assets.Scripts.UI.Social;
-using Assets.Scripts.Utilities.Extensions;
-using Assets.Scripts.Utilities.LocalTweenSet;
+using static Assets.Scripts.Utilities.Extensions;
 using Business;
 using DG.Tweening;
-using Match3;
 using System.Collections;
 using System.Linq;
 using TMPro;

@@ -2,15 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Core;
-using Assets.Scripts.MatchThreeGame;
-using Assets.Scripts.UI.Localization;
 using GameAnalyticsSDK;
 using LogSystem;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
-using HeroEditor.Common;
 using TMPro;
 
 /// <summary>

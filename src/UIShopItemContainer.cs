@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using mygame;
 using TMPro;
 using UnityEngine;
 using Shop;

@@ -4,10 +4,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using Match3Engine;
-using Match3Engine.Math;
 using Assets.Scripts.Core;
 using TMPro;
-using ServerProtocol;
 
 /// <summary>
 /// Time-up dialog: offers extra time and boosters for coins, or ends the level.

@@ -1,6 +1,5 @@
 using System;
 using EventBus;
-using EventBus.Events;
 using Match3Engine;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -153,7 +152,7 @@ public class UITryLevelAgainWindow : UIBaseWindow
     {
         // Ignored unless the window is fully shown, so the escape key cannot quit during open or
         // close transitions.
-        if(CurrentState != WindowStates.Showed) return;
+        if(CurrentState != WindowState.Showed) return;
 
         GameController.Instance.QuitMatch3Level();
         CloseWindow();

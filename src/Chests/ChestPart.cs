@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Quests;
-using EventData;
 using Match3Engine;
 using Products;
 using UnityEngine;

@@ -1,11 +1,7 @@
-using Match3Logic.Interface;
 using Products;
 using System.Collections.Generic;
 using UnityEngine;
 using GS.Models;
-using Authorization;
-using Server;
-using Requests;
 
 namespace Lootbox
 {

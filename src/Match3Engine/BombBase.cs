@@ -5,7 +5,6 @@ using Spine.Unity;
 using UnityEngine;
 using UnityEngine.Serialization;
 using EventBus;
-using EventExtensions;
 
 namespace Match3Engine
 {

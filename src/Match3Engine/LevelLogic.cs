@@ -5,14 +5,12 @@ using DG.Tweening;
 using Match3Engine.Analyzing;
 using UnityEngine;
 using ChipType = Constants.ChipType;
-using PanelCollectingTask = Assets.Scripts.UI.Panels.PanelCollectingTask;
-using Assets.Scripts.UI.Panels;
 using Assets.Scripts.Core;
 using Assets.Scripts.Utilities;
 using EventBus;
 using Match3Engine.Core.EventSystem;
+using EventManager = Match3Engine.Core.EventSystem.EventManager;
 using UnityEngine.Events;
-using Match3Engine.Boosters;
 
 namespace Match3Engine
 {

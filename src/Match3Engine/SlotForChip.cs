@@ -1,10 +1,7 @@
-using Match3Engine.Movers;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Match3Engine.Boosters;
 using System;
-using Match3Engine.Boosters.Core;
 
 namespace Match3Engine
 {

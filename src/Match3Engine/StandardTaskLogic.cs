@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using EventBus;
-using EventBus.Events;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.FUE;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using System.Linq;
-using Assets.Scripts.Match3.Match3Engine.Collections;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Match3.Match3Engine.Collections;
 using Match3Engine;
 using Spine.Unity;
 using UnityEngine;

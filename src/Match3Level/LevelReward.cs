@@ -1,7 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Match3;
-using Sledge.Utils;
 using UnityEngine;
 
 namespace Match3Level

@@ -1,5 +1,4 @@
 using GS.Models;
-using GS.Server;
 using Products;
 
 namespace Products

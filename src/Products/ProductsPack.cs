@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.GameData;
 using Sirenix.OdinInspector;
 using UnityEngine;
 

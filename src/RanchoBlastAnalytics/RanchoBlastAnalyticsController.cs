@@ -10,8 +10,6 @@ using Match3Engine;
 using UnityEngine;
 using System.Linq;
 using Environment = System.Environment;
-using Assets.Scripts.Characters;
-using Assets.Scripts.ScriptedActions;
 using Lootbox;
 
 namespace RanchoBlastAnalytics

@@ -1,4 +1,3 @@
-using mygame;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

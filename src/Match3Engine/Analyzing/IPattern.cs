@@ -1,4 +1,3 @@
-using Match3Logic.Analyzing;
 
 namespace Match3Engine.Analyzing
 {

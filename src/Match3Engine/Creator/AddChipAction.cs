@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Assertions.Must;
-using Constants = Match3Engine.Constants;
 
 namespace Match3Engine.Creator
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Match3Engine;
-using Constants = Match3Engine.Constants;
 
 namespace Match3Engine.Creator
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Constants = Match3Engine.Constants;
 
 namespace Match3Engine.Creator
 {

@@ -1,4 +1,3 @@
-using ModestTree;
 
 namespace Match3Engine.Creator
 {

@@ -1,4 +1,3 @@
-using Constants = Match3Engine.Constants;
 
 namespace Match3Engine.Creator
 {

@@ -1,4 +1,3 @@
-using Match3Engine.OverlapWindows;
 using UnityEngine;
 
 namespace Match3Engine.Creator

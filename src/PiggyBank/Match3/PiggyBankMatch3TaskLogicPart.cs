@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Match3;
 using Match3Level;
 using UnityEngine;
 using UnityEngine.Events;

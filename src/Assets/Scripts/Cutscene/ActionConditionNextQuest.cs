@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using Assets.Scripts.Quests;
-using Assets.Scripts.Utils;
 using DG.Tweening;
 using UnityEngine;
 using Assets.Scripts.Cutscene;

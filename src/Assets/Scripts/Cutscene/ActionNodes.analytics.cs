@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Match3;
 using UnityEngine;
 
 namespace Assets.Scripts.Cutscene

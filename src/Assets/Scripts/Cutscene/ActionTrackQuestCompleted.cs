@@ -1,5 +1,4 @@
 using Assets.Scripts.Quests;
-using Assets.Scripts.Utils;
 using DG.Tweening;
 using UnityEngine;
 using CharacterSystem;

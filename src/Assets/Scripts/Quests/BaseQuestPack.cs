@@ -4,20 +4,12 @@ using Facebook.Unity;
 using System.Xml;
 using System.Collections.Generic;
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.Planet3D;
 using DG.Tweening;
-using FacebookActions;
-using GoalAction;
-using Rancho;
-using Rancho.Match3;
-using RanchoBlast;
 using RanchoBlastAnalytics;
 using UnityEngine;
 using UnityEngine.Events;
-using Match3;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Quests;
 
 namespace Assets.Scripts.Quests
 {
