@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.Core;
 using Match3Engine;
-using Match3Engine.Utils;
 using Facebook.Unity;
 using SimpleJSON;
 using UnityEngine;

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 
 using LogSystem;
+using LogType = UnityEngine.LogType;
 
 
 public class Entry : MonoBehaviour

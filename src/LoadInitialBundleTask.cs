@@ -1,4 +1,3 @@
-using Settings;
 
 //Таск загружает бандл, если он ещё не загружен или загружена другая версия
 public class LoadInitialBundleTask : BaseBundleAssetTask

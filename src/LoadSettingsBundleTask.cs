@@ -1,4 +1,3 @@
-using Settings;
 
 public class LoadSettingsBundleTask : LoadInitialBundleTask
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 
-using Purchasing;
 
 /// <summary>
 /// Test store: every purchase succeeds at once without contacting a store.
@@ -21,7 +20,7 @@ public class MockPaymentSystem : MobileStorePaymentSystem
         // Reports the purchase with the price and currency from the product metadata and an empty
         // receipt, then calls back with Authorized.
         MonoSingleton<IapController>.Instance.OnProductPurchased(iapProduct, tmpMetaData, string.Empty, true);
-        EventHelper.SafeCall<IAPProduct, Purchasing.TXN_RESULT>(callback, iapProduct, Purchasing.TXN_RESULT.Authorized);
+        EventHelper.SafeCall<IAPProduct, TXN_RESULT>(callback, iapProduct, TXN_RESULT.Authorized);
     }
 
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Mime;
 using System.Runtime.Serialization;
-using Assets.Scripts.Events;
 using Assets.Scripts.Quests;
 using GameDevWare.Serialization;
 using GS.Models.Requests;

@@ -6,10 +6,9 @@ using Assets.Scripts.Utilities;
 using GS;
 using GS.Models.Responses;
 using I2.Loc;
-using Rancho.FacebookUtils;
-using Stores;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Debug = UnityEngine.Debug;
 using RanchoBlastAnalytics;
 
 /// <summary>

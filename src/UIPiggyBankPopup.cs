@@ -130,7 +130,7 @@ public class UIPiggyBankPopup : UISpecialEventPopup
 
         // The price label is written only when a product exists; otherwise it keeps its previous
         // text.
-        Purchasing.IAPProduct product = m_PiggyBankPart.IapProduct;
+        IAPProduct product = m_PiggyBankPart.IapProduct;
 
         if (iapProductInfo && product != null)
         {
@@ -267,7 +267,7 @@ public class UIPiggyBankPopup : UISpecialEventPopup
                 {
                     // Cleared on any result, so a failed or cancelled purchase allows another try.
                     buyButtonPressed = false;
-                    if (result == Purchasing.TXN_RESULT.Authorized)
+                    if (result == TXN_RESULT.Authorized)
                     {
                         // Order matters: the coin flight starts first, then the item is rebound
                         // and the UI refreshed, then analytics is sent using the saved balance.

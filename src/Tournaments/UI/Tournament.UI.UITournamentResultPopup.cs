@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.UI.Common;
 using TMPro;
 using DG.Tweening;
 using UnityEngine;
