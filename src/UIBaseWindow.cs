@@ -23,7 +23,10 @@ public abstract class UIBaseWindow : MonoBehaviour
         Open,
         Closed,
         CloseAnimation,
-        OpenAnimation
+        OpenAnimation,
+        // Older names of Open that some windows and UIMainController still use.
+        Showed = Open,
+        Active = Open
     }
 
     /// <summary>
