@@ -4,7 +4,6 @@ using Assets.Scripts.Core;
 using Assets.Scripts.Quests;
 using BackOfficeSDK;
 using DevToDev;
-using DevToDev.Analytics;
 using DG.Tweening;
 using Match3Engine;
 using UnityEngine;
