@@ -7,7 +7,6 @@ using UnityEngine;
 using Match3Level;
 using Match3Engine;
 using Match3Engine.Creator;
-using RanchoBlast.Scripts.Core;
 using RanchoBlastAnalytics;
 using UnityEngine.Assertions;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using DG.DemiLib;
 using System;
-using IAP;
 using Assets.Scripts.Core;
 
 namespace PiggyBank
