@@ -12,6 +12,7 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture { get; set; }
+        public RenderTexture activeTexture => targetTexture;
         public int pixelWidth => (int)(rect.width * Screen.width);
         public int pixelHeight => (int)(rect.height * Screen.height);
         public float aspect => pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight;
