@@ -21,6 +21,9 @@
 //                           "anchorMax": {...}, "pivot": {...}, "sizeDelta": {...}, "anchoredPosition": {...} },
 //            "components": [ { "$type": "UIWindow", "enabled": true, "title": { "$ref": 1 } } ] },
 //          { "name": "Title", "parent": 0, "components": [ { "$type": "TextMeshProUGUI" } ] } ] }
+//    A component's keys are its serialized fields as for a ScriptableObject; the engine's own
+//    components (Image, CanvasGroup, SpriteRenderer, ...) take their field names (m_Color,
+//    m_Sprite, ...) or the names of their auto-properties (alpha, sprite, ...).
 //    Objects in list order, the first is the root; "parent" is an earlier object's index. A
 //    reference inside the prefab: { "$ref": <index> }, which gives that GameObject, its Transform,
 //    or its first component of the field's type. A prefab asset never runs messages; Instantiate

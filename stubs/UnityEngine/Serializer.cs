@@ -1,5 +1,6 @@
 // Part of the engine stand-in (no Unity type): Unity's serialization rules for fields (public or
-// [SerializeField], not static/readonly/[NonSerialized], of a serializable type), used by
+// [SerializeField], not static/readonly/[NonSerialized], of a serializable type; the engine's own
+// types keep all their fields, an auto-property's named after the property), used by
 // Instantiate (copying fields with references remapped), JsonUtility and AssetFiles.
 using System;
 using System.Collections;
@@ -31,11 +32,14 @@ namespace UnityEngine
             var list = new List<FieldInfo>();
             for (var t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
                 list.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f =>
-                    !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.Name.Contains("<") &&
-                    (f.IsPublic || EngineValue(type) || f.IsDefined(typeof(SerializeField), true)) &&
+                    !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) &&
+                    (t.Assembly == typeof(Object).Assembly || (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.Name.Contains("<")) &&
                     Serializable(f.FieldType)));
             return fieldCache[type] = list.ToArray();
         }
+
+        // The key of a field in JSON: its name, or for an engine type's auto-property the property's name.
+        internal static string JsonName(FieldInfo f) => f.Name.StartsWith("<") ? f.Name.Substring(1, f.Name.IndexOf('>') - 1) : f.Name;
 
         internal static Type Element(Type t) => t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
 
@@ -81,7 +85,7 @@ namespace UnityEngine
         internal static JObject ToJson(object obj)
         {
             var j = new JObject();
-            foreach (var f in Fields(obj.GetType())) j[f.Name] = WriteValue(f.GetValue(obj), 0);
+            foreach (var f in Fields(obj.GetType())) j[JsonName(f)] = WriteValue(f.GetValue(obj), 0);
             return j;
         }
 
@@ -101,7 +105,7 @@ namespace UnityEngine
         static JObject ToJsonDepth(object v, int depth)
         {
             var j = new JObject();
-            foreach (var f in Fields(v.GetType())) j[f.Name] = WriteValue(f.GetValue(v), depth);
+            foreach (var f in Fields(v.GetType())) j[JsonName(f)] = WriteValue(f.GetValue(v), depth);
             return j;
         }
 
@@ -111,7 +115,7 @@ namespace UnityEngine
         {
             foreach (var f in Fields(target.GetType()))
             {
-                var tok = j[f.Name];
+                var tok = j[JsonName(f)];
                 if (tok == null) foreach (Serialization.FormerlySerializedAsAttribute a in f.GetCustomAttributes(typeof(Serialization.FormerlySerializedAsAttribute), false)) tok ??= j[a.oldName];
                 if (tok != null) f.SetValue(target, ReadValue(tok, f.FieldType, f.GetValue(target), resolve));
             }
