@@ -169,7 +169,7 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
-        /// <summary>Destroys every object and clears Time, PlayerPrefs in memory (the file stays), Input and the quit flag.</summary>
+        /// <summary>Destroys every object and clears Time, PlayerPrefs in memory (the file stays), Input, the log filter and the quit flag.</summary>
         public static void Reset()
         {
             foreach (var go in GameObject.sceneObjects.Where(g => g.transform.parent == null).ToList()) go.DestroyNow();
@@ -180,6 +180,8 @@ namespace UnityEngine
             AssetFiles.cache.Clear();
             Time.Clear();
             Input.Clear();
+            Debug.unityLogger.logEnabled = true;
+            Debug.unityLogger.filterLogType = LogType.Log;
             PlayerPrefs.Forget();
             SceneManagement.SceneManager.Clear();
             QuitRequested = false;
