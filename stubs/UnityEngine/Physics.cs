@@ -4,10 +4,8 @@ namespace UnityEngine
 {
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-        public Collider collider { get; set; }
-        public Transform transform => collider?.transform;
-        public float distance { get; set; }
+        public Vector3 point { get; }
+        public Collider collider { get; }
     }
 
     public static class Physics
@@ -27,11 +25,7 @@ namespace UnityEngine
         public Vector3 size { get; set; } = new Vector3(1, 1, 1);
     }
 
-    public class Collider2D : Behaviour
-    {
-        public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
-    }
+    public class Collider2D : Behaviour { }
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = new Vector2(1, 1);
