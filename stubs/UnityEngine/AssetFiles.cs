@@ -24,6 +24,7 @@
 //    A component's keys are its serialized fields as for a ScriptableObject; the engine's own
 //    components (Image, CanvasGroup, SpriteRenderer, ...) take their field names (m_Color,
 //    m_Sprite, ...) or the names of their auto-properties (alpha, sprite, ...).
+//    Components that a listed one requires ([RequireComponent]) are added when not listed.
 //    Objects in list order, the first is the root; "parent" is an earlier object's index. A
 //    reference inside the prefab: { "$ref": <index> }, which gives that GameObject, its Transform,
 //    or its first component of the field's type. A prefab asset never runs messages; Instantiate
@@ -152,6 +153,10 @@ namespace UnityEngine
                     go.components.Add(comp);
                     fills.Add((c, comp));
                 }
+                foreach (var comp in go.components.ToArray())
+                    foreach (RequireComponent rc in comp.GetType().GetCustomAttributes(typeof(RequireComponent), true))
+                        foreach (var need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                            if (need != null && go.GetComponent(need) == null) go.AddComponent(need);
                 objects.Add(go);
             }
             foreach (var (j, comp) in fills) Serializer.FromJson(j, comp, (tok, ft) => Resolve(folder, tok, ft, objects));
