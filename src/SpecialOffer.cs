@@ -1,3 +1,4 @@
+using Assets.Scripts.Core;
 using OfferSegments;
 using System;
 using System.Collections.Generic;
@@ -6,27 +7,6 @@ using GS.Models.Responses;
 using GS.Utility;
 using RanchoBlast.Scripts.Core.OfferSegments.Behaviours;
 using UnityEngine;
-
-public interface ISpecialOffer
-{
-    CurrencyType CurrencyType { get; }
-    RewardsList RewardsList { get; }
-    string AssetName { get; }
-    string Id { get; }
-    string Group { get; }
-    int Percent { get; }
-    int OfferVersion { get; }
-
-    void Use();
-    bool IsSoldOut();
-
-    string GetLocalizedOldPriceText();
-    string GetLocalizedNewPriceText();
-    string GetPercentText();
-
-    bool IsTimedOffer();
-    int GetSecondsLeft();
-}
 
 public abstract class SpecialOffer : ISpecialOffer
 {
