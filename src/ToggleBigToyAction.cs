@@ -10,7 +10,7 @@ using Match3Level;
 /// </summary>
 public class ToggleBigToyAction : BaseCreatorAction
 {
-    public Constants.ChipType chipType;
+    public Match3Engine.Constants.ChipType chipType;
     public override void DoAction(CreatorSlot slot)
     {
         if (slot.Slot.GetBigToyPart() == null)

@@ -17,7 +17,7 @@ public class TweenSet : ScriptableObject
         public Graphic Graphic;
     }
 
-    public float duration = 0.5f;
+    public float Duration = 0.5f;
     public float delay;
     public Ease ease = Ease.OutQuad;
     public float punchScale;
@@ -28,15 +28,15 @@ public class TweenSet : ScriptableObject
         if (delay > 0)
             seq.AppendInterval(delay);
         if (args != null && args.TargetPos.HasValue)
-            seq.Append(target.DOMove(args.TargetPos.Value, duration).SetEase(ease));
+            seq.Append(target.DOMove(args.TargetPos.Value, Duration).SetEase(ease));
         else
-            seq.AppendInterval(duration);
+            seq.AppendInterval(Duration);
         if (punchScale != 0)
-            seq.Join(target.DOScale(target.localScale * (1 + punchScale), duration * 0.5f).SetLoops(2, LoopType.Yoyo));
+            seq.Join(target.DOScale(target.localScale * (1 + punchScale), Duration * 0.5f).SetLoops(2, LoopType.Yoyo));
         if (args != null && args.SpriteRenderer)
-            seq.Join(args.SpriteRenderer.DOFade(1f, duration));
+            seq.Join(args.SpriteRenderer.DOFade(1f, Duration));
         if (args != null && args.Graphic)
-            seq.Join(args.Graphic.DOFade(1f, duration));
+            seq.Join(args.Graphic.DOFade(1f, Duration));
         return seq;
     }
 }

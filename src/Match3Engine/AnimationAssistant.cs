@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Utilities.LocalTweenSet;
 using DG.Tweening;
 using UnityEngine;
 
@@ -17,11 +16,11 @@ namespace Match3Engine
         {
             public float TimeOffsetForTaskEffect = 0.1f;
             public float TargetTaskBounceDuration = 0.3f;
-            public AnimationCurve TargetTaskBounceScaleX = AnimationCurve.Linear(0, 0, 1, 0);
-            public AnimationCurve TargetTaskBounceScaleY = AnimationCurve.Linear(0, 0, 1, 0);
-            public AnimationCurve TargetTaskBounceRotation = AnimationCurve.Linear(0, 0, 1, 0);
-            public AnimationCurve TargetTaskBounceMoveX = AnimationCurve.Linear(0, 0, 1, 0);
-            public AnimationCurve TargetTaskBounceMoveY = AnimationCurve.Linear(0, 0, 1, 0);
+            public AnimationCurve TargetTaskBounceScaleX = new AnimationCurve();
+            public AnimationCurve TargetTaskBounceScaleY = new AnimationCurve();
+            public AnimationCurve TargetTaskBounceRotation = new AnimationCurve();
+            public AnimationCurve TargetTaskBounceMoveX = new AnimationCurve();
+            public AnimationCurve TargetTaskBounceMoveY = new AnimationCurve();
         }
 
         public static AnimationAssistant main;

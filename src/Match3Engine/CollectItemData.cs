@@ -12,9 +12,9 @@ namespace Match3Engine
         public Transform item;
         public Chip chip;
         public string prefabName;
-        public Vector3 bornPos;
+        public Vector3? bornPos;
         public Vector3 punchDir;
-        public Vector3 startScale = Vector3.one;
+        public Vector3? startScale;
         public float upScale = 1f;
         public bool canFlyChip = true;
         public bool copyItemLocalScale = true;

@@ -31,7 +31,20 @@ namespace Match3Engine
         public GameObject GetItem(string key, Vector3 position, Quaternion rotation)
         {
             var prefab = Resources.Load<GameObject>(ItemsPath + key);
-            var go = prefab ? Instantiate(prefab, position, rotation) : new GameObject(key);
+            GameObject go;
+            if (prefab)
+            {
+                go = Instantiate(prefab, position, rotation);
+            }
+            else
+            {
+                // Without art the item is a bare object; a puzzle component named like the item
+                // (Lock, Wall, Portal, ...) is added so the field still works.
+                go = new GameObject(key);
+                var type = System.Type.GetType("Match3Engine." + key);
+                if (type != null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+                    go.AddComponent(type);
+            }
             go.name = key;
             go.transform.position = position;
             go.transform.rotation = rotation;

@@ -36,7 +36,10 @@ namespace Match3Engine
         }
 
         public static void LockInput() { _inputLocks++; }
-        public static void UnlockInput() { _inputLocks = Mathf.Max(0, _inputLocks - 1); }
+        /// <summary>
+        /// Takes back one lock; force takes back every lock at once.
+        /// </summary>
+        public static void UnlockInput(bool force = false) { _inputLocks = force ? 0 : Mathf.Max(0, _inputLocks - 1); }
         public static void LockSwap() { _swapLocks++; }
         public static void UnlockSwap() { _swapLocks = Mathf.Max(0, _swapLocks - 1); }
 

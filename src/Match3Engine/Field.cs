@@ -52,6 +52,7 @@ namespace Match3Engine
         public int GetChip(int x, int y) { return Inside(x, y) ? chips[x, y] : -1; }
         public bool GetWater(int x, int y) { return Inside(x, y) && water[x, y]; }
         public bool GetHoney(int x, int y) { return Inside(x, y) && honey[x, y] > 0; }
+        public int GetTransporters(int x, int y) { return Inside(x, y) ? transporters[x, y] : 0; }
 
         public void ClearField(int x, int y)
         {

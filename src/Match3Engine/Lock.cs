@@ -13,6 +13,7 @@ namespace Match3Engine
 
         public Slot slot;
         public int power = 1;
+        public int MaxPower = 4;
         protected int eventCountBorn = -1;
 
         public virtual void Initialize()
@@ -26,6 +27,11 @@ namespace Match3Engine
                 chip.lockGravity = true;
                 chip.lockReplace = true;
             }
+        }
+
+        public void SetLockPower(int newPower)
+        {
+            power = Mathf.Clamp(newPower, 0, MaxPower);
         }
 
         public void ProcessHoneyDestroy()

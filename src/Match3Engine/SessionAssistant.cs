@@ -62,6 +62,7 @@ namespace Match3Engine
         private bool _paused;
         private bool _moveInProgress;
         private bool _analyticsSent;
+        private bool _hintAllowed = true;
 
         public static SessionAssistant main { get { return Instance; } }
 
@@ -89,6 +90,8 @@ namespace Match3Engine
         {
             get { return HasInstance && logic && logic.IsPlaying && !logic.IsFinished && !Instance._paused; }
         }
+
+        public bool isPlaying { get { return IsPlaying; } }
 
         public static bool IsFueActive { get { return fue != null; } }
 
@@ -225,9 +228,14 @@ namespace Match3Engine
             return ++_movementId;
         }
 
-        public void RestartHint()
+        /// <summary>
+        /// Starts the wait for the hint again; with showHintAfter false, hints stay off until the
+        /// next restart that allows them.
+        /// </summary>
+        public void RestartHint(bool showHintAfter = true)
         {
             _lastHintTime = Time.time;
+            _hintAllowed = showHintAfter;
         }
 
         private static bool AnyChipMoving()
@@ -342,7 +350,7 @@ namespace Match3Engine
                     OnCompletedMove();
                 logic.CheckComplete();
             }
-            if (showHint && Time.time - _lastHintTime > HintDelay)
+            if (showHint && _hintAllowed && Time.time - _lastHintTime > HintDelay)
                 _lastHintTime = Time.time;
         }
     }

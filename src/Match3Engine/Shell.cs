@@ -11,6 +11,7 @@ namespace Match3Engine
     public class Shell : MonoBehaviour
     {
         public int power = 1;
+        public int MaxPower = 3;
         public bool blocker = true;
         public Sprite[] sprites = new Sprite[0];
         public string CrushSoundName = "IceCrush";

@@ -172,6 +172,31 @@ namespace Match3Engine
         }
 
         /// <summary>
+        /// The bombs joined to this cell's bomb through straight neighbours, this one included;
+        /// null when it stands alone.
+        /// </summary>
+        public List<Slot> FindWayForPowerup(Chip.PowerupType powerup)
+        {
+            var chip = GetChip();
+            if (!chip || chip.powerup != powerup)
+                return null;
+            var way = new List<Slot> { this };
+            for (int i = 0; i < way.Count; i++)
+            {
+                foreach (var side in Utils.straightSides)
+                {
+                    var n = way[i].GetNearSlot(side);
+                    if (!n || way.Contains(n) || way[i].WallTo(n.x, n.y))
+                        continue;
+                    var c = n.GetChip();
+                    if (c && !c.destroing && c.powerup == powerup && !n.GetLock() && !n.GetBlister())
+                        way.Add(n);
+                }
+            }
+            return way.Count >= 2 ? way : null;
+        }
+
+        /// <summary>
         /// A match in this cell: a lock or blister takes it and the chip stays; else the chip's
         /// shell or the chip itself does. With checkNear, what lies beside the cell hears of it.
         /// </summary>
