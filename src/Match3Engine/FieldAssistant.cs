@@ -1975,7 +1975,7 @@ namespace Match3Engine
             {
                 // Line bombs on the left half or lower half are flipped. With width 9, columns 0
                 // to 3 count as the left half, because 9 / 2 is 4 in integer math.
-                bool lineFlip = (x < width / 2 && bombLine.lineDirection == Match3Engine.BombLine.Directions.Horizontal) ||
+                bool lineFlip = (x < width / 2 && bombLine.lineDirection == Match3Engine.BombLine.Directions.Horisontal) ||
                     (y < height / 2 && bombLine.lineDirection == Match3Engine.BombLine.Directions.Vertical);
 
                 if (bombBase is BombLine)

@@ -9,6 +9,10 @@ namespace Match3Engine
 		Area,
 		Safe,
 		Event,
-		Additional
+		Additional,
+		// The main levels, as other callers name them.
+		Main = Default,
+		General = Default,
+		Classic = Default
 	}
 }

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Match3Engine.Creator
+{
+    /// <summary>
+    /// The level creator's field: the play field plus what the editor keeps while a level is
+    /// drawn (changed flag, gnomes, big pieces, portal keys and transporter lines). currentLevel
+    /// is the level opened in the creator, -1 when none.
+    /// </summary>
+    public class CreatorFieldAssistant : FieldAssistant
+    {
+        /// <summary>
+        /// A cell of a transporter line drawn in the creator: the line id (0 for none), the step
+        /// along the line, the cell, and whether it is an end of the line.
+        /// </summary>
+        public struct TransportLine
+        {
+            public int id;
+            public int step;
+            public Slot slot;
+            public bool isEnd;
+
+            public TransportLine(int id, int step, Slot slot, bool isEnd)
+            {
+                this.id = id;
+                this.step = step;
+                this.slot = slot;
+                this.isEnd = isEnd;
+            }
+        }
+
+        public static new CreatorFieldAssistant main;
+        public static int currentLevel = -1;
+        public static string currentAbGroup = "";
+
+        public bool Ischanged;
+        public int portalsKey;
+        public List<Gnome> allGnomes = new List<Gnome>();
+        public List<Match3Level.Beehive> allBeehives = new List<Match3Level.Beehive>();
+        public List<Match3Level.BigToy> allBigToys = new List<Match3Level.BigToy>();
+        public TransportLine[,] transporterLines;
+
+        /// <summary>
+        /// The creator places a timer bomb first and sets its move count afterwards.
+        /// </summary>
+        public Chip GetNewTimerBomb(int x, int y, Vector3 position, Constants.ChipType chipType)
+        {
+            return GetNewTimerBomb(x, y, position, chipType, 0);
+        }
+
+        protected override void Awake()
+        {
+            base.Awake();
+            main = this;
+        }
+    }
+}
