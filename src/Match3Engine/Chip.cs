@@ -84,7 +84,10 @@ namespace Match3Engine
         /// <summary>
         /// True while the chip has not yet reached its slot.
         /// </summary>
-        public bool IsMoving { get; private set; }
+        public bool IsMoving
+        {
+            get { return parentSlot && !swappingAnim && (Vector2)transform.position != (Vector2)parentSlot.transform.position; }
+        }
 
         private void Awake()
         {
@@ -110,20 +113,33 @@ namespace Match3Engine
 
         private void Update()
         {
-            IsMoving = false;
-            if (!parentSlot || swappingAnim)
+            if (!IsMoving)
                 return;
             var target = parentSlot.transform.position;
             var pos = transform.position;
-            if ((Vector2)pos == (Vector2)target)
-                return;
-            IsMoving = true;
             transform.position = Vector3.MoveTowards(pos, new Vector3(target.x, target.y, pos.z), FallSpeed * Time.deltaTime);
         }
 
         public Chip GetChip()
         {
             return this;
+        }
+
+        /// <summary>
+        /// A pooled chip comes back to the field as new: not going, not matched, in no slot, and
+        /// with no locks (its behaviour sets its own again after this).
+        /// </summary>
+        public void ResetState()
+        {
+            lockMatch = lockSwap = lockGravity = lockReplace = lockDestroy = false;
+            destroing = false;
+            matching = false;
+            powerupCombo = false;
+            collapseToPowerup = false;
+            isCollapsedIntoBooster = false;
+            LastNearMatchChip = null;
+            shell = null;
+            parentSlot = null;
         }
 
         public void ResetChipTransform()

@@ -25,6 +25,9 @@ namespace Match3Engine
 
         public virtual void OnPoolExit()
         {
+            var chip = GetChip();
+            if (chip)
+                chip.ResetState();
         }
 
         public void Spawn(Transform parent, Vector3 position)

@@ -276,7 +276,7 @@ namespace Match3Engine
         {
             if (Busy() || AnyChipMoving() || AnyChipMatching())
                 return false;
-            return FieldAssistant.main == null || !FieldAssistant.main.allSlotGenerators.Any(g => g && !g.slot.GetChip() && !g.slot.GetBlock());
+            return FieldAssistant.main == null || !FieldAssistant.main.allSlotGenerators.Any(g => g && !g.slot.GetChip() && !g.slot.GetBlock() && !g.slot.GetHoney());
         }
 
         public bool CanIMatch()
@@ -333,7 +333,6 @@ namespace Match3Engine
             {
                 _lastMoves = moves;
                 _moveInProgress = true;
-                EventCount++;
                 if (OnMovesCountWasChanged != null)
                     OnMovesCountWasChanged();
             }
