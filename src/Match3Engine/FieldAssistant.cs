@@ -2145,7 +2145,7 @@ namespace Match3Engine
         /// <param name="withoutTransporters">If set to <c>true</c> without transporters.</param>
         /// <param name="swapPotencial">If set to <c>true</c> swap potencial.</param>
         /// <param name="extraCond">Extra cond.</param>
-        public Slot GetRandomSlotToReplaceChip(bool simple, bool withoutTransporters = false, bool swapPotencial = false, Predicate<Slot> extraCond = null)
+        public Slot GetRandomSlotToReplaceChip(bool simple = true, bool withoutTransporters = false, bool swapPotencial = false, Predicate<Slot> extraCond = null)
         {
             var slotcopy = new List<Slot>(allSlots);
             // Draws without repeats until a slot qualifies or the copy is empty. With

@@ -63,6 +63,7 @@ namespace Match3Engine
         private bool _moveInProgress;
         private bool _analyticsSent;
         private bool _hintAllowed = true;
+        private bool _hintShown;
 
         public static SessionAssistant main { get { return Instance; } }
 
@@ -236,6 +237,25 @@ namespace Match3Engine
         {
             _lastHintTime = Time.time;
             _hintAllowed = showHintAfter;
+            if (_hintShown)
+                ShowBombHints(false);
+        }
+
+        /// <summary>
+        /// The hint after a pause: bombs that touch other bombs show that they would blast
+        /// together.
+        /// </summary>
+        private void ShowBombHints(bool show)
+        {
+            _hintShown = show;
+            if (!FieldAssistant.main)
+                return;
+            foreach (var bomb in FieldAssistant.main.allBombs)
+            {
+                var chip = bomb ? bomb.GetChip() : null;
+                if (chip)
+                    bomb.comboHintShow = show && chip.parentSlot && chip.parentSlot.slot.FindWayForPowerup(Chip.PowerupType.Bomb) != null;
+            }
         }
 
         private static bool AnyChipMoving()
@@ -349,8 +369,8 @@ namespace Match3Engine
                     OnCompletedMove();
                 logic.CheckComplete();
             }
-            if (showHint && _hintAllowed && Time.time - _lastHintTime > HintDelay)
-                _lastHintTime = Time.time;
+            if (showHint && _hintAllowed && !_hintShown && Time.time - _lastHintTime > HintDelay)
+                ShowBombHints(true);
         }
     }
 }

@@ -147,7 +147,7 @@ namespace Match3Engine
         /// <summary>
         /// Waits until the condition holds, then the given seconds more.
         /// </summary>
-        public static IEnumerator WaitFor(Func<bool> condition, float delay)
+        public static IEnumerator WaitFor(Func<bool> condition, float delay = 0f)
         {
             while (!condition())
                 yield return null;

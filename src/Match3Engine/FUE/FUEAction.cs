@@ -49,7 +49,7 @@ namespace Match3Engine.FUE
         /// Items are destroyed first. The hint, the colliders and the buttons come back only after
         /// the delay, so input stays blocked while the popup and mask fade out.
         /// </summary>
-        public virtual IEnumerator SetSceneDefault(float delay)
+        public virtual IEnumerator SetSceneDefault(float delay = 0f)
         {
             for (int i = 0; i < additionalItems.Count; i++)
             {
