@@ -5,5 +5,7 @@ public enum UIAnimationMode
 	/// </summary>
 	Default,
 	Force,
-	Immediate
+	Immediate,
+	// Plain animated change, as Default.
+	Animation = Default
 }

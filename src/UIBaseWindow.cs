@@ -25,7 +25,10 @@ public abstract class UIBaseWindow : MonoBehaviour
         Open,
         Closed,
         CloseAnimation,
-        OpenAnimation
+        OpenAnimation,
+        // Names some callers use for a fully open window.
+        Active = Open,
+        Showed = Open
     }
 
     /// <summary>

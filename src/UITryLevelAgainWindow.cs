@@ -153,7 +153,7 @@ public class UITryLevelAgainWindow : UIBaseWindow
     {
         // Ignored unless the window is fully shown, so the escape key cannot quit during open or
         // close transitions.
-        if(CurrentState != WindowStates.Showed) return;
+        if(CurrentState != WindowState.Showed) return;
 
         GameController.Instance.QuitMatch3Level();
         CloseWindow();
