@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup for asking friends for lives.
+/// </summary>
+public class UIAskLivesPopup : UIPopupWindow
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup about the player's lives.
+/// </summary>
+public class UILivesPopup : UIPopupWindow
+{
+}

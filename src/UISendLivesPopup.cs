@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup for sending lives to friends.
+/// </summary>
+public class UISendLivesPopup : UIPopupWindow
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup with the tournament leaderboard.
+/// </summary>
+public class UITournamentPopup : UIPopupWindow
+{
+}
