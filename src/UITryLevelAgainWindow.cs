@@ -1,6 +1,5 @@
 using System;
 using EventBus;
-using EventBus.Events;
 using Match3Engine;
 using UnityEngine;
 using Random = UnityEngine.Random;
