@@ -27,6 +27,24 @@ public class TweenSet : ScriptableObject
     public List<TweenStep> steps = new List<TweenStep>();
 
     /// <summary>
+    /// Length of the whole set in seconds: joined steps run beside the step before them.
+    /// </summary>
+    public float Duration
+    {
+        get
+        {
+            float total = 0f, lastStart = 0f;
+            foreach (var step in steps)
+            {
+                var start = (step.joinPrevious && step.kind != TweenStep.StepKind.Interval ? lastStart : total) + step.delay;
+                lastStart = start;
+                total = Mathf.Max(total, start + step.duration);
+            }
+            return total;
+        }
+    }
+
+    /// <summary>
     /// Plays the steps on target at once. Without args, move steps only take their time.
     /// </summary>
     public Sequence Apply(Transform target, Args args = null)
