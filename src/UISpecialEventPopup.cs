@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// Main popup of a special event. Init binds the event (and its level part) and builds the
+/// elements; UpdateElements refreshes them each time the popup opens.
+/// </summary>
+public class UISpecialEventPopup : UIEventWindow
+{
+    /// <summary>
+    /// Set once an event has been bound.
+    /// </summary>
+    protected bool init;
+
+    protected LevelEventPart m_LevelPart;
+
+    public override void Init(SpecialEventItem item)
+    {
+        base.Init(item);
+        m_LevelPart = item.GetPart<LevelEventPart>();
+        init = true;
+        InitElements();
+    }
+
+    public override void OpenWindow()
+    {
+        base.OpenWindow();
+        if (m_SpecialEvent != null)
+            UpdateElements();
+    }
+
+    public virtual void InitElements()
+    {
+    }
+
+    public virtual void UpdateElements()
+    {
+    }
+
+    /// <summary>
+    /// The play button: the popup closes; a subclass starts the event's level.
+    /// </summary>
+    public virtual void OnStartLevel()
+    {
+        CloseWindow(new PopupCallbackParameters { CallbackType = PopupCallbackType.Accepted });
+    }
+}
