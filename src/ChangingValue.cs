@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.Events;
-using DG.DemiLib;
 
 /// <summary>
 /// Value holder that fires OnValueChanged with the previous and new value only when the value

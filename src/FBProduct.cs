@@ -1,5 +1,4 @@
 using SimpleJSON;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

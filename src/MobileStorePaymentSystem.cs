@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SimpleJSON;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Extension;

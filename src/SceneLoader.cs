@@ -5,7 +5,6 @@ using Assets.Scripts.Core;
 using Assets.Scripts.Utilities;
 using GS;
 using GS.Models.Responses;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Debug = UnityEngine.Debug;

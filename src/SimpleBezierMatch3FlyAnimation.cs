@@ -1,4 +1,3 @@
-using DG.DemiLib;
 using DG.Tweening;
 using Match3Engine;
 using UnityEngine;

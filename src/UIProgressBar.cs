@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using TMPro;
-using DG.Tweening.CustomPlugins;
 using DG.Tweening.Plugins.Options;
 
 public class UIProgressBar : UIProgress

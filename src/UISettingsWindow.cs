@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Core;
-using GameAnalyticsSDK;
 using LogSystem;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,7 +1,6 @@
 using Assets.Scripts.Cutscene;
 using UnityEngine;
 using UnityEngine.Events;
-using DG.DemiLib;
 using System;
 using Assets.Scripts.Core;
 
