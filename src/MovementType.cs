@@ -6,5 +6,6 @@ public enum MovementType
 	/// From is 0, so an unset movement type is From.
 	/// </summary>
 	From,
-	To
+	To,
+	FromInitialPosition
 }
