@@ -10,14 +10,20 @@ public class BuildingTweenTransition : BuildingTransitionAnimation
     public float duration = 0.3f;
     public float scale = 1.15f;
 
-    private Tweener _tween;
+    private Vector3 _size;
+    private bool _playing;
 
     public override void PlayAnimation()
     {
-        if (_tween != null && _tween.IsPlaying())
-            _tween.Complete();
-        var size = transform.localScale;
-        _tween = transform.DOScale(size * scale, duration * 0.5f);
-        _tween.OnComplete(() => _tween = transform.DOScale(size, duration * 0.5f));
+        // A transition still running is cut short, so the size it grows from is the real one.
+        transform.DOKill();
+        if (!_playing)
+            _size = transform.localScale;
+        transform.localScale = _size;
+        _playing = true;
+        DOTween.Sequence()
+            .Append(transform.DOScale(_size * scale, duration * 0.5f))
+            .Append(transform.DOScale(_size, duration * 0.5f))
+            .OnComplete(() => _playing = false);
     }
 }

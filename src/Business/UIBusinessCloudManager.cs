@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -77,7 +78,7 @@ namespace Business
                     _clouds.Add(item, cloud);
                 }
                 cloud.SetActive(item.activeCloud);
-                var text = cloud.GetComponentInChildren<Text>();
+                var text = cloud.GetComponentInChildren<TMP_Text>();
                 if (text != null && item.activeCloud)
                     text.text = item.GetCloudInfo();
             }
