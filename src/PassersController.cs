@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Common.Pass.PassersData;
 using UnityEngine;
 
 /// <summary>
