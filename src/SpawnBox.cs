@@ -1,27 +1,30 @@
 using System;
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The box a new character comes out of: it plays its opening for openDuration seconds, raises
-/// OnComplete (the character is added then) and removes itself destroyDelay seconds later.
+/// The box a character comes out of in a cutscene: once its opening clip has played (or at once
+/// without an Animation), OnComplete is raised one time.
 /// </summary>
 public class SpawnBox : MonoBehaviour
 {
-    public float openDuration = 1f;
-    public float destroyDelay = 1f;
-    public string openAnimation = "Open";
-
     public event Action OnComplete;
 
-    IEnumerator Start()
+    private Animation _anim;
+    private bool _done;
+
+    private void Start()
     {
-        var animator = GetComponentInChildren<Animator>();
-        if (animator != null)
-            animator.SetTrigger(openAnimation);
-        yield return new WaitForSeconds(openDuration);
+        _anim = GetComponentInChildren<Animation>();
+        if (_anim)
+            _anim.Play();
+    }
+
+    private void Update()
+    {
+        if (_done || (_anim && _anim.isPlaying))
+            return;
+        _done = true;
         if (OnComplete != null)
             OnComplete();
-        Destroy(gameObject, destroyDelay);
     }
 }
