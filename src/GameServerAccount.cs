@@ -44,6 +44,11 @@ public class GameServerAccount
 	public SaveUploadDTO PendingSaveUpload { get; set; }
 	public SaveUploadDTO DelayedSaveUpload { get; set; }
 
+	public string GetAuthorizationString(GameServerAuthType authType)
+	{
+		return "Bearer " + Session;
+	}
+
 	public void StartLinking()
 	{
 		LinkingState = AccountLinkingState.Linking;

@@ -41,6 +41,7 @@ namespace GS
             base.Init();
             
             DontDestroyOnLoad(gameObject);
+            if (Updater == null) Updater = gameObject.AddComponent<GameServerUpdater>();
             if (string.IsNullOrEmpty(BaseUrl))
             {
                 BaseUrl = ConstantsNetwork.GetApiReqURL();

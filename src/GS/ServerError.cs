@@ -13,7 +13,7 @@ namespace GS
         {
             // Any code not defined in the enum becomes Undefined, so an unknown server code never
             // casts to a value missing from the enum.
-            return Enum.IsDefined(typeof(ErrorCode), Code) ? (ErrorCode) Code : ErrorCode.Undefined;
+            return Enum.IsDefined(typeof(ErrorCode), Code) ? (ErrorCode) Code : ErrorCode.UndefinedServerError;
         }
     }
 }

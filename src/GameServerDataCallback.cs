@@ -1,0 +1,4 @@
+/// <summary>
+/// Called with the parsed reply of a typed GameServerAPI request.
+/// </summary>
+public delegate void GameServerDataCallback<T>(GameServerResponse<T> response);
