@@ -247,7 +247,7 @@ public class GameServer
                 Debug.Log("Received transaction id = " + response.Id + " " + response.Test);
             }
 
-            callback(response.Test? ValidationResult.Test : ValidationResult.Valid);
+            callback(response.Test? ValidationResult.SuccessTest : ValidationResult.Success);
         });
     }
 
