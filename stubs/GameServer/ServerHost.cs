@@ -279,6 +279,7 @@ namespace StandInServer
             if (user == null)
             {
                 user = new User { Id = (ulong)users.Count + 1, Device = device, Check = NewCheck() };
+                reason = 4;
                 users.Add(user);
             }
             user.Fb = fb ?? user.Fb;
