@@ -12,7 +12,7 @@ namespace Assets.Scripts.Cutscene
     /// </summary>
     class ActionAddQuest : ActionBase {
 
-        private string newQuestName = string.Empty;
+        public string newQuestName = string.Empty;
 
         public ActionAddQuest() : base() { }
 

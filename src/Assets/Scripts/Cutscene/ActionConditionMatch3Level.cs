@@ -20,7 +20,7 @@ namespace Assets.Scripts.Cutscene
 				this._state = (this.LevelCount == MonoSingleton<GameController>.Instance.GetMatch3Level(false, true));
 				return;
 			}
-			if (this.CompareType == CompareType.More)
+			if (this.CompareType == CompareType.Greater)
 			{
 				this._state = (this.LevelCount <= MonoSingleton<GameController>.Instance.GetMatch3Level(false, true));
 				return;

@@ -1,0 +1,21 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Assets.Scripts.Cutscene
+{
+    /// <summary>
+    /// A node type of the cutscene data with no runtime action: GetAction gives null, so a stage
+    /// leaves it out.
+    /// </summary>
+    [Serializable]
+    [NodeGroup(NodeGroupAttribute.GroupConstants.CHARACTER)]
+    public class RemoveCharacterNode : ActionNode
+    {
+        [XmlAttribute("type")]
+        public override string Type
+        {
+            get { return "removecharacter"; }
+            protected set { }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Gifts
+{
+	/// <summary>
+	/// A gift of boosters.
+	/// </summary>
+	public interface IBoosterGift
+	{
+		BoosterType ValueType { get; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace Gifts
+{
+	/// <summary>
+	/// A gift of lives (marker; the lives nodes share no member beyond GiftNode's).
+	/// </summary>
+	public interface ILivesGift
+	{
+	}
+}
