@@ -1,8 +1,6 @@
 using System;
 using Assets.Scripts.Core;
-using FortuneCity;
 using Match3Engine;
-using Match3Engine.Utils;
 using Facebook.Unity;
 using SimpleJSON;
 using UnityEngine;

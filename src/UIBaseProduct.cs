@@ -1,9 +1,7 @@
 using System;
-using Sirenix.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Match3.Scripts.Core.Tools;
 
 public abstract class UIBaseProduct : MonoBehaviour
 {

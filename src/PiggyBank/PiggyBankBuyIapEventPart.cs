@@ -1,9 +1,7 @@
 using Assets.Scripts.Cutscene;
 using UnityEngine;
 using UnityEngine.Events;
-using DG.DemiLib;
 using System;
-using IAP;
 using Assets.Scripts.Core;
 
 namespace PiggyBank

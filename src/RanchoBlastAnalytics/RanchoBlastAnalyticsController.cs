@@ -4,14 +4,11 @@ using Assets.Scripts.Core;
 using Assets.Scripts.Quests;
 using BackOfficeSDK;
 using DevToDev;
-using DevToDev.Analytics;
 using DG.Tweening;
 using Match3Engine;
 using UnityEngine;
 using System.Linq;
 using Environment = System.Environment;
-using Assets.Scripts.Characters;
-using Assets.Scripts.ScriptedActions;
 using Lootbox;
 
 namespace RanchoBlastAnalytics
