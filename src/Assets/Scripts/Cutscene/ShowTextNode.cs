@@ -4,18 +4,41 @@ using System.Xml.Serialization;
 namespace Assets.Scripts.Cutscene
 {
     /// <summary>
-    /// A node type of the cutscene data with no runtime action: GetAction gives null, so a stage
-    /// leaves it out.
+    /// Serialized form of ActionShowText: carries its data into the action.
     /// </summary>
     [Serializable]
     [NodeGroup(NodeGroupAttribute.GroupConstants.CUT_SCENE)]
     public class ShowTextNode : ActionNode
     {
+        [XmlElement("character")]
+        public string character;
+
+        [XmlElement("textkey")]
+        public string textKey;
+
+        [XmlElement("nameposition")]
+        public DialogueNamePosition namePosition;
+
+        [XmlElement("trackfinish")]
+        public bool trackFinish;
+
         [XmlAttribute("type")]
         public override string Type
         {
             get { return "showtext"; }
             protected set { }
+        }
+
+        public override ActionBase GetAction(ActionStage parentStage)
+        {
+            return new ActionShowText()
+            {
+                Character = character,
+                TextKey = textKey,
+                NamePosition = namePosition,
+                TrackFinish = trackFinish,
+                DoNotWaitForFinish = DoNotWaitForFinish
+            };
         }
     }
 }
