@@ -1,8 +1,8 @@
 namespace Assets.Scripts.Cutscene
 {
     /// <summary>
-    /// Waits until the window WindowId is in State; a window that cannot be found counts as
-    /// Closed.
+    /// Waits until the window WindowId is in State; a window not loaded yet counts as Closed (it
+    /// is not loaded just to be watched).
     /// </summary>
     public class ActionWaitForWindowState : ActionBase
     {
@@ -19,7 +19,7 @@ namespace Assets.Scripts.Cutscene
         {
             if (IsFinished)
                 return;
-            UIBaseWindow window = UIMainController.Instance.GetWindow(WindowId);
+            UIBaseWindow window = UIMainController.Instance.HasWindow(WindowId) ? UIMainController.Instance.GetWindow(WindowId) : null;
             UIBaseWindow.WindowState current = window != null ? window.CurrentWindowState : UIBaseWindow.WindowState.Closed;
             if (current == State)
                 Finish();
