@@ -27,6 +27,9 @@ namespace Assets.Scripts.Cutscene
         [XmlElement("points")]
         public List<Vector3> points = new List<Vector3>();
 
+        [XmlElement("directions")]
+        public List<int> directions = new List<int>();
+
         [XmlAttribute("type")]
         public override string Type
         {
@@ -43,6 +46,7 @@ namespace Assets.Scripts.Cutscene
                 Time = time,
                 Speed = speed,
                 points = new List<Vector3>(points),
+                directions = new List<int>(directions),
                 DoNotWaitForFinish = DoNotWaitForFinish
             };
         }
