@@ -295,4 +295,6 @@ public static class Constants
     public const string NEW_YEAR_EVENT_ID = "NewYear";
     public const string PATRICKS_DAY_EVENT_ID = "PatricksDay";
     public const string LINE_EVENT_ID = "LineEvent";
+    // Quests whose start is reported as a tutorial step; the ids live in no shipped file, so none.
+    public static readonly System.Collections.Generic.HashSet<string> questsForTutor = new System.Collections.Generic.HashSet<string>();
 }
