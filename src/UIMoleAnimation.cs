@@ -1,22 +1,24 @@
+using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// The mole of the Mole booster on the level HUD: shown while the booster is selected (its
-/// animator plays the "Show" state), hidden otherwise.
+/// The mole that pops up on the match-3 HUD: Show grows it in, Hide removes it at once.
 /// </summary>
 public class UIMoleAnimation : MonoBehaviour
 {
-    public Animator animator;
+    public float showDuration = 0.3f;
 
     public void Show()
     {
         gameObject.SetActive(true);
-        if (animator)
-            animator.SetTrigger("Show");
+        transform.DOKill();
+        transform.localScale = Vector3.zero;
+        transform.DOScale(Vector3.one, showDuration);
     }
 
     public void Hide()
     {
+        transform.DOKill();
         gameObject.SetActive(false);
     }
 }
