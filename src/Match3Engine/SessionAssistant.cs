@@ -36,6 +36,11 @@ namespace Match3Engine
         /// </summary>
         public const float HintDelay = 5f;
 
+        /// <summary>
+        /// PlayerPrefs key (with mode and level) set once a level has been started.
+        /// </summary>
+        public const string LevelStartedKey = "Match3LevelStarted_";
+
         public int animate;
         public int matching;
         public int processing;
@@ -64,6 +69,7 @@ namespace Match3Engine
         private bool _analyticsSent;
         private bool _hintAllowed = true;
         private bool _hintShown;
+        private bool _logicStarted;
 
         public static SessionAssistant main { get { return Instance; } }
 
@@ -99,20 +105,36 @@ namespace Match3Engine
         public int UnusedMovesCount { get { return logic && MovesCount != int.MaxValue ? Mathf.Max(0, MovesCount) : 0; } }
 
         /// <summary>
-        /// Clears what a previous level left: counters, pending actions and the objects marked to
-        /// go when the next session starts.
+        /// Called before a level's field is built: clears what the previous level left (counters,
+        /// pending actions, its logic's mini-logics and boosters, the objects marked to go when
+        /// the next session starts).
         /// </summary>
         public static void Reset()
         {
             EventCount = 0;
             coinsSpent = 0;
-            foreach (var go in ObjectsToDestroyOnSessionStart)
-                if (go)
-                    Destroy(go);
-            ObjectsToDestroyOnSessionStart.Clear();
+            // A new session is about to start: what the last level marked for it goes now, before
+            // the new field is built.
+            if (OnNextSessionStart != null)
+            {
+                OnNextSessionStart();
+                OnNextSessionStart = null;
+            }
+            DestroyMarkedObjects();
             if (!HasInstance)
                 return;
             var s = Instance;
+            // The previous level's logic is stopped and its mini-logics and boosters go, so the
+            // next Initialize starts from a clean object.
+            if (s._logicStarted && logic)
+            {
+                logic.ResetAll();
+                foreach (var m in s.GetComponents<LevelMiniLogic>())
+                    Destroy(m);
+                foreach (var b in s.GetComponents<BoosterBase>())
+                    Destroy(b);
+            }
+            s._logicStarted = false;
             s.animate = s.matching = s.processing = s.transporting = s.timerBomb = s.honey = 0;
             s.CannonBomb = s.CannonShotsCount = s.usedGoldValue = 0;
             s.impuls.Clear();
@@ -123,18 +145,22 @@ namespace Match3Engine
             s._analyticsSent = false;
         }
 
+        private static void DestroyMarkedObjects()
+        {
+            foreach (var go in ObjectsToDestroyOnSessionStart)
+                if (go)
+                    Destroy(go);
+            ObjectsToDestroyOnSessionStart.Clear();
+        }
+
         public void StartSession()
         {
             var fd = FieldAssistant.main.fieldData;
-            if (OnNextSessionStart != null)
-            {
-                OnNextSessionStart();
-                OnNextSessionStart = null;
-            }
             var l = logic;
             if (!l)
                 l = _logic = gameObject.AddComponent<CollectLevelLogic>();
             l.Initialize(fd);
+            _logicStarted = true;
             _lastMoves = MovesCount;
             _lastHintTime = Time.time;
             _paused = false;
@@ -142,8 +168,14 @@ namespace Match3Engine
                 OnLogicInitialized();
             if (OnSessionStart != null)
                 OnSessionStart();
-            if (OnLevelWasStartedFirstTime != null && logic.FailsCount == 0)
-                OnLevelWasStartedFirstTime(LevelLoadController.CurrentLevel);
+            IsTutorialTry = false;
+            string startedKey = LevelStartedKey + LevelLoadController.Match2Type + "_" + LevelLoadController.CurrentLevel;
+            if (PlayerPrefs.GetInt(startedKey, 0) == 0)
+            {
+                PlayerPrefs.SetInt(startedKey, 1);
+                if (OnLevelWasStartedFirstTime != null)
+                    OnLevelWasStartedFirstTime(LevelLoadController.CurrentLevel);
+            }
         }
 
         public void PauseSession()
@@ -162,6 +194,8 @@ namespace Match3Engine
         public void EndSession()
         {
             _paused = true;
+            if (IsTutorialTry && logic && logic.IsComplete && TutorWasCompleted != null)
+                TutorWasCompleted(LevelLoadController.CurrentLevel);
             TrySendAnalytics();
             if (OnNextSessionEnd != null)
             {
@@ -348,6 +382,8 @@ namespace Match3Engine
         {
             if (!logic || !logic.IsPlaying)
                 return;
+            if (FUEController.fueInProgress != null)
+                IsTutorialTry = true;
             int moves = MovesCount;
             if (moves != _lastMoves)
             {
