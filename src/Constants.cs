@@ -297,4 +297,7 @@ public static class Constants
     public const string LINE_EVENT_ID = "LineEvent";
     // Quests whose start is reported as a tutorial step; the ids live in no shipped file, so none.
     public static readonly System.Collections.Generic.HashSet<string> questsForTutor = new System.Collections.Generic.HashSet<string>();
+    // Puzzle sounds the level windows play: coins added (the puzzle's own table) and each goal-panel character's cheer.
+    public static readonly string[] CoinsAddSounds = Match3Engine.Constants.CoinsAddSounds;
+    public static readonly string[] BlastCharacterAnimSounds = { "BlastCharacter0", "BlastCharacter1", "BlastCharacter2" };
 }
