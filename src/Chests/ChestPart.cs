@@ -6,6 +6,7 @@ using Match3Engine;
 using Products;
 using UnityEngine;
 using UnityEngine.Events;
+using SEvent = EventData.SEvent;
 
 namespace Chests
 {
