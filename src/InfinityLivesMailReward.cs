@@ -21,4 +21,35 @@ public class InfinityLivesMailReward : MailRewardBase
     {
         return $"{Perion}{Language.Get("min_key","DailyRewards")}";
     }
+
+    public override string GetUIPrefabName()
+    {
+        return "unlimited_lives";
+    }
+
+    /// <summary>
+    /// Reads the "amount" element (minutes) as LivesMailReward does.
+    /// </summary>
+    public override bool ReadXml(System.Xml.XmlReader subtree)
+    {
+        try
+        {
+            subtree.MoveToContent();
+            while (subtree.Read())
+            {
+                if (subtree.NodeType != System.Xml.XmlNodeType.Element)
+                    continue;
+                string field = subtree.Name;
+                subtree.Read();
+                if (field == "amount")
+                    Perion = System.Convert.ToInt32(subtree.Value);
+            }
+            return true;
+        }
+        catch (System.Exception e)
+        {
+            UnityEngine.Debug.LogError(e.Message);
+            return false;
+        }
+    }
 }

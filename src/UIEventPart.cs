@@ -106,7 +106,7 @@ public class UIEventPart : EventPart
                         parentWindow.RemoveChildWindow(window);
                     }
                 }
-                parentWindow.RefreshState();
+                parentWindow.RefreshState(false);
             }
         }
     }

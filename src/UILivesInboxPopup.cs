@@ -85,7 +85,7 @@ public class UILivesInboxPopup : UIPopupWindow
         if (info.Origin.Type == RequestInfo.RequestType.Mail)
         {
             var mail = MonoSingleton<GameController>.Instance.MailSystem.GetMailById(info.Origin.MailId);
-            MonoSingleton<GameController>.Instance.ClaimMail(mail, decreaseCounter: false);
+            MonoSingleton<GameController>.Instance.ClaimMail(mail, instantMail: false);
             RequestsContainer.Remove(info);
             CheckForClose();
         }
@@ -167,7 +167,7 @@ public class UILivesInboxPopup : UIPopupWindow
             {
                 var mail = MonoSingleton<GameController>.Instance.MailSystem.GetMailById(x.Origin.MailId);
                 if(mail != null)
-                    MonoSingleton<GameController>.Instance.ClaimMail(mail, decreaseCounter: false);
+                    MonoSingleton<GameController>.Instance.ClaimMail(mail, instantMail: false);
             }
         });
 

@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class UISpecialEventPopup : UIPopupWindow
 {
+    public TMPro.TMP_Text descriptionText;
+
     protected SpecialEventItem m_SpecialEvent;
     protected LevelEventPart m_LevelPart;
     protected bool init;

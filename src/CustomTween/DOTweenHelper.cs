@@ -180,7 +180,7 @@ namespace CustomTween
 	{
 		public List<DOTweenAnimationSet> sets = new List<DOTweenAnimationSet>();
 
-		public Tween Play(Transform targetTransform, Vector3 startPoint, Vector3 endPoint, string id, Graphic targetGraphic = null, CanvasGroup targetCanvasGroup = null, SpriteRenderer targetRenderer = null)
+		public Tween Play(Transform targetTransform, Vector3 startPoint, Vector3 endPoint, string id, Graphic targetGraphic = null, CanvasGroup canvasGroupTarget = null, SpriteRenderer targetRenderer = null)
 		{
 			DOTweenAnimationSet set = sets.Find(x => x.id == id);
 			// Find returns a default set when no id matches, and then the method returns null.
@@ -190,7 +190,7 @@ namespace CustomTween
 			}
 
 			return set.DOPlay(targetTransform, startPoint, endPoint, targetGraphic,
-				targetCanvasGroup, targetRenderer);
+				canvasGroupTarget, targetRenderer);
 		}
 	}
 }
