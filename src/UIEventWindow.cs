@@ -1,23 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// A window that an event part adds to a host window (UIEventPart); it is bound to its event with
-/// Init right after it is created.
+/// Window of a special event: the event that it shows is given by Init. UIEventPart adds such windows
+/// under other windows at Sibling.
 /// </summary>
 public class UIEventWindow : UIPopupWindow
 {
-    [SerializeField]
-    protected Sibling m_Sibling = Sibling.SetAsLastSibling;
+    public Sibling Sibling = Sibling.SetAsLastSibling;
 
-    protected SpecialEventItem m_EventItem;
-
-    public Sibling Sibling
-    {
-        get { return m_Sibling; }
-    }
+    protected SpecialEventItem m_SpecialEvent;
 
     public virtual void Init(SpecialEventItem item)
     {
-        m_EventItem = item;
+        m_SpecialEvent = item;
     }
 }

@@ -1,55 +1,36 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The rows of the lives inbox: one per gifted life, life request or mail.
+/// Rows of the lives inbox, one per request, gift or mail.
 /// </summary>
-public class UILivesInboxContainer : UIContainer<UIRequestItem, RequestInfo>
+public class UILivesInboxContainer : UIContainerWithPool<UIRequestItem, RequestInfo>
 {
-    /// <summary>
-    /// The template row stays hidden; only its clones are shown.
-    /// </summary>
-    public void Init()
-    {
-        if (elementTemplate != null)
-            elementTemplate.gameObject.SetActive(false);
-    }
+	protected override string GetKey(RequestInfo origin)
+	{
+		return origin.Type + ":" + (origin.Type == RequestInfo.RequestType.Mail ? origin.MailId : origin.Sender.Id);
+	}
 
-    protected override string GetKey(RequestInfo origin)
-    {
-        if (origin.Type == RequestInfo.RequestType.Mail)
-            return "mail_" + origin.MailId;
-        return origin.Type + "_" + origin.Sender.Id;
-    }
+	/// <summary>
+	/// Shows exactly the given requests; a repeat of a shown one is skipped.
+	/// </summary>
+	public void UpdateContainer(List<RequestInfo> requests)
+	{
+		Clear();
+		foreach (var request in requests)
+		{
+			if (Contains(request))
+				continue;
+			Add(request).InboxContainer = this;
+		}
+	}
 
-    public void ClearContainer()
-    {
-        Clear();
-    }
+	public void ClearContainer()
+	{
+		Clear();
+	}
 
-    /// <summary>
-    /// Shows exactly the given list: rows of requests that are gone are removed, new ones added.
-    /// </summary>
-    public void UpdateContainer(List<RequestInfo> requests)
-    {
-        var keys = new HashSet<string>();
-        foreach (var request in requests)
-            keys.Add(GetKey(request));
-        Foreach(x =>
-        {
-            if (!keys.Contains(GetKey(x.Origin)))
-                Remove(x.Origin);
-        });
-
-        foreach (var request in requests)
-        {
-            UIRequestItem item = GetByOrigin(request) ?? Add(request);
-            item.Origin = request;
-            item.InboxContainer = this;
-        }
-    }
-
-    public void Remove(UIRequestItem item)
-    {
-        Remove(item.Origin);
-    }
+	public void Remove(UIRequestItem item)
+	{
+		Remove(item.Origin);
+	}
 }

@@ -1,26 +1,33 @@
 using UnityEngine;
 
 /// <summary>
-/// The popup of a special event. SpecialEventItem binds it with Init before each opening; while
-/// it is open the event's updates refresh it through UpdateElements.
+/// Main popup of a special event. Init binds the event (and its level part) and builds the
+/// elements; UpdateElements refreshes them each time the popup opens.
 /// </summary>
-public class UISpecialEventPopup : UIPopupWindow
+public class UISpecialEventPopup : UIEventWindow
 {
-    public TMPro.TMP_Text descriptionText;
-
-    protected SpecialEventItem m_SpecialEvent;
-    protected LevelEventPart m_LevelPart;
+    /// <summary>
+    /// Set once an event has been bound.
+    /// </summary>
     protected bool init;
 
-    public virtual void Init(SpecialEventItem item)
-    {
-        if (m_SpecialEvent != null && m_SpecialEvent != item)
-            m_SpecialEvent.OnUpdateEvent -= OnEventUpdated;
+    protected LevelEventPart m_LevelPart;
 
-        m_SpecialEvent = item;
+    public TMPro.TMP_Text descriptionText;
+
+    public override void Init(SpecialEventItem item)
+    {
+        base.Init(item);
         m_LevelPart = item.GetPart<LevelEventPart>();
         init = true;
         InitElements();
+    }
+
+    public override void OpenWindow()
+    {
+        base.OpenWindow();
+        if (m_SpecialEvent != null)
+            UpdateElements();
     }
 
     public virtual void InitElements()
@@ -31,40 +38,12 @@ public class UISpecialEventPopup : UIPopupWindow
     {
     }
 
-    public override void OpenWindow()
-    {
-        if (m_SpecialEvent != null)
-        {
-            m_SpecialEvent.OnUpdateEvent -= OnEventUpdated;
-            m_SpecialEvent.OnUpdateEvent += OnEventUpdated;
-        }
-        base.OpenWindow();
-    }
-
-    public override void CloseWindow()
-    {
-        if (m_SpecialEvent != null)
-            m_SpecialEvent.OnUpdateEvent -= OnEventUpdated;
-        base.CloseWindow();
-    }
-
     /// <summary>
-    /// The play button: closes the popup and, for an event with its own level line, starts that
-    /// line's next level.
+    /// The play button: the popup closes; a subclass starts the event's level.
     /// </summary>
     public virtual void OnStartLevel()
     {
-        CloseWindow();
-        if (m_LevelPart != null)
-        {
-            UIGameWindow gameWindow = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
-            gameWindow.OnStartMatch3ButtonClick(m_LevelPart.match3Data.type, m_LevelPart.match3Data.key);
-        }
-    }
-
-    private void OnEventUpdated()
-    {
-        UpdateElements();
+        CloseWindow(new PopupCallbackParameters { CallbackType = PopupCallbackType.Accepted });
     }
 
     protected T InstantiateClone<T>(T prefab, Transform parent, Sibling sibling, bool active = true) where T : Object
