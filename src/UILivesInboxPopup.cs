@@ -133,7 +133,7 @@ public class UILivesInboxPopup : UIPopupWindow
         var askers = new List<string>();
         RequestsContainer.Foreach(x =>
         {
-            if (x.Origin.Type == RequestInfo.RequestType.LiveRequest)
+            if (x.Origin.Type == RequestInfo.RequestType.Request)
                 askers.Add(x.Origin.Sender.Id);
         });
 
