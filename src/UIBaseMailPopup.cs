@@ -32,7 +32,7 @@ public class UIBaseMailPopup : UIPopupWindow
         base.CloseWindow();
     }
 
-    public virtual void OpenMailPopup(Mail mail, Action<PopupCallbackParameters> callback)
+    public virtual void OpenMailPopup(Mail mail, Action<PopupCallbackParameters> callback = null)
     {
 	    SetMail(mail);
         OpenPopup(callback);
