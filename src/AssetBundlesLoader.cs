@@ -206,7 +206,7 @@ public partial class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
     /// Assets/Resources/{folder}/{name}.{extension} of the bundle when it is loaded, else
     /// {folder}/{name} from Resources.
     /// </summary>
-    public T GetResourceAsset<T>(string bundleName, string folder, string name, string extension, bool useCache = false) where T : Object
+    public T GetResourceAsset<T>(string bundleName, string folder, string name, string extension = "png", bool useCache = false) where T : Object
     {
         string path = string.IsNullOrEmpty(folder) ? name : folder + "/" + name;
         if (IsAssetBundleLoaded(bundleName))

@@ -24,7 +24,7 @@ public static class GameObjectExtensions
         return flyObject.transform.DOPath(path, duration, pathType, pathMode);
     }
 
-    public static GameObject GetItemOnGameUI(SoftCurrencyType currencyType)
+    public static GameObject GetItemOnGameUI(this SoftCurrencyType currencyType)
     {
         UIGameWindow gameWindow = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
         return gameWindow.currencyController.GetCurrencyItem(currencyType).GetIcon().gameObject;
