@@ -275,6 +275,13 @@ public static class Constants
     public const string PLAYER_PREFS_IS_PIGGY_BANK_SHOWN = "isPiggyBankShown";
     public const string PLAYER_PREFS_IS_NEED_CONNECT_TO_SOCIAL_SERVICES = "isNeedConnectToSocialServices";
     public const string PLAYER_PREFS_CACHE_LOCAL_USER_ID = "CacheLocalUserId";
+    /// <summary>
+    /// Back-office step ids of the tutorial mechanics, by the id the level tutorials send (the same).
+    /// </summary>
+    public static readonly System.Collections.Generic.Dictionary<int, int> TutorMechanicEventIDs = new System.Collections.Generic.Dictionary<int, int>
+    {
+        { 10, 10 }, { 11, 11 }, { 12, 12 }, { 13, 13 }, { 14, 14 }, { 20, 20 }, { 21, 21 }, { 1000, 1000 }, { 1004, 1004 }
+    };
 
     public const string PP = "PLACEHOLDER_KEY_";
     public const string FIRST_DEVICE_ID = "fdid";

@@ -96,6 +96,8 @@ namespace Facebook.Unity
 
         public static void ActivateApp() { PluginCallLog.Keep("FB", "ActivateApp"); }
 
+        public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null) { PluginCallLog.Keep("FB", "LogPurchase", logPurchase, currency, parameters); }
+
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) { LogIn("LogInWithReadPermissions", permissions, callback); }
 
         public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) { LogIn("LogInWithPublishPermissions", permissions, callback); }
