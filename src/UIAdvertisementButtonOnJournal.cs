@@ -1,5 +1,4 @@
 using System.Linq;
-using Scripts;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;
