@@ -7,7 +7,7 @@ using UnityEngine;
 /// Rewarded videos. Keeps one IAdvertisement per network, finds for a place in the game (PlayType) the
 /// first network of its settings that has a video ready, shows it, and passes the network's result
 /// on: the save's rewarded count, the pause before the place may show again, the per-day streak of
-/// the network, and the listeners.
+/// the network, the analytics and the listeners.
 /// </summary>
 public class AdvertisementManager : MonoSingleton<AdvertisementManager>
 {
@@ -106,6 +106,7 @@ public class AdvertisementManager : MonoSingleton<AdvertisementManager>
         StorageController.Instance.SavesData.adsData.totalRewardedAmount++;
         PlayerPrefs.SetInt(LAST_SHOW_KEY + _currentPlayType, DateTimeUtils.GetCurrentTime());
         PlayerPrefs.SetString(STREAK_KEY + adsProvider, Today() + ":" + (GetStreak(adsProvider) + 1));
+        TrackRewardedVideo(ShowResult.Finished);
 
         if (OnRewardCompleteEvent != null)
             OnRewardCompleteEvent();
@@ -116,8 +117,15 @@ public class AdvertisementManager : MonoSingleton<AdvertisementManager>
     public void OnRewardedFailed(AdsProvider adsProvider)
     {
         DebugHelper.Log("[AdvertisementManager] failed " + adsProvider + " " + _currentPlayType, DebugLogType.Advertisement);
+        TrackRewardedVideo(ShowResult.Failed);
         if (OnRewardedFailedEvent != null)
             OnRewardedFailedEvent(adsProvider);
+    }
+
+    private void TrackRewardedVideo(ShowResult result)
+    {
+        if (AnalyticsController.HasInstance)
+            AnalyticsController.Instance.TrackRewardedVideo(_currentPlayType, result);
     }
 
     private bool TryGetReadyProvider(PlayType playType, bool checkStreak, out AdsProvider adsProvider)
