@@ -20,8 +20,6 @@ public class AdvertisementManager : MonoSingleton<AdvertisementManager>
     /// </summary>
     public static event Action OnRewardCompleteEvent;
 
-    public event Action<AdsProvider> OnRewardedCompletedEvent;
-    public event Action<AdsProvider> OnRewardedFailedEvent;
 
     public AdvertisementSettings Settings { get; private set; }
 
@@ -46,10 +44,12 @@ public class AdvertisementManager : MonoSingleton<AdvertisementManager>
 
     /// <summary>
     /// True when one of the place's networks has a video ready; with checkStreak a network that uses
-    /// a streak and has reached its maximum for today is passed over.
+    /// a streak and has reached its maximum for today is passed over. The place asked about is the
+    /// one whose video the callers show next, so its result is counted for it.
     /// </summary>
     public bool IsReadyByType(PlayType playType, bool checkStreak)
     {
+        _currentPlayType = playType;
         AdsProvider adsProvider;
         return TryGetReadyProvider(playType, checkStreak, out adsProvider);
     }
@@ -62,24 +62,6 @@ public class AdvertisementManager : MonoSingleton<AdvertisementManager>
         if (Settings == null)
             return false;
         return DateTimeUtils.GetCurrentTime() - PlayerPrefs.GetInt(LAST_SHOW_KEY + playType) >= Settings.GetTime(playType);
-    }
-
-    /// <summary>
-    /// Shows a video of the first ready network; false when none is ready. The result arrives later
-    /// through OnRewardedCompleted / OnRewardedFailed.
-    /// </summary>
-    public bool ShowByType(PlayType playType)
-    {
-        AdsProvider adsProvider;
-        if (!TryGetReadyProvider(playType, true, out adsProvider))
-        {
-            DebugHelper.Log("[AdvertisementManager] no video ready for " + playType, DebugLogType.Advertisement);
-            return false;
-        }
-
-        _currentPlayType = playType;
-        _providers[adsProvider].Show(playType);
-        return true;
     }
 
     public void CacheVideoByType(AdsProvider adsProvider, PlayType playType)
@@ -110,16 +92,12 @@ public class AdvertisementManager : MonoSingleton<AdvertisementManager>
 
         if (OnRewardCompleteEvent != null)
             OnRewardCompleteEvent();
-        if (OnRewardedCompletedEvent != null)
-            OnRewardedCompletedEvent(adsProvider);
     }
 
     public void OnRewardedFailed(AdsProvider adsProvider)
     {
         DebugHelper.Log("[AdvertisementManager] failed " + adsProvider + " " + _currentPlayType, DebugLogType.Advertisement);
         TrackRewardedVideo(ShowResult.Failed);
-        if (OnRewardedFailedEvent != null)
-            OnRewardedFailedEvent(adsProvider);
     }
 
     private void TrackRewardedVideo(ShowResult result)
