@@ -115,7 +115,7 @@ public class FUEController
                     // Uses equality, not >=, so scheduling happens only while the level is exactly
                     // setting + 1. If that level is skipped between checks, the FUE never
                     // schedules.
-                    return MonoSingleton<GameController>.Instance.GetMatch3Level(isScoreProgress: false, isIncludingCurrentLevel: true) ==
+                    return MonoSingleton<GameController>.Instance.GetMatch3Level(actualLevel: false, isMainBrunch: true) ==
                         gameSettings.fueRecustomizationMatch3Level + 1;
                 },
                 () =>
@@ -136,7 +136,7 @@ public class FUEController
                 name,
                 () =>
                 {
-                    return MonoSingleton<GameController>.Instance.GetMatch3Level(isScoreProgress: false, isIncludingCurrentLevel: true) ==
+                    return MonoSingleton<GameController>.Instance.GetMatch3Level(actualLevel: false, isMainBrunch: true) ==
                         gameSettings.fueHistoryPhotosMatch3Level + 1;
                 },
                 () =>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core;
+using Assets.Scripts.Cutscene;
 using GS;
 using GS.Models.Responses;
 using SimpleJSON;

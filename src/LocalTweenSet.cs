@@ -26,7 +26,7 @@ public class LocalTweenSet
     /// <summary>
     /// Plays the steps on target at once. Without args, move steps only take their time.
     /// </summary>
-    public Sequence Apply(Transform target, Args args)
+    public Sequence Apply(Transform target, Args args = null)
     {
         var sequence = DOTween.Sequence();
         foreach (var step in steps)

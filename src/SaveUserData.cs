@@ -287,12 +287,12 @@ public class QuestData : BaseData
     {
         currentChapter = QuestSystem.Instance.CurrentChaperId;
         currentDay = QuestSystem.Instance.GetCurrentChapter().CurrentDayId;
-        // Rebuilt from scratch each time; quests in state None are never stored.
+        // Rebuilt from scratch each time; quests still Locked are never stored.
         quests.Clear();
 
         foreach (KeyValuePair<string, Assets.Scripts.Quests.Quest> pair in QuestSystem.Instance.AllQuests)
         {
-            if (pair.Value.Status == Assets.Scripts.Quests.Quest.State.None)
+            if (pair.Value.Status == Assets.Scripts.Quests.Quest.State.Locked)
                 continue;
             SQuest sQuest = SQuest.From(pair.Value);
             quests.Add(sQuest);

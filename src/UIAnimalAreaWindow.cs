@@ -58,7 +58,7 @@ public class UIAnimalAreaWindow : UIBaseJournalWindow
         // New quests are added before completed ones are removed, so the list is up to date before
         // the counts below are read.
         questsContainer.AddAvalailableQuests(false);
-        questsContainer.RemoveCompletedQuests(null);
+        questsContainer.RemoveCompletedQuests();
 
         int completed = areaPack.GetCompletedQuestsCount();
         float fromPrev = 0;

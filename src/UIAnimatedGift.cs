@@ -74,7 +74,7 @@ public class UIAnimatedGift : MonoBehaviour
 		if (Origin is ICurrencyGift)
 		{
 			ICurrencyGift currencyGift = (ICurrencyGift)Origin;
-			Tween elementTween = gift.gameObject.FlyToPoint(showPosition, currencyGift.ValueType.GetItemOnGameUI(), FLY_TO_POINT_DURATION, PathType.CatmullRom, PathMode.Full3D)
+			Tween elementTween = gift.gameObject.FlyToPoint(showPosition, GameObjectExtensions.GetItemOnGameUI(currencyGift.ValueType), FLY_TO_POINT_DURATION, PathType.CatmullRom, PathMode.Full3D)
 				.SetDelay(FLY_TO_POINT_DELAY);
 			sequence.Join(elementTween);
 		}

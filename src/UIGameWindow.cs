@@ -486,7 +486,7 @@ public class UIGameWindow : UISimpleWindow, ILocalize {
             }
 
             heartsTimerTextElement.text = GetHeartRecoveryTimeLeftString();
-        }, updateRate: .5f);
+        }, delay: .5f);
     }
 
     void UpdateInfinityLives() {

@@ -28,7 +28,7 @@ public class UIHistoricalPhoto : UIObject<HistoricalPhoto>
 			imageUnlocked.gameObject.SetActive(true);
 			// The full image is loaded from a path with the photo id as both folder and file name,
 			// for example "p1/p1".
-			imageUnlocked.sprite = MonoSingleton<AssetBundlesLoader>.Instance.GetResourceAsset<Sprite>("commonresources", "HistoricalPhotos", Origin.Id + "/" + Origin.Id);
+			imageUnlocked.sprite = MonoSingleton<AssetBundlesLoader>.Instance.GetResourceAsset<Sprite>("commonresources", "HistoricalPhotos", Origin.Id + "/" + Origin.Id, "png");
 			fragmentsContainer.elementsRoot.gameObject.SetActive(false);
 		}
 		else

@@ -18,7 +18,7 @@ public class UIJournalFriend : UIObject<JournalFriend>
 
 	public void UpdateImage()
 	{
-		photoImage.sprite = MonoSingleton<AssetBundlesLoader>.Instance.GetResourceAsset<Sprite>("commonresources", "JournalFriends", Origin.CurrentSpriteName);
+		photoImage.sprite = MonoSingleton<AssetBundlesLoader>.Instance.GetResourceAsset<Sprite>("commonresources", "JournalFriends", Origin.CurrentSpriteName, "png");
 		textElement.text = Origin.Unlocked ? Origin.LocalizedName : Origin.UnavailableName;
 	}
 }

@@ -344,7 +344,7 @@ public class UILevelCompleteWindow : UIBaseWindow
 		{
 			if (LevelLoadController.Match2Type != Match2Type.Safe)
 			{
-				HUDController.ShowInventory(value: false);
+				HUDController.ShowInventory(showHearts: false);
 			}
 			if (Match2Type != Match2Type.Event)
 			{
@@ -498,7 +498,7 @@ public class UILevelCompleteWindow : UIBaseWindow
 		float flyStep = 0.1f;
 		this.LoopRoutine(delegate
 		{
-			AudioAssistant.Shot(Constants.CoinsAddSounds[1], 0.3f);
+			AudioAssistant.Shot(Match3Engine.Constants.CoinsAddSounds[1], 0.3f);
 		}, flyStep, (int)(OpeningTweening.CoinsDecreasingDuration / flyStep), 0.35f);
 	}
 
@@ -535,13 +535,13 @@ public class UILevelCompleteWindow : UIBaseWindow
 			if (!EditMode)
 			{
 				currencyHorseshoe.text.transform.DOBlendableScaleBy(Vector3.one * 0.3f, 0.35f).SetLoops(2, LoopType.Yoyo);
-				AudioAssistant.Shot(Constants.CoinsAddSounds[0], 0.5f);
+				AudioAssistant.Shot(Match3Engine.Constants.CoinsAddSounds[0], 0.5f);
 			}
 		});
 		HorseshoeElement.gameObject.SetActive(false);
 		HorseshoeHighlightGroup.DOFade(0f, 0.5f);
 		yield return new WaitForSeconds(2f);
-		HUDController.HideAlice(value: true);
+		HUDController.HideAlice(happy: true);
 		Background.DOColor(_bgColor.SetAlpha(0f), 0.5f);
 	}
 
@@ -551,7 +551,7 @@ public class UILevelCompleteWindow : UIBaseWindow
 		KeyElement.gameObject.SetActive(false);
 		KeyHighlightGroup.DOFade(0f, 0.5f);
 		yield return new WaitForSeconds(1f);
-		HUDController.HideAlice(value: true);
+		HUDController.HideAlice(happy: true);
 		Background.DOColor(_bgColor.SetAlpha(0f), 0.5f);
 	}
 

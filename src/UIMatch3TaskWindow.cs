@@ -108,7 +108,7 @@ public class UIMatch3TaskWindow : UIBaseWindow
             if (uiPopupWindow != null)
             {
                 uiPopupWindow.ShowHUD();
-                uiPopupWindow.ShowBubbleElements();
+                uiPopupWindow.ShowBubbleElements(true);
             }
         }
         

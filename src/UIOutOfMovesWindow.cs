@@ -238,7 +238,7 @@ public class UIOutOfMovesWindow : UIBaseWindow
                     {
                         HUDController.ShowAlice(false, null);
                     }
-                }, null);
+                });
                 HUDController.HideAlice(false);
             }
         }

@@ -172,7 +172,7 @@ public class UITimeUpWindow : UIBaseWindow
                 UIBankPopup window = UIMainController.Instance.GetWindow<UIBankPopup>("BankPopup");
                 window.OpenPopup(delegate (PopupCallbackParameters x)
                 {
-                }, null);
+                });
             }
         }
     }

@@ -34,7 +34,7 @@ public class UITryLevelAgainWindow : UIBaseWindow
         
         if(MonoSingleton<GameController>.Instance.IsUnlimitedLivesActive)
         {
-            HUDController.ShowAlice();
+            HUDController.ShowAlice(false);
         }
     }
 

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Linq;
+using DG.Tweening;
 using Spine.Unity;
 using UnityEngine;
 

@@ -41,7 +41,7 @@ namespace Match3Engine
       if (this.level <= 0)
         return;
       MonoSingleton<PoolManager>.Instance.LockCrushEffect_Pool.GetObject().Spawn
-        ((Transform) null, this.transform.position, new float?(), new float?(), (Transform) null, false, false);
+        ((Transform) null, this.transform.position);
       AudioAssistant.Shot("LockCrush", 0.5f);
       --this.level;
       if (this.level <= 0)

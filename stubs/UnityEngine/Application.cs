@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Application, Screen, Resolution, SystemInfo, QualitySettings, Cursor,
 // LayerMask and their enums: fixed answers of a plain desktop player, settable through Host
-// (platform, version), OpenURL recorded in Host.OpenedUrls, Quit ends Host's frame loop.
+// (platform, version), OpenURL recorded in Host.OpenedUrls, Quit ends Host's frame loop,
+// logMessageReceived raised by Debug.
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +16,10 @@ namespace UnityEngine
     public static class Application
     {
         public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        // Raised by Debug for every message that passes the logger's filter.
+        public static event LogCallback logMessageReceived;
+        internal static void RaiseLog(string condition, LogType type) => logMessageReceived?.Invoke(condition, "", type);
 
         public static RuntimePlatform platform => Host.Platform;
         public static bool isEditor => false;

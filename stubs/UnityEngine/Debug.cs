@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Debug, ILogger/Logger and LogType: messages go to the console
-// (warnings and errors to stderr), filtered by unityLogger.logEnabled and filterLogType.
+// (warnings and errors to stderr), filtered by unityLogger.logEnabled and filterLogType, then
+// handed to Application.logMessageReceived.
 using System;
 
 namespace UnityEngine
@@ -24,6 +25,7 @@ namespace UnityEngine
             var text = message is Exception e ? e.ToString() : message?.ToString() ?? "Null";
             if (logType == LogType.Log) Console.WriteLine(text);
             else Console.Error.WriteLine(logType + ": " + text);
+            Application.RaiseLog(text, logType);
         }
     }
 
