@@ -312,10 +312,10 @@ public class HUDController : MonoSingleton<HUDController>
 				HUDController.Instance._buttonsBlockedByFUE = false;
 			}
 			
-			// In bubble-shooter levels pause and quit come back only when the level is not 1 and
+			// In main levels pause and quit come back only when the level is not 1 and
 			// setting is false. Every other level type always gets them back.
-			if (LevelLoadController.CurrentLevel != 1 && !setting && LevelLoadController.Match2Type == Match2LevelScripts.BubbleShooter ||
-			    LevelLoadController.Match2Type != Match2LevelScripts.BubbleShooter)
+			if (LevelLoadController.CurrentLevel != 1 && !setting && LevelLoadController.Match2Type == Match2Type.Default ||
+			    LevelLoadController.Match2Type != Match2Type.Default)
 			{
 				HUDController.Instance.PauseButton.enabled = true;
 				HUDController.Instance.PauseButton.isOn = false;

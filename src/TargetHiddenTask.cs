@@ -65,7 +65,7 @@ public class TargetHiddenTask : CollectingTask
 
         // The fly chip is removed 0.1 s after landing, and the count is raised 0.2 s after
         // landing.
-        Destroy(flyChip, animDuration + 0.1f);
+        Object.Destroy(flyChip, animDuration + 0.1f);
 
         yield return new WaitForSeconds(maxDuration + 0.2f);
 

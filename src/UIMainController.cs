@@ -497,9 +497,9 @@ public class UIMainController : MonoSingleton<UIMainController>
                 
                 if (isToyToyScene)
                 {
-                    // The && binds tighter than the ||. So every non-Fairytale theme is handled
-                    // here, while Fairytale is handled only from level 2 onward.
-                    if (LevelLoadController.CurrentLevel > 1 && LevelLoadController.Match2Type == Match2ThemeType.Fairytale || LevelLoadController.Match2Type != Match2ThemeType.Fairytale)
+                    // The && binds tighter than the ||. So every other level type is handled
+                    // here, while main levels are handled only from level 2 onward.
+                    if (LevelLoadController.CurrentLevel > 1 && LevelLoadController.Match2Type == Match2Type.Default || LevelLoadController.Match2Type != Match2Type.Default)
                     {
                         HandleLevelEscape();
                     }
