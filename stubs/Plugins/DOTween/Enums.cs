@@ -1,5 +1,5 @@
 // Stand-in for DOTween's public enums (DG.Tweening): Ease (in DOTween's order, so serialized values keep
-// their meaning), LoopType, PathType, PathMode, RotateMode, and the callback delegates.
+// their meaning), LoopType, PathType, PathMode, RotateMode, AxisConstraint, and the callback delegates.
 namespace DG.Tweening
 {
     public enum Ease
@@ -17,6 +17,8 @@ namespace DG.Tweening
     public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
 
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+
+    public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8, W = 16 }
 
     public delegate void TweenCallback();
 
