@@ -129,7 +129,7 @@ public class UICannonEnergyBarBoosterElement : UIEnergyBarBoosterElement
 
         yield return new WaitUntil(SessionAssistant.Instance.CanIBlast);
         // A custom target is used for one shot only and is cleared whether or not it is used.
-        Slot targetSlot = CustomSlotForNextShot ?? FieldAssistant.main.GetRandomSlotToReplaceChip(true);
+        Slot targetSlot = CustomSlotForNextShot ?? FieldAssistant.main.GetRandomSlotToReplaceChip();
         CustomSlotForNextShot = null;
 
         if(targetSlot == null) 

@@ -81,7 +81,7 @@ namespace Match3Engine
                 action.SetSceneBeforAction();
                 yield return StartCoroutine(action.PlayAction());
                 yield return StartCoroutine(action.GetActionFinishCondition().Wait());
-                yield return StartCoroutine(action.SetSceneDefault(1f));
+                yield return StartCoroutine(action.SetSceneDefault());
             }           
             
             HUDController.EnableButtons(true, false);
