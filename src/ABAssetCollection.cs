@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// Loads the assets of one bundle for callers that wait for them: a request answers through
 /// OnLoaded once the bundle is loaded (at the earliest on the next frame, so a handler added right
-/// after LoadAsset is called), with the asset and the assets inside it.
+/// after LoadAsset is called), with the asset and the assets inside it, unless it was cancelled.
 /// </summary>
 public class ABAssetCollection
 {
@@ -34,6 +34,7 @@ public class ABAssetCollection
 		private readonly string _bundleName;
 		private readonly string _assetPath;
 		private Object[] _assets;
+		private bool _cancelled;
 
 		public event Action<AssetLoadRequest> OnLoaded;
 
@@ -50,11 +51,22 @@ public class ABAssetCollection
 			{
 				yield return null;
 			}
-			while (!loader.IsBundlesDisabled() && !loader.IsAssetBundleLoaded(_bundleName));
+			while (!_cancelled && !loader.IsBundlesDisabled() && !loader.IsAssetBundleLoaded(_bundleName));
 
+			if (_cancelled)
+				yield break;
 			_assets = loader.GetBundleAssetWithSubAssets<Object>(_bundleName, _assetPath) ?? new Object[0];
 			if (OnLoaded != null)
 				OnLoaded(this);
+		}
+
+		/// <summary>
+		/// A pending request never answers; a finished one lets its assets go.
+		/// </summary>
+		public void CancelAndUnload()
+		{
+			_cancelled = true;
+			_assets = null;
 		}
 
 		public T[] GetAllAssets<T>() where T : Object
