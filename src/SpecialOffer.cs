@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GS.Models.Responses;
-using GS.Utility;
-using RanchoBlast.Scripts.Core.OfferSegments.Behaviours;
 using UnityEngine;
 
 public abstract class SpecialOffer : ISpecialOffer

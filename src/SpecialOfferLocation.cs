@@ -8,5 +8,6 @@ public enum SpecialOfferLocation
 	/// <summary>
 	/// A combined value: 9 is Default (1) OR NoLives (8).
 	/// </summary>
-	DefaultOrNoLives = 9
+	DefaultOrNoLives = 9,
+	All = Default | Game | Bank | NoLives
 }

@@ -7,6 +7,8 @@ namespace Shop
 	{
 		unlocked,
 		locked,
-		bought
+		bought,
+		Unknown,
+		none = Unknown
 	}
 }
