@@ -26,7 +26,7 @@ public class CharacterClothMailReward : MailRewardBase
 
             foreach (ShopItem shopItem in all)
             {
-                if (shopItem.status == ShopItem.BoughtStatus.NotBought)
+                if (shopItem.status != Status.bought)
                 {
                     nonbought.Add(shopItem);
                 }
