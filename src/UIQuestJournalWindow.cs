@@ -472,17 +472,17 @@ public class UIQuestJournalWindow : UIBaseJournalWindow
     {
         // Tab availability is read from the shop on every open, so tabs unlock without reopening
         // the game.
-        _wardrobeTab.interactable = Match3.Shop.ShopController.Instance.isAvailableWardobeTab;
-        _petsTab.interactable = Match3.Shop.ShopController.Instance.isAvailableChickoTab;
-        _shopTab.interactable = Match3.Shop.ShopController.Instance.isAvailableDecorTab;
+        _wardrobeTab.interactable = Shop.ShopController.Instance.isAvailableWardobeTab;
+        _petsTab.interactable = Shop.ShopController.Instance.isAvailableChickoTab;
+        _shopTab.interactable = Shop.ShopController.Instance.isAvailableDecorTab;
 
         // The horse accessory, saddle and skins tabs all share the single horse-tab flag.
-        _horseAccessoryTab.interactable = Match3.Shop.ShopController.Instance.isAvailableHorseTab;
-        _horseSaddleTab.interactable = Match3.Shop.ShopController.Instance.isAvailableHorseTab;
-        _horseSkinsTab.interactable = Match3.Shop.ShopController.Instance.isAvailableHorseTab;
-        _chickoFoodTab.interactable = Match3.Shop.ShopController.Instance.isAvailableChickoFeed;
+        _horseAccessoryTab.interactable = Shop.ShopController.Instance.isAvailableHorseTab;
+        _horseSaddleTab.interactable = Shop.ShopController.Instance.isAvailableHorseTab;
+        _horseSkinsTab.interactable = Shop.ShopController.Instance.isAvailableHorseTab;
+        _chickoFoodTab.interactable = Shop.ShopController.Instance.isAvailableChickoFeed;
         // The horse item is hidden, not just disabled, while horse feed is unavailable.
-        _horseItem.SetActive(Match3.Shop.ShopController.Instance.isAvailableHorseFeed);
+        _horseItem.SetActive(Shop.ShopController.Instance.isAvailableHorseFeed);
     }
 
     private void UpdateQuests()
