@@ -8,8 +8,6 @@ namespace Shop
 	[CreateAssetMenu(menuName = "Shop/CharacterCustomizationShopItem")]
 	public class CharacterCustomizationShopItem : ShopItem
 	{
-		public string characterName;
-
 		public override ShopItemType Type
 		{
 			get { return ShopItemType.skin; }

@@ -14,7 +14,6 @@ namespace Shop
 		public class ShopPack
 		{
 			public string key;
-			public ShopPackType type;
 			public List<ShopItem> shopItems = new List<ShopItem>();
 		}
 
