@@ -52,7 +52,9 @@ namespace Lootbox
 		{
 			_settings = AssetBundlesLoader.Instance.GetSettingsAsset<LootboxSettings>("settings", null, "LootboxSettings", "asset");
 			GameController.Instance.OnLootboxChanged += OnLootboxChanged;
-			ServerAPI.Lootboxes(HandleLootboxesResponse);
+			// Asked like the offers, with the session of the signed-in player if there is one.
+			var session = GS.Server.Instance.Session;
+			GS.Server.Instance.Request<List<ResponseLootbox>>("lootboxes", string.IsNullOrEmpty(session) ? null : "Bearer " + session, HandleLootboxesResponse);
 		}
 
 		/// <summary>
