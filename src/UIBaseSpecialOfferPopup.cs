@@ -21,10 +21,17 @@ public class UIBaseSpecialOfferPopup : UIBaseWindow, ILocalize
 	/// </summary>
 	public event Action OnSoldOut;
 
+	/// <summary>
+	/// Binds the offer and its preset and fills the texts (mini packs are shown this way).
+	/// </summary>
 	public virtual void Init(ISpecialOffer specialOffer, SpecialOfferSO specialOfferSO)
 	{
 		_specialOffer = specialOffer;
 		_specialOfferSO = specialOfferSO;
+		if (specialOfferSO != null)
+		{
+			UpdateElements();
+		}
 	}
 
 	public virtual void OpenWindowInQueue(ISpecialOffer specialOffer, SpecialOfferSO specialOfferSO)
