@@ -67,9 +67,9 @@ public class Match3Tests
         Assert.Equal(50, level.levelReward);
 
         Assert.True(Utils.IsStandardTile(3));
-        Assert.True(Utils.IsTimerTile((int)Constants.ChipType.TimerBomb3));
-        Assert.False(Utils.IsStandardTile((int)Constants.ChipType.Acorn));
-        Assert.True(((int)Constants.ChipType.Toy_2).IsToy());
+        Assert.True(Utils.IsTimerTile((int)Match3Engine.Constants.ChipType.TimerBomb3));
+        Assert.False(Utils.IsStandardTile((int)Match3Engine.Constants.ChipType.Acorn));
+        Assert.True(((int)Match3Engine.Constants.ChipType.Toy_2).IsToy());
         Assert.Equal(Side.Top, Utils.straightSides[0]);
         Assert.Equal(-1, Utils.SideOffsetX(Side.BottomLeft));
         Assert.Equal(-1, Utils.SideOffsetY(Side.BottomLeft));
