@@ -65,7 +65,7 @@ namespace Match3Engine
         }
 
         /// <summary>
-        /// Resolves the stored values to chip ids: id + 1 becomes id, and 0 (random) becomes a
+        /// Resolves the stored values to chip ids (a cell without a slot holds none): id + 1 becomes id, and 0 (random) becomes a
         /// random colour of the level that does not make a group with the cell's left and lower
         /// neighbours, so a level never starts with random groups (when the level has more than
         /// two colours to pick from).
@@ -76,7 +76,9 @@ namespace Match3Engine
             {
                 for (int y = 0; y < height; y++)
                 {
-                    if (!slots[x, y] || chips[x, y] < 0)
+                    if (!slots[x, y])
+                        chips[x, y] = -1;
+                    if (chips[x, y] < 0)
                         continue;
                     if (chips[x, y] > 0)
                     {

@@ -61,15 +61,22 @@ namespace Match3Engine
         }
 
         /// <summary>
-        /// Called once every slot of the field exists: adds the cell's chip holder and gravity and
-        /// finds the neighbours.
+        /// The slot carries its chip holder and gravity from the start, as the slot prefab does
+        /// (a generator added to the slot finds them on its Awake).
         /// </summary>
-        public void Initialize()
+        private void Awake()
         {
             if (!GetComponent<SlotForChip>())
                 gameObject.AddComponent<SlotForChip>();
             if (!GetComponent<SlotGravity>())
                 gameObject.AddComponent<SlotGravity>();
+        }
+
+        /// <summary>
+        /// Called once every slot of the field exists: finds the neighbours.
+        /// </summary>
+        public void Initialize()
+        {
             ReInitialize();
         }
 

@@ -1,0 +1,120 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts.Core;
+using Match3Engine;
+using UnityEngine;
+using Xunit;
+
+public class Match3SessionTests
+{
+    /// <summary>
+    /// The match-3 scene's assistants on one object, as the scene holds them, then level
+    /// 1 loaded and started through LevelLoadController.
+    /// </summary>
+    private static void StartLevel1()
+    {
+        Host.Reset();
+        var go = new GameObject("Match3");
+        go.AddComponent<ContentAssistant>();
+        go.AddComponent<ControlAssistant>();
+        go.AddComponent<AnimationAssistant>();
+        go.AddComponent<FieldAssistant>();
+        go.AddComponent<SessionAssistant>();
+        Pools();
+        // The level's HUD (a scene prefab with its booster buttons; here none).
+        var hud = new GameObject("HUD").AddComponent<HUDController>();
+        Wire(hud, 3);
+        var taskInfo = new GameObject("CollectSlot").AddComponent<UICollectTaskInfo>();
+        Wire(taskInfo, 1);
+        hud.ProgressPanel.CollectSlotTemplate = taskInfo.gameObject;
+        // The boot reads the saves before any level loads (the A/B record lives there).
+        StorageController.Instance.ReadAll();
+        LevelLoadController.LoadLevel(1);
+        Host.RunFrames(120);
+    }
+
+    /// <summary>
+    /// A scene prefab's references: each unset component field gets a child carrying that
+    /// component (wired the same way, to a depth), each array an empty one.
+    /// </summary>
+    private static void Wire(Component c, int depth)
+    {
+        for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                    continue;
+                if (f.FieldType.IsArray)
+                    f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                else if (f.FieldType == typeof(GameObject))
+                    f.SetValue(c, new GameObject(f.Name));
+                else if (depth > 0 && typeof(Component).IsAssignableFrom(f.FieldType))
+                {
+                    var type = f.FieldType.IsAbstract ? f.FieldType.Assembly.GetTypes().FirstOrDefault(k => !k.IsAbstract && f.FieldType.IsAssignableFrom(k)) : f.FieldType;
+                    if (type == null)
+                        continue;
+                    var child = new GameObject(f.Name);
+                    child.transform.SetParent(c.transform);
+                    var v = type == typeof(Transform) ? child.transform : child.AddComponent(type);
+                    f.SetValue(c, v);
+                    Wire(v, depth - 1);
+                }
+            }
+    }
+
+    /// <summary>
+    /// The scene's PoolManager with its prefabs: a prototype per field (eight per list, a chip
+    /// prototype carrying its Chip with the index as id), kept under an inactive root as assets.
+    /// </summary>
+    private static void Pools()
+    {
+        var assets = new GameObject("Prefabs");
+        assets.SetActive(false);
+        var pm = new GameObject("PoolManager");
+        pm.SetActive(false);
+        var manager = pm.AddComponent<PoolManager>();
+        foreach (var f in typeof(PoolManager).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        {
+            bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>);
+            var type = list ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+            if (!typeof(Component).IsAssignableFrom(type) || type == typeof(Transform) || f.Name.Contains("_Pool"))
+                continue;
+            if (type.IsAbstract)
+                type = type.Assembly.GetTypes().First(k => !k.IsAbstract && type.IsAssignableFrom(k));
+            var value = list ? (System.Collections.IList)Activator.CreateInstance(f.FieldType) : null;
+            for (int i = 0; i < (list ? 8 : 1); i++)
+            {
+                var proto = new GameObject(f.Name + i);
+                proto.transform.SetParent(assets.transform);
+                if (typeof(ChipBehaviour).IsAssignableFrom(type))
+                    proto.AddComponent<Chip>().id = i;
+                var c = proto.AddComponent(type);
+                Wire(c, 1);
+                if (list) value.Add(c); else f.SetValue(manager, c);
+            }
+            if (list)
+                f.SetValue(manager, value);
+        }
+        pm.SetActive(true);
+    }
+
+    [Fact]
+    public void TapOnAGroupPlaysAMove()
+    {
+        StartLevel1();
+        var logic = SessionAssistant.logic;
+        Assert.Equal(20, SessionAssistant.MovesCount);
+        var slot = FieldAssistant.main.GetSlot(0, 0);
+        Assert.Equal(0, slot.GetChip().id);
+        var way = slot.FindWayForSlot();
+        Assert.NotNull(way);
+        slot.GetComponent<SlotForChip>().OnClick();
+        Host.RunFrames(300);
+        Assert.Equal(19, SessionAssistant.MovesCount);
+        // The group's chips went to the goal; the columns fell and refilled.
+        Assert.All(FieldAssistant.main.allSlots, s => Assert.NotNull(s.GetChip()));
+        Assert.Equal(way.Count, logic.GetTask(0).Collected);
+        Assert.False(logic.IsFinished);
+    }
+}
