@@ -117,4 +117,56 @@ public class Match3SessionTests
         Assert.Equal(way.Count, logic.GetTask(0).Collected);
         Assert.False(logic.IsFinished);
     }
+
+    /// <summary>
+    /// Taps the first slot that makes a group (of the goal's colour when one does), then lets
+    /// the move settle; false when no group is left.
+    /// </summary>
+    private static bool PlayMove(int colour)
+    {
+        var slots = FieldAssistant.main.allSlots.Where(s => s.GetChip() && s.FindWayForSlot() != null).ToList();
+        var slot = slots.FirstOrDefault(s => s.GetChip().id == colour) ?? slots.FirstOrDefault();
+        if (slot == null)
+            return false;
+        slot.GetComponent<SlotForChip>().OnClick();
+        Host.RunFrames(240);
+        return true;
+    }
+
+    /// <summary>
+    /// Groups of the goal's colour are blasted until ten are collected: the level completes,
+    /// finishes and input locks for the finish (which goes on to the match-3 windows).
+    /// </summary>
+    [Fact]
+    public void CollectingTheGoalWinsTheLevel()
+    {
+        StartLevel1();
+        var logic = SessionAssistant.logic;
+        while (!logic.IsCompleteWithoutFly && SessionAssistant.MovesCount > 0 && PlayMove(0)) { }
+        Host.RunFrames(1200);
+        Assert.True(logic.IsComplete);
+        Assert.True(logic.IsFinished);
+        Assert.False(logic.IsFailed);
+        Assert.True(ControlAssistant.IsInputLocked);
+        Assert.False(SessionAssistant.IsPlaying);
+    }
+
+    /// <summary>
+    /// The last move spent without the goal: input locks, the fail is counted and the session
+    /// pauses for the out-of-moves window.
+    /// </summary>
+    [Fact]
+    public void LastMoveWithoutTheGoalLosesTheLevel()
+    {
+        StartLevel1();
+        var logic = SessionAssistant.logic;
+        SessionAssistant.MovesCount = 1;
+        Assert.True(PlayMove(1));
+        Host.RunFrames(600);
+        Assert.Equal(0, SessionAssistant.MovesCount);
+        Assert.False(logic.IsComplete);
+        Assert.Equal(1, logic.FailsCount);
+        Assert.True(ControlAssistant.IsInputLocked);
+        Assert.False(SessionAssistant.IsPlaying);
+    }
 }
