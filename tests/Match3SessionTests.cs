@@ -12,7 +12,7 @@ public class Match3SessionTests
     /// The match-3 scene's assistants on one object, as the scene holds them, then level
     /// 1 loaded and started through LevelLoadController.
     /// </summary>
-    private static void StartLevel1()
+    private static void StartLevel1(Action<Match3Level.FieldData> edit = null)
     {
         Host.Reset();
         var go = new GameObject("Match3");
@@ -30,7 +30,16 @@ public class Match3SessionTests
         hud.ProgressPanel.CollectSlotTemplate = taskInfo.gameObject;
         // The boot reads the saves before any level loads (the A/B record lives there).
         StorageController.Instance.ReadAll();
-        LevelLoadController.LoadLevel(1);
+        if (edit == null)
+            LevelLoadController.LoadLevel(1);
+        else
+        {
+            // A level changed before it starts, through the same LoadLevel(FieldData) the
+            // creator uses.
+            var fd = LevelLoadController.GetFieldData(1);
+            edit(fd);
+            LevelLoadController.LoadLevel(fd);
+        }
         Host.RunFrames(120);
     }
 
@@ -168,5 +177,57 @@ public class Match3SessionTests
         Assert.Equal(1, logic.FailsCount);
         Assert.True(ControlAssistant.IsInputLocked);
         Assert.False(SessionAssistant.IsPlaying);
+    }
+
+    /// <summary>
+    /// A group of five (the bottom row's four and the one above, all of colour 0) collapses into a
+    /// bomb on the tapped slot; the bomb tapped next blasts and spends a move of its own.
+    /// </summary>
+    [Fact]
+    public void BigGroupMakesABombThatBlasts()
+    {
+        StartLevel1(fd =>
+        {
+            for (int x = 0; x < 4; x++)
+                fd.GetCell(x, 4).color = 0;
+            fd.GetCell(0, 3).color = 0;
+            fd.GetCell(1, 3).color = 2;
+            fd.GetCell(4, 3).color = 3;
+        });
+        var slot = FieldAssistant.main.GetSlot(0, 0);
+        Assert.Equal(5, slot.FindWayForSlot().Count);
+        slot.GetComponent<SlotForChip>().OnClick();
+        Host.RunFrames(300);
+        var bomb = slot.GetChip();
+        Assert.NotEqual(Chip.PowerupType.Empty, bomb.powerup);
+        Assert.Single(FieldAssistant.main.allBombs.Distinct());
+        Assert.Equal(19, SessionAssistant.MovesCount);
+        Assert.Equal(5, SessionAssistant.logic.GetTask(0).Collected);
+
+        slot.GetComponent<SlotForChip>().OnClick();
+        Host.RunFrames(600);
+        Assert.Equal(18, SessionAssistant.MovesCount);
+        Assert.Empty(FieldAssistant.main.allBombs);
+        Assert.All(FieldAssistant.main.allSlots, s => Assert.NotNull(s.GetChip()));
+    }
+
+    /// <summary>
+    /// The mole booster, selected and then tapped on a chip, clears every chip of that colour
+    /// (counted for the goal) without spending a move, and is deselected.
+    /// </summary>
+    [Fact]
+    public void MoleBoosterClearsAColourWithoutAMove()
+    {
+        StartLevel1();
+        var logic = SessionAssistant.logic;
+        var slot = FieldAssistant.main.GetSlot(0, 0);
+        int zeros = FieldAssistant.main.allSlots.Count(s => s.GetChip().id == 0);
+        logic.SelectBooster(BoosterType.Mole);
+        slot.GetComponent<SlotForChip>().OnClick();
+        Host.RunFrames(600);
+        Assert.Equal(20, SessionAssistant.MovesCount);
+        Assert.Equal(zeros, logic.GetTask(0).Collected);
+        Assert.False(logic.IsBoosterSelected(BoosterType.Mole));
+        Assert.False(ControlAssistant.IsInputLocked);
     }
 }

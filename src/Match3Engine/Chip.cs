@@ -200,11 +200,12 @@ namespace Match3Engine
         }
 
         /// <summary>
-        /// A tap on a bomb or rainbow sets it off; a plain chip answers false.
+        /// A tap on a bomb or rainbow sets it off (a bomb's lockMatch keeps it out of colour groups
+        /// only); a plain chip answers false.
         /// </summary>
         public bool ActivatePowerup()
         {
-            if (powerup == PowerupType.Empty || lockMatch || destroing)
+            if (powerup == PowerupType.Empty || destroing)
                 return false;
             SessionAssistant.EventCount++;
             DestroyChip();
