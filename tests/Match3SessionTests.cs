@@ -230,4 +230,53 @@ public class Match3SessionTests
         Assert.False(logic.IsBoosterSelected(BoosterType.Mole));
         Assert.False(ControlAssistant.IsInputLocked);
     }
+
+    /// <summary>
+    /// A chip under a lock: a tap on it spends no move; a match of its group takes one hit from
+    /// the lock and leaves the chip in place, locked while power is left, freed by the last hit.
+    /// </summary>
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void LockTakesAHitPerMatch(int power)
+    {
+        StartLevel1(fd => fd.GetCell(1, 4).locks = power);
+        var locked = FieldAssistant.main.GetSlot(1, 0);
+        var chip = locked.GetChip();
+        Assert.Equal(power, locked.GetLock().power);
+        locked.GetComponent<SlotForChip>().OnClick();
+        Host.RunFrames(120);
+        Assert.Equal(20, SessionAssistant.MovesCount);
+
+        var start = FieldAssistant.main.GetSlot(0, 0);
+        Assert.Contains(locked, start.FindWayForSlot());
+        start.GetComponent<SlotForChip>().OnClick();
+        Host.RunFrames(300);
+        Assert.Equal(19, SessionAssistant.MovesCount);
+        Assert.Same(chip, locked.GetChip());
+        if (power == 1)
+        {
+            Assert.Null(locked.GetLock());
+            Assert.False(chip.lockGravity);
+        }
+        else
+            Assert.Equal(1, locked.GetLock().power);
+    }
+
+    /// <summary>
+    /// A chip with no neighbour of its colour (the level fixes its row, and the first fill never
+    /// repeats a lower neighbour) forms no group: the tap leaves it and the moves alone.
+    /// </summary>
+    [Fact]
+    public void LoneChipMakesNoMove()
+    {
+        StartLevel1();
+        var slot = FieldAssistant.main.GetSlot(2, 1);
+        var chip = slot.GetChip();
+        Assert.Null(slot.FindWayForSlot());
+        slot.GetComponent<SlotForChip>().OnClick();
+        Host.RunFrames(120);
+        Assert.Equal(20, SessionAssistant.MovesCount);
+        Assert.Same(chip, slot.GetChip());
+    }
 }
