@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Core;
@@ -12,6 +13,8 @@ public class Match3SessionTests
     /// The match-3 scene's assistants on one object, as the scene holds them, then level
     /// 1 loaded and started through LevelLoadController.
     /// </summary>
+    private static string SavePath { get { return Application.persistentDataPath + "/data.json"; } }
+
     private static void StartLevel1(Action<Match3Level.FieldData> edit = null)
     {
         Host.Reset();
@@ -28,7 +31,9 @@ public class Match3SessionTests
         var taskInfo = new GameObject("CollectSlot").AddComponent<UICollectTaskInfo>();
         Wire(taskInfo, 1);
         hud.ProgressPanel.CollectSlotTemplate = taskInfo.gameObject;
-        // The boot reads the saves before any level loads (the A/B record lives there).
+        // The boot reads the saves (here a first run's) before any level loads (the A/B record
+        // lives there).
+        File.Delete(SavePath);
         StorageController.Instance.ReadAll();
         if (edit == null)
             LevelLoadController.LoadLevel(1);
@@ -157,6 +162,9 @@ public class Match3SessionTests
         Assert.True(logic.IsFinished);
         Assert.False(logic.IsFailed);
         Assert.True(ControlAssistant.IsInputLocked);
+        // The finish saved the progress; the save goes so no other test reads it.
+        Assert.True(File.Exists(SavePath));
+        File.Delete(SavePath);
         Assert.False(SessionAssistant.IsPlaying);
     }
 
