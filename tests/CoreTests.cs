@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
 using Assets.Scripts.Core;
+using StandInServer;
 using UnityEngine;
 using Xunit;
 
@@ -25,7 +29,8 @@ public class CoreTests : IDisposable
         NextRun();
         Host.PersistentPath = null;
         Host.AssetsPath = null;
-        Directory.Delete(_folder, true);
+        if (Directory.Exists(_folder))
+            Directory.Delete(_folder, true);
     }
 
     private static void NextRun()
@@ -38,6 +43,42 @@ public class CoreTests : IDisposable
     private static void SetStatic(Type type, string field, object value)
     {
         type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+    }
+
+    private static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint) probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    /// <summary>
+    /// Points GeneralSettings' server address (every environment) at url.
+    /// </summary>
+    private static void PointServerAt(string url)
+    {
+        typeof(GeneralSettings).GetField("_serverBaseUrl", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(ResourceManager.GetGeneralSettings(), new[] { url, url, url, url, url });
+    }
+
+    private static void RunUntil(Func<bool> done)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!done() && clock.Elapsed.TotalSeconds < 10)
+        {
+            Host.RunFrames(1);
+            System.Threading.Thread.Sleep(1);
+        }
+        Assert.True(done(), "no callback");
+    }
+
+    private static void GetBundleList()
+    {
+        bool done = false;
+        AssetBundlesLoader.GetBundleList(() => done = true);
+        RunUntil(() => done);
     }
 
     private static string SaveFile
@@ -127,5 +168,79 @@ public class CoreTests : IDisposable
         Assert.True(Language.Has("TimerFormat.Days"));
         Assert.False(Language.Has("No.Such.Key"));
         Assert.Equal("No.Such.Key", Language.Get("No.Such.Key", "Common"));
+    }
+
+    /// <summary>
+    /// The bundle list comes from the server that GeneralSettings names and is kept; on a later
+    /// run without the server the kept list is used, so bundles stay on.
+    /// </summary>
+    [Fact]
+    public void BundleListFromTheServerIsUsedOnAnOfflineRun()
+    {
+        string data = Path.Combine(_folder, "server");
+        Directory.CreateDirectory(Path.Combine(data, "bundles"));
+        File.WriteAllText(Path.Combine(data, "bundles", "settings_v1"), "settings");
+        using (ServerHost server = ServerHost.Start(FreePort(), string.Empty, data))
+        {
+            PointServerAt(server.BaseUrl);
+            Assert.True(AssetBundlesLoader.Instance.IsBundlesDisabled());
+            GetBundleList();
+            Assert.Equal("settings_v1", AssetBundlesLoader.Instance.GetServerBundleParams("settings").fileName);
+        }
+
+        NextRun();
+        PointServerAt("http://127.0.0.1:" + FreePort());
+        GetBundleList();
+        Assert.False(AssetBundlesLoader.Instance.IsBundlesDisabled());
+        Assert.Equal("settings_v1", AssetBundlesLoader.Instance.GetServerBundleParams("settings").fileName);
+    }
+
+    /// <summary>
+    /// A serialized bundle reference whose bundle is not loaded gives the asset from Resources
+    /// when its path lies in a Resources folder, and nothing otherwise.
+    /// </summary>
+    [Fact]
+    public void BundleAssetComesFromResourcesWhileItsBundleIsNotLoaded()
+    {
+        var inResources = JsonUtility.FromJson<AssetBundleObject<TextAsset>>("{\"bundleName\":\"settings\",\"bundlePath\":\"Assets/Resources/StoreProductsData.txt\"}");
+        Assert.Equal(ResourceManager.GetProductData().text, inResources.GetSource().text);
+        var elsewhere = JsonUtility.FromJson<AssetBundleObject<TextAsset>>("{\"bundleName\":\"settings\",\"bundlePath\":\"Assets/Prefabs/StoreProductsData.txt\"}");
+        Assert.Null(elsewhere.GetSource());
+    }
+
+    /// <summary>
+    /// The game server client takes its address from GeneralSettings, the entry of the current
+    /// environment, with the API folder added.
+    /// </summary>
+    [Fact]
+    public void ServerAddressIsTheEnvironmentsEntryOfGeneralSettings()
+    {
+        GeneralSettings settings = ResourceManager.GetGeneralSettings();
+        typeof(GeneralSettings).GetField("_serverBaseUrl", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(settings, new[] { "http://127.0.0.1:1", "http://127.0.0.1:2", "http://127.0.0.1:3", "http://127.0.0.1:4/" });
+        settings.environment = GeneralSettings.EEnvironment.Staging;
+        Assert.Equal("http://127.0.0.1:3/api/", GS.Server.Instance.BaseUrl);
+        settings.environment = GeneralSettings.EEnvironment.Production;
+        Assert.Equal("http://127.0.0.1:4/api/", ConstantsNetwork.GetApiReqURL());
+    }
+
+    /// <summary>
+    /// Dates written as yyyyMMdd (level balance dates) and Unix seconds: a number that is no date
+    /// gives the epoch, local times convert to the same instant, and exactly one time of day holds.
+    /// </summary>
+    [Fact]
+    public void DateRules()
+    {
+        Assert.Equal(new DateTime(2019, 3, 15), DateTimeUtils.ParseIntDate(20190315));
+        Assert.Equal(DateTimeUtils.UnixTimeToDateTime(0), DateTimeUtils.ParseIntDate(20190230));
+        DateTime utc = new DateTime(2020, 6, 1, 12, 30, 15, DateTimeKind.Utc);
+        int unix = DateTimeUtils.DateTimeToUnixTime(utc);
+        Assert.Equal(1591014615, unix);
+        Assert.Equal(unix, DateTimeUtils.DateTimeToUnixTime(utc.ToLocalTime()));
+        Assert.Equal(utc, DateTimeUtils.UnixTimeToDateTime(unix));
+        int holds = 0;
+        foreach (TimeOfDay time in Enum.GetValues(typeof(TimeOfDay)))
+            if (DateTimeUtils.IsTimeOfDay(time)) holds++;
+        Assert.Equal(1, holds);
     }
 }
