@@ -3,10 +3,11 @@
 // maps keyed by the DataMember names; the older JSON client's calls (versions, bundle list, log)
 // as JSON. A request with a body must carry X-Signature, the lower-case hex HMAC-SHA256 of the
 // body keyed with the same key as the game's ConstantsNetwork.ServerKey; a bad one is refused.
-// Accounts, sessions, saves, deposits, scores and Facebook gifts are kept in memory. What the
+// Accounts, sessions, saves, scores and Facebook gifts are kept in memory. What the
 // server only hands out (versions, events, offers, lootboxes, tournaments) comes from
 // <data>/server.json; bundle files from <data>/bundles/ (a bundle file is a short text file holding
-// the bundle's name). It checks no store receipt: every deposit is answered as a test purchase.
+// the bundle's name). It cannot verify a store receipt, so every deposit (purchase validation) is
+// refused (access denied).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,7 +30,6 @@ namespace StandInServer
             public byte[] State;
             public object Val;
             public long V, Check, SavedAt, Score;
-            public readonly List<object> Deposits = new List<object>();
         }
 
         sealed class Gift { public string From, To, Date; public bool Request; }
@@ -223,8 +223,7 @@ namespace StandInServer
                     Logs.Add("problem from " + user.Id + ": " + Str(p, "message"));
                     return null;
                 case "deposit":
-                    user.Deposits.Add(p);
-                    return new Dictionary<string, object> { { "id", user.Id + "-" + user.Deposits.Count }, { "test", true } };
+                    throw new Fail(403, 5, "Store receipt not verified");
                 case "tournaments/update":
                     user.Score = Long(p, "score");
                     var active = new List<object>();
