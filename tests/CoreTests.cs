@@ -243,4 +243,20 @@ public class CoreTests : IDisposable
             if (DateTimeUtils.IsTimeOfDay(time)) holds++;
         Assert.Equal(1, holds);
     }
+
+    /// <summary>
+    /// A scene that brings a second copy of a singleton (a scene loaded again) keeps the first:
+    /// the copy removes its own object and the saved state stays with the first.
+    /// </summary>
+    [Fact]
+    public void SecondSingletonInTheSceneRemovesItself()
+    {
+        StorageController first = StorageController.Instance;
+        first.ReadAll();
+        StorageController second = new GameObject("again").AddComponent<StorageController>();
+        Host.RunFrames(1);
+        Assert.True(second == null);
+        Assert.Same(first, StorageController.Instance);
+        Assert.True(StorageController.Instance.isReady);
+    }
 }
