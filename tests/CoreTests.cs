@@ -6,6 +6,8 @@ using System.Net;
 using System.Net.Sockets;
 using Assets.Scripts.Core;
 using StandInServer;
+using TMPro;
+using UnityEngine.UI;
 using UnityEngine;
 using Xunit;
 
@@ -258,5 +260,56 @@ public class CoreTests : IDisposable
         Assert.True(second == null);
         Assert.Same(first, StorageController.Instance);
         Assert.True(StorageController.Instance.isReady);
+    }
+
+    private static void SetField(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    /// <summary>
+    /// The settings' language menu, with a button template as its scene object holds it.
+    /// </summary>
+    private static UIChangeLanguageMenu LanguageMenu()
+    {
+        var styles = ScriptableObject.CreateInstance<TextStyleLocalized>();
+        styles.defaultTextStyles = new TextStyleBase[0];
+        var menu = new GameObject("LanguageMenu").AddComponent<UIChangeLanguageMenu>();
+        var template = new GameObject("LanguageButton");
+        template.transform.SetParent(menu.transform);
+        var button = template.AddComponent<UILanguageButton>();
+        SetField(button, "textStylesSO", styles);
+        button.Text = new GameObject("Text").AddComponent<TextMeshProUGUI>();
+        button.Text.transform.SetParent(template.transform);
+        button.mark = new GameObject("Mark");
+        button.mark.transform.SetParent(template.transform);
+        button.ToggleBtn = template.AddComponent<Button>();
+        SetField(menu, "_languageBtnTmplate", template);
+        Host.RunFrames(1);
+        return menu;
+    }
+
+    /// <summary>
+    /// The language menu lists the offered languages by their own names with the saved one
+    /// marked; pressing another switches the texts and moves the mark.
+    /// </summary>
+    [Fact]
+    public void LanguageMenuMarksTheSavedLanguageAndSwitches()
+    {
+        Language.SwitchLanguage(LanguageCode.RU);
+        UIChangeLanguageMenu menu = LanguageMenu();
+        UILanguageButton[] buttons = menu.GetComponentsInChildren<UILanguageButton>();
+        Assert.Equal(Language.languageFilter.Count, buttons.Length);
+        UILanguageButton english = Array.Find(buttons, b => b.languageCode == LanguageCode.EN);
+        UILanguageButton russian = Array.Find(buttons, b => b.languageCode == LanguageCode.RU);
+        Assert.Equal("English", english.Text.text);
+        Assert.True(russian.Active);
+        Assert.False(english.Active);
+
+        english.ToggleBtn.onClick.Invoke();
+        Assert.Equal(LanguageCode.EN, Language.CurrentLanguage());
+        Assert.True(english.Active);
+        Assert.False(russian.Active);
+        Assert.Equal("45m", UnlimitedLivesReward.GetLeftTime(45));
     }
 }
