@@ -14,7 +14,8 @@ using Xunit;
 /// <summary>
 /// The core game classes over one run and the next. Each test has its own persistentDataPath;
 /// NextRun drops what a new process would not have: scene objects, PlayerPrefs in memory, the
-/// storage holder (GlobalStorageController) and the language chosen in memory.
+/// storage holder (GlobalStorageController), the language chosen in memory and the assets and
+/// texts cached by ResourceManager and Language.
 /// </summary>
 public class CoreTests : IDisposable
 {
@@ -40,6 +41,9 @@ public class CoreTests : IDisposable
         Host.Reset();
         SetStatic(typeof(GlobalStorageController), "_instance", null);
         SetStatic(typeof(Language), "_current", null);
+        // Assets held over from an earlier run were destroyed by Host.Reset.
+        ((System.Collections.IDictionary) typeof(ResourceManager).GetField("_cache", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        ((System.Collections.IDictionary) typeof(Language).GetField("_sheets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
     }
 
     private static void SetStatic(Type type, string field, object value)
