@@ -1,14 +1,14 @@
 using System;
-using System.IO;
-using System.Reflection;
 using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using Assets.Scripts.Core;
 using StandInServer;
 using TMPro;
-using UnityEngine.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -31,7 +31,6 @@ public class CoreTests : IDisposable
     {
         NextRun();
         Host.PersistentPath = null;
-        Host.AssetsPath = null;
         if (Directory.Exists(_folder))
             Directory.Delete(_folder, true);
     }
@@ -42,13 +41,18 @@ public class CoreTests : IDisposable
         SetStatic(typeof(GlobalStorageController), "_instance", null);
         SetStatic(typeof(Language), "_current", null);
         // Assets held over from an earlier run were destroyed by Host.Reset.
-        ((System.Collections.IDictionary) typeof(ResourceManager).GetField("_cache", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-        ((System.Collections.IDictionary) typeof(Language).GetField("_sheets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        ((System.Collections.IDictionary) Static(typeof(ResourceManager), "_cache").GetValue(null)).Clear();
+        ((System.Collections.IDictionary) Static(typeof(Language), "_sheets").GetValue(null)).Clear();
+    }
+
+    private static FieldInfo Static(Type type, string field)
+    {
+        return type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic);
     }
 
     private static void SetStatic(Type type, string field, object value)
     {
-        type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+        Static(type, field).SetValue(null, value);
     }
 
     private static int FreePort()
