@@ -13,6 +13,8 @@ public class UISpecialEventPopup : UIEventWindow
 
     protected LevelEventPart m_LevelPart;
 
+    public TMPro.TMP_Text descriptionText;
+
     public override void Init(SpecialEventItem item)
     {
         base.Init(item);
@@ -42,5 +44,10 @@ public class UISpecialEventPopup : UIEventWindow
     public virtual void OnStartLevel()
     {
         CloseWindow(new PopupCallbackParameters { CallbackType = PopupCallbackType.Accepted });
+    }
+
+    protected T InstantiateClone<T>(T prefab, Transform parent, Sibling sibling, bool active = true) where T : Object
+    {
+        return InstantiateExtension.InstantiateClone(this, prefab, parent, sibling, active);
     }
 }
