@@ -74,7 +74,7 @@ public static class Program
         {
             var camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
-            camera.AddComponent<Camera>().orthographic = true;
+            camera.AddComponent<Camera>();
             camera.AddComponent<CameraController>();
             new GameObject("GameController").AddComponent<GameController>();
         }
