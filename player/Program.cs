@@ -75,7 +75,7 @@ public static class Program
             var camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
-            camera.AddComponent<CameraController>();
+            camera.AddComponent<CameraController>().inputController = camera.AddComponent<KeyboardInputController>();
             new GameObject("GameController").AddComponent<GameController>();
         }
     }
