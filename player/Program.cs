@@ -54,7 +54,16 @@ public static class Program
         ConstantsNetwork.ServerKey = key;
         SceneManager.sceneLoaded -= OnSceneLoaded;
         SceneManager.sceneLoaded += OnSceneLoaded;
+        GameController.OnGameReady -= OnGameReady;
+        GameController.OnGameReady += OnGameReady;
         SceneManager.LoadScene("GameStart");
+    }
+
+    static void OnGameReady()
+    {
+        var progress = StorageController.Instance.Progress;
+        Console.WriteLine("[Player] game ready: account " + GameServer.Instance.GetActualId + ", level " + progress.Match3Level
+            + ", coins " + progress.GetCurrency(SoftCurrencyType.Coins) + ", hearts " + progress.Hearts);
     }
 
     static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
