@@ -8,6 +8,7 @@
 //                                  [--data FOLDER] [--frames 3600]
 using System;
 using System.Threading;
+using Assets.Scripts.Core;
 using StandInServer;
 using UnityEngine;
 using UnityEngine.EventSystems;
