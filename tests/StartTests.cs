@@ -1,0 +1,62 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Assets.Scripts.Core;
+using StandInServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The start (player/) boots the game against the stand-in server, started here on a free port:
+/// login, a new game created and saved, the garden loaded and the game ready.
+/// </summary>
+public class StartTests
+{
+    [Fact]
+    public void BootReachesTheGardenWithSavedProgress()
+    {
+        Host.Reset();
+        string persistent = Host.PersistentPath;
+        Host.PersistentPath = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint) probe.LocalEndpoint).Port;
+        probe.Stop();
+        bool ready = false;
+        Action onReady = () => ready = true;
+        GameController.OnGameReady += onReady;
+        try
+        {
+            using (var server = ServerHost.Start(port, "start-key"))
+            {
+                Program.Boot(server.BaseUrl, "start-key");
+                var clock = Stopwatch.StartNew();
+                while (!ready && clock.Elapsed.TotalSeconds < 30)
+                {
+                    Host.RunFrames(1);
+                    System.Threading.Thread.Sleep(1);
+                }
+                Assert.True(ready, "the game did not get ready");
+                Host.RunFrames(60);
+                Assert.Equal("Level_scene", SceneManager.GetActiveScene().name);
+                Assert.True(GameController.Instance.GameStarted);
+                Assert.True(StorageController.Instance.isReady);
+                Assert.Equal(5, StorageController.Instance.Progress.Hearts);
+                Assert.Equal(1000, StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins));
+                Assert.True(SceneLoader.IsLocalSaveExists);
+                Assert.False(string.IsNullOrEmpty(GameServer.Instance.GetActualId));
+            }
+        }
+        finally
+        {
+            GameController.OnGameReady -= onReady;
+            Host.Reset();
+            ConstantsNetwork.ServerKey = string.Empty;
+            Directory.Delete(Host.PersistentPath, true);
+            Host.PersistentPath = persistent;
+        }
+    }
+}
