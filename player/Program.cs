@@ -69,6 +69,7 @@ public static class Program
 
     static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
+        Console.WriteLine("[Player] scene " + scene.name + " loaded");
         if (scene.name == "GameStart")
         {
             new GameObject("Entry").AddComponent<Entry>();
