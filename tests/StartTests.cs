@@ -32,15 +32,7 @@ public class StartTests
         {
             using (var server = ServerHost.Start(port, "start-key"))
             {
-                Program.Boot(server.BaseUrl, "start-key");
-                var clock = Stopwatch.StartNew();
-                while (!ready && clock.Elapsed.TotalSeconds < 30)
-                {
-                    Host.RunFrames(1);
-                    System.Threading.Thread.Sleep(1);
-                }
-                Assert.True(ready, "the game did not get ready");
-                Host.RunFrames(60);
+                Boot(server, ref ready);
                 Assert.Equal("Level_scene", SceneManager.GetActiveScene().name);
                 Assert.True(GameController.Instance.GameStarted);
                 Assert.True(StorageController.Instance.isReady);
@@ -48,6 +40,12 @@ public class StartTests
                 Assert.Equal(1000, StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins));
                 Assert.True(SceneLoader.IsLocalSaveExists);
                 Assert.False(string.IsNullOrEmpty(GameServer.Instance.GetActualId));
+
+                // A second start loads the saved game instead of creating one.
+                GameController.Instance.AddCurrency(250, SoftCurrencyType.Coins);
+                Host.Reset();
+                Boot(server, ref ready);
+                Assert.Equal(1250, StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins));
             }
         }
         finally
@@ -58,5 +56,19 @@ public class StartTests
             Directory.Delete(Host.PersistentPath, true);
             Host.PersistentPath = persistent;
         }
+    }
+
+    private static void Boot(ServerHost server, ref bool ready)
+    {
+        ready = false;
+        Program.Boot(server.BaseUrl, "start-key");
+        var clock = Stopwatch.StartNew();
+        while (!ready && clock.Elapsed.TotalSeconds < 30)
+        {
+            Host.RunFrames(1);
+            System.Threading.Thread.Sleep(1);
+        }
+        Assert.True(ready, "the game did not get ready");
+        Host.RunFrames(60);
     }
 }
