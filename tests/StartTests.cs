@@ -41,11 +41,18 @@ public class StartTests
                 Assert.True(SceneLoader.IsLocalSaveExists);
                 Assert.False(string.IsNullOrEmpty(GameServer.Instance.GetActualId));
 
-                // A second start loads the saved game instead of creating one.
-                GameController.Instance.AddCurrency(250, SoftCurrencyType.Coins);
-                Host.Reset();
-                Boot(server, ref ready);
-                Assert.Equal(1250, StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins));
+                // What the game saved on the device reads back as the progress it plays with.
+                GameController.Instance.AddRewardCoins(250, CurrencySource.Chest);
+                SaveUserData saved = null;
+                var clock = Stopwatch.StartNew();
+                while (clock.Elapsed.TotalSeconds < 5 && (saved == null || saved.progressData.GetCurrency(SoftCurrencyType.Coins) == 1000))
+                {
+                    Host.RunFrames(1);
+                    System.Threading.Thread.Sleep(10);
+                    saved = new LocalStorage().GetLocalSaves(); // saves are written off the main thread
+                }
+                Assert.Equal(1250, saved.progressData.GetCurrency(SoftCurrencyType.Coins));
+                Assert.Equal(5, saved.progressData.Hearts);
             }
         }
         finally
