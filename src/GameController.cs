@@ -2381,7 +2381,7 @@ public class GameController : MonoSingleton<GameController>
       }
       else if (sceneIsMatch3)
       {
-        if (prevWasBlastMatch3)
+        if (prevWasBlastMatch3 || prevWasStartGame)
         {
           SceneLoader.Instance.CloseLoadingScreenAfterDelay("SceneLoadingScreen", 0.5f);
         }

@@ -35,6 +35,8 @@ public class StartTests
                 Boot(server, ref ready);
                 Assert.Equal("Level_scene", SceneManager.GetActiveScene().name);
                 Assert.True(GameController.Instance.GameStarted);
+                Assert.Equal(UIBaseWindow.WindowState.Open, UIMainController.Instance.GetWindow("GameUI").CurrentWindowState);
+                Assert.Equal(UIBaseWindow.WindowState.Closed, UIMainController.Instance.GetWindow("SceneLoadingScreen").CurrentWindowState);
                 Assert.True(StorageController.Instance.isReady);
                 Assert.Equal(5, StorageController.Instance.Progress.Hearts);
                 Assert.Equal(1000, StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins));
