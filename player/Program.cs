@@ -82,12 +82,13 @@ public static class Program
             logo.onLogoFinish.AddListener(() => SceneLoader.Instance.OnLogoShown());
             logo.Invoke("OnLogoFinish", 0f);
         }
-        else if (scene.name == "Level_scene" && !GameController.HasInstance)
+        else if (scene.name == "Level_scene")
         {
             var camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
             camera.AddComponent<CameraController>().inputController = camera.AddComponent<KeyboardInputController>();
+            new GameObject("EventSystem").AddComponent<EventSystem>();
             new GameObject("GameController").AddComponent<GameController>();
         }
     }
