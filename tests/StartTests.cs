@@ -19,6 +19,8 @@ public class StartTests
     public void BootReachesTheGardenWithSavedProgress()
     {
         Host.Reset();
+        // A start begins with the Facebook SDK not initialized (the boot waits for its init), as in a new process.
+        typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
         string persistent = Host.PersistentPath;
         Host.PersistentPath = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
         var probe = new TcpListener(IPAddress.Loopback, 0);
