@@ -7,14 +7,36 @@ using Match3Engine;
 using UnityEngine;
 using Xunit;
 
-public class Match3SessionTests
+public class Match3SessionTests : IDisposable
 {
+    private readonly string _folder = Path.Combine(Path.GetTempPath(), "match3-tests-" + Guid.NewGuid().ToString("N"));
+
+    /// <summary>
+    /// Each test plays from a first run's save in its own persistentDataPath.
+    /// </summary>
+    public Match3SessionTests()
+    {
+        Host.PersistentPath = _folder;
+    }
+
+    /// <summary>
+    /// What a test left in statics goes: the storage holder (with its save path) and the
+    /// settings ResourceManager cached (destroyed by Host.Reset).
+    /// </summary>
+    public void Dispose()
+    {
+        Host.Reset();
+        typeof(GlobalStorageController).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        ResourceManager.ClearCache();
+        Host.PersistentPath = null;
+        if (Directory.Exists(_folder))
+            Directory.Delete(_folder, true);
+    }
+
     /// <summary>
     /// The match-3 scene's assistants on one object, as the scene holds them, then level
     /// 1 loaded and started through LevelLoadController.
     /// </summary>
-    private static string SavePath { get { return Application.persistentDataPath + "/data.json"; } }
-
     private static void StartLevel1(Action<Match3Level.FieldData> edit = null)
     {
         Host.Reset();
@@ -31,9 +53,7 @@ public class Match3SessionTests
         var taskInfo = new GameObject("CollectSlot").AddComponent<UICollectTaskInfo>();
         Wire(taskInfo, 1);
         hud.ProgressPanel.CollectSlotTemplate = taskInfo.gameObject;
-        // The boot reads the saves (here a first run's) before any level loads (the A/B record
-        // lives there).
-        File.Delete(SavePath);
+        // The boot reads the saves before any level loads (the A/B record lives there).
         StorageController.Instance.ReadAll();
         if (edit == null)
             LevelLoadController.LoadLevel(1);
@@ -148,23 +168,26 @@ public class Match3SessionTests
     }
 
     /// <summary>
-    /// Groups of the goal's colour are blasted until ten are collected: the level completes,
-    /// finishes and input locks for the finish (which goes on to the match-3 windows).
+    /// The goal (here five of colour 0) collected by one move: the level completes, finishes
+    /// and input locks for the finish (which goes on to the match-3 windows).
     /// </summary>
     [Fact]
     public void CollectingTheGoalWinsTheLevel()
     {
-        StartLevel1();
+        StartLevel1(fd =>
+        {
+            FiveOfColour0(fd);
+            fd.collectChip1.count = 5;
+        });
         var logic = SessionAssistant.logic;
-        while (!logic.IsCompleteWithoutFly && SessionAssistant.MovesCount > 0 && PlayMove(0)) { }
+        FieldAssistant.main.GetSlot(0, 0).GetComponent<SlotForChip>().OnClick();
         Host.RunFrames(1200);
         Assert.True(logic.IsComplete);
         Assert.True(logic.IsFinished);
         Assert.False(logic.IsFailed);
         Assert.True(ControlAssistant.IsInputLocked);
-        // The finish saved the progress; the save goes so no other test reads it.
-        Assert.True(File.Exists(SavePath));
-        File.Delete(SavePath);
+        // The finish saved the progress.
+        Assert.True(File.Exists(Application.persistentDataPath + "/data.json"));
         Assert.False(SessionAssistant.IsPlaying);
     }
 
@@ -188,20 +211,24 @@ public class Match3SessionTests
     }
 
     /// <summary>
+    /// The bottom row's four and the one above them all of colour 0: a group of five.
+    /// </summary>
+    private static void FiveOfColour0(Match3Level.FieldData fd)
+    {
+        for (int x = 0; x < 4; x++)
+            fd.GetCell(x, 4).color = 0;
+        fd.GetCell(0, 3).color = 0;
+        fd.GetCell(1, 3).color = 2;
+    }
+
+    /// <summary>
     /// A group of five (the bottom row's four and the one above, all of colour 0) collapses into a
     /// bomb on the tapped slot; the bomb tapped next blasts and spends a move of its own.
     /// </summary>
     [Fact]
     public void BigGroupMakesABombThatBlasts()
     {
-        StartLevel1(fd =>
-        {
-            for (int x = 0; x < 4; x++)
-                fd.GetCell(x, 4).color = 0;
-            fd.GetCell(0, 3).color = 0;
-            fd.GetCell(1, 3).color = 2;
-            fd.GetCell(4, 3).color = 3;
-        });
+        StartLevel1(FiveOfColour0);
         var slot = FieldAssistant.main.GetSlot(0, 0);
         Assert.Equal(5, slot.FindWayForSlot().Count);
         slot.GetComponent<SlotForChip>().OnClick();
