@@ -104,6 +104,7 @@ public class LocationShadows : MonoBehaviour
 		// frame.
 		do
 		{
+			currTime += Time.deltaTime;
 			// Lerp clamps t to 1, so overshooting time on the last frame gives exactly the end
 			// color.
 			var lerpedColor = Color.Lerp(startColor, endColor, currTime / time);
@@ -111,7 +112,6 @@ public class LocationShadows : MonoBehaviour
 			{
 				sprites[i].color = lerpedColor;
 			}
-			currTime += Time.deltaTime;
 			yield return new WaitForEndOfFrame();
 		}
 		while (currTime <= time);

@@ -1,0 +1,260 @@
+using UnityEngine;
+using Xunit;
+
+public class LocationTests
+{
+    /// <summary>
+    /// The farm's buildings come from buildings.xml; loading the location links each to its scene
+    /// object, which shows the default skin, and a quest's progress step shows the progress skin.
+    /// </summary>
+    [Fact]
+    public void BuildingsLinkToTheSceneAndProgressTheirSkin()
+    {
+        GameObject[] skins;
+        Building bridge = LoadBridge(out skins);
+        Assert.Equal(Building.State.Default, bridge.CurrentState);
+        Assert.True(skins[0].activeSelf);
+        Assert.False(skins[1].activeSelf);
+
+        GameController.Instance.Locations.ProgressBuilding("L1_Bridge", "L1_Bridge_Repairing");
+        Assert.Equal(Building.State.Built, bridge.CurrentState);
+        Assert.False(skins[0].activeSelf);
+        Assert.True(skins[1].activeSelf);
+
+        GameController.Instance.Locations.ProgressLastSkinBuilding("L1_Bridge");
+        Assert.Equal("L1_Bridge_Repaired", bridge.CurrentSkin);
+        Assert.True(skins[2].activeSelf);
+        Assert.False(skins[1].activeSelf);
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// A progressed building is saved (state, skin and purchased skins) and a new location
+    /// controller gets it back from the save.
+    /// </summary>
+    [Fact]
+    public void ProgressedBuildingIsSavedAndRestored()
+    {
+        GameObject[] skins;
+        Building bridge = LoadBridge(out skins);
+        GameController.Instance.Locations.ProgressBuilding("L1_Bridge", "L1_Bridge_Repaired");
+        bridge.MakeCustomizeable();
+        bridge.SetPurchased("L1_Bridge_Stone");
+        bridge.ChangeCustomizeSkin("L1_Bridge_Stone");
+        var data = new BuildingData();
+        data.Update();
+        Assert.Single(data.buildings);
+
+        GameController.Instance.Locations = new LocationController();
+        data.Apply();
+        Building restored = GameController.Instance.Locations.GetBuildingByName("L1_Bridge");
+        Assert.Equal(Building.State.Customizeable, restored.CurrentState);
+        Assert.Equal("L1_Bridge_Stone", restored.CurrentSkin);
+        Assert.True(restored.SkinOptions["L1_Bridge_Stone"].Purchased);
+        Assert.False(restored.SkinOptions["L1_Bridge_Wood"].Purchased);
+        Assert.True(GameController.Instance.Locations.GetBuildingByName("L1_Signboard").IsDefaultState());
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// A location's shadow fades its sprites to the shadow colour over its time and back to white.
+    /// </summary>
+    [Fact]
+    public void LocationShadowFadesInAndOut()
+    {
+        Host.Reset();
+        var locations = new LocationController();
+        var go = new GameObject("Forest");
+        go.SetActive(false);
+        var shadow = go.AddComponent<LocationShadows>();
+        shadow.locationName = "Forest";
+        shadow.timeOfChange = 0.5f;
+        shadow.parentsToNotShadow = new Transform[0];
+        var sprite = new GameObject("tree").AddComponent<SpriteRenderer>();
+        sprite.transform.SetParent(go.transform);
+        go.SetActive(true);
+        locations.AddLocationShadow(shadow);
+
+        locations.ChangeLocationShadow("Forest", true);
+        Host.RunFrames(10);
+        Assert.True(sprite.color.r < 1f && sprite.color.r > shadow.shadowColor.r);
+        Host.RunFrames(30);
+        Assert.Equal(shadow.shadowColor.r, sprite.color.r, 3);
+        locations.ChangeLocationShadow("Meadow", false);
+        Host.RunFrames(40);
+        Assert.Equal(shadow.shadowColor.r, sprite.color.r, 3);
+        locations.ChangeLocationShadow("Forest", false);
+        Host.RunFrames(40);
+        Assert.Equal(Color.white, sprite.color);
+        Host.Reset();
+    }
+
+    private static Building LoadBridge(out GameObject[] skins)
+    {
+        Host.Reset();
+        GameController.Instance.Locations = new LocationController();
+        var bridgeObject = new GameObject("L1_Bridge").AddComponent<BuildingGameObject>();
+        skins = new[] { new GameObject("L1_Bridge_Broken"), new GameObject("L1_Bridge_Repairing"), new GameObject("L1_Bridge_Repaired") };
+        foreach (var skin in skins)
+            skin.transform.SetParent(bridgeObject.transform);
+        bridgeObject.FillData();
+        bridgeObject.goTransitions = new GameObject[0];
+        GameController.Instance.Locations.LoadLocationAssets();
+        Building bridge = GameController.Instance.Locations.GetBuildingByName("L1_Bridge");
+        Assert.Same(bridgeObject, bridge.Object);
+        return bridge;
+    }
+}
+
+public class WalkingTests
+{
+    /// <summary>
+    /// A character walks the waypoint graph: from the point nearest it along the linked points to
+    /// the one nearest the target, then on to the target, where it turns to the asked direction.
+    /// </summary>
+    [Fact]
+    public void CharacterWalksAlongLinkedWaypoints()
+    {
+        var mover = Walker();
+        bool started = false;
+        mover.OnMovingStart += () => started = true;
+
+        mover.MoveToTarget(new Vector3(5f, 0f, 5.5f), 10f, 2, false);
+        Assert.True(started);
+        Assert.Equal(3, mover.Path.Count);
+        Host.RunFrames(20);
+        Assert.True(mover.IsMoving);
+        Assert.Equal(0f, mover.transform.position.z, 3);
+        Assert.InRange(mover.transform.position.x, 0.5f, 4.9f);
+        Host.RunFrames(60);
+        Assert.False(mover.IsMoving);
+        Assert.Equal(new Vector3(5f, 0f, 5.5f), mover.transform.position);
+        Assert.Equal(90f, mover.transform.eulerAngles.y, 2);
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// A target whose nearest point is not joined to the character's, or a named target that is
+    /// not in the scene, gives OnCantFindPath and no walk; ignoring waypoints walks straight.
+    /// </summary>
+    [Fact]
+    public void UnreachableTargetsReportNoPath()
+    {
+        var mover = Walker();
+        int failures = 0;
+        mover.OnCantFindPath += () => failures++;
+        new GameObject("Island").AddComponent<Waypoint>().transform.position = new Vector3(-20f, 0f, 0f);
+
+        mover.MoveToTarget(new Vector3(-20f, 0f, 1f), 10f, -1, false);
+        mover.MoveToTarget("NoSuchPlace", 10f, -1, false);
+        Assert.Equal(2, failures);
+        Assert.False(mover.IsMoving);
+
+        mover.MoveToTarget(new Vector3(-3f, 0f, 4f), 10f, -1, true);
+        Host.RunFrames(15);
+        Assert.Equal(-0.6f * mover.transform.position.z / 0.8f, mover.transform.position.x, 3);
+        Host.RunFrames(30);
+        Assert.Equal(new Vector3(-3f, 0f, 4f), mover.transform.position);
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// Three linked points A(0,0,0) - B(5,0,0) - C(5,0,5) and a character standing at A.
+    /// </summary>
+    private static MovementController Walker()
+    {
+        Host.Reset();
+        var a = Point("A", Vector3.zero);
+        var b = Point("B", new Vector3(5f, 0f, 0f));
+        var c = Point("C", new Vector3(5f, 0f, 5f));
+        a.links = new[] { b };
+        b.links = new[] { a, c };
+        c.links = new[] { b };
+        var mover = new GameObject("Farmer").AddComponent<MovementController>();
+        Host.RunFrames(1);
+        return mover;
+    }
+
+    private static Waypoint Point(string name, Vector3 position)
+    {
+        var point = new GameObject(name).AddComponent<Waypoint>();
+        point.transform.position = position;
+        return point;
+    }
+}
+
+public class BusinessTests
+{
+    /// <summary>
+    /// A built daily business takes its action maxCount times a day; the next day it is ready again.
+    /// </summary>
+    [Fact]
+    public void DailyBusinessCountsItsUsesPerDay()
+    {
+        Host.Reset();
+        var business = new Business.DailyActionBusiness();
+        business.Init("Bakery", 1, 100, 2, Business.BusinessItem.BuildType.Small, Business.BusinessItem.State.Available, SoftCurrencyType.Coins, Business.BusinessItem.Type.Food);
+        Assert.False(business.Ready());
+        business.state = Business.BusinessItem.State.Built;
+        Assert.Equal("2/2", business.GetCloudInfo());
+        business.CloudAction();
+        business.Action();
+        business.Action();
+        Assert.False(business.Ready());
+        Assert.Equal("0/2", business.GetCloudInfo());
+
+        business.day--;
+        Assert.True(business.Ready());
+        Assert.Equal("2/2", business.GetCloudInfo());
+        Host.Reset();
+    }
+}
+
+public class CameraTests
+{
+    /// <summary>
+    /// Aiming at a building eases the camera toward its icon point, kept inside the visible rect;
+    /// a zoom eases the camera size to the default size over the factor.
+    /// </summary>
+    [Fact]
+    public void CameraEasesToABuildingAndZooms()
+    {
+        Host.Reset();
+        var cameraObject = new GameObject("Camera");
+        cameraObject.AddComponent<Camera>();
+        var input = new GameObject("Input").AddComponent<KeyboardInputController>();
+        var camera = cameraObject.AddComponent<CameraController>();
+        camera.inputController = input;
+        camera.defaultLerpValue = 5f;
+        camera.epsilon = 0.01f;
+        camera.minOrthographicSize = 2f;
+        camera.maxOrthographicSize = 20f;
+        camera.defaultOrthographicSize = 10f;
+        Host.RunFrames(1);
+        camera.cameraVisibleRect = new Rect(-50f, -50f, 100f, 100f);
+        camera.ZoomCameraImmediately(2f);
+        Assert.Equal(5f, camera.MainCamera.orthographicSize, 3);
+
+        var mill = new GameObject("Mill").AddComponent<BuildingGameObject>();
+        mill.iconAttachPoint = new GameObject("icon").transform;
+        mill.iconAttachPoint.position = new Vector3(10f, 8f, 3f);
+        var farAway = new GameObject("Far").AddComponent<BuildingGameObject>();
+        farAway.iconAttachPoint = new GameObject("icon").transform;
+        farAway.iconAttachPoint.position = new Vector3(100f, 0f, 0f);
+
+        mill.AimCamera();
+        Host.RunFrames(10);
+        Assert.True(camera.IsMovingToTarget);
+        Assert.InRange(camera.transform.position.x, 1f, 9.9f);
+        Host.RunFrames(200);
+        Assert.Equal(10f, camera.transform.position.x, 1);
+        Assert.Equal(8f, camera.transform.position.y, 1);
+
+        farAway.AimCamera();
+        camera.ZoomCamera(1f);
+        Host.RunFrames(300);
+        Assert.Equal(10f, camera.MainCamera.orthographicSize, 1);
+        Assert.True(camera.transform.position.x <= 50f - 10f * Screen.width / Screen.height + 0.1f);
+        Host.Reset();
+    }
+}
