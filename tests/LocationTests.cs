@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -219,19 +221,7 @@ public class CameraTests
     [Fact]
     public void CameraEasesToABuildingAndZooms()
     {
-        Host.Reset();
-        var cameraObject = new GameObject("Camera");
-        cameraObject.AddComponent<Camera>();
-        var input = new GameObject("Input").AddComponent<KeyboardInputController>();
-        var camera = cameraObject.AddComponent<CameraController>();
-        camera.inputController = input;
-        camera.defaultLerpValue = 5f;
-        camera.epsilon = 0.01f;
-        camera.minOrthographicSize = 2f;
-        camera.maxOrthographicSize = 20f;
-        camera.defaultOrthographicSize = 10f;
-        Host.RunFrames(1);
-        camera.cameraVisibleRect = new Rect(-50f, -50f, 100f, 100f);
+        var camera = GardenCamera();
         camera.ZoomCameraImmediately(2f);
         Assert.Equal(5f, camera.MainCamera.orthographicSize, 3);
 
@@ -255,6 +245,101 @@ public class CameraTests
         Host.RunFrames(300);
         Assert.Equal(10f, camera.MainCamera.orthographicSize, 1);
         Assert.True(camera.transform.position.x <= 50f - 10f * Screen.width / Screen.height + 0.1f);
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// Dragging with the mouse pans the camera the other way; on a phone two fingers moving apart
+    /// zoom in (a smaller size).
+    /// </summary>
+    [Fact]
+    public void DragPansAndPinchZooms()
+    {
+        var camera = GardenCamera();
+        Host.SetMouse(new Vector2(100f, 100f));
+        Host.SetMouseButton(0, true);
+        Host.RunFrames(1);
+        Host.SetMouse(new Vector2(300f, 100f));
+        Host.RunFrames(60);
+        Assert.True(camera.transform.position.x < -1f);
+        Assert.Equal(0f, camera.transform.position.y, 2);
+        Host.SetMouseButton(0, false);
+
+        Host.Platform = RuntimePlatform.Android;
+        try
+        {
+            float size = camera.MainCamera.orthographicSize;
+            Host.Touch(0, new Vector2(200f, 200f));
+            Host.Touch(1, new Vector2(300f, 200f));
+            Host.RunFrames(2);
+            Host.Touch(0, new Vector2(150f, 200f));
+            Host.Touch(1, new Vector2(350f, 200f));
+            Host.RunFrames(2);
+            Assert.True(camera.MainCamera.orthographicSize < size);
+        }
+        finally
+        {
+            Host.Platform = RuntimePlatform.LinuxPlayer;
+            Host.Reset();
+        }
+    }
+
+    /// <summary>
+    /// The garden camera at the origin, size 10, in a 100 by 100 visible rect.
+    /// </summary>
+    private static CameraController GardenCamera()
+    {
+        Host.Reset();
+        var cameraObject = new GameObject("Camera");
+        cameraObject.AddComponent<Camera>();
+        var camera = cameraObject.AddComponent<CameraController>();
+        camera.inputController = new GameObject("Input").AddComponent<KeyboardInputController>();
+        camera.defaultLerpValue = 5f;
+        camera.epsilon = 0.01f;
+        camera.minOrthographicSize = camera.minOrthographicSizeTouch = 2f;
+        camera.maxOrthographicSize = camera.maxOrthographicSizeTouch = 20f;
+        camera.defaultOrthographicSize = camera.initialOrthographicSize = 10f;
+        Host.RunFrames(1);
+        camera.cameraVisibleRect = new Rect(-50f, -50f, 100f, 100f);
+        camera.ZoomCameraImmediately(1f);
+        return camera;
+    }
+}
+
+public class JournalTests
+{
+    /// <summary>
+    /// The journal reads its sections from journal.xml; a won hidden-element level unlocks a random
+    /// locked fragment each time until none is left; unlocks by id are kept.
+    /// </summary>
+    [Fact]
+    public void JournalUnlocksFragmentsUntilNoneIsLeft()
+    {
+        Host.Reset();
+        var journal = new JournalController();
+        Assert.True(journal.ReadXml());
+        Assert.Equal(new[] { "story_farm" }, journal.GetUnlockedStoryPhotos().Select(x => x.Id));
+
+        var unlocked = new HashSet<string>();
+        for (int i = 0; i < 3; i++)
+        {
+            var fragment = journal.GetRandomPhotoFragment();
+            if (fragment == null)
+                break;
+            Assert.Equal("old_farm", fragment.HistoricalPhotoId);
+            journal.UnlockPhotoFragment(fragment);
+            Assert.True(unlocked.Add(fragment.Id));
+        }
+        Assert.Equal(2, unlocked.Count);
+        Assert.Null(journal.GetRandomPhotoFragment());
+
+        journal.UnlockStoryPhoto("story_bridge");
+        journal.UnlockAnimalArea("chicken_coop");
+        journal.UnlockJournalFriend("nobody");
+        Assert.Equal(2, journal.GetUnlockedStoryPhotos().Count());
+        Assert.True(journal.GetAllJournalAnimalAreas().Single().Unlocked);
+        Assert.Equal(3, journal.GetAllJournalAnimalAreas().Single().MaxLevels);
+        Assert.False(journal.GetAllJournalFriends().Single().Unlocked);
         Host.Reset();
     }
 }
