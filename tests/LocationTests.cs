@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.Core;
 using UnityEngine;
 using Xunit;
 
@@ -91,12 +92,93 @@ public class LocationTests
         Host.Reset();
     }
 
+    /// <summary>
+    /// A progress step pops the building through its transition object and shows the built look of
+    /// the new skin; a customization change with no transition does not pop.
+    /// </summary>
+    [Fact]
+    public void ProgressStepPlaysTheBuildingsTransition()
+    {
+        GameObject[] skins;
+        Building bridge = LoadBridge(out skins);
+        var look = skins[1].AddComponent<BuildingSkinGameObject>();
+        look.goBuildingState = new GameObject("scaffold");
+        look.goBuildState = new GameObject("done");
+        var transition = new GameObject("pop").AddComponent<BuildingTweenTransition>();
+        bridge.Object.goTransitions = new[] { transition.gameObject };
+
+        GameController.Instance.Locations.ProgressBuilding("L1_Bridge", "L1_Bridge_Repairing");
+        Assert.True(look.goBuildState.activeSelf);
+        Assert.False(look.goBuildingState.activeSelf);
+        Host.RunFrames(8);
+        Assert.True(transition.transform.localScale.x > 1.01f);
+        Host.RunFrames(30);
+        Assert.Equal(1f, transition.transform.localScale.x, 3);
+
+        bridge.MakeCustomizeable();
+        bridge.ChangeCustomizeSkin("L1_Bridge_Wood");
+        Host.RunFrames(8);
+        Assert.Equal(1f, transition.transform.localScale.x, 3);
+        Assert.True(skins[3].activeSelf);
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// A customization skin is bought with coins only when they suffice, and only a bought skin can
+    /// be put on; the free customization puts its skin on at no cost.
+    /// </summary>
+    [Fact]
+    public void CustomizationSkinsAreBoughtWithCoins()
+    {
+        GameObject[] skins;
+        Building bridge = LoadBridge(out skins);
+        string persistent = Host.PersistentPath;
+        Host.PersistentPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "garden-" + System.Guid.NewGuid());
+        try
+        {
+            GameController.Instance.GetUserProgress();
+            BuySkins(bridge, skins);
+        }
+        finally
+        {
+            System.IO.Directory.Delete(Host.PersistentPath, true);
+            Host.PersistentPath = persistent;
+            Host.Reset();
+        }
+    }
+
+    private static void BuySkins(Building bridge, GameObject[] skins)
+    {
+        BuildingSkinOption stone = bridge.SkinOptions["L1_Bridge_Stone"];
+        Assert.False(bridge.BuyCustomiazation(stone));
+        bridge.MakeCustomizeable();
+        int coins = StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins);
+        if (coins >= stone.Price)
+            Assert.True(GameController.Instance.TrySpendCoins(coins - stone.Price + 1));
+        Assert.False(bridge.BuyCustomiazation(stone));
+        Assert.False(stone.Purchased);
+        Assert.False(bridge.TryUpdateCustomization(stone));
+
+        GameController.Instance.AddCurrency(stone.Price, SoftCurrencyType.Coins);
+        coins = StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins);
+        Assert.True(bridge.BuyCustomiazation(stone));
+        Assert.Equal(1, Achievements.Instance.GetOrCreateAchievement(AchievementId.SetCustomisedObjects).Progress);
+        Assert.Equal(coins - stone.Price, StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins));
+        Assert.True(bridge.TryUpdateCustomization(stone));
+        Assert.True(skins[4].activeSelf);
+
+        bridge.GetFreeCustomization(bridge.SkinOptions["L1_Bridge_Wood"]);
+        Assert.True(bridge.SkinOptions["L1_Bridge_Wood"].Purchased);
+        Assert.Equal("L1_Bridge_Wood", bridge.CurrentSkin);
+        Assert.True(skins[3].activeSelf && !skins[4].activeSelf);
+    }
+
     private static Building LoadBridge(out GameObject[] skins)
     {
         Host.Reset();
         GameController.Instance.Locations = new LocationController();
         var bridgeObject = new GameObject("L1_Bridge").AddComponent<BuildingGameObject>();
-        skins = new[] { new GameObject("L1_Bridge_Broken"), new GameObject("L1_Bridge_Repairing"), new GameObject("L1_Bridge_Repaired") };
+        skins = new[] { new GameObject("L1_Bridge_Broken"), new GameObject("L1_Bridge_Repairing"), new GameObject("L1_Bridge_Repaired"), new GameObject("L1_Bridge_Wood"), new GameObject("L1_Bridge_Stone") };
         foreach (var skin in skins)
             skin.transform.SetParent(bridgeObject.transform);
         bridgeObject.FillData();
