@@ -132,23 +132,7 @@ public class LocationTests
     {
         GameObject[] skins;
         Building bridge = LoadBridge(out skins);
-        string persistent = Host.PersistentPath;
-        Host.PersistentPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "garden-" + System.Guid.NewGuid());
-        try
-        {
-            GameController.Instance.GetUserProgress();
-            BuySkins(bridge, skins);
-        }
-        finally
-        {
-            System.IO.Directory.Delete(Host.PersistentPath, true);
-            Host.PersistentPath = persistent;
-            Host.Reset();
-        }
-    }
-
-    private static void BuySkins(Building bridge, GameObject[] skins)
-    {
+        GameController.Instance.GetUserProgress();
         BuildingSkinOption stone = bridge.SkinOptions["L1_Bridge_Stone"];
         Assert.False(bridge.BuyCustomiazation(stone));
         bridge.MakeCustomizeable();
@@ -160,9 +144,10 @@ public class LocationTests
         Assert.False(bridge.TryUpdateCustomization(stone));
 
         GameController.Instance.AddCurrency(stone.Price, SoftCurrencyType.Coins);
+        int customised = Achievements.Instance.GetOrCreateAchievement(AchievementId.SetCustomisedObjects).Progress;
         coins = StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins);
         Assert.True(bridge.BuyCustomiazation(stone));
-        Assert.Equal(1, Achievements.Instance.GetOrCreateAchievement(AchievementId.SetCustomisedObjects).Progress);
+        Assert.Equal(customised + 1, Achievements.Instance.GetOrCreateAchievement(AchievementId.SetCustomisedObjects).Progress);
         Assert.Equal(coins - stone.Price, StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins));
         Assert.True(bridge.TryUpdateCustomization(stone));
         Assert.True(skins[4].activeSelf);
@@ -171,6 +156,7 @@ public class LocationTests
         Assert.True(bridge.SkinOptions["L1_Bridge_Wood"].Purchased);
         Assert.Equal("L1_Bridge_Wood", bridge.CurrentSkin);
         Assert.True(skins[3].activeSelf && !skins[4].activeSelf);
+        Host.Reset();
     }
 
     private static Building LoadBridge(out GameObject[] skins)
