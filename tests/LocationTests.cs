@@ -132,6 +132,7 @@ public class LocationTests
     {
         GameObject[] skins;
         Building bridge = LoadBridge(out skins);
+        ForgetSaves();
         GameController.Instance.GetUserProgress();
         BuildingSkinOption stone = bridge.SkinOptions["L1_Bridge_Stone"];
         Assert.False(bridge.BuyCustomiazation(stone));
@@ -144,10 +145,9 @@ public class LocationTests
         Assert.False(bridge.TryUpdateCustomization(stone));
 
         GameController.Instance.AddCurrency(stone.Price, SoftCurrencyType.Coins);
-        int customised = Achievements.Instance.GetOrCreateAchievement(AchievementId.SetCustomisedObjects).Progress;
         coins = StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins);
         Assert.True(bridge.BuyCustomiazation(stone));
-        Assert.Equal(customised + 1, Achievements.Instance.GetOrCreateAchievement(AchievementId.SetCustomisedObjects).Progress);
+        Assert.Equal(1, Achievements.Instance.GetOrCreateAchievement(AchievementId.SetCustomisedObjects).Progress);
         Assert.Equal(coins - stone.Price, StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins));
         Assert.True(bridge.TryUpdateCustomization(stone));
         Assert.True(skins[4].activeSelf);
@@ -156,7 +156,17 @@ public class LocationTests
         Assert.True(bridge.SkinOptions["L1_Bridge_Wood"].Purchased);
         Assert.Equal("L1_Bridge_Wood", bridge.CurrentSkin);
         Assert.True(skins[3].activeSelf && !skins[4].activeSelf);
+        ForgetSaves();
         Host.Reset();
+    }
+
+    /// <summary>
+    /// The save file and its cached copy are shared by the whole run: start from a new save.
+    /// </summary>
+    private static void ForgetSaves()
+    {
+        GlobalStorageController.Instance.LocalStorage.SaveUserProgress(null);
+        System.IO.File.Delete(System.IO.Path.Combine(Application.persistentDataPath, "data.json"));
     }
 
     private static Building LoadBridge(out GameObject[] skins)
