@@ -28,7 +28,7 @@ public class LocationTests
         Assert.Equal("L1_Bridge_Repaired", bridge.CurrentSkin);
         Assert.True(skins[2].activeSelf);
         Assert.False(skins[1].activeSelf);
-        Host.Reset();
+        Done();
     }
 
     /// <summary>
@@ -56,7 +56,7 @@ public class LocationTests
         Assert.True(restored.SkinOptions["L1_Bridge_Stone"].Purchased);
         Assert.False(restored.SkinOptions["L1_Bridge_Wood"].Purchased);
         Assert.True(GameController.Instance.Locations.GetBuildingByName("L1_Signboard").IsDefaultState());
-        Host.Reset();
+        Done();
     }
 
     /// <summary>
@@ -89,7 +89,7 @@ public class LocationTests
         locations.ChangeLocationShadow("Forest", false);
         Host.RunFrames(40);
         Assert.Equal(Color.white, sprite.color);
-        Host.Reset();
+        Done();
     }
 
     /// <summary>
@@ -120,7 +120,7 @@ public class LocationTests
         Host.RunFrames(8);
         Assert.Equal(1f, transition.transform.localScale.x, 3);
         Assert.True(skins[3].activeSelf);
-        Host.Reset();
+        Done();
     }
 
     /// <summary>
@@ -132,7 +132,23 @@ public class LocationTests
     {
         GameObject[] skins;
         Building bridge = LoadBridge(out skins);
-        ForgetSaves();
+        string persistent = Host.PersistentPath;
+        Host.PersistentPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "garden-" + System.Guid.NewGuid().ToString("N"));
+        ForgetStorage();
+        try
+        {
+            BuySkins(bridge, skins);
+        }
+        finally
+        {
+            Done();
+            System.IO.Directory.Delete(Host.PersistentPath, true);
+            Host.PersistentPath = persistent;
+        }
+    }
+
+    private static void BuySkins(Building bridge, GameObject[] skins)
+    {
         GameController.Instance.GetUserProgress();
         BuildingSkinOption stone = bridge.SkinOptions["L1_Bridge_Stone"];
         Assert.False(bridge.BuyCustomiazation(stone));
@@ -156,17 +172,22 @@ public class LocationTests
         Assert.True(bridge.SkinOptions["L1_Bridge_Wood"].Purchased);
         Assert.Equal("L1_Bridge_Wood", bridge.CurrentSkin);
         Assert.True(skins[3].activeSelf && !skins[4].activeSelf);
-        ForgetSaves();
-        Host.Reset();
     }
 
     /// <summary>
-    /// The save file and its cached copy are shared by the whole run: start from a new save.
+    /// Loading the location reads the save through the process-wide storage holder, which keeps the
+    /// save folder it was made with: the tests here end without one, so that a later test with a
+    /// save folder of its own gets a holder of its own.
     /// </summary>
-    private static void ForgetSaves()
+    private static void Done()
     {
-        GlobalStorageController.Instance.LocalStorage.SaveUserProgress(null);
-        System.IO.File.Delete(System.IO.Path.Combine(Application.persistentDataPath, "data.json"));
+        Host.Reset();
+        ForgetStorage();
+    }
+
+    private static void ForgetStorage()
+    {
+        typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
     }
 
     private static Building LoadBridge(out GameObject[] skins)
