@@ -32,8 +32,8 @@ public class LocationTests
     }
 
     /// <summary>
-    /// A progressed building is saved (state, skin and purchased skins) and a new location
-    /// controller gets it back from the save.
+    /// A progressed building is saved (state, skin and purchased skins); a new location controller
+    /// gets it back from the save and shows the saved skin once the location loads.
     /// </summary>
     [Fact]
     public void ProgressedBuildingIsSavedAndRestored()
@@ -56,6 +56,8 @@ public class LocationTests
         Assert.True(restored.SkinOptions["L1_Bridge_Stone"].Purchased);
         Assert.False(restored.SkinOptions["L1_Bridge_Wood"].Purchased);
         Assert.True(GameController.Instance.Locations.GetBuildingByName("L1_Signboard").IsDefaultState());
+        GameController.Instance.Locations.LoadLocationAssets();
+        Assert.True(skins[4].activeSelf && !skins[2].activeSelf);
         Done();
     }
 
