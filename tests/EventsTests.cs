@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Core;
+using Products;
+using UnityEngine;
+using UnityEngine.Analytics;
+using Xunit;
+
+/// <summary>
+/// Timed events, tournaments, lives, ads and analytics, through the game's own controllers on a
+/// fresh save.
+/// </summary>
+public class EventsTests
+{
+    /// <summary>
+    /// A clean scene and a new save (the save file is emptied, so no other test's save is read).
+    /// </summary>
+    private static ProgressData FreshSave()
+    {
+        Host.Reset();
+        ResourceManager.ClearCache();
+        GlobalStorageController.Instance.LocalStorage.SaveUserProgress(null);
+        return StorageController.Instance.ReadAll().progressData;
+    }
+
+    private static EventItem AddEventToSettings(string id)
+    {
+        EventItem item = ScriptableObject.CreateInstance<EventItem>();
+        item.id = id;
+        AssetBundlesLoader.Instance.GetSpecialEventsSettings().items.Add(item);
+        return item;
+    }
+
+    private static EventData.SEvent SavedEvent(string id, int fromNow, int toNow, bool started)
+    {
+        int now = DateTimeUtils.GetCurrentTime();
+        return new EventData.SEvent { id = id, startDate = now + fromNow, endDate = now + toNow, started = started };
+    }
+
+    /// <summary>
+    /// While the game runs, each missed recovery period grants a heart (4000 s overdue at 1800 s a
+    /// heart gives three), and the next heart is due one period after the last one granted.
+    /// </summary>
+    [Fact]
+    public void HeartsRefillOverTimeWhileTheGameRuns()
+    {
+        ProgressData progress = FreshSave();
+        progress.Hearts = 1;
+        progress.WaitingForNextHeart = true;
+        progress.NextHeartRecoveryTime = DateTimeUtils.GetCurrentTime() - 4000;
+        StorageController.Instance.SaveAll();
+
+        GameController game = GameController.Instance;
+        Host.RunFrames(1);
+
+        Assert.Equal(4, game.GetHearts());
+        Assert.InRange(game.GetHeartRecoveryTimeLeft(), 1300, 1400);
+        Assert.True(StorageController.Instance.Progress.WaitingForNextHeart);
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// Unlimited lives: a lost level costs no heart while they last, and a second grant lengthens
+    /// the running period instead of restarting it.
+    /// </summary>
+    [Fact]
+    public void UnlimitedLivesSpareHeartsAndAddUp()
+    {
+        ProgressData progress = FreshSave();
+        GameController game = GameController.Instance;
+        int hearts = progress.Hearts;
+
+        game.AddUnlimitedLives(600);
+        game.TrySubstractHeart();
+        Assert.Equal(hearts, game.GetHearts());
+        Assert.Equal(1, progress.LosingStreak);
+
+        game.AddUnlimitedLives(3600);
+        Assert.InRange(game.UnlimitedLivesTimeLeft, 4190, 4200);
+
+        progress.LastUnlimitedLivesPeriod = 0;
+        game.TrySubstractHeart();
+        Assert.Equal(hearts - 1, game.GetHearts());
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// A new EventController takes the saved events it knows from the settings: a running one comes
+    /// back with its saved dates and started flag, an ended one is ended and dropped from the save,
+    /// and an id the settings do not hold is left alone.
+    /// </summary>
+    [Fact]
+    public void EventControllerRestoresSavedEventsAndDropsEndedOnes()
+    {
+        FreshSave();
+        AddEventToSettings("running");
+        AddEventToSettings("over");
+        EventData save = StorageController.Instance.SavesData.eventData;
+        EventData.SEvent running = SavedEvent("running", -100, 1000, true);
+        save.events.Add(running);
+        save.events.Add(SavedEvent("over", -1000, -10, true));
+        save.events.Add(SavedEvent("unknown", -100, 1000, false));
+
+        EventController controller = new EventController();
+
+        EventItem item = controller.GetByKey("running");
+        Assert.NotNull(item);
+        Assert.Equal(running.endDate, item.EndDate);
+        Assert.True(item.IsStarted() && item.Inited && !item.IsEventEnd());
+        Assert.False(controller.HasEvent("over"));
+        Assert.Equal(new[] { "running", "unknown" }, save.events.Select(x => x.id));
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// A saved event that has begun is started when the controller loads it, and updates its
+    /// listeners on each UpdateEvents; its state is written back into the save and kept through
+    /// the save's own JSON form (where each record kind has its list).
+    /// </summary>
+    [Fact]
+    public void EventStateIsSavedAndRestored()
+    {
+        FreshSave();
+        AddEventToSettings("spring");
+        SaveUserData saves = StorageController.Instance.SavesData;
+        saves.eventData.events.Add(SavedEvent("spring", -100, 5000, false));
+        GameController game = GameController.Instance;
+        game.EventController = new EventController();
+        EventItem item = game.EventController.GetByKey("spring");
+        Assert.True(item.IsStarted());
+        int updates = 0;
+        item.OnUpdateEvent += () => updates++;
+        game.EventController.UpdateEvents();
+        Assert.Equal(1, updates);
+
+        saves.eventData.Update();
+        SaveUserData read = SaveUserData.FromJson(saves.ToJson());
+        EventData.SEvent record = read.eventData.GetEventSave("spring");
+        Assert.True(record.started);
+        Assert.Equal(item.EndDate, record.endDate);
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// A tournament pays by the place reached: the first place its own pack, a place past the list
+    /// the last pack, and a part with no packs nothing.
+    /// </summary>
+    [Fact]
+    public void TournamentRewardFollowsThePosition()
+    {
+        Host.Reset();
+        TournamentPart part = ScriptableObject.CreateInstance<TournamentPart>();
+        Assert.Null(part.GetReward());
+        var packs = new List<ProductsPack> { new ProductsPack(), new ProductsPack(), new ProductsPack() };
+        typeof(TournamentPart).GetField("rewards", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(part, packs);
+
+        part.Position = 0;
+        Assert.Same(packs[0], part.GetReward());
+        part.Position = 1;
+        Assert.Same(packs[1], part.GetReward());
+        part.Position = 10;
+        Assert.Same(packs[2], part.GetReward());
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// No network has a video ready, so no place offers one; a video the network reports as
+    /// rewarded is counted in the save, pauses its place and reaches the analytics systems of the
+    /// analytics controller, which keep it.
+    /// </summary>
+    [Fact]
+    public void AdsAreNeverReadyAndARewardedVideoIsCounted()
+    {
+        FreshSave();
+        GameObject analytics = new GameObject("Analytics");
+        analytics.AddComponent<UnityAnalyticsController>();
+        analytics.AddComponent<AnalyticsController>();
+        Host.RunFrames(1);
+        AdvertisementManager ads = AdvertisementManager.Instance;
+
+        foreach (PlayType place in Enum.GetValues(typeof(PlayType)))
+            Assert.False(ads.IsReadyByType(place, false));
+        Assert.True(ads.IsReadyByTime(PlayType.OnJournal));
+
+        int before = Analytics.Events.Count;
+        ads.IsReadyByType(PlayType.OnJournal, true);
+        ads.OnRewardedCompleted(AdsProvider.IronSource);
+
+        Assert.Equal(1, StorageController.Instance.SavesData.adsData.totalRewardedAmount);
+        Assert.False(ads.IsReadyByTime(PlayType.OnJournal));
+        Assert.True(ads.IsReadyByTime(PlayType.OnScene));
+        var kept = Analytics.Events.Skip(before).Single();
+        Assert.Equal("OnRewardedVideo", kept.Key);
+        Assert.Equal(PlayType.OnJournal, kept.Value["type"]);
+        Host.Reset();
+    }
+}
