@@ -195,4 +195,130 @@ public class EventsTests
         Assert.Equal(PlayType.OnJournal, kept.Value["type"]);
         Host.Reset();
     }
+
+    /// <summary>
+    /// Settings with one achievement for bought lives, tiers at 2 and 5, each rewarded by a mail
+    /// (the shipped settings list none), put where ResourceManager keeps the settings it loaded.
+    /// </summary>
+    private static void AchievementSettingsWithBuyLives()
+    {
+        AchievementsSettings settings = ScriptableObject.CreateInstance<AchievementsSettings>();
+        settings.AchievementsList = new[]
+        {
+            new Achievements.AchievementData
+            {
+                Id = AchievementId.BuyLive, Incremental = true,
+                Tasks = new[]
+                {
+                    new Achievements.AchievementTask { Target = 2, MailRewardId = "achv_lives_1" },
+                    new Achievements.AchievementTask { Target = 5, MailRewardId = "achv_lives_2" }
+                }
+            }
+        };
+        PutInResourceCache("AchievementsSettings", settings);
+    }
+
+    private static void PutInResourceCache(string key, UnityEngine.Object asset)
+    {
+        var cache = (Dictionary<string, UnityEngine.Object>)typeof(ResourceManager)
+            .GetField("_cache", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+        cache[key] = asset;
+    }
+
+    /// <summary>
+    /// Bought lives move the achievement through its tiers: each tier reached unlocks it once, the
+    /// progress is kept in the save (cut at the last target) and read back by a new Achievements,
+    /// and each reached tier's reward arrives as its mail.
+    /// </summary>
+    [Fact]
+    public void AchievementProgressUnlocksTiersAndMailsRewards()
+    {
+        FreshSave();
+        AchievementSettingsWithBuyLives();
+        var unlocked = new List<int>();
+        Achievements.Instance.OnAchievementUnlocked += a => unlocked.Add(a.TaskIndex);
+
+        Achievements.Instance.TrackBuyLives();
+        Assert.Empty(unlocked);
+        Achievements.Instance.TrackBuyLives();
+        Achievements.Instance.TrackBuyLives(10);
+        Assert.Equal(new[] { 1, 2 }, unlocked);
+
+        ProgressData.AchievementData saved = StorageController.Instance.Progress.Achievements.Single(x => x.id == AchievementId.BuyLive);
+        Assert.Equal(5, saved.progress);
+        Assert.True(saved.complete);
+
+        Achievements.Instance.ResetProgress();
+        Achievements.Achievement achievement = Achievements.Instance.GetOrCreateAchievement(AchievementId.BuyLive);
+        Assert.True(achievement.CompleteAll);
+        achievement.Reward();
+        achievement.Reward();
+        achievement.Reward();
+        Assert.Equal(new[] { "achv_lives_1", "achv_lives_2" }, GameController.Instance.GetMailIds());
+        Assert.Equal(2, StorageController.Instance.Progress.Achievements.Single(x => x.id == AchievementId.BuyLive).rewards);
+        ResourceManager.ClearCache();
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// Leaving the game schedules the local reminders once: hearts full at the next heart's time
+    /// plus a period per further missing heart, and the daily bonus a day after it was last shown;
+    /// scheduling again does nothing until the reminders are cancelled on return.
+    /// </summary>
+    [Fact]
+    public void LocalRemindersAreScheduledOnceUntilCancelled()
+    {
+        ProgressData progress = FreshSave();
+        int now = DateTimeUtils.GetCurrentTime();
+        progress.Hearts = 2;
+        progress.WaitingForNextHeart = true;
+        progress.NextHeartRecoveryTime = now + 100;
+        progress.LastDailyBonusShowTime = now - 3600;
+        GameController game = GameController.Instance;
+        var scheduled = new List<string>();
+        Application.LogCallback keep = (text, stack, type) => { if (text.StartsWith("[AndroidNotificationSystem]")) scheduled.Add(text); };
+        Application.logMessageReceived += keep;
+        try
+        {
+            var notifications = new NotificationsController();
+            notifications.ScheduleAllLocalNotifications();
+            notifications.ScheduleAllLocalNotifications();
+            Assert.Equal(2, scheduled.Count);
+            Assert.Contains(" at " + (now + 100 + 1800 * 2) + " (ic_heart_recovered)", scheduled[0]);
+            Assert.Contains(" at " + (now - 3600 + 86400) + " (ic_missing_for_n_days)", scheduled[1]);
+
+            notifications.CancelAllLocalNotifications();
+            notifications.ScheduleAllLocalNotifications();
+            Assert.Equal(4, scheduled.Count);
+        }
+        finally
+        {
+            Application.logMessageReceived -= keep;
+        }
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// The daily bonus starts its clock on the first check (no bonus offered), and a check
+    /// within a day of the last showing offers nothing and leaves the day and the clock alone.
+    /// </summary>
+    [Fact]
+    public void DailyBonusClockStartsOnTheFirstCheck()
+    {
+        ProgressData progress = FreshSave();
+        PutInResourceCache(typeof(DailyBonusSettings) + "DailyBonusSettings", ScriptableObject.CreateInstance<DailyBonusSettings>());
+        var bonus = new DailyBonus();
+
+        bonus.CheckDailyBonus(0);
+        int started = progress.LastDailyBonusShowTime;
+        Assert.InRange(DateTimeUtils.GetCurrentTime() - started, 0, 1);
+
+        progress.LastDailyBonusShowTime = started - 3600;
+        progress.LastDailyBonusDay = 3;
+        bonus.CheckDailyBonus(3 * DailyBonus.ONE_DAY_PERIOD_MINS);
+        Assert.Equal(started - 3600, progress.LastDailyBonusShowTime);
+        Assert.Equal(3, progress.LastDailyBonusDay);
+        ResourceManager.ClearCache();
+        Host.Reset();
+    }
 }
