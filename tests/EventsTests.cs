@@ -321,4 +321,47 @@ public class EventsTests
         ResourceManager.ClearCache();
         Host.Reset();
     }
+
+    /// <summary>
+    /// A mail read from its XML (unknown reward kinds skipped) is claimed once: it leaves the inbox
+    /// and its rewards are granted (coins, hearts up to the cap) while the reward displayer (kept
+    /// inactive: its fly-in art is not built here) is handed them; a second claim grants nothing.
+    /// </summary>
+    [Fact]
+    public void MailRewardsAreClaimedOnce()
+    {
+        ProgressData progress = FreshSave();
+        GameObject canvas = new GameObject("Canvas");
+        canvas.SetActive(false);
+        UIMainController ui = canvas.AddComponent<UIMainController>();
+        GameObject displayerObject = new GameObject("RewardDisplayer");
+        displayerObject.SetActive(false);
+        RewardDisplayer displayer = displayerObject.AddComponent<RewardDisplayer>();
+        displayer.nameId = "RewardDisplayer";
+        ui.preloadedWindows = new UIBaseWindow[] { displayer };
+        canvas.SetActive(true);
+        const string xml = "<mails><mail name=\"achv_gift\" titleTextKey=\"Gift.Title\">"
+            + "<reward type=\"coins\"><coins>50</coins></reward><reward type=\"lives\"><amount>9</amount></reward>"
+            + "<reward type=\"hat\"><amount>1</amount></reward></mail></mails>";
+        var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml));
+        reader.ReadToFollowing("mail");
+        var mail = new Mail("achv_gift");
+        Assert.True(mail.ReadXml(reader.ReadSubtree()));
+        Assert.Equal(2, mail.Rewards.Count);
+
+        GameController game = GameController.Instance;
+        progress.Hearts = 3;
+        int coins = progress.Coins;
+        game.AddMail(mail.Id);
+        game.ClaimMail(mail);
+        Assert.Empty(game.GetMailIds());
+        Assert.Equal(coins + 50, progress.Coins);
+        Assert.Equal(5, progress.Hearts);
+
+        progress.Hearts = 3;
+        game.ClaimMail(mail);
+        Assert.Equal(coins + 50, progress.Coins);
+        Assert.Equal(3, progress.Hearts);
+        Host.Reset();
+    }
 }
