@@ -24,6 +24,23 @@ public class EventsTests
         return StorageController.Instance.ReadAll().progressData;
     }
 
+    /// <summary>
+    /// A UI root holding one window of the kind, kept inactive (its art is not built here).
+    /// </summary>
+    private static T UIWithWindow<T>(string nameId) where T : UIBaseWindow
+    {
+        GameObject canvas = new GameObject("Canvas");
+        canvas.SetActive(false);
+        UIMainController ui = canvas.AddComponent<UIMainController>();
+        GameObject windowObject = new GameObject(nameId);
+        windowObject.SetActive(false);
+        T window = windowObject.AddComponent<T>();
+        window.nameId = nameId;
+        ui.preloadedWindows = new UIBaseWindow[] { window };
+        canvas.SetActive(true);
+        return window;
+    }
+
     private static EventItem AddEventToSettings(string id)
     {
         EventItem item = ScriptableObject.CreateInstance<EventItem>();
@@ -331,15 +348,7 @@ public class EventsTests
     public void MailRewardsAreClaimedOnce()
     {
         ProgressData progress = FreshSave();
-        GameObject canvas = new GameObject("Canvas");
-        canvas.SetActive(false);
-        UIMainController ui = canvas.AddComponent<UIMainController>();
-        GameObject displayerObject = new GameObject("RewardDisplayer");
-        displayerObject.SetActive(false);
-        RewardDisplayer displayer = displayerObject.AddComponent<RewardDisplayer>();
-        displayer.nameId = "RewardDisplayer";
-        ui.preloadedWindows = new UIBaseWindow[] { displayer };
-        canvas.SetActive(true);
+        UIWithWindow<RewardDisplayer>("RewardDisplayer");
         const string xml = "<mails><mail name=\"achv_gift\" titleTextKey=\"Gift.Title\">"
             + "<reward type=\"coins\"><coins>50</coins></reward><reward type=\"lives\"><amount>9</amount></reward>"
             + "<reward type=\"hat\"><amount>1</amount></reward></mail></mails>";
@@ -362,6 +371,60 @@ public class EventsTests
         game.ClaimMail(mail);
         Assert.Equal(coins + 50, progress.Coins);
         Assert.Equal(3, progress.Hearts);
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// Facebook sign-in after the server connection check: a cancelled login leaves nobody logged
+    /// in and tells the listeners so; a login that succeeds (the stand-in's test user) is reported
+    /// and marked in the save.
+    /// </summary>
+    [Fact]
+    public void FacebookLoginCancelledThenAccepted()
+    {
+        ProgressData progress = FreshSave();
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using (var server = StandInServer.ServerHost.Start(port, "test-key"))
+        {
+            string url = server.BaseUrl.TrimEnd('/');
+            var urls = typeof(GeneralSettings).GetField("_serverBaseUrl", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            object before = urls.GetValue(ResourceManager.GetGeneralSettings());
+            urls.SetValue(ResourceManager.GetGeneralSettings(), new[] { url, url, url, url, url });
+            ConstantsNetwork.ServerKey = "test-key";
+            UIWithWindow<UIFacebookBackGround>("BackForFb");
+            bool? heard = null;
+            FacebookActions.FbLoginCallBack listener = ok => heard = ok;
+            FacebookActions.OnFbLogin += listener;
+            try
+            {
+                FacebookActions.LoginToFbWithInternetChecking();
+                for (int i = 0; i < 2000 && heard == null; i++) { Host.RunFrames(1); System.Threading.Thread.Sleep(1); }
+                Assert.False(heard);
+                Assert.False(FacebookActions.IsFacebookLoggedIn());
+                Assert.True(FacebookActions.UserIgnoredFBLogin);
+                Assert.Contains("FB.LogInWithReadPermissions(public_profile,email,user_friends)", PluginCallLog.Calls);
+
+                Facebook.Unity.FB.SetTestUser("1001");
+                heard = null;
+                FacebookActions.LoginToFbWithInternetChecking();
+                for (int i = 0; i < 2000 && heard == null; i++) { Host.RunFrames(1); System.Threading.Thread.Sleep(1); }
+                Assert.True(heard);
+                Assert.True(FacebookActions.IsFacebookLoggedIn());
+                Assert.True(progress.EverLoginToFacebook);
+            }
+            finally
+            {
+                FacebookActions.OnFbLogin -= listener;
+                Facebook.Unity.FB.SetTestUser(null);
+                Facebook.Unity.FB.Init();
+                FacebookActions.FacebookLogout();
+                urls.SetValue(ResourceManager.GetGeneralSettings(), before);
+                ConstantsNetwork.ServerKey = string.Empty;
+            }
+        }
         Host.Reset();
     }
 }
