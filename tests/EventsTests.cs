@@ -41,6 +41,49 @@ public class EventsTests
         return window;
     }
 
+    /// <summary>
+    /// Runs body with the game's server address on a stand-in server (on a free 127.0.0.1 port)
+    /// whose data file holds serverJson, then puts the address back.
+    /// </summary>
+    private static void WithServer(string serverJson, Action body)
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "events-tests-" + port);
+        System.IO.Directory.CreateDirectory(folder);
+        System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "server.json"), serverJson ?? "{}");
+        var urls = typeof(GeneralSettings).GetField("_serverBaseUrl", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        object before = urls.GetValue(ResourceManager.GetGeneralSettings());
+        using (var server = StandInServer.ServerHost.Start(port, "test-key", folder))
+        {
+            try
+            {
+                string url = server.BaseUrl.TrimEnd('/');
+                urls.SetValue(ResourceManager.GetGeneralSettings(), new[] { url, url, url, url, url });
+                ConstantsNetwork.ServerKey = "test-key";
+                body();
+            }
+            finally
+            {
+                urls.SetValue(ResourceManager.GetGeneralSettings(), before);
+                ConstantsNetwork.ServerKey = string.Empty;
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+    }
+
+    private static void RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 5000 && !done(); i++)
+        {
+            Host.RunFrames(1);
+            System.Threading.Thread.Sleep(1);
+        }
+        Assert.True(done(), "no answer from the stand-in server");
+    }
+
     private static EventItem AddEventToSettings(string id)
     {
         EventItem item = ScriptableObject.CreateInstance<EventItem>();
@@ -383,17 +426,8 @@ public class EventsTests
     public void FacebookLoginCancelledThenAccepted()
     {
         ProgressData progress = FreshSave();
-        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        using (var server = StandInServer.ServerHost.Start(port, "test-key"))
+        WithServer(null, () =>
         {
-            string url = server.BaseUrl.TrimEnd('/');
-            var urls = typeof(GeneralSettings).GetField("_serverBaseUrl", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-            object before = urls.GetValue(ResourceManager.GetGeneralSettings());
-            urls.SetValue(ResourceManager.GetGeneralSettings(), new[] { url, url, url, url, url });
-            ConstantsNetwork.ServerKey = "test-key";
             UIWithWindow<UIFacebookBackGround>("BackForFb");
             bool? heard = null;
             FacebookActions.FbLoginCallBack listener = ok => heard = ok;
@@ -401,7 +435,7 @@ public class EventsTests
             try
             {
                 FacebookActions.LoginToFbWithInternetChecking();
-                for (int i = 0; i < 2000 && heard == null; i++) { Host.RunFrames(1); System.Threading.Thread.Sleep(1); }
+                RunUntil(() => heard != null);
                 Assert.False(heard);
                 Assert.False(FacebookActions.IsFacebookLoggedIn());
                 Assert.True(FacebookActions.UserIgnoredFBLogin);
@@ -410,7 +444,7 @@ public class EventsTests
                 Facebook.Unity.FB.SetTestUser("1001");
                 heard = null;
                 FacebookActions.LoginToFbWithInternetChecking();
-                for (int i = 0; i < 2000 && heard == null; i++) { Host.RunFrames(1); System.Threading.Thread.Sleep(1); }
+                RunUntil(() => heard != null);
                 Assert.True(heard);
                 Assert.True(FacebookActions.IsFacebookLoggedIn());
                 Assert.True(progress.EverLoginToFacebook);
@@ -421,10 +455,41 @@ public class EventsTests
                 Facebook.Unity.FB.SetTestUser(null);
                 Facebook.Unity.FB.Init();
                 FacebookActions.FacebookLogout();
-                urls.SetValue(ResourceManager.GetGeneralSettings(), before);
-                ConstantsNetwork.ServerKey = string.Empty;
             }
-        }
+        });
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// The server's event list is merged into the saved events: a known event takes the server's
+    /// dates, a new one the settings know is added and started, and one already over or unknown to
+    /// the settings is left out.
+    /// </summary>
+    [Fact]
+    public void ServerEventListIsMergedIntoTheSavedEvents()
+    {
+        FreshSave();
+        long now = DateTimeUtils.GetCurrentTime();
+        AddEventToSettings("running");
+        AddEventToSettings("fresh");
+        AddEventToSettings("gone");
+        StorageController.Instance.SavesData.eventData.events.Add(SavedEvent("running", -100, 1000, true));
+        string events = "{ \"events\": [ { \"id\": \"running\", \"s\": " + (now - 50) + ", \"e\": " + (now + 9000) + " },"
+            + " { \"id\": \"fresh\", \"s\": " + (now - 10) + ", \"e\": " + (now + 500) + " },"
+            + " { \"id\": \"gone\", \"s\": " + (now - 1000) + ", \"e\": " + (now - 5) + " },"
+            + " { \"id\": \"elsewhere\", \"s\": " + (now - 10) + ", \"e\": " + (now + 500) + " } ] }";
+        WithServer(events, () =>
+        {
+            EventController controller = new EventController();
+            RunUntil(() => controller.HasEvent("fresh"));
+
+            Assert.Equal(now + 9000, controller.GetByKey("running").EndDate);
+            Assert.Equal(now - 50, controller.GetByKey("running").StartDate);
+            EventItem fresh = controller.GetByKey("fresh");
+            Assert.True(fresh.Inited && fresh.IsStarted());
+            Assert.Equal(now + 500, fresh.EndDate);
+            Assert.Equal(new[] { "running", "fresh" }, controller.Events.Keys);
+        });
         Host.Reset();
     }
 }
