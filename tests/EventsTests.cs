@@ -147,8 +147,9 @@ public class EventsTests
 
     /// <summary>
     /// A new EventController takes the saved events it knows from the settings: a running one comes
-    /// back with its saved dates and started flag, an ended one is ended and dropped from the save,
-    /// and an id the settings do not hold is left alone.
+    /// back with its saved dates and started flag, one not yet begun is kept but neither inited nor
+    /// started, an ended one is ended and dropped from the save, and an id the settings do not hold
+    /// is left alone.
     /// </summary>
     [Fact]
     public void EventControllerRestoresSavedEventsAndDropsEndedOnes()
@@ -161,15 +162,20 @@ public class EventsTests
         save.events.Add(running);
         save.events.Add(SavedEvent("over", -1000, -10, true));
         save.events.Add(SavedEvent("unknown", -100, 1000, false));
+        AddEventToSettings("upcoming");
+        save.events.Add(SavedEvent("upcoming", 500, 2000, false));
 
         EventController controller = new EventController();
+        controller.UpdateEvents();
 
         EventItem item = controller.GetByKey("running");
         Assert.NotNull(item);
         Assert.Equal(running.endDate, item.EndDate);
         Assert.True(item.IsStarted() && item.Inited && !item.IsEventEnd());
         Assert.False(controller.HasEvent("over"));
-        Assert.Equal(new[] { "running", "unknown" }, save.events.Select(x => x.id));
+        EventItem upcoming = controller.GetByKey("upcoming");
+        Assert.False(upcoming.Inited || upcoming.IsStarted());
+        Assert.Equal(new[] { "running", "unknown", "upcoming" }, save.events.Select(x => x.id));
         Host.Reset();
     }
 
