@@ -11,8 +11,23 @@ using Xunit;
 /// Timed events, tournaments, lives, ads and analytics, through the game's own controllers on a
 /// fresh save.
 /// </summary>
-public class EventsTests
+public class EventsTests : IDisposable
 {
+    /// <summary>
+    /// The save that the process-wide storage holder keeps (and the holder itself, which took the
+    /// save folder of its time) and the game server's account would outlive Host.Reset: they are
+    /// dropped after each test.
+    /// </summary>
+    public void Dispose()
+    {
+        Host.Reset();
+        ResourceManager.ClearCache();
+        GlobalStorageController.Instance.LocalStorage.SaveUserProgress(null);
+        var statics = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+        typeof(GlobalStorageController).GetField("_instance", statics).SetValue(null, null);
+        typeof(GameServer).GetField("_instance", statics).SetValue(null, null);
+    }
+
     /// <summary>
     /// A clean scene and a new save (the save file is emptied, so no other test's save is read).
     /// </summary>
@@ -117,7 +132,6 @@ public class EventsTests
         Assert.Equal(4, game.GetHearts());
         Assert.InRange(game.GetHeartRecoveryTimeLeft(), 1300, 1400);
         Assert.True(StorageController.Instance.Progress.WaitingForNextHeart);
-        Host.Reset();
     }
 
     /// <summary>
@@ -142,7 +156,6 @@ public class EventsTests
         progress.LastUnlimitedLivesPeriod = 0;
         game.TrySubstractHeart();
         Assert.Equal(hearts - 1, game.GetHearts());
-        Host.Reset();
     }
 
     /// <summary>
@@ -176,7 +189,6 @@ public class EventsTests
         EventItem upcoming = controller.GetByKey("upcoming");
         Assert.False(upcoming.Inited || upcoming.IsStarted());
         Assert.Equal(new[] { "running", "unknown", "upcoming" }, save.events.Select(x => x.id));
-        Host.Reset();
     }
 
     /// <summary>
@@ -205,7 +217,6 @@ public class EventsTests
         EventData.SEvent record = read.eventData.GetEventSave("spring");
         Assert.True(record.started);
         Assert.Equal(item.EndDate, record.endDate);
-        Host.Reset();
     }
 
     /// <summary>
@@ -227,7 +238,6 @@ public class EventsTests
         Assert.Same(packs[1], part.GetReward());
         part.Position = 10;
         Assert.Same(packs[2], part.GetReward());
-        Host.Reset();
     }
 
     /// <summary>
@@ -259,7 +269,6 @@ public class EventsTests
         var kept = Analytics.Events.Skip(before).Single();
         Assert.Equal("OnRewardedVideo", kept.Key);
         Assert.Equal(PlayType.OnJournal, kept.Value["type"]);
-        Host.Reset();
     }
 
     /// <summary>
@@ -322,8 +331,6 @@ public class EventsTests
         achievement.Reward();
         Assert.Equal(new[] { "achv_lives_1", "achv_lives_2" }, GameController.Instance.GetMailIds());
         Assert.Equal(2, StorageController.Instance.Progress.Achievements.Single(x => x.id == AchievementId.BuyLive).rewards);
-        ResourceManager.ClearCache();
-        Host.Reset();
     }
 
     /// <summary>
@@ -361,7 +368,6 @@ public class EventsTests
         {
             Application.logMessageReceived -= keep;
         }
-        Host.Reset();
     }
 
     /// <summary>
@@ -384,8 +390,6 @@ public class EventsTests
         bonus.CheckDailyBonus(3 * DailyBonus.ONE_DAY_PERIOD_MINS);
         Assert.Equal(started - 3600, progress.LastDailyBonusShowTime);
         Assert.Equal(3, progress.LastDailyBonusDay);
-        ResourceManager.ClearCache();
-        Host.Reset();
     }
 
     /// <summary>
@@ -420,7 +424,6 @@ public class EventsTests
         game.ClaimMail(mail);
         Assert.Equal(coins + 50, progress.Coins);
         Assert.Equal(3, progress.Hearts);
-        Host.Reset();
     }
 
     /// <summary>
@@ -463,7 +466,6 @@ public class EventsTests
                 FacebookActions.FacebookLogout();
             }
         });
-        Host.Reset();
     }
 
     /// <summary>
@@ -496,6 +498,5 @@ public class EventsTests
             Assert.Equal(now + 500, fresh.EndDate);
             Assert.Equal(new[] { "running", "fresh" }, controller.Events.Keys);
         });
-        Host.Reset();
     }
 }
