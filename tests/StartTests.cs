@@ -42,7 +42,6 @@ public class StartTests
                 Assert.True(StorageController.Instance.isReady);
                 Assert.Equal(5, StorageController.Instance.Progress.Hearts);
                 Assert.Equal(1000, StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins));
-                Assert.True(SceneLoader.IsLocalSaveExists);
                 Assert.False(string.IsNullOrEmpty(GameServer.Instance.GetActualId));
 
                 // What the game saved on the device reads back as the progress it plays with.
@@ -55,6 +54,7 @@ public class StartTests
                     System.Threading.Thread.Sleep(10);
                     saved = new LocalStorage().GetLocalSaves(); // saves are written off the main thread
                 }
+                Assert.True(SceneLoader.IsLocalSaveExists);
                 Assert.Equal(1250, saved.progressData.GetCurrency(SoftCurrencyType.Coins));
                 Assert.Equal(5, saved.progressData.Hearts);
             }
