@@ -1,0 +1,249 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Assets.Scripts.Cutscene;
+using Assets.Scripts.Quests;
+using UnityEngine;
+using Xunit;
+
+public class QuestTests
+{
+    /// <summary>
+    /// Points Resources at a temporary folder holding the project's Resources (linked) plus the
+    /// given files, so a test can ship its own quests or cutscene. Restored by <see cref="Done"/>.
+    /// </summary>
+    private static void WithData(params string[] pathsAndTexts)
+    {
+        Host.Reset();
+        Host.AssetsPath = null;
+        string source = Path.Combine(Host.AssetsPath, "Resources");
+        string root = Path.Combine(Path.GetTempPath(), "quest-tests-" + Guid.NewGuid().ToString("N"));
+        string resources = Path.Combine(root, "Resources");
+        Directory.CreateDirectory(resources);
+        var own = new HashSet<string>();
+        for (int i = 0; i < pathsAndTexts.Length; i += 2)
+        {
+            own.Add(pathsAndTexts[i].Split('/')[0]);
+            string file = Path.Combine(resources, pathsAndTexts[i]);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, pathsAndTexts[i + 1]);
+        }
+        foreach (string entry in Directory.GetFileSystemEntries(source))
+            if (!own.Contains(Path.GetFileName(entry)))
+                File.CreateSymbolicLink(Path.Combine(resources, Path.GetFileName(entry)), entry);
+        Host.AssetsPath = root;
+        ResourceManager.ClearCache();
+    }
+
+    private static void Done()
+    {
+        ActionManager.OnQueueFinished = null;
+        Host.Reset();
+        Host.AssetsPath = null;
+        ResourceManager.ClearCache();
+    }
+
+    private static string Pause(float seconds)
+    {
+        return "<action type=\"pause\"><duration>" + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture) + "</duration></action>";
+    }
+
+    private static PauseNode PauseNode(float seconds, bool detached)
+    {
+        PauseNode node = ScriptableObject.CreateInstance<PauseNode>();
+        node.duration = seconds;
+        node.DoNotWaitForFinish = detached;
+        return node;
+    }
+
+    /// <summary>
+    /// A cutscene read from its XML file (action types found through ActionNode's XmlInclude list)
+    /// runs its stages one after another, each action waiting for the one before; an unknown
+    /// action type is skipped; the manager stops and reports the end once the queue is empty.
+    /// </summary>
+    [Fact]
+    public void CutsceneFromXmlRunsStagesInOrder()
+    {
+        WithData("Actions/intro.xml", "<cutscene name=\"intro\"><stage name=\"one\">" + Pause(0.5f)
+            + "<action type=\"nosuchaction\"><x>1</x></action>" + Pause(0.5f) + "</stage><stage name=\"two\">" + Pause(0.2f) + "</stage></cutscene>");
+        int finished = 0;
+        ActionManager.OnQueueFinished += () => finished++;
+        try
+        {
+#pragma warning disable 618
+            Assert.True(ActionManager.Instance.ReadXMLList("intro", new Quest()));
+#pragma warning restore 618
+            List<ActionStage> queue = ActionManager.Instance.StageQueue;
+            Assert.Equal(2, queue.Count);
+            ActionStage first = queue[0], second = queue[1];
+            Assert.Equal(2, first.ActionQueue.Count);
+            Assert.IsType<ActionPause>(first.ActionQueue[1]);
+            Assert.True(ActionManager.Instance.DoStart());
+            Assert.Equal(ActionNode.State.Running, first.ActionQueue[0].CurrentState);
+            Assert.Equal(ActionNode.State.Waiting, first.ActionQueue[1].CurrentState);
+
+            Host.RunFrames(40);
+            Assert.True(first.ActionQueue[0].IsFinished);
+            Assert.Equal(ActionNode.State.Running, first.ActionQueue[1].CurrentState);
+            Assert.False(second.IsRunning);
+            Host.RunFrames(30);
+            Assert.True(first.IsFinished);
+            Assert.Same(second, queue[0]);
+            Assert.True(second.IsRunning);
+            Host.RunFrames(30);
+            Assert.False(ActionManager.Instance.IsRunning);
+            Assert.Empty(queue);
+            Assert.Equal(1, finished);
+        }
+        finally
+        {
+            Done();
+        }
+    }
+
+    /// <summary>
+    /// A cutscene asset played as CutscenesPart plays it: an action marked DoNotWaitForFinish lets
+    /// the next start at once, and the stage ends only when both are done; NextStage skips a stage
+    /// by force-finishing its actions and starts the next one.
+    /// </summary>
+    [Fact]
+    public void CutsceneAssetWaitsOnlyForActionsItMust()
+    {
+        Host.Reset();
+        try
+        {
+            QuestObject cutscene = ScriptableObject.CreateInstance<QuestObject>();
+            ActionStageNode one = ScriptableObject.CreateInstance<ActionStageNode>();
+            one.action.Add(PauseNode(1f, true));
+            one.action.Add(PauseNode(0.2f, false));
+            ActionStageNode two = ScriptableObject.CreateInstance<ActionStageNode>();
+            two.action.Add(PauseNode(5f, false));
+            ActionStageNode three = ScriptableObject.CreateInstance<ActionStageNode>();
+            three.action.Add(PauseNode(5f, false));
+            cutscene.stage.AddRange(new[] { one, two, three });
+            var quest = new Quest { Id = "q" };
+
+            Assert.True(ActionManager.Instance.PlayQuestObject(cutscene, quest, true));
+            List<ActionStage> queue = ActionManager.Instance.StageQueue;
+            ActionStage first = queue[0], second = queue[1], third = queue[2];
+            Assert.Same(quest, first.ActionQueue[0].ParentQuest);
+            Assert.Equal(ActionNode.State.RunningDetached, first.ActionQueue[0].CurrentState);
+            Assert.Equal(ActionNode.State.Running, first.ActionQueue[1].CurrentState);
+            Host.RunFrames(30);
+            Assert.True(first.ActionQueue[1].IsFinished);
+            Assert.False(first.IsFinished);
+            Host.RunFrames(40);
+            Assert.True(first.IsFinished);
+            Assert.True(second.IsRunning);
+
+            ActionManager.Instance.NextStage();
+            Assert.True(second.IsFinished);
+            Assert.True(second.ActionQueue[0].IsFinished);
+            Assert.Same(third, queue[0]);
+            Assert.True(third.IsRunning);
+            ActionManager.Instance.PassAllStagesImmediately();
+            Assert.True(third.ActionQueue[0].IsFinished);
+            Host.RunFrames(1);
+            Assert.False(ActionManager.Instance.IsRunning);
+        }
+        finally
+        {
+            Done();
+        }
+    }
+
+    /// <summary>
+    /// Idle stages carry a weight that holds only while their conditions do (a quest's completion
+    /// here), as BuildingInteractModifier picks them; a duplicated stage runs apart from its source.
+    /// </summary>
+    [Fact]
+    public void IdleStageWeightFollowsItsConditions()
+    {
+        Host.Reset();
+        try
+        {
+            var quest = new Quest { Id = "fence", QuestsOnStart = new List<string>(), QuestsOnFinish = new List<string>() };
+            QuestSystem.Instance.AllQuests = new Dictionary<string, Quest> { { quest.Id, quest } };
+            IdleObject idle = ScriptableObject.CreateInstance<IdleObject>();
+            ActionIdleNode node = ScriptableObject.CreateInstance<ActionIdleNode>();
+            node.weight = 3;
+            CompleteQuestConditionNode condition = ScriptableObject.CreateInstance<CompleteQuestConditionNode>();
+            condition.QuestName = "fence";
+            condition.isComplete = true;
+            node.condition.Add(condition);
+            node.action.Add(PauseNode(0.1f, false));
+            idle.stage.Add(node);
+            var stages = new List<ActionStage>();
+            idle.GetActionStages(ref stages);
+            ActionStage stage = stages[0];
+            stage.BaseWeight = stage.Weight;
+
+            Assert.False(stage.UpdateConditions());
+            Assert.Equal(0, stage.Weight);
+            quest.Status = Quest.State.Complete;
+            Assert.True(stage.UpdateConditions());
+            Assert.Equal(3, stage.Weight);
+
+            ActionStage copy = stage.DuplicateWithConditions();
+            copy.Start();
+            Assert.NotSame(stage.ActionQueue[0], copy.ActionQueue[0]);
+            Assert.Same(copy, copy.ActionQueue[0].ParentStage);
+            Assert.Equal(ActionNode.State.Running, copy.ActionQueue[0].CurrentState);
+            Assert.Equal(ActionNode.State.Waiting, stage.ActionQueue[0].CurrentState);
+            Assert.True(copy.UpdateConditions());
+        }
+        finally
+        {
+            Done();
+        }
+    }
+
+    private const string QuestsXml = "<quests><mainstory>"
+        + "<chapter id=\"farm\" locationindex=\"0\">"
+        + "<day><quest id=\"fence\" questsOnStart=\"\" questsOnFinish=\"barn,well\" onavailable=\"\" onstart=\"\" onfinish=\"\" duration=\"0\" priceStars=\"1\" reward=\"\" />"
+        + "<quest id=\"barn\" questsOnStart=\"\" questsOnFinish=\"NEXTDAY\" onavailable=\"\" onstart=\"\" onfinish=\"\" duration=\"0\" priceStars=\"2\" />"
+        + "<quest id=\"well\" questsOnStart=\"\" questsOnFinish=\"\" onavailable=\"\" onstart=\"\" onfinish=\"\" duration=\"0\" priceStars=\"1\" /></day>"
+        + "<day><quest id=\"pond\" questsOnStart=\"\" questsOnFinish=\"\" onavailable=\"\" onstart=\"\" onfinish=\"\" duration=\"0\" autostart=\"true\" />"
+        + "<quest id=\"mill\" questsOnStart=\"\" questsOnFinish=\"\" onavailable=\"\" onstart=\"\" onfinish=\"\" duration=\"0\" priceStars=\"3\" /></day>"
+        + "</chapter></mainstory></quests>";
+
+    /// <summary>
+    /// The quests read from the quests XML as GameController reads them: only quests nobody
+    /// unlocks are open; starting one that takes no time completes it and opens those it names;
+    /// NEXTDAY moves to the next day, whose autostart quest runs on its own.
+    /// </summary>
+    [Fact]
+    public void QuestsUnlockCompleteAndMoveTheDayOn()
+    {
+        WithData("quests.xml", QuestsXml);
+        try
+        {
+            QuestSystem system = QuestSystem.Instance;
+            system.Initialize();
+            Chapter farm = system.GetCurrentChapter();
+            Assert.Equal("farm", farm.Id);
+            Assert.Equal(1, farm.CurrentDayId);
+            Quest fence = system.GetQuestByName("fence"), barn = system.GetQuestByName("barn");
+            Assert.Equal(Quest.State.Available, fence.Status);
+            Assert.Equal(Quest.State.Locked, barn.Status);
+            Assert.Equal(2, barn.PriceCurrency[(int)SoftCurrencyType.Stars]);
+            Assert.Equal(Quest.State.Available, system.GetQuestByName("mill").Status);
+
+            fence.Start();
+            Assert.Equal(Quest.State.Complete, fence.Status);
+            Assert.Equal(Quest.State.Available, barn.Status);
+            Assert.Equal(Quest.State.Available, system.GetQuestByName("well").Status);
+            Assert.Equal(new[] { fence }, farm.GetCurrentDay().GetCompletedQuests());
+
+            barn.Start();
+            Assert.Equal(2, farm.CurrentDayId);
+            Assert.Equal(Quest.State.Complete, system.GetQuestByName("pond").Status);
+            Assert.Equal(Quest.State.Available, system.GetQuestByName("mill").Status);
+        }
+        finally
+        {
+            Done();
+        }
+    }
+}
