@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Assets.Scripts.Core;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Quests;
 using UnityEngine;
@@ -240,6 +241,40 @@ public class QuestTests
             Assert.Equal(2, farm.CurrentDayId);
             Assert.Equal(Quest.State.Complete, system.GetQuestByName("pond").Status);
             Assert.Equal(Quest.State.Available, system.GetQuestByName("mill").Status);
+        }
+        finally
+        {
+            Done();
+        }
+    }
+
+    /// <summary>
+    /// A gift pack read from its asset gives each of its gifts: coins and a booster reach the
+    /// player's progress; only a coin gift turns into a reward, a booster gift into a booster one.
+    /// </summary>
+    [Fact]
+    public void GiftPackGivesItsGifts()
+    {
+        WithData("Gifts/pack.json", "{\"$type\": \"GiftsPack\", \"giftList\": [{\"$asset\": \"Gifts/coins\"}, {\"$asset\": \"Gifts/stars\"}, {\"$asset\": \"Gifts/lasso\"}]}",
+            "Gifts/coins.json", "{\"$type\": \"WeightedCurrencyGift\", \"value\": 50, \"valueType\": \"Coins\", \"weight\": 2}",
+            "Gifts/stars.json", "{\"$type\": \"WeightedCurrencyGift\", \"value\": 3, \"valueType\": \"Stars\", \"weight\": 1}",
+            "Gifts/lasso.json", "{\"$type\": \"WeightedBoosterGift\", \"value\": 2, \"valueType\": \"Lasso\", \"weight\": 1}");
+        try
+        {
+            GlobalStorageController.Instance.LocalStorage.SaveUserProgress(null);
+            StorageController.Instance.ReadAll();
+            Gifts.BasePack pack = Resources.Load<Gifts.BasePack>("Gifts/pack");
+            GameController game = GameController.Instance;
+            int coins = game.GetCurrency(SoftCurrencyType.Coins), stars = game.GetCurrency(SoftCurrencyType.Stars);
+            int lassos = game.GetBoosterCount(BoosterType.Lasso);
+            pack.ApplyAllGifts();
+            Assert.Equal(coins + 50, game.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(stars + 3, game.GetCurrency(SoftCurrencyType.Stars));
+            Assert.Equal(lassos + 2, game.GetBoosterCount(BoosterType.Lasso));
+            Assert.Equal(2f, ((Gifts.WeightedGiftNode)pack.GetGift(0)).Weight);
+            Assert.IsType<CoinsReward>(pack.GetGift(0).ConvertToReward());
+            Assert.Null(pack.GetGift(1).ConvertToReward());
+            Assert.IsType<BoosterReward>(pack.GetGift(2).ConvertToReward());
         }
         finally
         {
