@@ -249,6 +249,41 @@ public class QuestTests
     }
 
     /// <summary>
+    /// A quest's cutscenes come from their assets: completing it plays its onfinish cutscene, and
+    /// the quest it unlocks queues its onavailable one behind it; both run and the manager stops.
+    /// </summary>
+    [Fact]
+    public void CompletedQuestPlaysItsCutscenes()
+    {
+        WithData("quests.xml", QuestsXml.Replace("onfinish=\"\" duration=\"0\" priceStars=\"1\" reward", "onfinish=\"fence_done\" duration=\"0\" priceStars=\"1\" reward")
+                .Replace("id=\"barn\" questsOnStart=\"\" questsOnFinish=\"NEXTDAY\" onavailable=\"\"", "id=\"barn\" questsOnStart=\"\" questsOnFinish=\"NEXTDAY\" onavailable=\"barn_open\""),
+            "ActionsScriptableObjects/fence_done.json", "{\"$type\": \"QuestObject\", \"stage\": [{\"$asset\": \"ActionsScriptableObjects/wait\"}]}",
+            "ActionsScriptableObjects/barn_open.json", "{\"$type\": \"QuestObject\", \"stage\": [{\"$asset\": \"ActionsScriptableObjects/wait\"}]}",
+            "ActionsScriptableObjects/wait.json", "{\"$type\": \"ActionStageNode\", \"action\": [{\"$asset\": \"ActionsScriptableObjects/pause\"}]}",
+            "ActionsScriptableObjects/pause.json", "{\"$type\": \"PauseNode\", \"duration\": 0.5}");
+        try
+        {
+            QuestSystem.Instance.Initialize();
+            Quest fence = QuestSystem.Instance.GetQuestByName("fence");
+            fence.Start();
+            ActionManager manager = ActionManager.Instance;
+            Assert.True(manager.IsRunning);
+            Assert.Equal(2, manager.StageQueue.Count);
+            Assert.IsType<ActionPause>(manager.StageQueue[0].ActionQueue[0]);
+            Host.RunFrames(40);
+            Assert.Single(manager.StageQueue);
+            Assert.True(manager.StageQueue[0].IsRunning);
+            Host.RunFrames(40);
+            Assert.False(manager.IsRunning);
+            Assert.Empty(manager.StageQueue);
+        }
+        finally
+        {
+            Done();
+        }
+    }
+
+    /// <summary>
     /// A gift pack read from its asset gives each of its gifts: coins and a booster reach the
     /// player's progress; only a coin gift turns into a reward, a booster gift into a booster one.
     /// </summary>
