@@ -284,6 +284,45 @@ public class QuestTests
     }
 
     /// <summary>
+    /// Quest rules: a quest that two quests name opens only when both have finished; a finished
+    /// quest is not finished again (its unlocks are not counted twice); prices read from the XML
+    /// (stars, stars as coins with priceCoins, extra stars and other currencies of a levelcurrency).
+    /// </summary>
+    [Fact]
+    public void QuestOpensAfterAllItsUnlockersAndReadsItsPrices()
+    {
+        WithData("quests.xml", "<quests><mainstory><chapter id=\"farm\"><day>"
+            + "<quest id=\"a\" questsOnStart=\"\" questsOnFinish=\"c\" onavailable=\"\" onstart=\"\" onfinish=\"\" duration=\"0\" />"
+            + "<quest id=\"b\" questsOnStart=\"c\" questsOnFinish=\"\" onavailable=\"\" onstart=\"\" onfinish=\"\" duration=\"0\" />"
+            + "<quest id=\"c\" questsOnStart=\"\" questsOnFinish=\"\" onavailable=\"\" onstart=\"\" onfinish=\"\" duration=\"60\" priceStars=\"2\" priceCoins=\"true\" />"
+            + "<quest id=\"d\" questsOnStart=\"\" questsOnFinish=\"\" onavailable=\"\" onstart=\"\" onfinish=\"\" duration=\"0\" priceStars=\"5\">"
+            + "<levelcurrency><currency type=\"Stars\" value=\"2\" /><currency type=\"Coins\" value=\"300\" /></levelcurrency></quest>"
+            + "</day></chapter></mainstory></quests>");
+        try
+        {
+            QuestSystem system = QuestSystem.Instance;
+            system.Initialize();
+            Quest a = system.GetQuestByName("a"), b = system.GetQuestByName("b"), c = system.GetQuestByName("c");
+            Assert.Equal(2, c.RequiredQuests);
+            a.Start();
+            a.Complete();
+            Assert.Equal(Quest.State.Locked, c.Status);
+            b.Start();
+            Assert.Equal(Quest.State.Available, c.Status);
+
+            Assert.Equal(2, c.PriceCurrency[(int)SoftCurrencyType.Stars]);
+            Assert.Equal(2 * ResourceManager.GetGameSettings().StarsToCoinsPrice, c.PriceCurrency[(int)SoftCurrencyType.Coins]);
+            Quest d = system.GetQuestByName("d");
+            Assert.Equal(7, d.PriceCurrency[(int)SoftCurrencyType.Stars]);
+            Assert.Equal(300, d.PriceCurrency[(int)SoftCurrencyType.Coins]);
+        }
+        finally
+        {
+            Done();
+        }
+    }
+
+    /// <summary>
     /// A gift pack read from its asset gives each of its gifts: coins and a booster reach the
     /// player's progress; only a coin gift turns into a reward, a booster gift into a booster one.
     /// </summary>
