@@ -212,7 +212,8 @@ public class QuestTests
     /// <summary>
     /// The quests read from the quests XML as GameController reads them: only quests nobody
     /// unlocks are open; starting one that takes no time completes it and opens those it names;
-    /// NEXTDAY moves to the next day, whose autostart quest runs on its own.
+    /// NEXTDAY moves to the next day, whose autostart quest runs on its own. The journal badge
+    /// counts the quests open on the current day.
     /// </summary>
     [Fact]
     public void QuestsUnlockCompleteAndMoveTheDayOn()
@@ -230,8 +231,16 @@ public class QuestTests
             Assert.Equal(Quest.State.Locked, barn.Status);
             Assert.Equal(2, barn.PriceCurrency[(int)SoftCurrencyType.Stars]);
             Assert.Equal(Quest.State.Available, system.GetQuestByName("mill").Status);
+            var badge = new GameObject("badge").AddComponent<UIQuestCountNotification>();
+            badge.countText = new GameObject("count").AddComponent<TMPro.TextMeshProUGUI>();
+            badge.badge = new GameObject("dot");
+            badge.UpdateCount();
+            Assert.Equal("1", badge.countText.text);
 
             fence.Start();
+            badge.UpdateCount();
+            Assert.Equal("2", badge.countText.text);
+            Assert.True(badge.badge.activeSelf);
             Assert.Equal(Quest.State.Complete, fence.Status);
             Assert.Equal(Quest.State.Available, barn.Status);
             Assert.Equal(Quest.State.Available, system.GetQuestByName("well").Status);
@@ -241,6 +250,8 @@ public class QuestTests
             Assert.Equal(2, farm.CurrentDayId);
             Assert.Equal(Quest.State.Complete, system.GetQuestByName("pond").Status);
             Assert.Equal(Quest.State.Available, system.GetQuestByName("mill").Status);
+            badge.UpdateCount();
+            Assert.Equal("1", badge.countText.text);
         }
         finally
         {
