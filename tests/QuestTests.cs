@@ -42,7 +42,10 @@ public class QuestTests
         ActionManager.OnQueueFinished = null;
         Host.Reset();
         Host.AssetsPath = null;
+        Host.PersistentPath = null;
         ResourceManager.ClearCache();
+        // The storage holder outlives Host.Reset; the next test gets a new one.
+        typeof(GlobalStorageController).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
     }
 
     private static string Pause(float seconds)
@@ -346,6 +349,7 @@ public class QuestTests
             "Gifts/lasso.json", "{\"$type\": \"WeightedBoosterGift\", \"value\": 2, \"valueType\": \"Lasso\", \"weight\": 1}");
         try
         {
+            Host.PersistentPath = Path.Combine(Path.GetTempPath(), "quest-tests-" + Guid.NewGuid().ToString("N"));
             GlobalStorageController.Instance.LocalStorage.SaveUserProgress(null);
             StorageController.Instance.ReadAll();
             Gifts.BasePack pack = Resources.Load<Gifts.BasePack>("Gifts/pack");
