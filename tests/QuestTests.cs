@@ -337,6 +337,62 @@ public class QuestTests
     }
 
     /// <summary>
+    /// Skipping a dialogue force-finishes the head stage's actions up to the first text-hiding
+    /// action, which is left to run with the ones after it.
+    /// </summary>
+    [Fact]
+    public void SkipDialogStopsAtHideText()
+    {
+        Host.Reset();
+        try
+        {
+            QuestObject cutscene = ScriptableObject.CreateInstance<QuestObject>();
+            ActionStageNode stage = ScriptableObject.CreateInstance<ActionStageNode>();
+            stage.action.Add(PauseNode(5f, false));
+            stage.action.Add(PauseNode(5f, false));
+            stage.action.Add(ScriptableObject.CreateInstance<HideTextNode>());
+            stage.action.Add(PauseNode(5f, false));
+            cutscene.stage.Add(stage);
+            Assert.True(ActionManager.Instance.PlayQuestObject(cutscene, new Quest(), true));
+            List<ActionBase> actions = ActionManager.Instance.StageQueue[0].ActionQueue;
+
+            ActionManager.Instance.SkipDialogActions();
+            Assert.True(actions[0].IsFinished);
+            Assert.True(actions[1].IsFinished);
+            Assert.IsType<ActionHideText>(actions[2]);
+            Assert.Equal(ActionNode.State.Waiting, actions[2].CurrentState);
+            Assert.Equal(ActionNode.State.Waiting, actions[3].CurrentState);
+        }
+        finally
+        {
+            Done();
+        }
+    }
+
+    /// <summary>
+    /// A quest whose start cutscene is missing still starts and completes; the manager stays idle.
+    /// </summary>
+    [Fact]
+    public void QuestWithMissingCutsceneStillRuns()
+    {
+        WithData("quests.xml", QuestsXml.Replace("onstart=\"\" onfinish=\"\" duration=\"0\" priceStars=\"1\" reward", "onstart=\"nosuchcutscene\" onfinish=\"\" duration=\"0\" priceStars=\"1\" reward"));
+        try
+        {
+            QuestSystem.Instance.Initialize();
+            Quest fence = QuestSystem.Instance.GetQuestByName("fence");
+            Assert.Equal("nosuchcutscene", fence.ActionsOnStart);
+            fence.Start();
+            Assert.Equal(Quest.State.Complete, fence.Status);
+            Assert.False(ActionManager.Instance.IsRunning);
+            Assert.Empty(ActionManager.Instance.StageQueue);
+        }
+        finally
+        {
+            Done();
+        }
+    }
+
+    /// <summary>
     /// A gift pack read from its asset gives each of its gifts: coins and a booster reach the
     /// player's progress; only a coin gift turns into a reward, a booster gift into a booster one.
     /// </summary>
