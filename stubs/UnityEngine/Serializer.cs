@@ -16,12 +16,22 @@ namespace UnityEngine
     {
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        internal static object Create(Type type)
+        // A new object as Unity makes it: its serialized strings, arrays, lists and plain
+        // serializable objects that are still null are made empty (nested up to Unity's depth).
+        internal static object Create(Type type, int depth = 0)
         {
-            if (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-                return Activator.CreateInstance(type, true);
-            return RuntimeHelpers.GetUninitializedObject(type);
+            var o = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+            if (!type.IsValueType && depth < 7)
+                foreach (var f in Fields(type))
+                    if (f.GetValue(o) == null && Empty(f.FieldType, depth) is object v) f.SetValue(o, v);
+            return o;
         }
+
+        static object Empty(Type t, int depth) =>
+            t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) :
+            Element(t) != null ? Activator.CreateInstance(t) :
+            t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly ? Create(t, depth + 1) : null;
 
         static bool EngineValue(Type t) => t.IsValueType && t.Assembly == typeof(Object).Assembly && !t.IsEnum;
 
