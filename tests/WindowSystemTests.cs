@@ -1,0 +1,207 @@
+using System.Collections.Generic;
+using Match3Engine;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The window system as the game drives it: UIMainController made from the Canvas resource, windows
+/// loaded from Resources "UI/UI/Windows/&lt;nameId&gt;", opened, queued, animated and closed by state.
+/// </summary>
+public class WindowSystemTests
+{
+    /// <summary>
+    /// A window made in the test the way a prefab is saved (hidden, Closed) under the windows root,
+    /// registered as the preloaded windows are.
+    /// </summary>
+    private static T Window<T>(string nameId, bool animated = false) where T : UIBaseWindow
+    {
+        var go = new GameObject(nameId, typeof(RectTransform));
+        go.SetActive(false);
+        go.transform.SetParent(UIMainController.Instance.windowsRoot, false);
+        var window = go.AddComponent<T>();
+        window.nameId = nameId;
+        window.childPanels = new UIBaseWindow.ChildPanelInfo[0];
+        window.CurrentWindowState = UIBaseWindow.WindowState.Closed;
+        if (animated)
+            window.windowAnimation = go.AddComponent<UIBaseWindowAnimation>();
+        go.SetActive(true);
+        UIMainController.Instance.AddWindow(window);
+        return window;
+    }
+
+    /// <summary>
+    /// The internet popup that the start and the server client open: loaded once from Resources
+    /// under the windows root, hidden until opened, it answers its caller once when its button is
+    /// clicked; opened at first load it cannot be dismissed and stays out of the escape queue.
+    /// </summary>
+    [Fact]
+    public void InternetPopupLoadsFromResourcesAndAnswersItsCallerOnce()
+    {
+        Host.Reset();
+        var ui = UIMainController.Instance;
+        var popup = ui.GetWindow<UINeedInternetConnectionPopup>("NeedInternetConnection");
+        Assert.NotNull(popup);
+        Assert.Same(ui.windowsRoot, popup.transform.parent);
+        Assert.Same(popup, ui.GetWindow("NeedInternetConnection"));
+        Assert.True(popup.IsWindowCompletelyClosed());
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Null(ui.GetWindow("NoSuchWindow"));
+
+        var answers = new List<PopupCallbackType>();
+        popup.OpenPopupCheckConnection(p => answers.Add(p.CallbackType));
+        Assert.True(popup.IsWindowCompletelyOpen());
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.True(popup.transform.GetChild(0).gameObject.activeSelf);
+        Assert.Contains(popup, ui.DebugGetActiveWindows());
+        Assert.Contains(popup, ui.OpenedWindows);
+
+        popup.OnRetryButtonClick();
+        popup.OnRetryButtonClick();
+        Assert.True(popup.IsWindowCompletelyClosed());
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Equal(new[] { PopupCallbackType.Accepted }, answers);
+        Assert.Empty(ui.DebugGetActiveWindows());
+
+        popup.OpenPopupFirstLoad(p => answers.Add(p.CallbackType));
+        Assert.True(popup.IsWindowCompletelyOpen());
+        Assert.False(popup.transform.GetChild(0).gameObject.activeSelf);
+        Assert.Empty(ui.DebugGetActiveWindows());
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// Popups opened in queue (daily bonus, rewards, offers) wait while a window is active, are
+    /// queued once each, and open one at a time, a frame after the one before closes.
+    /// </summary>
+    [Fact]
+    public void QueuedPopupsOpenOneAtATimeAfterTheActiveWindowCloses()
+    {
+        Host.Reset();
+        var ui = UIMainController.Instance;
+        var first = Window<UIPopupWindow>("First");
+        first.OpenWindow();
+        var a = Window<UIPopupWindow>("A");
+        var b = Window<UIPopupWindow>("B");
+        ui.OpenInQueue(a);
+        a.OpenWindowInQueue();
+        ui.OpenInQueue(b);
+        Host.RunFrames(2);
+        Assert.True(a.IsWindowCompletelyClosed());
+        Assert.True(b.IsWindowCompletelyClosed());
+
+        first.CloseWindow();
+        Assert.True(a.IsWindowCompletelyClosed());
+        Host.RunFrames(2);
+        Assert.True(a.IsWindowCompletelyOpen());
+        Assert.True(b.IsWindowCompletelyClosed());
+
+        a.CloseWindow();
+        Host.RunFrames(2);
+        Assert.True(b.IsWindowCompletelyOpen());
+        b.CloseWindow();
+        Host.RunFrames(2);
+        Assert.True(a.IsWindowCompletelyClosed());
+        Assert.Empty(ui.DebugGetActiveWindows());
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// While the game's first-time guide window is open, a popup asked in queue with nothing
+    /// active is dropped, not kept for later.
+    /// </summary>
+    [Fact]
+    public void APopupAskedDuringTheGuideIsDropped()
+    {
+        Host.Reset();
+        var ui = UIMainController.Instance;
+        var guide = Window<UIGameFUEWindow>("GameFUE");
+        guide.PreventWindowEscape(true);
+        guide.OpenWindow();
+        var popup = Window<UIPopupWindow>("Popup");
+        Assert.False(UIMainController.CanSafelyOpenPopup());
+        popup.OpenWindowInQueue();
+        guide.CloseWindow();
+        ui.TryOpenWindowFromOpenQueue();
+        Host.RunFrames(2);
+        Assert.True(popup.IsWindowCompletelyClosed());
+        Assert.True(UIMainController.CanSafelyOpenPopup());
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// An animated window is visible but not completely open during its open animation, open at its
+    /// end, and hidden only when its close animation ends; a close during the open animation wins.
+    /// </summary>
+    [Fact]
+    public void WindowAnimationMovesTheStatesOverFramesAndACloseStopsTheOpen()
+    {
+        Host.Reset();
+        var window = Window<UIPopupWindow>("Animated", true);
+        window.OpenWindow();
+        Assert.Equal(UIBaseWindow.WindowState.OpenAnimation, window.CurrentWindowState);
+        Assert.True(window.IsWindowVisible());
+        Assert.Contains(window, UIMainController.Instance.OpenedWindows);
+        Host.RunFrames(30);
+        Assert.True(window.IsWindowCompletelyOpen());
+        Assert.Equal(Vector3.one, window.transform.localScale);
+
+        window.CloseWindow();
+        Assert.Equal(UIBaseWindow.WindowState.CloseAnimation, window.CurrentWindowState);
+        Assert.False(window.IsWindowVisible());
+        Assert.True(window.gameObject.activeSelf);
+        Host.RunFrames(30);
+        Assert.True(window.IsWindowCompletelyClosed());
+        Assert.False(window.gameObject.activeSelf);
+
+        window.OpenWindow();
+        Host.RunFrames(3);
+        window.CloseWindow();
+        Host.RunFrames(30);
+        Assert.True(window.IsWindowCompletelyClosed());
+        Assert.False(window.gameObject.activeSelf);
+        Assert.Empty(UIMainController.Instance.DebugGetActiveWindows());
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// Escape while the match-3 input is locked closes the newest window's open panel first (its
+    /// parent panel comes back), then the window itself; the older window stays open.
+    /// </summary>
+    [Fact]
+    public void EscapeClosesTheNewestWindowsOpenPanelThenTheWindow()
+    {
+        Host.Reset();
+        new GameObject("Field").AddComponent<ControlAssistant>();
+        ControlAssistant.LockInput();
+        try
+        {
+            var older = Window<UIPopupWindow>("Older");
+            var newer = Window<UIPopupWindow>("Newer");
+            var panel = new GameObject("Panel");
+            var parentPanel = new GameObject("ParentPanel");
+            parentPanel.SetActive(false);
+            newer.childPanels = new[] { new UIBaseWindow.ChildPanelInfo { Panel = panel, ParentObject = parentPanel } };
+            older.OpenWindow();
+            newer.OpenWindow();
+
+            Host.SetKey(KeyCode.Escape, true);
+            Host.RunFrames(1);
+            Host.SetKey(KeyCode.Escape, false);
+            Host.RunFrames(1);
+            Assert.False(panel.activeSelf);
+            Assert.True(parentPanel.activeSelf);
+            Assert.True(newer.IsWindowCompletelyOpen());
+
+            Host.SetKey(KeyCode.Escape, true);
+            Host.RunFrames(1);
+            Host.SetKey(KeyCode.Escape, false);
+            Assert.True(newer.IsWindowCompletelyClosed());
+            Assert.True(older.IsWindowCompletelyOpen());
+        }
+        finally
+        {
+            ControlAssistant.UnlockInput(true);
+            Host.Reset();
+        }
+    }
+}
