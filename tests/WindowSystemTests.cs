@@ -1,6 +1,11 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using Match3Engine;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -27,6 +32,11 @@ public class WindowSystemTests
         go.SetActive(true);
         UIMainController.Instance.AddWindow(window);
         return window;
+    }
+
+    private static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
     /// <summary>
@@ -203,5 +213,99 @@ public class WindowSystemTests
             ControlAssistant.UnlockInput(true);
             Host.Reset();
         }
+    }
+
+    /// <summary>
+    /// The language menu: a button per offered language, the current one marked; a click on
+    /// another switches the language, moves the mark and localizes the open objects again (an
+    /// image that follows the language takes its icon, one that doesn't keeps its own).
+    /// </summary>
+    [Fact]
+    public void LanguageMenuClickSwitchesTheLanguageAndLocalizesOpenObjects()
+    {
+        Host.Reset();
+        var previous = Language.CurrentLanguage();
+        Language.SwitchLanguage(LanguageCode.EN);
+        try
+        {
+            var menuGo = new GameObject("Languages");
+            menuGo.SetActive(false);
+            var template = new GameObject("Button", typeof(RectTransform));
+            template.transform.SetParent(menuGo.transform, false);
+            var button = template.AddComponent<UILanguageButton>();
+            button.Text = new GameObject("Text").AddComponent<TextMeshProUGUI>();
+            button.Text.transform.SetParent(template.transform, false);
+            button.ToggleBtn = template.AddComponent<Button>();
+            button.mark = new GameObject("Mark");
+            button.mark.transform.SetParent(template.transform, false);
+            var styles = ScriptableObject.CreateInstance<TextStyleLocalized>();
+            styles.defaultTextStyles = new TextStyleBase[0];
+            Set(button, "textStylesSO", styles);
+            Set(menuGo.AddComponent<UIChangeLanguageMenu>(), "_languageBtnTmplate", template);
+            menuGo.SetActive(true);
+
+            var ruIcon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+            var ownIcon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+            var follows = new GameObject("Flag").AddComponent<LocalizedImage>();
+            var keeps = new GameObject("Logo").AddComponent<LocalizedImage>();
+            foreach (var image in new[] { follows, keeps })
+            {
+                image.image = image.gameObject.AddComponent<Image>();
+                image.image.sprite = ownIcon;
+                image.icons.Add(new LanguageIconSettings.LanguageIcon { code = LanguageCode.RU, icon = ruIcon });
+            }
+            follows.changeWhenSwitch = true;
+            Host.RunFrames(1);
+
+            var buttons = menuGo.GetComponentsInChildren<UILanguageButton>().ToList();
+            Assert.Equal(Language.languageFilter.Count, buttons.Count);
+            Assert.False(template.activeSelf);
+            Assert.Equal(new[] { LanguageCode.EN }, buttons.Where(b => b.Active).Select(b => b.languageCode));
+            var ru = buttons.Single(b => b.languageCode == LanguageCode.RU);
+            Assert.Equal("Русский", ru.Text.text);
+
+            Assert.True(EventSystem.Click(ru.gameObject));
+            Assert.Equal(LanguageCode.RU, Language.CurrentLanguage());
+            Assert.Equal(new[] { ru }, buttons.Where(b => b.Active));
+            Assert.True(ru.mark.activeSelf);
+            Assert.Same(ruIcon, follows.image.sprite);
+            Assert.Same(ownIcon, keeps.image.sprite);
+        }
+        finally
+        {
+            Language.SwitchLanguage(previous);
+            Host.Reset();
+        }
+    }
+
+    private class CountingWindow : UIPopupWindow
+    {
+        public readonly List<UIEventsArgs> received = new List<UIEventsArgs>();
+
+        public override void ReceiveUIEvents(UIEventsArgs args)
+        {
+            received.Add(args);
+        }
+    }
+
+    /// <summary>
+    /// Interface events (a purchase, the inbox counter) reach the windows that can be seen, during
+    /// their open animation too, and no hidden one.
+    /// </summary>
+    [Fact]
+    public void InterfaceEventsReachOnlyTheVisibleWindows()
+    {
+        Host.Reset();
+        var open = Window<CountingWindow>("Open");
+        var opening = Window<CountingWindow>("Opening", true);
+        var hidden = Window<CountingWindow>("Hidden");
+        open.OpenWindow();
+        opening.OpenWindow();
+        var args = new UIEventsMessagesArgs { eventType = UIEventType.MessagesCounterUpdated, count = 3 };
+        UIMainController.Instance.NotifyActiveWindows(args);
+        Assert.Equal(new UIEventsArgs[] { args }, open.received);
+        Assert.Equal(new UIEventsArgs[] { args }, opening.received);
+        Assert.Empty(hidden.received);
+        Host.Reset();
     }
 }
