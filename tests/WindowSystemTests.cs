@@ -278,6 +278,68 @@ public class WindowSystemTests
         }
     }
 
+    /// <summary>
+    /// Escape with no window open (here in the first scene, as the start names it) opens the quit
+    /// popup from Resources; a second Escape leaves it open, and its action quits the game.
+    /// </summary>
+    [Fact]
+    public void EscapeWithNothingOpenAsksToQuitAndTheQuitPopupEndsTheGame()
+    {
+        Host.Reset();
+        new GameObject("SceneLoader").AddComponent<SceneLoader>().CurrentSceneName = "GameStart";
+        var ui = UIMainController.Instance;
+        for (int i = 0; i < 2; i++)
+        {
+            Host.SetKey(KeyCode.Escape, true);
+            Host.RunFrames(1);
+            Host.SetKey(KeyCode.Escape, false);
+            Host.RunFrames(1);
+        }
+        var popup = ui.GetWindow<UIQuitGamePopup>("QuitGamePopup");
+        Assert.True(popup.IsWindowCompletelyOpen());
+        Assert.Equal(new UIBaseWindow[] { popup }, ui.DebugGetActiveWindows());
+
+        popup.EndGameAction();
+        Assert.Equal(0, Host.RunFrames(5));
+        Host.Reset();
+    }
+
+    /// <summary>
+    /// A popup whose parent is a window goes into that window's popup container, registered by its
+    /// id and found among the parent's popups; removing the parent unregisters and destroys it too.
+    /// </summary>
+    [Fact]
+    public void ChildPopupJoinsItsParentsContainerAndGoesWithIt()
+    {
+        Host.Reset();
+        var ui = UIMainController.Instance;
+        var parent = Window<UIPopupWindow>("Parent");
+        parent.ContainerForPopups = (RectTransform)new GameObject("Popups", typeof(RectTransform)).transform;
+        parent.ContainerForPopups.SetParent(parent.transform, false);
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        var prefab = new GameObject("Child", typeof(RectTransform)).AddComponent<UIPopupWindow>();
+        prefab.transform.SetParent(prefabs.transform, false);
+        prefab.nameId = "Child";
+        prefab.parentNameId = "Parent";
+        prefab.CurrentWindowState = UIBaseWindow.WindowState.Closed;
+
+        var child = (UIPopupWindow)parent.AddChildPopup(prefab);
+        Assert.NotSame(prefab, child);
+        Assert.Same(parent.ContainerForPopups, child.transform.parent);
+        Assert.Same(child, ui.GetWindow("Child"));
+        Assert.Same(child, parent.GetChildWindow<UIPopupWindow>("Child"));
+        Assert.True(child.IsWindowCompletelyClosed());
+        Assert.Same(child, ui.LoadWindowByPrefab(prefab));
+
+        ui.RemoveWindow(parent);
+        Host.RunFrames(1);
+        Assert.False(ui.HasWindow("Parent"));
+        Assert.False(ui.HasWindow("Child"));
+        Assert.True(child == null);
+        Host.Reset();
+    }
+
     private class CountingWindow : UIPopupWindow
     {
         public readonly List<UIEventsArgs> received = new List<UIEventsArgs>();
