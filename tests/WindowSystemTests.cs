@@ -340,6 +340,48 @@ public class WindowSystemTests
         Host.Reset();
     }
 
+    /// <summary>
+    /// The message popup of the store and the social login (LostConnection) shows its message and
+    /// button label in the current language and answers once; while it cannot be closed it
+    /// neither closes nor answers.
+    /// </summary>
+    [Fact]
+    public void MessagePopupShowsItsTextsInTheCurrentLanguageAndAnswersOnce()
+    {
+        Host.Reset();
+        var previous = Language.CurrentLanguage();
+        try
+        {
+            var popup = UIMainController.Instance.GetWindow<UILostConnectionPopup>("LostConnection");
+            var texts = popup.GetComponentsInChildren<TMP_Text>(true);
+            var answers = new List<PopupCallbackType>();
+            Language.SwitchLanguage(LanguageCode.EN);
+            popup.OpenPopupIAPSuccessful(p => answers.Add(p.CallbackType));
+            Assert.Equal(new[] { "Thank you for your purchase!", "OK" }, texts.Select(t => t.text));
+            Assert.True(popup.IsWindowCompletelyOpen());
+
+            popup.cannotBeClosed = true;
+            popup.CloseWindow(new PopupCallbackParameters { CallbackType = PopupCallbackType.Accepted });
+            Assert.True(popup.IsWindowCompletelyOpen());
+            Assert.Empty(answers);
+            popup.cannotBeClosed = false;
+            popup.CloseWindow(new PopupCallbackParameters { CallbackType = PopupCallbackType.Accepted });
+            popup.CloseWindow(new PopupCallbackParameters { CallbackType = PopupCallbackType.Denied });
+            Assert.True(popup.IsWindowCompletelyClosed());
+            Assert.Equal(new[] { PopupCallbackType.Accepted }, answers);
+
+            Language.SwitchLanguage(LanguageCode.RU);
+            popup.OpenPopupIAPSuccessful(null);
+            Assert.Equal(Language.Get("CommonPopup.IAPSuccessful", "Common"), texts[0].text);
+            Assert.NotEqual("Thank you for your purchase!", texts[0].text);
+        }
+        finally
+        {
+            Language.SwitchLanguage(previous);
+            Host.Reset();
+        }
+    }
+
     private class CountingWindow : UIPopupWindow
     {
         public readonly List<UIEventsArgs> received = new List<UIEventsArgs>();
