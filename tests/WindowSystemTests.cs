@@ -18,19 +18,21 @@ public class WindowSystemTests
     /// A window made in the test the way a prefab is saved (hidden, Closed) under the windows root,
     /// registered as the preloaded windows are.
     /// </summary>
-    private static T Window<T>(string nameId, bool animated = false) where T : UIBaseWindow
+    private static T Window<T>(string nameId, bool animated = false, Transform parent = null) where T : UIBaseWindow
     {
         var go = new GameObject(nameId, typeof(RectTransform));
         go.SetActive(false);
-        go.transform.SetParent(UIMainController.Instance.windowsRoot, false);
+        go.transform.SetParent(parent != null ? parent : UIMainController.Instance.windowsRoot, false);
         var window = go.AddComponent<T>();
         window.nameId = nameId;
         window.childPanels = new UIBaseWindow.ChildPanelInfo[0];
         window.CurrentWindowState = UIBaseWindow.WindowState.Closed;
+        window.windowsToPreload = window.popupsToPreload = new UIBaseWindow[0];
         if (animated)
             window.windowAnimation = go.AddComponent<UIBaseWindowAnimation>();
         go.SetActive(true);
-        UIMainController.Instance.AddWindow(window);
+        if (parent == null)
+            UIMainController.Instance.AddWindow(window);
         return window;
     }
 
@@ -380,6 +382,38 @@ public class WindowSystemTests
             Language.SwitchLanguage(previous);
             Host.Reset();
         }
+    }
+
+    /// <summary>
+    /// A window's child windows (the HUD's settings and other panels) are found in its container
+    /// when it wakes; switching to one opens it and closes its siblings, from the parent or from a
+    /// sibling, and switching to none closes them all.
+    /// </summary>
+    [Fact]
+    public void SwitchingChildWindowsOpensOneAndClosesTheOthers()
+    {
+        Host.Reset();
+        var holder = new GameObject("Hud", typeof(RectTransform));
+        holder.transform.SetParent(UIMainController.Instance.windowsRoot, false);
+        holder.SetActive(false);
+        var hud = Window<UIPopupWindow>("Hud", false, holder.transform);
+        hud.ContainerForChilds = (RectTransform)new GameObject("Childs", typeof(RectTransform)).transform;
+        hud.ContainerForChilds.SetParent(hud.transform, false);
+        var settings = Window<UIPopupWindow>("Settings", false, hud.ContainerForChilds);
+        var shop = Window<UIPopupWindow>("Shop", false, hud.ContainerForChilds);
+        holder.SetActive(true);
+        Assert.Same(hud, settings.ParentWindow);
+
+        hud.SwitchChildWindow("Settings");
+        Assert.True(settings.IsWindowCompletelyOpen());
+        Assert.True(shop.IsWindowCompletelyClosed());
+        Assert.Same(shop, settings.SwitchAndGetWindow("Shop"));
+        Assert.True(shop.IsWindowCompletelyOpen());
+        Assert.True(settings.IsWindowCompletelyClosed());
+        hud.SwitchChildWindow(string.Empty);
+        Assert.True(shop.IsWindowCompletelyClosed());
+        Assert.False(shop.gameObject.activeSelf);
+        Host.Reset();
     }
 
     private class CountingWindow : UIPopupWindow
