@@ -416,6 +416,29 @@ public class WindowSystemTests
         Host.Reset();
     }
 
+    /// <summary>
+    /// The garden camera asks whether a touch falls on the interface: a point on an open window's
+    /// graphic does, the same point once the window is closed does not.
+    /// </summary>
+    [Fact]
+    public void TouchOnAnOpenWindowCountsAsATouchOnTheInterface()
+    {
+        Host.Reset();
+        var window = Window<UIPopupWindow>("Touched");
+        var panel = new GameObject("Panel", typeof(RectTransform)).AddComponent<Image>();
+        panel.transform.SetParent(window.transform, false);
+        panel.rectTransform.sizeDelta = new Vector2(200f, 200f);
+        var point = (Vector2)panel.rectTransform.position;
+        Assert.False(UIMainController.Instance.CheckUIRaycast(point));
+
+        window.OpenWindow();
+        Assert.True(UIMainController.Instance.CheckUIRaycast(point));
+        Assert.False(UIMainController.Instance.CheckUIRaycast(point + new Vector2(150f, 0f)));
+        window.CloseWindow();
+        Assert.False(UIMainController.Instance.CheckUIRaycast(point));
+        Host.Reset();
+    }
+
     private class CountingWindow : UIPopupWindow
     {
         public readonly List<UIEventsArgs> received = new List<UIEventsArgs>();
