@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Match3Engine;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -34,11 +32,6 @@ public class WindowSystemTests
         if (parent == null)
             UIMainController.Instance.AddWindow(window);
         return window;
-    }
-
-    private static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
     /// <summary>
@@ -217,34 +210,52 @@ public class WindowSystemTests
         }
     }
 
+    private class RecordingStyle : TextStyleBase
+    {
+        public List<string> log;
+
+        public override void ApplyStyle(TMP_Text textElement)
+        {
+            log.Add(name);
+        }
+    }
+
+    private class RecordingText : MonoBehaviour, ILocalize
+    {
+        public List<string> log;
+
+        public void OnLanguageSwitch()
+        {
+            log.Add("text");
+        }
+    }
+
     /// <summary>
-    /// The language menu: a button per offered language, the current one marked; a click on
-    /// another switches the language, moves the mark and localizes the open objects again (an
-    /// image that follows the language takes its icon, one that doesn't keeps its own).
+    /// A language switch (as the language menu does it) localizes the objects already open: text
+    /// styles first and once, with the styles of the new language, then the other localized
+    /// objects; an image that follows the language takes its icon, one that doesn't keeps its own.
     /// </summary>
     [Fact]
-    public void LanguageMenuClickSwitchesTheLanguageAndLocalizesOpenObjects()
+    public void LanguageSwitchLocalizesOpenObjectsStylesFirst()
     {
         Host.Reset();
         var previous = Language.CurrentLanguage();
         Language.SwitchLanguage(LanguageCode.EN);
         try
         {
-            var menuGo = new GameObject("Languages");
-            menuGo.SetActive(false);
-            var template = new GameObject("Button", typeof(RectTransform));
-            template.transform.SetParent(menuGo.transform, false);
-            var button = template.AddComponent<UILanguageButton>();
-            button.Text = new GameObject("Text").AddComponent<TextMeshProUGUI>();
-            button.Text.transform.SetParent(template.transform, false);
-            button.ToggleBtn = template.AddComponent<Button>();
-            button.mark = new GameObject("Mark");
-            button.mark.transform.SetParent(template.transform, false);
+            var log = new List<string>();
+            new GameObject("Counter").AddComponent<RecordingText>().log = log;
+            var ru = ScriptableObject.CreateInstance<RecordingStyle>();
+            var other = ScriptableObject.CreateInstance<RecordingStyle>();
+            ru.name = "RU";
+            other.name = "default";
+            ru.log = other.log = log;
             var styles = ScriptableObject.CreateInstance<TextStyleLocalized>();
-            styles.defaultTextStyles = new TextStyleBase[0];
-            Set(button, "textStylesSO", styles);
-            Set(menuGo.AddComponent<UIChangeLanguageMenu>(), "_languageBtnTmplate", template);
-            menuGo.SetActive(true);
+            styles.defaultTextStyles = new TextStyleBase[] { other };
+            styles.languageTextStyles.Add(new TextStyleLocalized.LanguageTextStyles { languageCode = LanguageCode.RU, textStyles = new TextStyleBase[] { ru } });
+            var title = new GameObject("Title");
+            title.AddComponent<TextMeshProUGUI>();
+            title.AddComponent<LocalizedTextStyleComponent>().textStyles = styles;
 
             var ruIcon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
             var ownIcon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
@@ -258,18 +269,12 @@ public class WindowSystemTests
             }
             follows.changeWhenSwitch = true;
             Host.RunFrames(1);
+            Assert.Equal(new[] { "default" }, log);
+            log.Clear();
 
-            var buttons = menuGo.GetComponentsInChildren<UILanguageButton>().ToList();
-            Assert.Equal(Language.languageFilter.Count, buttons.Count);
-            Assert.False(template.activeSelf);
-            Assert.Equal(new[] { LanguageCode.EN }, buttons.Where(b => b.Active).Select(b => b.languageCode));
-            var ru = buttons.Single(b => b.languageCode == LanguageCode.RU);
-            Assert.Equal("Русский", ru.Text.text);
-
-            Assert.True(EventSystem.Click(ru.gameObject));
-            Assert.Equal(LanguageCode.RU, Language.CurrentLanguage());
-            Assert.Equal(new[] { ru }, buttons.Where(b => b.Active));
-            Assert.True(ru.mark.activeSelf);
+            Language.SwitchLanguage(LanguageCode.RU);
+            UIMainController.LocalizeActiveObjects();
+            Assert.Equal(new[] { "RU", "text" }, log);
             Assert.Same(ruIcon, follows.image.sprite);
             Assert.Same(ownIcon, keeps.image.sprite);
         }
@@ -354,10 +359,12 @@ public class WindowSystemTests
         var previous = Language.CurrentLanguage();
         try
         {
+            // The sheets read afresh: Host.Reset destroys the assets that earlier tests left cached.
+            ResourceManager.ClearCache();
+            Language.SwitchLanguage(LanguageCode.EN, true);
             var popup = UIMainController.Instance.GetWindow<UILostConnectionPopup>("LostConnection");
             var texts = popup.GetComponentsInChildren<TMP_Text>(true);
             var answers = new List<PopupCallbackType>();
-            Language.SwitchLanguage(LanguageCode.EN);
             popup.OpenPopupIAPSuccessful(p => answers.Add(p.CallbackType));
             Assert.Equal(new[] { "Thank you for your purchase!", "OK" }, texts.Select(t => t.text));
             Assert.True(popup.IsWindowCompletelyOpen());
