@@ -19,6 +19,9 @@ public class StartTests
     public void BootReachesTheGardenWithSavedProgress()
     {
         Host.Reset();
+        // A new process has no storage holder (it keeps its save folder) and no cached settings.
+        typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        ResourceManager.ClearCache();
         // A start begins with the Facebook SDK not initialized (the boot waits for its init), as in a new process.
         typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
         string persistent = Host.PersistentPath;
@@ -42,7 +45,6 @@ public class StartTests
                 Assert.True(StorageController.Instance.isReady);
                 Assert.Equal(5, StorageController.Instance.Progress.Hearts);
                 Assert.Equal(1000, StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins));
-                Assert.True(SceneLoader.IsLocalSaveExists);
                 Assert.False(string.IsNullOrEmpty(GameServer.Instance.GetActualId));
 
                 // What the game saved on the device reads back as the progress it plays with.
@@ -55,6 +57,7 @@ public class StartTests
                     System.Threading.Thread.Sleep(10);
                     saved = new LocalStorage().GetLocalSaves(); // saves are written off the main thread
                 }
+                Assert.True(SceneLoader.IsLocalSaveExists);
                 Assert.Equal(1250, saved.progressData.GetCurrency(SoftCurrencyType.Coins));
                 Assert.Equal(5, saved.progressData.Hearts);
             }
