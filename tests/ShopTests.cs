@@ -47,8 +47,10 @@ public class ShopTests
     private static void InBootedGame(Action test)
     {
         Host.Reset();
-        // A new process has no storage holder (it keeps its save folder) and no cached settings.
+        // A new process has no storage holder (it keeps its save folder), no server client (it
+        // keeps its account) and no cached settings.
         typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         ResourceManager.ClearCache();
         // The store connection and its ready flag are static in the game's code; a game booted
         // earlier in the run must not lend this one its store.

@@ -19,8 +19,10 @@ public class StartTests
     public void BootReachesTheGardenWithSavedProgress()
     {
         Host.Reset();
-        // A new process has no storage holder (it keeps its save folder) and no cached settings.
+        // A new process has no storage holder (it keeps its save folder), no server client (it
+        // keeps its account) and no cached settings.
         typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         ResourceManager.ClearCache();
         // A start begins with the Facebook SDK not initialized (the boot waits for its init), as in a new process.
         typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
