@@ -2,7 +2,8 @@
 // server in-process on 127.0.0.1 (or uses one given by --server), points the game's own server
 // setting (GeneralSettings' server address, as ConstantsNetwork reads it) at it, loads the first
 // scene "GameStart" and puts into it, and into the garden scene "Level_scene" when that loads, the
-// root objects that those scenes hold in the Unity project (scenes are not written), then runs frames
+// root objects that those scenes hold in the Unity project (scenes are not written; the roots with
+// serialized values are prefab files under src/Resources/Scenes/<scene>), then runs frames
 // until the game quits or the frame limit is reached. The game's Debug log goes to the console.
 //   dotnet run --project player -- [--port 5080 | --server http://127.0.0.1:5080] [--key KEY]
 //                                  [--data FOLDER] [--frames 3600]
@@ -84,12 +85,11 @@ public static class Program
         }
         else if (scene.name == "Level_scene")
         {
-            var camera = new GameObject("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
-            camera.AddComponent<CameraController>().inputController = camera.AddComponent<KeyboardInputController>();
             new GameObject("EventSystem").AddComponent<EventSystem>();
             new GameObject("GameController").AddComponent<GameController>();
         }
+        // The scene's roots that hold serialized values (the garden's camera, ...) are data files.
+        foreach (var root in Resources.LoadAll<GameObject>("Scenes/" + scene.name))
+            UnityEngine.Object.Instantiate(root).name = root.name;
     }
 }

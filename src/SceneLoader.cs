@@ -35,8 +35,8 @@ public class SceneLoader : MonoSingleton<SceneLoader>
 
 	#region Variables
 	/// <summary>
-	/// True from Load until ResetLoadingQueue; while set, every further Load call is dropped,
-	/// including from LoadRoutine's own end, which never clears it.
+	/// True from Load until ResetLoadingQueue (the loading screen's, once the scene has loaded);
+	/// while set, every further Load call is dropped.
 	/// </summary>
 	private bool _loadingQueue;
 	/// <summary>

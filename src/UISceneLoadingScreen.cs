@@ -43,12 +43,26 @@ public class UISceneLoadingScreen : UIBaseWindow
     protected override void CreateWindow()
     {
         base.CreateWindow();
+        SceneLoader.OnSceneWasLoaded += OnSceneWasLoaded;
         // Subscribed after the first hide, so only a real close is announced.
         OnCurrentWindowState += state =>
         {
             if (state == WindowState.Closed)
                 EventHelper.SafeCall(OnCloseLoadingScreen, nameId);
         };
+    }
+
+    private void OnDestroy()
+    {
+        SceneLoader.OnSceneWasLoaded -= OnSceneWasLoaded;
+    }
+
+    /// <summary>
+    /// The scene under the screen has loaded: the load is over, and SceneLoader takes the next one.
+    /// </summary>
+    private void OnSceneWasLoaded(string lastScene, string currentScene)
+    {
+        SceneLoader.Instance.ResetLoadingQueue();
     }
 
     /// <summary>

@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using Assets.Scripts.Core;
+using GS.Models.Responses;
 using StandInServer;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -18,51 +21,119 @@ public class StartTests
     [Fact]
     public void BootReachesTheGardenWithSavedProgress()
     {
+        Run(null, server =>
+        {
+            Boot(server);
+            Assert.Equal("Level_scene", SceneManager.GetActiveScene().name);
+            Assert.True(GameController.Instance.GameStarted);
+            Assert.Equal(UIBaseWindow.WindowState.Open, UIMainController.Instance.GetWindow("GameUI").CurrentWindowState);
+            Assert.Equal(UIBaseWindow.WindowState.Closed, UIMainController.Instance.GetWindow("SceneLoadingScreen").CurrentWindowState);
+            Assert.True(StorageController.Instance.isReady);
+            Assert.Equal(5, StorageController.Instance.Progress.Hearts);
+            Assert.Equal(1000, StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins));
+            Assert.False(string.IsNullOrEmpty(GameServer.Instance.GetActualId));
+
+            // What the game saved on the device reads back as the progress it plays with.
+            GameController.Instance.AddRewardCoins(250, CurrencySource.Chest);
+            SaveUserData saved = null;
+            var clock = Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < 5 && (saved == null || saved.progressData.GetCurrency(SoftCurrencyType.Coins) == 1000))
+            {
+                Host.RunFrames(1);
+                System.Threading.Thread.Sleep(10);
+                saved = new LocalStorage().GetLocalSaves(); // saves are written off the main thread
+            }
+            Assert.True(SceneLoader.IsLocalSaveExists);
+            Assert.Equal(1250, saved.progressData.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(5, saved.progressData.Hearts);
+        });
+    }
+
+    /// <summary>
+    /// A newer optional version stops the boot at the update popup; its Skip, tapped, goes on to the
+    /// garden, where no load is pending, the HUD hides and shows, and the server holds the last save.
+    /// </summary>
+    [Fact]
+    public void SkippingAnOptionalUpdateGoesOnToTheGarden()
+    {
+        Run("{\"versions\":{\"latest\":\"999999\",\"least\":\"0\"}}", server =>
+        {
+            var errors = new List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                Program.Boot(server.BaseUrl, "start-key");
+                UIUpdatePopup popup = null;
+                RunUntil(() => UIMainController.HasInstance && UIMainController.Instance.HasWindow("UpdatePopup")
+                    && (popup = UIMainController.Instance.GetWindow<UIUpdatePopup>("UpdatePopup")).IsWindowCompletelyOpen(), "the update popup did not open");
+                Assert.True(popup.SkipButton.gameObject.activeInHierarchy);
+                Assert.False(popup.ExitButton.gameObject.activeInHierarchy);
+                Assert.NotEqual("Level_scene", SceneManager.GetActiveScene().name);
+
+                Assert.True(EventSystem.Click(popup.SkipButton.gameObject));
+                RunUntil(() => ready, "the game did not get ready");
+                Host.RunFrames(60);
+                Assert.Equal("Level_scene", SceneManager.GetActiveScene().name);
+                Assert.False(SceneLoader.Instance.IsLoadingQueue);
+
+                var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+                var top = (UITweenMoveAnimation)hud.topElementsAnimation;
+                hud.HideHUD();
+                Host.RunFrames(30);
+                Assert.Equal(top.toPosition, top.TargetElement.anchoredPosition);
+                hud.ShowHUD();
+                Host.RunFrames(30);
+                Assert.Equal(top.fromPosition, top.TargetElement.anchoredPosition);
+
+                ResponseCheck check = null;
+                ServerAPI.Check((error, c) => check = c);
+                RunUntil(() => check != null, "the server did not answer");
+                Assert.Equal(check.Check, new LocalStorage().GetLocalSaves().Check);
+                Assert.DoesNotContain(errors, e => e.Contains("SaveAll upload failed"));
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
+        });
+    }
+
+    private static bool ready;
+
+    /// <summary>
+    /// Starts the stand-in server (with the given server.json, if any) on a free port and runs the
+    /// test as a new process would start: no storage holder (it keeps its save folder), no server
+    /// client (it keeps its account), no cached settings, the Facebook SDK not initialized, and a
+    /// save folder of its own.
+    /// </summary>
+    private static void Run(string serverJson, Action<ServerHost> test)
+    {
         Host.Reset();
-        // A new process has no storage holder (it keeps its save folder), no server client (it
-        // keeps its account) and no cached settings.
         typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         ResourceManager.ClearCache();
-        // A start begins with the Facebook SDK not initialized (the boot waits for its init), as in a new process.
         typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
         string persistent = Host.PersistentPath;
         Host.PersistentPath = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
+        string data = null;
+        if (serverJson != null)
+        {
+            data = Host.PersistentPath + "-server";
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "server.json"), serverJson);
+        }
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint) probe.LocalEndpoint).Port;
         probe.Stop();
-        bool ready = false;
+        ready = false;
         Action onReady = () => ready = true;
         GameController.OnGameReady += onReady;
         try
         {
-            using (var server = ServerHost.Start(port, "start-key"))
-            {
-                Boot(server, ref ready);
-                Assert.Equal("Level_scene", SceneManager.GetActiveScene().name);
-                Assert.True(GameController.Instance.GameStarted);
-                Assert.Equal(UIBaseWindow.WindowState.Open, UIMainController.Instance.GetWindow("GameUI").CurrentWindowState);
-                Assert.Equal(UIBaseWindow.WindowState.Closed, UIMainController.Instance.GetWindow("SceneLoadingScreen").CurrentWindowState);
-                Assert.True(StorageController.Instance.isReady);
-                Assert.Equal(5, StorageController.Instance.Progress.Hearts);
-                Assert.Equal(1000, StorageController.Instance.Progress.GetCurrency(SoftCurrencyType.Coins));
-                Assert.False(string.IsNullOrEmpty(GameServer.Instance.GetActualId));
-
-                // What the game saved on the device reads back as the progress it plays with.
-                GameController.Instance.AddRewardCoins(250, CurrencySource.Chest);
-                SaveUserData saved = null;
-                var clock = Stopwatch.StartNew();
-                while (clock.Elapsed.TotalSeconds < 5 && (saved == null || saved.progressData.GetCurrency(SoftCurrencyType.Coins) == 1000))
-                {
-                    Host.RunFrames(1);
-                    System.Threading.Thread.Sleep(10);
-                    saved = new LocalStorage().GetLocalSaves(); // saves are written off the main thread
-                }
-                Assert.True(SceneLoader.IsLocalSaveExists);
-                Assert.Equal(1250, saved.progressData.GetCurrency(SoftCurrencyType.Coins));
-                Assert.Equal(5, saved.progressData.Hearts);
-            }
+            using (var server = ServerHost.Start(port, "start-key", data))
+                test(server);
         }
         finally
         {
@@ -70,21 +141,26 @@ public class StartTests
             Host.Reset();
             ConstantsNetwork.ServerKey = string.Empty;
             Directory.Delete(Host.PersistentPath, true);
+            if (data != null) Directory.Delete(data, true);
             Host.PersistentPath = persistent;
         }
     }
 
-    private static void Boot(ServerHost server, ref bool ready)
+    private static void RunUntil(Func<bool> done, string failure)
     {
-        ready = false;
-        Program.Boot(server.BaseUrl, "start-key");
         var clock = Stopwatch.StartNew();
-        while (!ready && clock.Elapsed.TotalSeconds < 30)
+        while (!done() && clock.Elapsed.TotalSeconds < 30)
         {
             Host.RunFrames(1);
             System.Threading.Thread.Sleep(1);
         }
-        Assert.True(ready, "the game did not get ready");
+        Assert.True(done(), failure);
+    }
+
+    private static void Boot(ServerHost server)
+    {
+        Program.Boot(server.BaseUrl, "start-key");
+        RunUntil(() => ready, "the game did not get ready");
         Host.RunFrames(60);
     }
 }

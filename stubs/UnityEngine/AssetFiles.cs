@@ -27,8 +27,18 @@
 //    Components that a listed one requires ([RequireComponent]) are added when not listed.
 //    Objects in list order, the first is the root; "parent" is an earlier object's index. A
 //    reference inside the prefab: { "$ref": <index> }, which gives that GameObject, its Transform,
-//    or its first component of the field's type. A prefab asset never runs messages; Instantiate
+//    or its first component of the field's type; { "$ref": <index>, "$type": "ClassName" } gives
+//    that object's component of the named class. A prefab asset never runs messages; Instantiate
 //    gives a live copy.
+//  * A UnityEvent field (a Button's m_OnClick, a Toggle's or Slider's onValueChanged, a game class's
+//    own UnityEvent) in a prefab or asset file: its inspector wiring, the persistent calls that Invoke
+//    calls before the runtime listeners (Instantiate copies them, targets remapped):
+//      "m_OnClick": { "m_PersistentCalls": [ { "m_Target": { "$ref": 0, "$type": "UIGameWindow" },
+//                                              "m_MethodName": "OnHeartsButtonClick" } ] }
+//    "m_Mode" says what the method gets: "EventDefined" (the default: the event's own arguments,
+//    none for a plain UnityEvent), "Void" (nothing), or the one stored argument, "Int", "Float",
+//    "String", "Bool" or "Object", in "m_IntArgument", "m_FloatArgument", "m_StringArgument",
+//    "m_BoolArgument" or "m_ObjectArgument" (a $ref or $asset).
 //  * Any other <path>.<ext> (png, wav, anim, ...): a blank placeholder of the asked type (Sprite,
 //    Texture2D, AudioClip, ...), named after the file.
 // Returns null where Unity would (no file, or an asset not of the asked type). An asset is loaded once
@@ -170,6 +180,7 @@ namespace UnityEngine
             if (j["$ref"] != null && objects != null)
             {
                 var go = objects[(int)j["$ref"]];
+                if (j["$type"] != null) return go.GetComponent(Serializer.FindType((string)j["$type"]));
                 return type.IsAssignableFrom(typeof(GameObject)) ? go : go.GetComponent(type);
             }
             if (j["$asset"] != null) return Load(folder, (string)j["$asset"], type);
