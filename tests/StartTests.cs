@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
+using System.Collections.Generic;
 using Assets.Scripts.Core;
 using GS.Models.Responses;
 using StandInServer;
@@ -21,9 +18,9 @@ public class StartTests
     [Fact]
     public void BootReachesTheGardenWithSavedProgress()
     {
-        Run(null, server =>
+        TestGame.Run(null, server =>
         {
-            Boot(server);
+            TestGame.Boot(server);
             Assert.Equal("Level_scene", SceneManager.GetActiveScene().name);
             Assert.True(GameController.Instance.GameStarted);
             Assert.Equal(UIBaseWindow.WindowState.Open, UIMainController.Instance.GetWindow("GameUI").CurrentWindowState);
@@ -56,7 +53,7 @@ public class StartTests
     [Fact]
     public void SkippingAnOptionalUpdateGoesOnToTheGarden()
     {
-        Run("{\"versions\":{\"latest\":\"999999\",\"least\":\"0\"}}", server =>
+        TestGame.Run("{\"versions\":{\"latest\":\"999999\",\"least\":\"0\"}}", server =>
         {
             var errors = new List<string>();
             Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
@@ -65,14 +62,14 @@ public class StartTests
             {
                 Program.Boot(server.BaseUrl, "start-key");
                 UIUpdatePopup popup = null;
-                RunUntil(() => UIMainController.HasInstance && UIMainController.Instance.HasWindow("UpdatePopup")
+                TestGame.RunUntil(() => UIMainController.HasInstance && UIMainController.Instance.HasWindow("UpdatePopup")
                     && (popup = UIMainController.Instance.GetWindow<UIUpdatePopup>("UpdatePopup")).IsWindowCompletelyOpen(), "the update popup did not open");
                 Assert.True(popup.SkipButton.gameObject.activeInHierarchy);
                 Assert.False(popup.ExitButton.gameObject.activeInHierarchy);
                 Assert.NotEqual("Level_scene", SceneManager.GetActiveScene().name);
 
                 Assert.True(EventSystem.Click(popup.SkipButton.gameObject));
-                RunUntil(() => ready, "the game did not get ready");
+                TestGame.RunUntil(() => TestGame.Ready, "the game did not get ready");
                 Host.RunFrames(60);
                 Assert.Equal("Level_scene", SceneManager.GetActiveScene().name);
                 Assert.False(SceneLoader.Instance.IsLoadingQueue);
@@ -88,7 +85,7 @@ public class StartTests
 
                 ResponseCheck check = null;
                 ServerAPI.Check((error, c) => check = c);
-                RunUntil(() => check != null, "the server did not answer");
+                TestGame.RunUntil(() => check != null, "the server did not answer");
                 Assert.Equal(check.Check, new LocalStorage().GetLocalSaves().Check);
                 Assert.DoesNotContain(errors, e => e.Contains("SaveAll upload failed"));
             }
@@ -97,70 +94,5 @@ public class StartTests
                 Application.logMessageReceived -= onLog;
             }
         });
-    }
-
-    private static bool ready;
-
-    /// <summary>
-    /// Starts the stand-in server (with the given server.json, if any) on a free port and runs the
-    /// test as a new process would start: no storage holder (it keeps its save folder), no server
-    /// client (it keeps its account), no cached settings, the Facebook SDK not initialized, and a
-    /// save folder of its own.
-    /// </summary>
-    private static void Run(string serverJson, Action<ServerHost> test)
-    {
-        Host.Reset();
-        typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        ResourceManager.ClearCache();
-        typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
-        string persistent = Host.PersistentPath;
-        Host.PersistentPath = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
-        string data = null;
-        if (serverJson != null)
-        {
-            data = Host.PersistentPath + "-server";
-            Directory.CreateDirectory(data);
-            File.WriteAllText(Path.Combine(data, "server.json"), serverJson);
-        }
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint) probe.LocalEndpoint).Port;
-        probe.Stop();
-        ready = false;
-        Action onReady = () => ready = true;
-        GameController.OnGameReady += onReady;
-        try
-        {
-            using (var server = ServerHost.Start(port, "start-key", data))
-                test(server);
-        }
-        finally
-        {
-            GameController.OnGameReady -= onReady;
-            Host.Reset();
-            ConstantsNetwork.ServerKey = string.Empty;
-            Directory.Delete(Host.PersistentPath, true);
-            if (data != null) Directory.Delete(data, true);
-            Host.PersistentPath = persistent;
-        }
-    }
-
-    private static void RunUntil(Func<bool> done, string failure)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done() && clock.Elapsed.TotalSeconds < 30)
-        {
-            Host.RunFrames(1);
-            System.Threading.Thread.Sleep(1);
-        }
-        Assert.True(done(), failure);
-    }
-
-    private static void Boot(ServerHost server)
-    {
-        Program.Boot(server.BaseUrl, "start-key");
-        RunUntil(() => ready, "the game did not get ready");
-        Host.RunFrames(60);
     }
 }
