@@ -37,6 +37,7 @@ public static class Program
             int run = 0;
             while (run < frames && !Host.QuitRequested)
             {
+                AcceptPrivacyNotice();
                 run += Host.RunFrames(1);
                 Thread.Sleep(1); // lets the server's replies come in between frames
             }
@@ -59,6 +60,16 @@ public static class Program
         GameController.OnGameReady -= OnGameReady;
         GameController.OnGameReady += OnGameReady;
         SceneManager.LoadScene("GameStart");
+    }
+
+    /// <summary>
+    /// The player's tap on OK of the privacy notice, which a first start shows before the login.
+    /// </summary>
+    public static void AcceptPrivacyNotice()
+    {
+        if (!UIMainController.HasInstance || !UIMainController.Instance.HasWindow("BasicInfoPopup")) return;
+        var notice = UIMainController.Instance.GetWindow("BasicInfoPopup");
+        if (notice.IsWindowCompletelyOpen()) EventSystem.Click(notice.transform.Find("OK").gameObject);
     }
 
     static void OnGameReady()

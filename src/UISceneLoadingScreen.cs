@@ -66,13 +66,13 @@ public class UISceneLoadingScreen : UIBaseWindow
     }
 
     /// <summary>
-    /// Shows the mode's text ("SceneLoadingScreen.<mode>" in "Predef"); the default mode shows none.
+    /// Shows the mode's text ("LoadingScreen.<mode>Loading" in "Predef"); the default mode shows none.
     /// </summary>
     public void ChangeLoadingMode(LoadingMode mode)
     {
         CurrentLoadingMode = mode;
         if (modeText != null)
-            modeText.text = mode == LoadingMode.Default ? string.Empty : Language.Get("SceneLoadingScreen." + mode, "Predef");
+            modeText.text = mode == LoadingMode.Default ? string.Empty : Language.Get("LoadingScreen." + mode + "Loading", "Predef");
     }
 
     public void ShowRandomHintText()

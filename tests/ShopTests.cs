@@ -70,7 +70,7 @@ public class ShopTests
             using (var server = ServerHost.Start(port, "shop-key"))
             {
                 Program.Boot(server.BaseUrl, "shop-key");
-                RunUntil(() => IapController.IsInit && GameController.Instance != null && GameController.Instance.GameStarted, "the store did not start");
+                RunUntil(() => { Program.AcceptPrivacyNotice(); return IapController.IsInit && GameController.Instance != null && GameController.Instance.GameStarted; }, "the store did not start");
                 test();
             }
         }

@@ -62,8 +62,8 @@ public class StartTests
             {
                 Program.Boot(server.BaseUrl, "start-key");
                 UIUpdatePopup popup = null;
-                TestGame.RunUntil(() => UIMainController.HasInstance && UIMainController.Instance.HasWindow("UpdatePopup")
-                    && (popup = UIMainController.Instance.GetWindow<UIUpdatePopup>("UpdatePopup")).IsWindowCompletelyOpen(), "the update popup did not open");
+                TestGame.RunUntil(() => { Program.AcceptPrivacyNotice(); return UIMainController.HasInstance && UIMainController.Instance.HasWindow("UpdatePopup")
+                    && (popup = UIMainController.Instance.GetWindow<UIUpdatePopup>("UpdatePopup")).IsWindowCompletelyOpen(); }, "the update popup did not open");
                 Assert.True(popup.SkipButton.gameObject.activeInHierarchy);
                 Assert.False(popup.ExitButton.gameObject.activeInHierarchy);
                 Assert.NotEqual("Level_scene", SceneManager.GetActiveScene().name);

@@ -75,7 +75,7 @@ internal static class TestGame
     internal static void Boot(ServerHost server)
     {
         Program.Boot(server.BaseUrl, "start-key");
-        RunUntil(() => Ready, "the game did not get ready");
+        RunUntil(() => { Program.AcceptPrivacyNotice(); return Ready; }, "the game did not get ready");
         Host.RunFrames(60);
     }
 }
