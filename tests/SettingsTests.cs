@@ -28,4 +28,51 @@ public class SettingsTests
             Assert.Equal(1, PlayerPrefs.GetInt(Constants.PLAYER_PREFS_IS_PRIVACY_POLICY_SHOWN));
         });
     }
+
+    /// <summary>
+    /// The HUD's settings button opens the settings; music and sound, tapped off, stay off after a
+    /// restart; the language menu switches the game to Russian.
+    /// </summary>
+    [Fact]
+    public void TheSettingsTurnSoundOffForGoodAndSwitchTheLanguage()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            var settings = OpenSettings();
+            Assert.True(EventSystem.Click(settings.transform.Find("Music").gameObject));
+            Assert.True(EventSystem.Click(settings.transform.Find("Sound").gameObject));
+            Assert.False(AudioManager.Instance.IsMusicOn());
+            Assert.False(AudioManager.Instance.uiAudioSource.enabled);
+
+            Assert.True(EventSystem.Click(settings.transform.Find("Language").gameObject));
+            Host.RunFrames(2);
+            var menu = settings.transform.Find("LanguageMenu");
+            Transform russian = null;
+            foreach (Transform button in menu)
+                if (button.gameObject.activeSelf && button.GetComponent<UILanguageButton>()?.Text.text == "Русский")
+                    russian = button;
+            Assert.True(EventSystem.Click(russian.gameObject));
+            Assert.Equal(LanguageCode.RU, Language.CurrentLanguage());
+            Assert.Equal("RU", settings.transform.Find("Language/LanguageCode").GetComponent<TMPro.TMP_Text>().text);
+            Assert.StartsWith("Доступна", Language.Get("ForcedUpdatePopup.Text", "Common"));
+
+            TestGame.Restart(server);
+            Assert.False(AudioManager.Instance.IsMusicOn());
+            Assert.False(AudioManager.Instance.IsSoundOn());
+            Assert.False(AudioManager.Instance.gameMusic.enabled);
+            Assert.False(OpenSettings().transform.Find("Sound").GetComponent<UnityEngine.UI.Toggle>().isOn);
+            Language.SwitchLanguage(LanguageCode.EN);
+        });
+    }
+
+    static UISettingsWindow OpenSettings()
+    {
+        var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+        Assert.True(EventSystem.Click(hud.transform.Find("topElementsAnimation/Settings").gameObject));
+        Host.RunFrames(30);
+        var settings = UIMainController.Instance.GetWindow<UISettingsWindow>("Settings");
+        Assert.True(settings.IsWindowCompletelyOpen());
+        return settings;
+    }
 }

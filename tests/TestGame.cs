@@ -24,11 +24,7 @@ internal static class TestGame
     /// </summary>
     internal static void Run(string serverJson, Action<ServerHost> test)
     {
-        Host.Reset();
-        typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        ResourceManager.ClearCache();
-        typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
+        NewProcess();
         string persistent = Host.PersistentPath;
         Host.PersistentPath = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
         string data = null;
@@ -59,6 +55,26 @@ internal static class TestGame
             if (data != null) Directory.Delete(data, true);
             Host.PersistentPath = persistent;
         }
+    }
+
+    /// <summary>
+    /// Ends the game and starts it again on the same save folder and server, as a second start of
+    /// the player would.
+    /// </summary>
+    internal static void Restart(ServerHost server)
+    {
+        NewProcess();
+        Ready = false;
+        Boot(server);
+    }
+
+    static void NewProcess()
+    {
+        Host.Reset();
+        typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        ResourceManager.ClearCache();
+        typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
     }
 
     internal static void RunUntil(Func<bool> done, string failure)
