@@ -1,4 +1,5 @@
 using Assets.Scripts.Core;
+using GS.Models.Responses;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -63,6 +64,60 @@ public class SettingsTests
             Assert.False(AudioManager.Instance.gameMusic.enabled);
             Assert.False(OpenSettings().transform.Find("Sound").GetComponent<UnityEngine.UI.Toggle>().isOn);
             Language.SwitchLanguage(LanguageCode.EN);
+        });
+    }
+
+    /// <summary>
+    /// Another device saves level 12 on the same account; the journal's save check opens the
+    /// resolver, and the server's game, chosen, is reloaded into the garden and kept on the server.
+    /// </summary>
+    [Fact]
+    public void AServerSaveFromAnotherDeviceIsChosenInTheResolver()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            System.Threading.Thread.Sleep(1100); // a game saved a second after it was made is no longer new
+            GameController.Instance.AddRewardCoins(10, CurrencySource.Chest);
+            Host.RunFrames(60);
+            var other = new LocalStorage().GetLocalSaves();
+            other.deviceUniqueId = "another-device";
+            other.progressData.Match3Level = 12;
+            long saved = 0;
+            ServerAPI.Check((error, check) => ServerAPI.Save(new GS.Models.Requests.RequestSave
+            {
+                State = other.ToMsgPack(MonoSingleton<GS.Server>.Instance.serializationContext), Val = other.UpdateCustomValues(), V = 1, Check = check.Check
+            }, (e, c) => saved = c));
+            TestGame.RunUntil(() => saved != 0, "the other device's save was refused");
+
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            EventSystem.Click(hud.transform.Find("journalButtonAnimation/Journal").gameObject);
+            UISavesResolver resolver = null;
+            TestGame.RunUntil(() => UIMainController.Instance.HasWindow("SavesResolverWindow")
+                && (resolver = UIMainController.Instance.GetWindow<UISavesResolver>("SavesResolverWindow")).IsWindowCompletelyOpen(), "the resolver did not open");
+            Assert.Equal("1", resolver.currentLevelText.text);
+            Assert.Equal("12", resolver.serverLevelText.text);
+            Assert.StartsWith("This account", resolver.descriptionText.text);
+
+            string reloaded = null;
+            System.Action<string, string> onLoaded = (last, current) => reloaded = current;
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text); };
+            SceneLoader.OnSceneWasLoaded += onLoaded;
+            Application.logMessageReceived += onLog;
+            Assert.True(EventSystem.Click(resolver.transform.Find("Server").gameObject));
+            TestGame.RunUntil(() => reloaded == "Level_scene", "the garden was not reloaded");
+            Host.RunFrames(180);
+            SceneLoader.OnSceneWasLoaded -= onLoaded;
+            Application.logMessageReceived -= onLog;
+            Assert.Empty(errors);
+            Assert.False(SceneLoader.Instance.IsLoadingQueue);
+            Assert.Equal(12, StorageController.Instance.Progress.Match3Level);
+            Assert.Equal("12", UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").levelMatch3TextElement.text);
+            ResponseCheck serverCheck = null;
+            ServerAPI.Check((error, check) => serverCheck = check);
+            TestGame.RunUntil(() => serverCheck != null, "the server did not answer");
+            Assert.Equal(serverCheck.Check, new LocalStorage().GetLocalSaves().Check);
         });
     }
 

@@ -1,7 +1,8 @@
 // The frame driver that stands in for the Unity player's loop (not an engine type). The start and
 // the tests call RunFrames; input is fed through SetMouse/SetMouseButton/Touch/ReleaseTouch/SetKey/
 // SetAxis/SetButton and takes effect at the next frame.
-// Order of one frame: Time advances; input; pending scene loads; Start; FixedUpdate; Update;
+// Order of one frame: Time advances; input; pending scene loads; Start (not for what is to be
+// destroyed); FixedUpdate; Update;
 // Invoke; coroutines (null, WaitForSeconds, WaitUntil/While, nested ones, AsyncOperation);
 // LateUpdate; WaitForEndOfFrame; objects destroyed during the frame go.
 using System;
@@ -83,7 +84,8 @@ namespace UnityEngine
             SceneManagement.SceneManager.RunPending();
             var list = behaviours.ToArray();
             foreach (var b in list)
-                if (!b.started && b.onEnabled && !b.destroyed)
+                // One destroyed before its first frame (a second singleton in its Awake) never starts.
+                if (!b.started && b.onEnabled && !b.destroyed && !toDestroy.Contains(b) && !toDestroy.Contains(b.go))
                 {
                     b.started = true;
                     if (Messages.Call(b, "Start") is IEnumerator e && b.go.activeInHierarchy) b.StartCoroutine(e);
