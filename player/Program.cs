@@ -85,8 +85,6 @@ public static class Program
         if (scene.name == "GameStart")
         {
             new GameObject("Entry").AddComponent<Entry>();
-            // The scene's loader names the scene it sits in (the first load skips the bar delay).
-            new GameObject("SceneLoader").AddComponent<SceneLoader>().CurrentSceneName = "GameStart";
             new GameObject("EventSystem").AddComponent<EventSystem>();
             // The logo's animation ends with an event that calls OnLogoFinish; its listener is the
             // scene's wiring to SceneLoader.OnLogoShown.

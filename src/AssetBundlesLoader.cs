@@ -17,7 +17,8 @@ using Object = UnityEngine.Object;
 /// attempt, so that waiting tasks ask again.
 /// Assets are addressed by their project path ("Assets/Resources/GameSettings.asset"). The
 /// settings bundles mirror Resources: Assets/Resources/{folder}/{name}.{ext} in the bundle is
-/// {folder}/{name} in Resources, which is used when the bundle is not loaded.
+/// {folder}/{name} in Resources, which is used when the bundle is not loaded or does not hold it
+/// (a bundle holds what differs from the build).
 /// </summary>
 public partial class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
 {
@@ -143,8 +144,9 @@ public partial class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
     }
 
     /// <summary>
-    /// The asset at assetPath in the bundle. When the bundle is not loaded, an asset under a
-    /// Resources folder is read from Resources. useCache keeps the result for the next call.
+    /// The asset at assetPath in the bundle. When the bundle is not loaded or does not hold it, an
+    /// asset under a Resources folder is read from Resources. useCache keeps the result for the next
+    /// call.
     /// </summary>
     public T GetBundleAsset<T>(string bundleName, string assetPath, bool useCache = false) where T : Object
     {
@@ -159,7 +161,7 @@ public partial class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
         AssetBundle bundle;
         if (bundleName != null && _bundles.TryGetValue(bundleName, out bundle) && bundle != null)
             asset = bundle.LoadAsset<T>(assetPath);
-        else
+        if (asset == null)
         {
             string resourcesPath = ToResourcesPath(assetPath);
             if (resourcesPath != null)

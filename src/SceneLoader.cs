@@ -57,6 +57,7 @@ public class SceneLoader : MonoSingleton<SceneLoader>
 	private static float _asyncProgress;
 
     private InitialBundlesLoader _initialBundlesLoader = new InitialBundlesLoader();
+    private BlastBundlesLoader _blastBundlesLoader = new BlastBundlesLoader();
 
 	private static Stopwatch _mainStopwatch;
 
@@ -402,6 +403,12 @@ public class SceneLoader : MonoSingleton<SceneLoader>
 		if(CurrentSceneName == "ToyToyScene")
 		{
 			BlastCanvas.Instance.gameObject.SetActive(true);
+			// The puzzle's own bundles are loaded before its scene.
+			_blastBundlesLoader.LoadBundles(OnBlastAssetsStartLoadCallback, OnBlastAssetsLoadedCallback);
+			while(_blastBundlesLoader.BundlesLoading)
+			{
+				yield return null;
+			}
 		}
 
 		if(CurrentSceneName == "Level_scene" && BlastCanvas.HasInstance)

@@ -1,3 +1,4 @@
+using System.IO;
 using Assets.Scripts.Core;
 using GS.Models.Responses;
 using UnityEngine;
@@ -118,6 +119,41 @@ public class SettingsTests
             ServerAPI.Check((error, check) => serverCheck = check);
             TestGame.RunUntil(() => serverCheck != null, "the server did not answer");
             Assert.Equal(serverCheck.Check, new LocalStorage().GetLocalSaves().Check);
+        });
+    }
+
+    /// <summary>
+    /// With the stand-in server listing the shipped bundles, the start loads them, showing the
+    /// resources text, and reaches the garden with the settings bundle's game settings, level and
+    /// music.
+    /// </summary>
+    [Fact]
+    public void TheStartWithBundlesReadsTheirSettingsLevelsAndMusic()
+    {
+        TestGame.Run("{}", server =>
+        {
+            var bundles = Path.Combine(Host.PersistentPath + "-server", "bundles"); // TestGame's server data
+            Directory.CreateDirectory(bundles);
+            foreach (var file in Directory.GetFiles(Path.Combine(Host.AssetsPath, "..", "stubs", "GameServer", "data", "bundles")))
+                File.Copy(file, Path.Combine(bundles, Path.GetFileName(file)));
+            var texts = new System.Collections.Generic.HashSet<string>();
+            Program.Boot(server.BaseUrl, "start-key");
+            TestGame.RunUntil(() =>
+            {
+                Program.AcceptPrivacyNotice();
+                if (UIMainController.HasInstance && UIMainController.Instance.HasWindow("SceneLoadingScreen"))
+                    texts.Add(UIMainController.Instance.GetWindow<UISceneLoadingScreen>("SceneLoadingScreen").modeText.text);
+                return TestGame.Ready;
+            }, "the game did not get ready");
+            Host.RunFrames(60);
+
+            Assert.Contains("Loading resources", texts);
+            Assert.True(AssetBundlesLoader.Instance.IsAssetBundleLoaded("settings"));
+            Assert.Same(AssetBundlesLoader.Instance.GetBundleAssetByName<GameSettings>("settings", "GameSettings"), ResourceManager.GetGameSettings());
+            Assert.NotNull(Match3Engine.LevelLoadController.GetFieldData(1));
+            Assert.Equal("theme", AudioManager.Instance.gameMusic.clip.name);
+            Assert.True(AudioManager.Instance.gameMusic.isPlaying);
+            Assert.Equal("Claim", Language.Get("RewardChest.Claim", "Common"));
         });
     }
 

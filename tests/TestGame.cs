@@ -75,6 +75,9 @@ internal static class TestGame
         typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         ResourceManager.ClearCache();
         typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
+        // An earlier game's scene listeners (its GameController's, its AudioManager's) are gone too.
+        foreach (var field in typeof(SceneLoader).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+            if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
     }
 
     internal static void RunUntil(Func<bool> done, string failure)
