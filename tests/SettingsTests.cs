@@ -42,6 +42,7 @@ public class SettingsTests
         {
             TestGame.Boot(server);
             var settings = OpenSettings();
+            Assert.False(settings.transform.Find("Cheats").gameObject.activeSelf);
             Assert.True(EventSystem.Click(settings.transform.Find("Music").gameObject));
             Assert.True(EventSystem.Click(settings.transform.Find("Sound").gameObject));
             Assert.False(AudioManager.Instance.IsMusicOn());
@@ -154,6 +155,23 @@ public class SettingsTests
             Assert.Equal("theme", AudioManager.Instance.gameMusic.clip.name);
             Assert.True(AudioManager.Instance.gameMusic.isPlaying);
             Assert.Equal("Claim", Language.Get("RewardChest.Claim", "Common"));
+        });
+    }
+
+    /// <summary>
+    /// Cheats on by the general settings: the UI root loads the debug panel and the settings show
+    /// their cheats.
+    /// </summary>
+    [Fact]
+    public void CheatsOnLoadTheDebugPanel()
+    {
+        TestGame.Run(null, server =>
+        {
+            JsonUtility.FromJsonOverwrite("{\"_isEnableCheats\":true}", ResourceManager.GetGeneralSettings());
+            TestGame.Boot(server);
+            Assert.NotNull(UIMainController.Instance.transform.Find("DebugPanel/DebugSettings(Clone)"));
+            Assert.True(UIMainController.Instance.transform.Find("DebugInfo").gameObject.activeSelf);
+            Assert.True(OpenSettings().transform.Find("Cheats").gameObject.activeSelf);
         });
     }
 
