@@ -119,8 +119,12 @@ public class CameraController : MonoBehaviour
 		{
 			UserData userData = StorageController.Instance.SavesData.userData;
 			_targetPosition = userData.cameraPosition;
-			cameraVisibleRect.width = userData.cameraWidth;
-			cameraVisibleRect.height = userData.cameraHeight;
+			// A new game has saved no view yet (0 by 0), and the scene's rect stays, as in SetCamera.
+			if (userData.cameraHeight != 0 && userData.cameraWidth != 0)
+			{
+				cameraVisibleRect.width = userData.cameraWidth;
+				cameraVisibleRect.height = userData.cameraHeight;
+			}
 			// Limits depend on both the visible rect and the current zoom, so they must be rebuilt
 			// after the rect changes.
 			RecalculateCameraRectLimits();
@@ -346,6 +350,13 @@ public class CameraController : MonoBehaviour
 				if (inputController.ZoomIn)
 				{
 					if (isInteractButtonRequest) _targetOrthograpicSize += zoomSpeed;
+				}
+				// Arrow keys pan the camera by movingSpeed units a second.
+				Vector2 move = new Vector2((inputController.MovingRight ? 1 : 0) - (inputController.MovingLeft ? 1 : 0),
+					(inputController.MovingUp ? 1 : 0) - (inputController.MovingDown ? 1 : 0));
+				if (move != Vector2.zero)
+				{
+					MoveCameraToPosition(_targetPosition + move * movingSpeed * Time.deltaTime, _lerpValue);
 				}
 			}
 		}

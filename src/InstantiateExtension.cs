@@ -6,10 +6,16 @@ using UnityEngine;
 /// </summary>
 public static class InstantiateExtension
 {
+    /// <summary>
+    /// Without a parent the copy goes beside the template, under the template's own parent.
+    /// </summary>
     public static T InstantiateClone<T>(this Object owner, T prefab, Transform parent = null, Sibling sibling = Sibling.SetAsLastSibling, bool active = true) where T : Object
     {
         if (prefab == null)
             return null;
+        GameObject source = prefab as GameObject ?? (prefab is Component ? ((Component)(Object)prefab).gameObject : null);
+        if (parent == null && source != null)
+            parent = source.transform.parent;
         T clone = parent != null ? Object.Instantiate(prefab, parent, false) : Object.Instantiate(prefab);
         GameObject go = clone as GameObject ?? (clone is Component ? ((Component)(Object)clone).gameObject : null);
         if (go != null)
@@ -23,12 +29,8 @@ public static class InstantiateExtension
         return clone;
     }
 
-    /// <summary>
-    /// The copy goes beside the template, under the template's own parent.
-    /// </summary>
     public static T InstantiateClone<T>(this Object owner, T prefab, Sibling sibling, bool active = true) where T : Object
     {
-        GameObject go = prefab as GameObject ?? (prefab is Component ? ((Component)(Object)prefab).gameObject : null);
-        return InstantiateClone(owner, prefab, go != null ? go.transform.parent : null, sibling, active);
+        return InstantiateClone(owner, prefab, null, sibling, active);
     }
 }

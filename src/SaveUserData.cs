@@ -69,6 +69,9 @@ public class SaveUserData
     [DataMember(Name = "16")]
     public SafesData safesData = new SafesData();
 
+    [DataMember(Name = "17")]
+    public JournalData journalData = new JournalData();
+
     [DataMember(Name = "18")]
     public EventData eventData = new EventData();
 
@@ -109,6 +112,7 @@ public class SaveUserData
 
         progressData.Update();
         questData.Update();
+        journalData.Update();
         buildingData.Update();
         characterData.Update();
         userData.Update();
@@ -129,6 +133,7 @@ public class SaveUserData
     {
         progressData.Apply();
         questData.Apply();
+        journalData.Apply();
         buildingData.Apply();
 
         if (!dontApplyCharacters)

@@ -2,12 +2,29 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// Full-screen blackout over the garden (cutscenes); Hide fades it out and then turns it off.
+/// Full-screen blackout over the garden (cutscenes); Show turns it on and fades it in, Hide fades
+/// it out and then turns it off.
 /// </summary>
 public class UIBlackoutScreen : MonoBehaviour
 {
     public CanvasGroup canvasGroup;
     public float hideDuration = 0.5f;
+    public float showDuration = 0.5f;
+
+    public bool IsShown
+    {
+        get { return gameObject.activeSelf && (canvasGroup == null || canvasGroup.alpha >= 1f); }
+    }
+
+    public void Show()
+    {
+        gameObject.SetActive(true);
+        if (canvasGroup == null)
+            return;
+        canvasGroup.DOKill();
+        canvasGroup.alpha = 0f;
+        canvasGroup.DOFade(1f, showDuration);
+    }
 
     public void Hide()
     {

@@ -88,8 +88,9 @@ public class UIQuestJournalWindow : UIBaseJournalWindow
     {
         base.CreateWindow();
 
-        // Every child journal receives this window once, at creation.
-        foreach (var item in gameObject.GetComponentsInChildren<UIQuestJournal>())
+        // Every child journal receives this window once, at creation (base.CreateWindow has
+        // already hidden the window, so inactive children are included).
+        foreach (var item in gameObject.GetComponentsInChildren<UIQuestJournal>(true))
             item.Init(this);
 
         animalAreaContainer.Init();

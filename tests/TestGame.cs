@@ -24,11 +24,7 @@ internal static class TestGame
     /// </summary>
     internal static void Run(string serverJson, Action<ServerHost> test)
     {
-        Host.Reset();
-        typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        ResourceManager.ClearCache();
-        typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
+        NewProcess();
         string persistent = Host.PersistentPath;
         Host.PersistentPath = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
         string data = null;
@@ -70,6 +66,27 @@ internal static class TestGame
             System.Threading.Thread.Sleep(1);
         }
         Assert.True(done(), failure);
+    }
+
+    // What a new process starts without: objects, the storage holder, the server client, cached
+    // settings, the Facebook SDK's init.
+    private static void NewProcess()
+    {
+        Host.Reset();
+        typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        ResourceManager.ClearCache();
+        typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
+    }
+
+    /// <summary>
+    /// Starts the game again on the same device (save folder) and server, as a second run would.
+    /// </summary>
+    internal static void Restart(ServerHost server)
+    {
+        NewProcess();
+        Ready = false;
+        Boot(server);
     }
 
     internal static void Boot(ServerHost server)

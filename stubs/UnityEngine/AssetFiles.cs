@@ -12,7 +12,9 @@
 //    their defaults. "$type" (class name or full name) is needed only when the caller's type is not
 //    the concrete class. Enums: number or name. A reference to another asset of the same folder:
 //    { "$asset": "<path>" } (a prefab path gives its root GameObject, or the root's component of the
-//    field's type). Loading calls the ScriptableObject's Awake and OnEnable.
+//    field's type). A ScriptableObject held in the same file (a sub-asset, such as a cutscene's
+//    stages and actions): { "$type": "ClassName", ...its fields }. Loading calls the
+//    ScriptableObject's Awake and OnEnable.
 //  * <path>.json holding a prefab:
 //      { "$prefab": [
 //          { "name": "Window", "active": true, "tag": "Untagged", "layer": 5,
@@ -184,7 +186,12 @@ namespace UnityEngine
                 return type.IsAssignableFrom(typeof(GameObject)) ? go : go.GetComponent(type);
             }
             if (j["$asset"] != null) return Load(folder, (string)j["$asset"], type);
-            return null;
+            var sub = j["$type"] != null ? Serializer.FindType((string)j["$type"]) : null;
+            if (sub == null || !typeof(ScriptableObject).IsAssignableFrom(sub) || !type.IsAssignableFrom(sub)) return null;
+            var so = (ScriptableObject)Serializer.Create(sub);
+            so.name = sub.Name;
+            Serializer.FromJson(j, so, (t, ft) => Resolve(folder, t, ft, objects));
+            return ScriptableObject.Wake(so);
         }
     }
 }

@@ -66,6 +66,17 @@ namespace Assets.Scripts.Cutscene
         }
 
         /// <summary>
+        /// The character of that name, or the stage owner's own when the name is left out (the
+        /// name is filled in); null when the scene has none.
+        /// </summary>
+        protected CharacterSystem.BaseCharacter FindCharacter(ref string characterName)
+        {
+            if (ParentStage != null && ParentStage.ActionOwner != null && string.IsNullOrEmpty(characterName))
+                ParentStage.ActionOwner.TryRenameCharacterName(ref characterName);
+            return GameController.Instance.GetCharacterByName(characterName);
+        }
+
+        /// <summary>
         /// A copy that has not run yet, for a duplicated stage.
         /// </summary>
         public virtual ActionBase Duplicate()

@@ -4,18 +4,29 @@ using System.Xml.Serialization;
 namespace Assets.Scripts.Cutscene
 {
     /// <summary>
-    /// A node type of the cutscene data with no runtime action: GetAction gives null, so a stage
-    /// leaves it out.
+    /// Serialized form of ActionBuildingBuild: carries its data into the action.
     /// </summary>
     [Serializable]
     [NodeGroup(NodeGroupAttribute.GroupConstants.BUILDING)]
     public class BuildingBuildNode : ActionNode
     {
+        [XmlElement("building")]
+        public string buildingName;
+
         [XmlAttribute("type")]
         public override string Type
         {
             get { return "buildingbuild"; }
             protected set { }
+        }
+
+        public override ActionBase GetAction(ActionStage parentStage)
+        {
+            return new ActionBuildingBuild()
+            {
+                BuildingName = buildingName,
+                DoNotWaitForFinish = DoNotWaitForFinish
+            };
         }
     }
 }

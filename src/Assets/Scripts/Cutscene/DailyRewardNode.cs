@@ -4,8 +4,7 @@ using System.Xml.Serialization;
 namespace Assets.Scripts.Cutscene
 {
     /// <summary>
-    /// A node type of the cutscene data with no runtime action: GetAction gives null, so a stage
-    /// leaves it out.
+    /// Serialized form of ActionDailyReward: carries its data into the action.
     /// </summary>
     [Serializable]
     [NodeGroup(NodeGroupAttribute.GroupConstants.OTHER)]
@@ -16,6 +15,14 @@ namespace Assets.Scripts.Cutscene
         {
             get { return "dailyreward"; }
             protected set { }
+        }
+
+        public override ActionBase GetAction(ActionStage parentStage)
+        {
+            return new ActionDailyReward()
+            {
+                DoNotWaitForFinish = DoNotWaitForFinish
+            };
         }
     }
 }

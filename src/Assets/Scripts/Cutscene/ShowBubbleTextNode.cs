@@ -4,18 +4,37 @@ using System.Xml.Serialization;
 namespace Assets.Scripts.Cutscene
 {
     /// <summary>
-    /// A node type of the cutscene data with no runtime action: GetAction gives null, so a stage
-    /// leaves it out.
+    /// Serialized form of ActionShowBubble: carries its data into the action.
     /// </summary>
     [Serializable]
     [NodeGroup(NodeGroupAttribute.GroupConstants.CUT_SCENE)]
     public class ShowBubbleTextNode : ActionNode
     {
+        [XmlElement("character")]
+        public string characterName;
+
+        [XmlElement("textkey")]
+        public string textKey;
+
+        [XmlElement("time")]
+        public float time;
+
         [XmlAttribute("type")]
         public override string Type
         {
             get { return "showbubbletext"; }
             protected set { }
+        }
+
+        public override ActionBase GetAction(ActionStage parentStage)
+        {
+            return new ActionShowBubble()
+            {
+                CharacterName = characterName,
+                Text = Language.Get(textKey, "Dialogues"),
+                Duration = time,
+                DoNotWaitForFinish = DoNotWaitForFinish
+            };
         }
     }
 }

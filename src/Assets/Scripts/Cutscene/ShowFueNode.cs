@@ -4,18 +4,29 @@ using System.Xml.Serialization;
 namespace Assets.Scripts.Cutscene
 {
     /// <summary>
-    /// A node type of the cutscene data with no runtime action: GetAction gives null, so a stage
-    /// leaves it out.
+    /// Serialized form of ActionShowFue: carries its data into the action.
     /// </summary>
     [Serializable]
     [NodeGroup(NodeGroupAttribute.GroupConstants.FUE)]
     public class ShowFueNode : ActionNode
     {
+        [XmlElement("fuename")]
+        public string fueName;
+
         [XmlAttribute("type")]
         public override string Type
         {
             get { return "showfue"; }
             protected set { }
+        }
+
+        public override ActionBase GetAction(ActionStage parentStage)
+        {
+            return new ActionShowFue()
+            {
+                FueName = fueName,
+                DoNotWaitForFinish = DoNotWaitForFinish
+            };
         }
     }
 }

@@ -1,0 +1,95 @@
+using Assets.Scripts.Core;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The garden around the story, from the start: its camera, its animal areas and the journal's
+/// sections kept over a restart.
+/// </summary>
+public class GardenWorldTests
+{
+    /// <summary>
+    /// A new game keeps the scene's visible rect (its save holds no view yet): a drag pans the
+    /// camera up to the rect's limit, a zoom out pulls it back inside, and the arrow keys pan it.
+    /// </summary>
+    [Fact]
+    public void DragZoomAndArrowsMoveTheCameraWithinItsLimits()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            var camera = CameraController.Instance;
+            Assert.Equal(new Rect(-20, -20, 40, 40), camera.cameraVisibleRect);
+
+            Host.SetMouse(new Vector2(100, 900));
+            Host.SetMouseButton(0, true);
+            Host.RunFrames(1);
+            Host.SetMouse(new Vector2(1000, 900));
+            Host.RunFrames(60);
+            Host.SetMouseButton(0, false);
+            Host.RunFrames(120);
+            // Half the view (10 by 1080/1920) from the rect's left edge.
+            Assert.Equal(-20 + 10 * 0.5625f, camera.transform.position.x, 2);
+            Assert.Equal(0, camera.transform.position.y, 2);
+
+            Host.SetAxis("Mouse ScrollWheel", 0.5f);
+            Host.RunFrames(60);
+            Host.SetAxis("Mouse ScrollWheel", 0);
+            Host.RunFrames(120);
+            Assert.Equal(camera.maxOrthographicSize, camera.MainCamera.orthographicSize, 1);
+            Assert.Equal(-20 + camera.MainCamera.orthographicSize * 0.5625f, camera.transform.position.x, 1);
+
+            Host.SetKey(KeyCode.UpArrow, true);
+            Host.RunFrames(30);
+            Host.SetKey(KeyCode.UpArrow, false);
+            Host.RunFrames(120);
+            Assert.InRange(camera.transform.position.y, 4f, 20 - camera.MainCamera.orthographicSize);
+        });
+    }
+
+    /// <summary>
+    /// Tapping the garden's chicken coop opens its window with its quests and its progress.
+    /// </summary>
+    [Fact]
+    public void AnimalAreaOpensItsWindow()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            StoryTests.Tap(GameObject.Find("ChickenCoop"));
+            var window = UIMainController.Instance.GetWindow<UIAnimalAreaWindow>("AnimalArea");
+            Assert.True(window.IsWindowVisible());
+            Assert.Equal(Language.Get("Day.chicken_coop", "Quests"), window.DayNumberText.text);
+            var rows = window.questsContainer.elementsRoot.GetComponentsInChildren<UIQuestElement>();
+            Assert.Equal(new[] { "AA_ChickenFeed" }, System.Array.ConvertAll(rows, x => x.name));
+            Assert.Equal(2, window.dailyQuestProgress.GetComponent<Slider>().maxValue);
+            Assert.Same(GameController.Instance.AnimalAreaController.GetData("chicken_coop"), GameObject.Find("ChickenCoop").GetComponent<AnimalArea>().data);
+        });
+    }
+
+    /// <summary>
+    /// An animal area unlocked in the journal stays unlocked after a restart: its page can be
+    /// chosen and shows the area's quests.
+    /// </summary>
+    [Fact]
+    public void JournalUnlocksStandAfterARestart()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
+            GameController.Instance.Journal.UnlockAnimalArea("chicken_coop");
+            TestGame.RunUntil(() => new LocalStorage().GetLocalSaves().journalData.animalAreas.Contains("chicken_coop"), "the journal was not saved");
+
+            TestGame.Restart(server);
+            var journal = StoryTests.OpenJournal();
+            StoryTests.Tap(StoryTests.Find(journal, "AnimalAreaTab"));
+            var area = journal.animalAreaContainer.elementsRoot.GetComponentInChildren<UIAnimalAreaObject>();
+            Assert.True(area.button.interactable);
+            StoryTests.Tap(area.gameObject);
+            var quests = journal.animalAreaContainer.animalJournal.questsContainer.elementsRoot.GetComponentsInChildren<UIQuestElement>();
+            Assert.Equal(new[] { "AA_ChickenFeed" }, System.Array.ConvertAll(quests, x => x.name));
+        });
+    }
+}
