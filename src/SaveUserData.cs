@@ -320,6 +320,12 @@ public class QuestData : BaseData
             if (sQuest.State == Assets.Scripts.Quests.Quest.State.Building || sQuest.State == Assets.Scripts.Quests.Quest.State.Complete)
             {
                 q.Status = sQuest.State;
+                // A building quest's timer goes on from its saved end time.
+                if (sQuest.State == Assets.Scripts.Quests.Quest.State.Building)
+                {
+                    q.TimedBuilding = sQuest.TimedBuilding;
+                    q.RestartTimer(sQuest.EndTime);
+                }
                 // Quests listed in QuestsOnStart are unlocked when a quest is Building or
                 // Complete; QuestsOnFinish quests only when it is Complete. Names that are not
                 // found are skipped.

@@ -17,7 +17,8 @@ public class StoryTests
     /// The HUD's journal shows the day's quest; without a star it is refused with "NotEnoughKeys"
     /// (in the journal's place);
     /// paid with a star it plays its dialogue (tapped through), walks Alice to the bridge,
-    /// progresses the bridge and opens the next two quests, which a restart keeps.
+    /// progresses the bridge and opens the next two quests, which a restart keeps; one is paid in
+    /// coins, and the quest that both open waits for the other.
     /// </summary>
     [Fact]
     public void QuestPaidInStarsPlaysItsDialogueAndStandsAfterARestart()
@@ -50,7 +51,14 @@ public class StoryTests
             TestGame.Restart(server);
             Assert.False(ActionManager.Instance.IsRunning);
             Assert.Equal(Quest.State.Complete, QuestSystem.Instance.GetQuestByName("L1Q1FixTheBridge_Tut").Status);
-            Assert.Equal(next, Rows(OpenJournal()).Select(x => x.name));
+            journal = OpenJournal();
+            Assert.Equal(next, Rows(journal).Select(x => x.name));
+
+            // The clean-up is paid in coins; the letter still waits for the signboard.
+            Tap(Rows(journal)[0].goMoneyButton);
+            TestGame.RunUntil(() => QuestSystem.Instance.GetQuestByName("L1Q2CleanUp_Tut").Status == Quest.State.Complete, "the coin quest did not complete");
+            Assert.Equal(800, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(Quest.State.Locked, QuestSystem.Instance.GetQuestByName("L1Q4ReadTheLetter").Status);
         });
     }
 
@@ -81,8 +89,9 @@ public class StoryTests
 
     /// <summary>
     /// The cutscene nodes that drive the garden: the blackout shows and hides, a bubble shows for
-    /// its time, a character turns, walks off and is removed, a user string is stored, and a
-    /// building is built at once for a quest without a timer and on the quest's timer otherwise.
+    /// its time, a character walks off and is removed, a user string is stored, and a building is
+    /// built at once for a quest without a timer and on the quest's timer otherwise, which a
+    /// restart keeps running.
     /// </summary>
     [Fact]
     public void CutsceneNodesDriveTheGardenCharactersAndBuildings()
@@ -100,20 +109,28 @@ public class StoryTests
             Assert.False(hud.dialogueBubble.gameObject.activeSelf);
 
             Play(new Quest(), Node<SetUserStringNode>(n => { n.key = "ranch_name"; n.value = "Sunny"; }),
-                Node<BuildingBuildNode>(n => n.buildingName = "L1_Signboard"), Node<HideBlackoutScreenNode>(),
+                Node<BuildingBuildNode>(n => n.buildingName = "L1_Bridge"), Node<HideBlackoutScreenNode>(),
                 Node<GoToAndDeleteNode>(n => { n.characterName = "Alice"; n.pointName = "Point_Bridge"; }));
             TestGame.RunUntil(() => !ActionManager.Instance.IsRunning, "the walk did not end");
             Assert.Null(GameController.Instance.GetCharacterByName("Alice"));
             Assert.False(hud.blackoutScreen.gameObject.activeSelf);
             Assert.Equal("Sunny", GameController.Instance.GetUserInput("ranch_name"));
-            Assert.Equal(Building.State.Built, GameController.Instance.Locations.GetBuildingByName("L1_Signboard").CurrentState);
+            Assert.Equal(Building.State.Built, GameController.Instance.Locations.GetBuildingByName("L1_Bridge").CurrentState);
 
-            var timed = new Quest { Id = "timed", Duration = 60, Status = Quest.State.Building };
-            Play(timed, Node<BuildingBuildNode>(n => n.buildingName = "L1_Bridge"));
-            Assert.True(timed.TimerActive);
-            Assert.Equal("L1_Bridge", timed.TimedBuilding);
-            Assert.InRange(timed.GetRemainingTime(), 59, 60);
-            Assert.Equal(Building.State.Building, GameController.Instance.Locations.GetBuildingByName("L1_Bridge").CurrentState);
+            // The signboard quest, started (Building), plays its cutscene: the build waits for the
+            // quest's timer, which goes on after a restart.
+            var signboard = QuestSystem.Instance.GetQuestByName("L1Q3BuildSignboard");
+            signboard.Status = Quest.State.Building;
+            Assert.True(ActionManager.Instance.ReadFromScriptableObject(signboard.ActionsOnStart, signboard));
+            ActionManager.Instance.DoStart();
+            Assert.True(signboard.TimerActive);
+            Assert.Equal(Building.State.Building, GameController.Instance.Locations.GetBuildingByName("L1_Signboard").CurrentState);
+            TestGame.RunUntil(() => new LocalStorage().GetLocalSaves().questData.quests.Exists(x => x.TimedBuilding == "L1_Signboard"), "the timer was not saved");
+            TestGame.Restart(server);
+            signboard = QuestSystem.Instance.GetQuestByName("L1Q3BuildSignboard");
+            Assert.True(signboard.TimerActive);
+            Assert.InRange(signboard.GetRemainingTime(), 50, 60);
+            Assert.Equal(Building.State.Building, GameController.Instance.Locations.GetBuildingByName("L1_Signboard").CurrentState);
         });
     }
 
