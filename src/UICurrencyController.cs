@@ -15,7 +15,7 @@ public class UICurrencyController : MonoBehaviour
 
     /// <summary>
     /// Collects or creates the items; calling it again adds only what is missing. owner is the
-    /// window that shows the panel, when it asks for it.
+    /// window that shows the panel and gets the items' taps, when it asks for them.
     /// </summary>
     public void GenerateCurrency(UIBaseWindow owner = null)
     {
@@ -26,15 +26,20 @@ public class UICurrencyController : MonoBehaviour
                 items.Add((int)item.type, item);
         }
 
-        if (template == null)
-            return;
         foreach (var type in currencyTypes)
         {
-            if (items.ContainsKey((int)type))
+            if (template == null || items.ContainsKey((int)type))
                 continue;
             var item = this.InstantiateClone(template, root);
             item.SetType(type);
             items.Add((int)type, item);
+        }
+
+        // The items hand their taps on to the owner's currency handler.
+        if (owner != null)
+        {
+            foreach (var item in items.Values)
+                item.SetOwner(owner);
         }
     }
 

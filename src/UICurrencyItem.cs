@@ -15,9 +15,25 @@ public class UICurrencyItem : MonoBehaviour
     /// </summary>
     public Transform rewardedAnimation;
 
+    private UIGameWindow _owner;
+
     public void SetType(SoftCurrencyType currencyType)
     {
         type = currencyType;
+    }
+
+    /// <summary>
+    /// The window whose currency handler a tap on the item calls; a panel without one ignores taps.
+    /// </summary>
+    public void SetOwner(UIBaseWindow owner)
+    {
+        _owner = owner as UIGameWindow;
+    }
+
+    public void OnButtonClick()
+    {
+        if (_owner != null)
+            _owner.OnCurrencyButtonClick(type);
     }
 
     public void SetText(string value)
