@@ -57,18 +57,20 @@ internal static class TestGame
         }
     }
 
-    /// <summary>
-    /// Ends the game and starts it again on the same save folder and server, as a second start of
-    /// the player would.
-    /// </summary>
-    internal static void Restart(ServerHost server)
+    internal static void RunUntil(Func<bool> done, string failure)
     {
-        NewProcess();
-        Ready = false;
-        Boot(server);
+        var clock = Stopwatch.StartNew();
+        while (!done() && clock.Elapsed.TotalSeconds < 30)
+        {
+            Host.RunFrames(1);
+            System.Threading.Thread.Sleep(1);
+        }
+        Assert.True(done(), failure);
     }
 
-    static void NewProcess()
+    // What a new process starts without: objects, the storage holder, the server client, cached
+    // settings, the Facebook SDK's init.
+    private static void NewProcess()
     {
         Host.Reset();
         typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
@@ -80,15 +82,14 @@ internal static class TestGame
             if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
     }
 
-    internal static void RunUntil(Func<bool> done, string failure)
+    /// <summary>
+    /// Starts the game again on the same device (save folder) and server, as a second run would.
+    /// </summary>
+    internal static void Restart(ServerHost server)
     {
-        var clock = Stopwatch.StartNew();
-        while (!done() && clock.Elapsed.TotalSeconds < 30)
-        {
-            Host.RunFrames(1);
-            System.Threading.Thread.Sleep(1);
-        }
-        Assert.True(done(), failure);
+        NewProcess();
+        Ready = false;
+        Boot(server);
     }
 
     internal static void Boot(ServerHost server)
