@@ -79,6 +79,7 @@ public class SettingsTests
         TestGame.Run(null, server =>
         {
             TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
             System.Threading.Thread.Sleep(1100); // a game saved a second after it was made is no longer new
             GameController.Instance.AddRewardCoins(10, CurrencySource.Chest);
             Host.RunFrames(60);
@@ -172,6 +173,27 @@ public class SettingsTests
             Assert.NotNull(UIMainController.Instance.transform.Find("DebugPanel/DebugSettings(Clone)"));
             Assert.True(UIMainController.Instance.transform.Find("DebugInfo").gameObject.activeSelf);
             Assert.True(OpenSettings().transform.Find("Cheats").gameObject.activeSelf);
+        });
+    }
+
+    /// <summary>
+    /// The settings' quit button asks first; the quit popup's quit ends the run with the game saved.
+    /// </summary>
+    [Fact]
+    public void TheQuitPopupEndsTheRunWithTheGameSaved()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            StorageController.Instance.Progress.Hearts = 3;
+            Assert.True(EventSystem.Click(OpenSettings().transform.Find("Quit").gameObject));
+            Host.RunFrames(30);
+            var popup = UIMainController.Instance.GetWindow("QuitGamePopup");
+            Assert.True(popup.IsWindowCompletelyOpen());
+            Assert.False(Host.QuitRequested);
+            Assert.True(EventSystem.Click(popup.transform.Find("Quit").gameObject));
+            Assert.True(Host.QuitRequested);
+            Assert.Equal(3, new LocalStorage().GetLocalSaves().progressData.Hearts);
         });
     }
 
