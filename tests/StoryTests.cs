@@ -153,9 +153,6 @@ public class StoryTests
 
     internal static void Tap(GameObject target)
     {
-        // Until the scene's AudioManager ships (the sound issue), the bare one gets its UI source.
-        if (AudioManager.Instance.uiAudioSource == null)
-            AudioManager.Instance.uiAudioSource = AudioManager.Instance.gameObject.AddComponent<AudioSource>();
         Assert.True(EventSystem.Click(target), "nothing took the tap on " + target.name);
         Host.RunFrames(1);
     }
