@@ -24,11 +24,11 @@ public class AndroidGooglePlaySocialServicesPlatform : ISocialServicePlatform
 	}
 
 	/// <summary>
-	/// Signing in is the platform's; the answer says whether a user is signed in.
+	/// Asks the platform to sign the user in; the answer says whether a user is signed in.
 	/// </summary>
 	public void Authenticate(Action<bool> cb)
 	{
-		cb(IsAuthenticated());
+		Social.localUser.Authenticate(cb);
 	}
 
 	public void Disconnect()

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Social and UnityEngine.SocialPlatforms (ISocialPlatform, ILocalUser): the
-// default platform has nobody signed in (user id "0"), and a score or achievement report answers false. Social.Active may be set,
+// default platform has nobody signed in (user id "0"; a sign-in answers false), and a score or achievement report answers false. Social.Active may be set,
 // as in Unity (a test that wants a signed-in user sets its own platform).
 using System;
 using UnityEngine.SocialPlatforms;
@@ -10,6 +10,7 @@ namespace UnityEngine.SocialPlatforms
     {
         bool authenticated { get; }
         string id { get; }
+        void Authenticate(Action<bool> callback);
     }
 
     public interface ISocialPlatform
@@ -24,6 +25,7 @@ namespace UnityEngine.SocialPlatforms
         public ILocalUser localUser => this;
         public bool authenticated => false;
         public string id => "0";
+        public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
         public void ReportScore(long score, string board, Action<bool> callback) => callback?.Invoke(false);
         public void ReportProgress(string achievementID, double progress, Action<bool> callback) => callback?.Invoke(false);
     }
