@@ -68,6 +68,7 @@ public class UINotificationsPanel : MonoBehaviour
 		_heartsNotificationsCount = count;
 		mailsNotificationElement.gameObject.SetActive(_heartsNotificationsCount + _mailNotificationsCount > 0);
 		mailsNotificationElement.SetCount(_heartsNotificationsCount + _mailNotificationsCount);
+		UpdateMailIcons();
 	}
 
 	public void SetActiveLootboxRoot(bool active)
@@ -108,6 +109,7 @@ public class UINotificationsPanel : MonoBehaviour
 
 		mailsNotificationElement.gameObject.SetActive(_heartsNotificationsCount + _mailNotificationsCount > 0);
 		mailsNotificationElement.SetCount(_heartsNotificationsCount + _mailNotificationsCount);
+		UpdateMailIcons();
 	}
 
 	/// <summary>
