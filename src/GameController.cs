@@ -2246,7 +2246,9 @@ public class GameController : MonoSingleton<GameController>
     {
       StorageController.Instance.WaitForReapply = false;
       QuestSystem.Instance.UpdateFromLoadScene();
-      QueueGardenWindows();
+      // The garden's windows wait until the loading screen has fully closed.
+      var loadingScreen = UIMainController.Instance.GetWindow<UISceneLoadingScreen>("SceneLoadingScreen");
+      this.AfterCondition(() => loadingScreen.IsWindowCompletelyClosed(), QueueGardenWindows);
     }
     if (sceneIsMatch3)
     {

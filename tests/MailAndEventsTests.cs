@@ -44,6 +44,57 @@ public class MailAndEventsTests
         });
     }
 
+    /// <summary>
+    /// A player past level 2 coming back on a new day gets the daily bonus once the loading screen
+    /// has closed: today is the day after the last one collected, and its collect pays that day
+    /// once; a check on the same day offers nothing.
+    /// </summary>
+    [Fact]
+    public void DailyBonusShowsOnANewDayAndPaysOnce()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            var progress = StorageController.Instance.Progress;
+            progress.Match3Level = 3;
+            progress.LastDailyBonusDay = 1;
+            progress.LastDailyBonusShowTime = DateTimeUtils.GetCurrentTime() - 25 * 3600;
+            StorageController.Instance.SaveAll();
+            Restart(server);
+            var window = UIMainController.Instance.GetWindow<UIDailyBonusWindow>("DailyBonus");
+            TestGame.RunUntil(() => window.IsWindowVisible(), "no daily bonus");
+            var days = window.GetComponentsInChildren<UIDailyBonusReward>();
+            Assert.Equal(7, days.Length);
+            var today = days[1].GetComponentsInChildren<TMPro.TMP_Text>().Where(t => t.gameObject.activeSelf).Select(t => t.text).ToList();
+            Assert.Equal(new[] { "Day 2", "75" }, today);
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            Tap(window.transform, "Collect");
+            Host.RunFrames(120);
+            Assert.False(window.IsWindowVisible());
+            Assert.Equal(coins + 75, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(2, StorageController.Instance.Progress.LastDailyBonusDay);
+
+            GameController.Instance.DailyBonus.CheckDailyBonus(0);
+            Host.RunFrames(30);
+            Assert.False(window.IsWindowVisible());
+        });
+    }
+
+    /// <summary>
+    /// The game started again on the same save and server, as a new process would.
+    /// </summary>
+    private static void Restart(StandInServer.ServerHost server)
+    {
+        Host.Reset();
+        var statics = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        typeof(GlobalStorageController).GetField("_instance", statics).SetValue(null, null);
+        typeof(GameServer).GetField("_instance", statics).SetValue(null, null);
+        ResourceManager.ClearCache();
+        typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
+        TestGame.Ready = false;
+        TestGame.Boot(server);
+    }
+
     private static Transform FindChild(Transform root, string name)
     {
         return root.GetComponentsInChildren<Transform>(true).First(t => t.name == name);
