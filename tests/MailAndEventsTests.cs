@@ -81,6 +81,28 @@ public class MailAndEventsTests
     }
 
     /// <summary>
+    /// Leaving the game (the app paused) schedules the hearts-full reminder with its title and text
+    /// at the time the last missing heart comes back.
+    /// </summary>
+    [Fact]
+    public void LeavingTheGameSchedulesTheHeartsNotification()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            var log = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (text, stack, type) => log.Add(text);
+            GameController.Instance.TrySubstractHeart(false);
+            Host.RunFrames(1);
+            int time;
+            Assert.True(GameController.Instance.IsWaitingForNextHeart(out time));
+            Assert.DoesNotContain(log, l => l.StartsWith("[AndroidNotificationSystem]"));
+            Host.Pause(true);
+            Assert.Contains($"[AndroidNotificationSystem] Lives are full! at {time} (ic_heart_recovered): Your lives are restored. Come back and play!", log);
+        });
+    }
+
+    /// <summary>
     /// The game started again on the same save and server, as a new process would.
     /// </summary>
     private static void Restart(StandInServer.ServerHost server)

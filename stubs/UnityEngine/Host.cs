@@ -63,6 +63,8 @@ namespace UnityEngine
         public static void Touch(int fingerId, Vector2 position) => Input.fedTouches[fingerId] = position;
         /// <summary>Lifts a finger: it shows as Ended for one frame.</summary>
         public static void ReleaseTouch(int fingerId) => Input.fedTouches.Remove(fingerId);
+        /// <summary>The app goes to the background (true) or comes back (false): every behaviour gets OnApplicationPause, as Unity sends it.</summary>
+        public static void Pause(bool paused) { foreach (var b in behaviours.ToArray()) if (!b.destroyed) Messages.Call(b, "OnApplicationPause", paused); }
 
         /// <summary>Runs up to count frames, fewer if Application.Quit is called; returns the frames run.</summary>
         public static int RunFrames(int count)
