@@ -103,6 +103,46 @@ public class MailAndEventsTests
     }
 
     /// <summary>
+    /// A line event that the server serves starts at the boot: its notification sits at its
+    /// anchor on the HUD, and a tap on it opens the event's popup with the line's level points.
+    /// A lost event level sets the line back to the last check point once the garden is back.
+    /// </summary>
+    [Fact]
+    public void ServedLineEventShowsItsPopupAndACheckPointSetsALostLevelBack()
+    {
+        long now = DateTimeUtils.GetCurrentTime();
+        TestGame.Run("{\"events\":[{\"id\":\"LineEvent\",\"s\":" + (now - 60) + ",\"e\":" + (now + 86400) + "}]}", server =>
+        {
+            TestGame.Boot(server);
+            var item = (LineEvent.LineEventItem) GameController.Instance.EventController.GetByKey("LineEvent");
+            Assert.True(item.IsStarted());
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            var notification = hud.eventNotificationController.notifications["LineEvent"];
+            Assert.Equal("RightMiddle", notification.transform.parent.name);
+            Tap(notification.transform);
+            var popup = UIMainController.Instance.GetWindow<UILevelsEventPopup>("LevelsEventPopup");
+            Assert.True(popup.IsWindowVisible());
+            var points = popup.levelPoints.GetComponentsInChildren<UILevelPointStateElement>();
+            Assert.Equal(5, points.Length);
+            Assert.Equal(2, popup.giftPoints.GetComponentsInChildren<UIBaseProduct>().Length);
+            Tap(popup.transform, "Close");
+            Assert.False(popup.IsWindowVisible());
+
+            // Three event levels won, the fourth lost: the line goes back to check point 3.
+            Match3Engine.LevelLoadController.SetMatch3Type(Match3Engine.Match2Type.Event);
+            Match3Engine.LevelLoadController.LevelKey = "LineEvent";
+            for (int i = 0; i < 3; i++)
+                GameController.Instance.CompleteMatch3Level(new System.Collections.Generic.List<Match3Level.LevelReward>());
+            var line = GameController.Instance.GetMatch3Data("LineEvent", Match3Engine.Match2Type.Event);
+            Assert.Equal(4, line.level);
+            GameController.Instance.TrySubstractHeart(true);
+            GameController.Instance.QuitMatch3Level();
+            TestGame.RunUntil(() => line.level == 3, "the lost level was not set back");
+            Assert.Equal(3, item.CurrentLevel);
+        });
+    }
+
+    /// <summary>
     /// The game started again on the same save and server, as a new process would.
     /// </summary>
     private static void Restart(StandInServer.ServerHost server)
