@@ -513,6 +513,16 @@ public class Achievements : MonoSingleton<Achievements>
         ResetProgress();
 
         OnAchievementUnlocked += OpenAchievementUnlockedPopup;
+        OnAchievementUnlocked += RewardAchievement;
+    }
+
+    /// <summary>
+    /// Mails the reward of every tier reached and not yet rewarded.
+    /// </summary>
+    private void RewardAchievement(Achievement achv)
+    {
+        while (achv.HasRewards)
+            achv.Reward();
     }
 
     /// <summary>

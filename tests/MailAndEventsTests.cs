@@ -143,6 +143,35 @@ public class MailAndEventsTests
     }
 
     /// <summary>
+    /// A first life bought (hearts, then buy in GetMoreLives) completes the first tier of its
+    /// achievement: its reward mail arrives, the unlocked popup shows its title, and a tap
+    /// continues.
+    /// </summary>
+    [Fact]
+    public void AchievementCompletedShowsItsPopupAndMailsItsReward()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            GameController.Instance.TrySubstractHeart(false);
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            Tap(hud.transform, "Hearts");
+            Tap(UIMainController.Instance.GetWindow("GetMoreLives").transform, "Buy");
+            Assert.Equal(new[] { "achv_BuyLive" }, GameController.Instance.GetMailIds());
+            // With no quest started yet the popup waits for the queue, which the intro's end runs.
+            Achievements.Instance.ProcessPopupsQueue();
+            Host.RunFrames(60);
+            var popup = UIMainController.Instance.GetWindow<UIAchievementUnlockedPopup>("AchievementUnlockedPopup");
+            Assert.True(popup.IsWindowVisible());
+            Assert.Equal("Second wind", popup.AchievementTitleText.text);
+            Tap(popup.transform, "Background");
+            Host.RunFrames(60);
+            Assert.False(popup.IsWindowVisible());
+            Assert.Equal(1, StorageController.Instance.Progress.Achievements.Single(a => a.id == AchievementId.BuyLive).rewards);
+        });
+    }
+
+    /// <summary>
     /// The game started again on the same save and server, as a new process would.
     /// </summary>
     private static void Restart(StandInServer.ServerHost server)
