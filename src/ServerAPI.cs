@@ -82,6 +82,14 @@ public static class ServerAPI
         Server.Instance.Request("deposit", Authorization, request, callback);
     }
 
+    /// <summary>
+    /// The player's running and finished tournaments, with the player's score and place in each.
+    /// </summary>
+    public static void Tournaments(Action<ServerError, ResponseTournamentsStatus> callback)
+    {
+        Server.Instance.Request("tournaments", Authorization, callback);
+    }
+
     public static void TournamentsUpdate(int score, Action<ServerError, ResponseTournamentsUpdate> callback)
     {
         var payload = new Dictionary<string, int> { { "score", score } };

@@ -1,6 +1,6 @@
 /// <summary>
-/// Popup with the tournament leaderboard.
+/// Popup with the tournament leaderboard; it is the tournament event's popup.
 /// </summary>
-public class UITournamentPopup : UIPopupWindow
+public class UITournamentPopup : UISpecialEventPopup
 {
 }

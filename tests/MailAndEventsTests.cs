@@ -172,6 +172,33 @@ public class MailAndEventsTests
     }
 
     /// <summary>
+    /// A served tournament event fetches the server's tournament state: the player's tournaments
+    /// with score and place; a tap on its notification opens the leaderboard.
+    /// </summary>
+    [Fact]
+    public void ServedTournamentKeepsThePlayersPlaceAndOpensTheLeaderboard()
+    {
+        long now = DateTimeUtils.GetCurrentTime();
+        TestGame.Run("{\"events\":[{\"id\":\"Tournament\",\"s\":" + (now - 60) + ",\"e\":" + (now + 86400) + "}],"
+            + "\"tournaments\":[{\"id\":\"day-1\",\"board\":\"day\",\"end\":" + (now + 86400) + "}]}", server =>
+        {
+            TestGame.Boot(server);
+            TestGame.RunUntil(() => GameController.Instance.LastTournamentsResponse != null, "no tournament state");
+            var day = GameController.Instance.LastTournamentsResponse.active.Single();
+            Assert.Equal("day-1", day.id);
+            Assert.Equal(1, day.position);
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            var notification = hud.eventNotificationController.notifications["Tournament"];
+            Assert.Equal("LeftMiddle", notification.transform.parent.name);
+            Tap(notification.transform);
+            var leaderboard = UIMainController.Instance.GetWindow<UITournamentPopup>("TournamentLeaderboardPopup");
+            Assert.True(leaderboard.IsWindowVisible());
+            Tap(leaderboard.transform, "Close");
+            Assert.False(leaderboard.IsWindowVisible());
+        });
+    }
+
+    /// <summary>
     /// The game started again on the same save and server, as a new process would.
     /// </summary>
     private static void Restart(StandInServer.ServerHost server)

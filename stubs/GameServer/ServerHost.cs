@@ -3,7 +3,8 @@
 // maps keyed by the DataMember names; the older JSON client's calls (versions, bundle list, log)
 // as JSON. A request with a body must carry X-Signature, the lower-case hex HMAC-SHA256 of the
 // body keyed with the same key as the game's ConstantsNetwork.ServerKey; a bad one is refused.
-// Accounts, sessions, saves, scores and Facebook gifts are kept in memory. What the
+// Accounts, sessions, saves, scores and Facebook gifts are kept in memory; the tournaments of
+// server.json come back with the player's score and place (tournaments, tournaments/update). What the
 // server only hands out (versions, events, offers, lootboxes, tournaments) comes from
 // <data>/server.json; bundle files from <data>/bundles/ (a bundle file is a short text file holding
 // the bundle's name). It cannot verify a store receipt, so every deposit (purchase validation) is
@@ -194,7 +195,7 @@ namespace StandInServer
         {
             if (api == "login") return Login(p);
             if (api.StartsWith("versions/")) return Plain(Versions(api.Substring("versions/".Length)));
-            if (api == "events" || api == "offers" || api == "lootboxes" || api == "tournaments")
+            if (api == "events" || api == "offers" || api == "lootboxes")
                 return Plain(data[api] ?? new JArray());
 
             var user = users.FirstOrDefault(u => authorization != null && "Bearer " + u.Session == authorization);
@@ -224,8 +225,9 @@ namespace StandInServer
                     return null;
                 case "deposit":
                     throw new Fail(403, 5, "Store receipt not verified");
+                case "tournaments":
                 case "tournaments/update":
-                    user.Score = Long(p, "score");
+                    if (api == "tournaments/update") user.Score = Long(p, "score");
                     var active = new List<object>();
                     foreach (var t in (data["tournaments"] as JArray ?? new JArray()).OfType<JObject>())
                     {
@@ -234,7 +236,7 @@ namespace StandInServer
                         row["position"] = 1 + users.Count(u => u.Score > user.Score);
                         active.Add(row);
                     }
-                    return new Dictionary<string, object> { { "now", now }, { "active", active } };
+                    return new Dictionary<string, object> { { "now", now }, { "active", active }, { "completed", new List<object>() } };
                 case "fb/gifts":
                     return new Dictionary<string, object> { { "requests", GiftItems(user, true) }, { "gifts", GiftItems(user, false) } };
                 case "fb/gifts/send":
