@@ -199,6 +199,53 @@ public class MailAndEventsTests
     }
 
     /// <summary>
+    /// A Facebook friend's gift of a life: the signed-in player's inbox (from the HUD's
+    /// notification, which the server's check lights) shows the friend's row, whose tap gives a
+    /// life and accepts the gift on the server; a gift from someone who is no friend is dropped.
+    /// </summary>
+    [Fact]
+    public void FriendsGiftBecomesALife()
+    {
+        Facebook.Unity.FB.SetTestUser("fb-me");
+        Facebook.Unity.FB.SetTestFriends(new System.Collections.Generic.Dictionary<string, string> { { "fb-friend", "Ann" } });
+        try
+        {
+            TestGame.Run("{\"gifts\":[{\"from\":\"fb-friend\",\"to\":\"fb-me\"},{\"from\":\"fb-stranger\",\"to\":\"fb-me\"}]}", server =>
+            {
+                // A player who signed in to Facebook in an earlier session; a new process has no
+                // sign-in listeners of an earlier game.
+                typeof(FacebookActions).GetField("_onFbLogin", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+                Facebook.Unity.FB.LogInWithReadPermissions();
+                TestGame.Boot(server);
+                GameController.Instance.TrySubstractHeart(false);
+                var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+                var mail = hud.notificationsPanel.mailsNotificationElement;
+                TestGame.RunUntil(() => mail.gameObject.activeInHierarchy, "no gift notification");
+                Tap(mail.button.transform);
+                var inbox = UIMainController.Instance.GetWindow<UILivesInboxPopup>("LivesInboxPopup");
+                // The rows: the gift from the friend (the stranger's is dropped), and the mail of
+                // the sign-in's achievement.
+                TestGame.RunUntil(() => inbox.RequestsContainer.GetAllItems().Count == 2, "no gift row");
+                var row = inbox.RequestsContainer.GetAllItems().Values.Single(r => r.Origin.Type == RequestInfo.RequestType.Gift);
+                Assert.Equal("Ann sent you a life!", row.OperationTextElement.text);
+                Tap(row.transform, "Button");
+                Assert.Equal(5, GameController.Instance.GetHearts());
+                Assert.Single(inbox.RequestsContainer.GetAllItems());
+                Tap(inbox.transform, "Close");
+                Tap(mail.button.transform);
+                Host.RunFrames(60);
+                Assert.Single(inbox.RequestsContainer.GetAllItems());
+            });
+        }
+        finally
+        {
+            Facebook.Unity.FB.LogOut();
+            Facebook.Unity.FB.SetTestUser(null);
+            Facebook.Unity.FB.SetTestFriends(new System.Collections.Generic.Dictionary<string, string>());
+        }
+    }
+
+    /// <summary>
     /// The game started again on the same save and server, as a new process would.
     /// </summary>
     private static void Restart(StandInServer.ServerHost server)

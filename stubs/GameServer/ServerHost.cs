@@ -6,7 +6,7 @@
 // Accounts, sessions, saves, scores and Facebook gifts are kept in memory; the tournaments of
 // server.json come back with the player's score and place (tournaments, tournaments/update). What the
 // server only hands out (versions, events, offers, lootboxes, tournaments) comes from
-// <data>/server.json; bundle files from <data>/bundles/ (a bundle file is a short text file holding
+// <data>/server.json (and the Facebook gifts waiting at the start: "gifts": [{from, to, request}]); bundle files from <data>/bundles/ (a bundle file is a short text file holding
 // the bundle's name). It cannot verify a store receipt, so every deposit (purchase validation) is
 // refused (access denied).
 using System;
@@ -61,6 +61,8 @@ namespace StandInServer
             this.dataFolder = dataFolder;
             var file = dataFolder == null ? null : Path.Combine(dataFolder, "server.json");
             data = file != null && File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
+            foreach (var g in (data["gifts"] as JArray ?? new JArray()).OfType<JObject>())
+                gifts.Add(new Gift { From = (string)g["from"], To = (string)g["to"], Request = (bool?)g["request"] ?? false, Date = DateTime.UtcNow.ToString("o") });
         }
 
         /// <summary>Starts listening on 127.0.0.1:port and answers on a background thread.</summary>

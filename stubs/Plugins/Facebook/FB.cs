@@ -1,6 +1,7 @@
 // Stands in for the Facebook SDK for Unity (Facebook.Unity: FB, AccessToken, the result interfaces,
 // HttpMethod, Utilities). Sign-in: nobody is logged in, and a login is cancelled unless a test has
-// called FB.SetTestUser first. Graph API calls answer with an error; dialogs (app requests, shares)
+// called FB.SetTestUser first. Graph API calls answer with an error, but "/me/friends" answers the
+// friends that a test gave (FB.SetTestFriends) while someone is logged in; dialogs (app requests, shares)
 // answer cancelled. Calls are kept and logged (PluginCallLog); nothing is sent.
 using System;
 using System.Collections.Generic;
@@ -40,6 +41,16 @@ namespace Facebook.Unity
             if (error != null) r.ResultDictionary["error"] = new Dictionary<string, object> { { "message", error } };
             r.RawResult = cancelled ? "{\"cancelled\":true}" : "{\"error\":{\"message\":\"" + error + "\"}}";
             return r;
+        }
+
+        public static Result Friends(Dictionary<string, string> friends)
+        {
+            var data = friends.Select(f => (object)new Dictionary<string, object>
+            {
+                { "id", f.Key }, { "name", f.Value },
+                { "picture", new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", "" }, { "is_silhouette", true } } } } }
+            }).ToList();
+            return new Result { ResultDictionary = new Dictionary<string, object> { { "data", data } }, RawResult = "{\"data\":[]}" };
         }
 
         public static Result LoggedIn(AccessToken token)
@@ -87,6 +98,12 @@ namespace Facebook.Unity
         /// again). It logs nobody in by itself; LogOut does not clear it.</summary>
         public static void SetTestUser(string userId) { testUser = userId; }
 
+        static Dictionary<string, string> testFriends = new Dictionary<string, string>();
+
+        /// <summary>For tests only: the test user's friends (id, name), the Graph answer to
+        /// "/me/friends" while someone is logged in.</summary>
+        public static void SetTestFriends(IDictionary<string, string> friends) { testFriends = new Dictionary<string, string>(friends); }
+
         public static void Init(InitDelegate onInitComplete = null)
         {
             PluginCallLog.Keep("FB", "Init");
@@ -127,7 +144,11 @@ namespace Facebook.Unity
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, object formData = null)
         {
             PluginCallLog.Keep("FB", "API", query, method);
-            if (callback != null) callback(Result.Failed(false, NotConnected));
+            if (callback == null) return;
+            if (IsLoggedIn && query.StartsWith("/me/friends"))
+                callback(Result.Friends(testFriends));
+            else
+                callback(Result.Failed(false, NotConnected));
         }
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
