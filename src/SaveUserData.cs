@@ -69,6 +69,9 @@ public class SaveUserData
     [DataMember(Name = "16")]
     public SafesData safesData = new SafesData();
 
+    [DataMember(Name = "17")]
+    public JournalData journalData = new JournalData();
+
     [DataMember(Name = "18")]
     public EventData eventData = new EventData();
 
@@ -109,6 +112,7 @@ public class SaveUserData
 
         progressData.Update();
         questData.Update();
+        journalData.Update();
         buildingData.Update();
         characterData.Update();
         userData.Update();
@@ -129,6 +133,7 @@ public class SaveUserData
     {
         progressData.Apply();
         questData.Apply();
+        journalData.Apply();
         buildingData.Apply();
 
         if (!dontApplyCharacters)
@@ -315,6 +320,12 @@ public class QuestData : BaseData
             if (sQuest.State == Assets.Scripts.Quests.Quest.State.Building || sQuest.State == Assets.Scripts.Quests.Quest.State.Complete)
             {
                 q.Status = sQuest.State;
+                // A building quest's timer goes on from its saved end time.
+                if (sQuest.State == Assets.Scripts.Quests.Quest.State.Building)
+                {
+                    q.TimedBuilding = sQuest.TimedBuilding;
+                    q.RestartTimer(sQuest.EndTime);
+                }
                 // Quests listed in QuestsOnStart are unlocked when a quest is Building or
                 // Complete; QuestsOnFinish quests only when it is Complete. Names that are not
                 // found are skipped.
