@@ -60,7 +60,7 @@ public class MailAndEventsTests
             progress.LastDailyBonusDay = 1;
             progress.LastDailyBonusShowTime = DateTimeUtils.GetCurrentTime() - 25 * 3600;
             StorageController.Instance.SaveAll();
-            Restart(server);
+            TestGame.Restart(server);
             var window = UIMainController.Instance.GetWindow<UIDailyBonusWindow>("DailyBonus");
             TestGame.RunUntil(() => window.IsWindowVisible(), "no daily bonus");
             var days = window.GetComponentsInChildren<UIDailyBonusReward>();
@@ -114,6 +114,7 @@ public class MailAndEventsTests
         TestGame.Run("{\"events\":[{\"id\":\"LineEvent\",\"s\":" + (now - 60) + ",\"e\":" + (now + 86400) + "}]}", server =>
         {
             TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
             var item = (LineEvent.LineEventItem) GameController.Instance.EventController.GetByKey("LineEvent");
             Assert.True(item.IsStarted());
             var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
@@ -153,17 +154,16 @@ public class MailAndEventsTests
         TestGame.Run(null, server =>
         {
             TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
             GameController.Instance.TrySubstractHeart(false);
             var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
             Tap(hud.transform, "Hearts");
             Tap(UIMainController.Instance.GetWindow("GetMoreLives").transform, "Buy");
             Assert.Equal(new[] { "achv_BuyLive" }, GameController.Instance.GetMailIds());
-            // With no quest started yet the popup waits for the queue, which the intro's end runs.
-            Achievements.Instance.ProcessPopupsQueue();
-            Host.RunFrames(60);
             var popup = UIMainController.Instance.GetWindow<UIAchievementUnlockedPopup>("AchievementUnlockedPopup");
             Assert.True(popup.IsWindowVisible());
             Assert.Equal("Second wind", popup.AchievementTitleText.text);
+            Host.RunFrames(30);
             Tap(popup.transform, "Background");
             Host.RunFrames(60);
             Assert.False(popup.IsWindowVisible());
@@ -183,6 +183,7 @@ public class MailAndEventsTests
             + "\"tournaments\":[{\"id\":\"day-1\",\"board\":\"day\",\"end\":" + (now + 86400) + "}]}", server =>
         {
             TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
             TestGame.RunUntil(() => GameController.Instance.LastTournamentsResponse != null, "no tournament state");
             var day = GameController.Instance.LastTournamentsResponse.active.Single();
             Assert.Equal("day-1", day.id);
@@ -243,21 +244,6 @@ public class MailAndEventsTests
             Facebook.Unity.FB.SetTestUser(null);
             Facebook.Unity.FB.SetTestFriends(new System.Collections.Generic.Dictionary<string, string>());
         }
-    }
-
-    /// <summary>
-    /// The game started again on the same save and server, as a new process would.
-    /// </summary>
-    private static void Restart(StandInServer.ServerHost server)
-    {
-        Host.Reset();
-        var statics = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
-        typeof(GlobalStorageController).GetField("_instance", statics).SetValue(null, null);
-        typeof(GameServer).GetField("_instance", statics).SetValue(null, null);
-        ResourceManager.ClearCache();
-        typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
-        TestGame.Ready = false;
-        TestGame.Boot(server);
     }
 
     private static Transform FindChild(Transform root, string name)
