@@ -196,6 +196,16 @@ public class MailAndEventsTests
             Assert.True(leaderboard.IsWindowVisible());
             Tap(leaderboard.transform, "Close");
             Assert.False(leaderboard.IsWindowVisible());
+
+            // The garden's leaderboard opens once the tournament quest is done.
+            var board = GameObject.Find("TournamentLeaderboard");
+            Tap(board.transform);
+            Assert.False(leaderboard.IsWindowVisible());
+            Assert.False(GameController.Instance.TournamentsActive);
+            Assets.Scripts.Quests.QuestSystem.Instance.GetQuestByName("Tourn_Leaderboard").Complete();
+            Assert.True(GameController.Instance.TournamentsActive);
+            Tap(board.transform);
+            Assert.True(leaderboard.IsWindowVisible());
         });
     }
 
