@@ -256,6 +256,34 @@ public class MailAndEventsTests
         }
     }
 
+    /// <summary>
+    /// The served New Year event: until its quest is done its notification tells how to start
+    /// (NewYearStartPopup); then it opens the event's popup with a snowflake a reward level.
+    /// </summary>
+    [Fact]
+    public void NewYearNotificationWaitsForItsQuest()
+    {
+        long now = DateTimeUtils.GetCurrentTime();
+        TestGame.Run("{\"events\":[{\"id\":\"NewYear\",\"s\":" + (now - 60) + ",\"e\":" + (now + 86400) + "}]}", server =>
+        {
+            TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            var notification = hud.eventNotificationController.notifications["NewYear"];
+            Tap(notification.transform);
+            var start = UIMainController.Instance.GetWindow("NewYearStartPopup");
+            Assert.True(start.IsWindowVisible());
+            Assert.True(FindChild(start.transform, "HowToStart").gameObject.activeSelf);
+            Tap(start.transform, "Close");
+
+            Assets.Scripts.Quests.QuestSystem.Instance.GetQuestByName("L1Q1FixTheBridge_Tut").Complete();
+            Tap(notification.transform);
+            var popup = UIMainController.Instance.GetWindow("NewYearPopup");
+            Assert.True(popup.IsWindowVisible());
+            Assert.Equal(new[] { "3", "5" }, popup.GetComponentsInChildren<UISnowflake>().Select(f => FindChild(f.transform, "Level").GetComponent<TMPro.TMP_Text>().text));
+        });
+    }
+
     private static Transform FindChild(Transform root, string name)
     {
         return root.GetComponentsInChildren<Transform>(true).First(t => t.name == name);
