@@ -39,11 +39,14 @@ public class UISpecialEventPopup : UIEventWindow
     }
 
     /// <summary>
-    /// The play button: the popup closes; a subclass starts the event's level.
+    /// The play button: the popup closes and the event's level line (its level part) starts its
+    /// next level from the garden; an event without a level part leaves that to a subclass.
     /// </summary>
     public virtual void OnStartLevel()
     {
         CloseWindow(new PopupCallbackParameters { CallbackType = PopupCallbackType.Accepted });
+        if (m_LevelPart != null)
+            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick(m_LevelPart.match3Data.type, m_LevelPart.match3Data.key);
     }
 
     protected T InstantiateClone<T>(T prefab, Transform parent, Sibling sibling, bool active = true) where T : Object

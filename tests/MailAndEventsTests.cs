@@ -104,8 +104,9 @@ public class MailAndEventsTests
 
     /// <summary>
     /// A line event that the server serves starts at the boot: its notification sits at its
-    /// anchor on the HUD, and a tap on it opens the event's popup with the line's level points.
-    /// A lost event level sets the line back to the last check point once the garden is back.
+    /// anchor on the HUD, and a tap on it opens the event's popup with the line's level points,
+    /// whose play starts the line's level. A lost event level sets the line back to the last check
+    /// point once the garden is back.
     /// </summary>
     [Fact]
     public void ServedLineEventShowsItsPopupAndACheckPointSetsALostLevelBack()
@@ -126,12 +127,12 @@ public class MailAndEventsTests
             var points = popup.levelPoints.GetComponentsInChildren<UILevelPointStateElement>();
             Assert.Equal(5, points.Length);
             Assert.Equal(2, popup.giftPoints.GetComponentsInChildren<UIBaseProduct>().Length);
-            Tap(popup.transform, "Close");
+            Tap(popup.transform, "Play");
             Assert.False(popup.IsWindowVisible());
+            Assert.Equal(Match3Engine.Match2Type.Event, Match3Engine.LevelLoadController.Match2Type);
+            Assert.Equal("LineEvent", Match3Engine.LevelLoadController.LevelKey);
 
             // Three event levels won, the fourth lost: the line goes back to check point 3.
-            Match3Engine.LevelLoadController.SetMatch3Type(Match3Engine.Match2Type.Event);
-            Match3Engine.LevelLoadController.LevelKey = "LineEvent";
             for (int i = 0; i < 3; i++)
                 GameController.Instance.CompleteMatch3Level(new System.Collections.Generic.List<Match3Level.LevelReward>());
             var line = GameController.Instance.GetMatch3Data("LineEvent", Match3Engine.Match2Type.Event);
