@@ -6,7 +6,8 @@
 // Accounts, sessions, saves, scores and Facebook gifts are kept in memory; the tournaments of
 // server.json come back with the player's score and place (tournaments, tournaments/update). What the
 // server only hands out (versions, events, offers, lootboxes, tournaments) comes from
-// <data>/server.json (and the Facebook gifts waiting at the start: "gifts": [{from, to, request}]); bundle files from <data>/bundles/ (a bundle file is a short text file holding
+// <data>/server.json, and so do the Facebook gifts waiting at the start ("gifts": [{from, to,
+// request}]); bundle files from <data>/bundles/ (a bundle file is a short text file holding
 // the bundle's name). It cannot verify a store receipt, so every deposit (purchase validation) is
 // refused (access denied).
 using System;

@@ -50,7 +50,8 @@ namespace Facebook.Unity
                 { "id", f.Key }, { "name", f.Value },
                 { "picture", new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", "" }, { "is_silhouette", true } } } } }
             }).ToList();
-            return new Result { ResultDictionary = new Dictionary<string, object> { { "data", data } }, RawResult = "{\"data\":[]}" };
+            var dict = new Dictionary<string, object> { { "data", data } };
+            return new Result { ResultDictionary = dict, RawResult = Newtonsoft.Json.JsonConvert.SerializeObject(dict) };
         }
 
         public static Result LoggedIn(AccessToken token)
