@@ -212,8 +212,9 @@ public class MailAndEventsTests
 
     /// <summary>
     /// A Facebook friend's gift of a life: the signed-in player's inbox (from the HUD's
-    /// notification, which the server's check lights) shows the friend's row, whose tap gives a
-    /// life and accepts the gift on the server; a gift from someone who is no friend is dropped.
+    /// notification, which the server's check lights) shows the friend's row beside a mail; a
+    /// gift from someone who is no friend is dropped. With the gift alone left the HUD shows the
+    /// hearts' own notification, and the row's tap gives a life and accepts the gift.
     /// </summary>
     [Fact]
     public void FriendsGiftBecomesALife()
@@ -238,15 +239,23 @@ public class MailAndEventsTests
                 // The rows: the gift from the friend (the stranger's is dropped), and the mail of
                 // the sign-in's achievement.
                 TestGame.RunUntil(() => inbox.RequestsContainer.GetAllItems().Count == 2, "no gift row");
-                var row = inbox.RequestsContainer.GetAllItems().Values.Single(r => r.Origin.Type == RequestInfo.RequestType.Gift);
+                var rows = inbox.RequestsContainer.GetAllItems().Values.ToList();
+                Tap(rows.Single(r => r.Origin.Type == RequestInfo.RequestType.Mail).transform, "Button");
+                Tap(inbox.transform, "Close");
+
+                // Only the gift is left: at the server's next check the HUD shows the hearts' own
+                // notification instead.
+                var hearts = hud.notificationsPanel.heartsNotificationElement;
+                TestGame.RunUntil(() => hearts.gameObject.activeInHierarchy, "no hearts notification");
+                Assert.False(mail.gameObject.activeSelf);
+                Tap(hearts.transform);
+                TestGame.RunUntil(() => inbox.RequestsContainer.GetAllItems().Count == 1, "no gift row");
+                var row = inbox.RequestsContainer.GetAllItems().Values.Single();
                 Assert.Equal("Ann sent you a life!", row.OperationTextElement.text);
                 Tap(row.transform, "Button");
                 Assert.Equal(5, GameController.Instance.GetHearts());
-                Assert.Single(inbox.RequestsContainer.GetAllItems());
-                Tap(inbox.transform, "Close");
-                Tap(mail.button.transform);
-                Host.RunFrames(60);
-                Assert.Single(inbox.RequestsContainer.GetAllItems());
+                Assert.False(inbox.IsWindowVisible());
+                Assert.False(hearts.gameObject.activeSelf);
             });
         }
         finally
