@@ -31,6 +31,7 @@ public class MailAndEventsTests
             Assert.True(inbox.IsWindowVisible());
             var row = inbox.RequestsContainer.GetAllItems().Values.Single();
             Assert.Equal("Achievement reward", row.NameTextElement.text);
+            Assert.Equal("icon_mail", row.iconImage.sprite.name);
             Tap(row.transform, "Button");
             Host.RunFrames(120);
             Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
