@@ -56,6 +56,7 @@ public class MailAndEventsTests
         TestGame.Run(null, server =>
         {
             TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
             var progress = StorageController.Instance.Progress;
             progress.Match3Level = 3;
             progress.LastDailyBonusDay = 1;
