@@ -176,7 +176,9 @@ public class MailAndEventsTests
 
     /// <summary>
     /// A served tournament event fetches the server's tournament state: the player's tournaments
-    /// with score and place; a tap on its notification opens the leaderboard.
+    /// with score and place; a tap on its notification opens the leaderboard, and so does the
+    /// garden's board once the tournament quest is done. A won level's score comes back with the
+    /// player's place.
     /// </summary>
     [Fact]
     public void ServedTournamentKeepsThePlayersPlaceAndOpensTheLeaderboard()
@@ -209,6 +211,17 @@ public class MailAndEventsTests
             Assert.True(GameController.Instance.TournamentsActive);
             Tap(board.transform);
             Assert.True(leaderboard.IsWindowVisible());
+            Tap(leaderboard.transform, "Close");
+
+            // A level won with tournament points: its end sends the score, and back in the garden
+            // the tournament's state holds it with the player's place.
+            var level = new GameObject("Level").AddComponent<Match3Engine.TournamentMiniLogic>();
+            typeof(Match3Engine.TournamentMiniLogic).GetProperty("ReceivedScore").SetValue(level, 120);
+            level.FinishLogic();
+            GameController.Instance.CompleteMatch3Level(new System.Collections.Generic.List<Match3Level.LevelReward>());
+            GameController.Instance.QuitMatch3Level(true);
+            TestGame.RunUntil(() => GameController.Instance.LastTournamentsResponse.active.Single().score == 120, "the score did not come back");
+            Assert.Equal(1, GameController.Instance.LastTournamentsResponse.active.Single().position);
         });
     }
 
