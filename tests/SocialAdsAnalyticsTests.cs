@@ -12,6 +12,53 @@ using Xunit;
 public class SocialAdsAnalyticsTests
 {
     /// <summary>
+    /// The settings' Facebook button opens the sign-in offer; without a user the login is
+    /// cancelled and nothing is paid; with the stand-in's test user the reward is paid, the account
+    /// is linked to the Facebook id and the login's background closes; signed out and in again,
+    /// nothing more is paid.
+    /// </summary>
+    [Fact]
+    public void FacebookSignInPaysItsRewardOnceAndLinksTheAccount()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            var signIn = OpenFromSettings<UIFacebookloginPopUp>("Facebook", "FacebookSignIn");
+            Assert.Equal("1000", signIn.transform.Find("Reward").GetComponent<TMPro.TMP_Text>().text);
+            StoryTests.Tap(signIn.transform.Find("Login").gameObject);
+            var back = UIMainController.Instance.GetWindow<UIFacebookBackGround>("BackForFb");
+            TestGame.RunUntil(() => back.IsWindowCompletelyClosed() && signIn.IsWindowCompletelyClosed(), "the cancelled login stayed open");
+            Assert.False(FacebookActions.IsFacebookLoggedIn());
+            Assert.Equal(1000, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+
+            FB.SetTestUser("fb-7");
+            try
+            {
+                signIn = OpenFromSettings<UIFacebookloginPopUp>("Facebook", "FacebookSignIn");
+                StoryTests.Tap(signIn.transform.Find("Login").gameObject);
+                TestGame.RunUntil(() => FacebookActions.IsFacebookLoggedIn() && back.IsWindowCompletelyClosed(), "the login did not end");
+                Host.RunFrames(60);
+                Assert.Equal(2000, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+                Assert.Equal("fb-7", GameServer.Instance.AccountData.FBUserId);
+                Assert.Equal("1", GameServer.Instance.GetActualId);
+
+                var settings = UIMainController.Instance.GetWindow<UISettingsWindow>("Settings");
+                StoryTests.Tap(settings.transform.Find("Facebook").gameObject);
+                Assert.False(FacebookActions.IsFacebookLoggedIn());
+                StoryTests.Tap(settings.transform.Find("Facebook").gameObject);
+                TestGame.RunUntil(() => FacebookActions.IsFacebookLoggedIn() && back.IsWindowCompletelyClosed(), "the second login did not end");
+                Host.RunFrames(60);
+                Assert.Equal(2000, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            }
+            finally
+            {
+                FB.SetTestUser(null);
+                FB.LogOut();
+            }
+        });
+    }
+
+    /// <summary>
     /// The HUD's Play Games button asks the platform to sign in; the signed-in user is kept and
     /// the account is linked to it.
     /// </summary>
