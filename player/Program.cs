@@ -1,8 +1,8 @@
 // The start: does what the Unity player does for this game and no more. It starts the stand-in game
 // server in-process on 127.0.0.1 (or uses one given by --server), points the game's own server
 // setting (GeneralSettings' server address, as ConstantsNetwork reads it) at it, loads the first
-// scene "GameStart" and puts into it, and into the garden scene "Level_scene" when that loads, the
-// root objects that those scenes hold in the Unity project (scenes are not written; the roots with
+// scene "GameStart" and puts into it, and into the garden scene "Level_scene" and the puzzle scene
+// "ToyToyScene" when they load, the root objects that those scenes hold in the Unity project (scenes are not written; the roots with
 // serialized values are prefab files under src/Resources/Scenes/<scene>), then runs frames
 // until the game quits or the frame limit is reached. The game's Debug log goes to the console.
 //   dotnet run --project player -- [--port 5080 | --server http://127.0.0.1:5080] [--key KEY]
@@ -90,6 +90,10 @@ public static class Program
         }
         // The scene's roots that hold serialized values (the garden's camera, ...) are data files.
         foreach (var root in Resources.LoadAll<GameObject>("Scenes/" + scene.name))
-            UnityEngine.Object.Instantiate(root).name = root.name;
+        {
+            var go = UnityEngine.Object.Instantiate(root);
+            go.name = root.name;
+            SceneManager.MoveGameObjectToScene(go, scene);
+        }
     }
 }

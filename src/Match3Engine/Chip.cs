@@ -191,10 +191,16 @@ namespace Match3Engine
             }
         }
 
+        /// <summary>
+        /// Takes the chip off the field for another to take its slot: its behaviour's own action,
+        /// else back to its pool, so a replaced bomb is no longer counted on the field.
+        /// </summary>
         public void HideChip()
         {
             if (HideChipAction != null)
                 HideChipAction();
+            else if (ChipBehaviour)
+                ChipBehaviour.Despawn();
             else if (artRoot)
                 artRoot.SetActive(false);
         }

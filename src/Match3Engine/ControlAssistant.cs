@@ -3,8 +3,8 @@ using UnityEngine;
 namespace Match3Engine
 {
     /// <summary>
-    /// Input of the field: taps reach a slot's SlotForChip (OnClick) through the event system the
-    /// engine feeds; LockInput/UnlockInput nest (each lock needs its unlock), and while locked
+    /// Input of the field: each press of the pointer is a tap at its world point (through the field
+    /// camera), which the slot under it gets (SlotForChip.OnClick); LockInput/UnlockInput nest (each lock needs its unlock), and while locked
     /// no move starts. LockSwap/UnlockSwap hold chips in place while transporters move them.
     /// </summary>
     public class ControlAssistant : MonoBehaviour
@@ -33,6 +33,12 @@ namespace Match3Engine
         {
             if (main == this)
                 main = null;
+        }
+
+        private void Update()
+        {
+            if (Input.GetMouseButtonDown(0))
+                Tap(FieldCamera.ScreenToWorldPoint(Input.mousePosition));
         }
 
         public static void LockInput() { _inputLocks++; }

@@ -252,6 +252,16 @@ namespace Match3Engine
             GenerateBigToys();
         }
 
+        /// <summary>
+        /// The slot folder is made in the active scene (the garden's, under the puzzle loaded on
+        /// top of it), so it goes with the field's assistant when the puzzle's scene is unloaded,
+        /// before its slots run another frame.
+        /// </summary>
+        protected virtual void OnDestroy()
+        {
+            RemoveFieldImmediate();
+        }
+
         public virtual void RemoveField()
         {
             if ((bool)slotFolder)

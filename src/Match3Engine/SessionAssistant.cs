@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Match3Engine.Core.EventSystem;
 using UnityEngine;
 
 namespace Match3Engine
@@ -12,7 +13,8 @@ namespace Match3Engine
     /// field fall and refill, and the counters here (animate, matching, gravity of moving chips,
     /// ...) tell everyone when the field has settled. When a move has settled, the moves-changed
     /// and completed-move events run once and the goals are checked: the level logic decides win
-    /// or loss.
+    /// or loss. The level's task logics (the standard one and those of the running events) are
+    /// registered for the session and say what the level's end opens.
     /// </summary>
     public class SessionAssistant : MonoSingleton<SessionAssistant>
     {
@@ -60,6 +62,7 @@ namespace Match3Engine
 
         private static CollectLevelLogic _logic;
         private readonly List<Action> _nextMoveActions = new List<Action>();
+        private readonly List<IMatch3TaskLogic> _taskLogics = new List<IMatch3TaskLogic>();
         private float _animateUntil;
         private float _lastHintTime;
         private int _movementId;
@@ -155,6 +158,7 @@ namespace Match3Engine
 
         public void StartSession()
         {
+            RegisterTaskLogics();
             var fd = FieldAssistant.main.fieldData;
             var l = logic;
             if (!l)
@@ -176,6 +180,36 @@ namespace Match3Engine
                 if (OnLevelWasStartedFirstTime != null)
                     OnLevelWasStartedFirstTime(LevelLoadController.CurrentLevel);
             }
+        }
+
+        /// <summary>
+        /// The standard logic and the running events' logics, in order of priority, replace those
+        /// of the previous session.
+        /// </summary>
+        private void RegisterTaskLogics()
+        {
+            QuitTaskLogics();
+            _taskLogics.Add(new StandardTaskLogic());
+            if (GameController.HasInstance && GameController.Instance.EventController != null)
+                _taskLogics.AddRange(GameController.Instance.EventController.GetMatch3TaskLogics());
+            _taskLogics.Sort();
+            EventManager.AddHandlers(_taskLogics);
+            foreach (var t in _taskLogics)
+                t.StartLevel();
+        }
+
+        private void QuitTaskLogics()
+        {
+            foreach (var t in _taskLogics)
+                t.QuitLevel();
+            EventManager.RemoveHandlers(_taskLogics);
+            _taskLogics.Clear();
+        }
+
+        protected override void OnDestroy()
+        {
+            QuitTaskLogics();
+            base.OnDestroy();
         }
 
         public void PauseSession()

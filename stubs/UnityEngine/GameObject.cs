@@ -14,6 +14,8 @@ namespace UnityEngine
         internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true, inScene, dontDestroy;
+        // The scene of a root object (a new one goes into the active scene); children are in their root's.
+        internal int sceneHandle = SceneManagement.SceneManager.GetActiveScene().handle;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -40,6 +42,7 @@ namespace UnityEngine
         public bool active { get => activeInHierarchy; set => SetActive(value); }
         public bool activeInHierarchy => !destroyed && activeSelfFlag && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;
+        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetSceneByHandle(tr.root.gameObject.sceneHandle);
 
         public void SetActive(bool value)
         {

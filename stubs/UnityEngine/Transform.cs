@@ -35,6 +35,8 @@ namespace UnityEngine
         }
         internal void SetParentRaw(Transform p)
         {
+            // A child leaving its parent stays in the parent's scene.
+            if (p == null && parentT != null) gameObject.sceneHandle = root.gameObject.sceneHandle;
             parentT?.children.Remove(this);
             parentT = p;
             p?.children.Add(this);

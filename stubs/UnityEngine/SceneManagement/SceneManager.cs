@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.SceneManagement: scenes hold nothing (they are not written); loading a
 // scene by name happens at the start of the next frame: a single-mode load destroys every root object
-// not marked DontDestroyOnLoad, then sceneLoaded fires. The first scene is "Main" unless Host's start
-// loads another.
+// not marked DontDestroyOnLoad, then sceneLoaded fires; an additive load leaves the active scene as it
+// is, and unloading a scene destroys its root objects. A new object goes into the active scene;
+// MoveGameObjectToScene moves a root. The first scene is "Main" unless Host's start loads another.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -31,6 +32,8 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => active;
         public static Scene GetSceneByName(string name) => loaded.FirstOrDefault(s => s.name == name);
+        internal static Scene GetSceneByHandle(int handle) => loaded.FirstOrDefault(s => s.handle == handle);
+        public static void MoveGameObjectToScene(GameObject go, Scene scene) => go.sceneHandle = scene.handle;
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => pending.Add((sceneName, mode, null, false));
@@ -61,6 +64,7 @@ namespace UnityEngine.SceneManagement
                 {
                     var s = GetSceneByName(name);
                     if (s.IsValid()) loaded.Remove(s);
+                    foreach (var go in GameObject.sceneObjects.Where(g => g.transform.parent == null && !g.dontDestroy && g.sceneHandle == s.handle).ToList()) go.DestroyNow();
                 }
                 else
                 {
