@@ -1,5 +1,6 @@
 /// <summary>
-/// Tells the player that a booster has been unlocked.
+/// Tells the player that a booster has been unlocked; its button closes it with an answer, so the
+/// opener's handler goes on.
 /// </summary>
 public class UIBoosterUnlockedWindow : UIPopupWindow
 {
@@ -9,5 +10,10 @@ public class UIBoosterUnlockedWindow : UIPopupWindow
     {
         Booster = booster;
         return this;
+    }
+
+    public void ButtonCloseAction()
+    {
+        CloseWindow(new PopupCallbackParameters() { CallbackType = PopupCallbackType.Accepted });
     }
 }

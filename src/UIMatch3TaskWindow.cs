@@ -89,6 +89,7 @@ public class UIMatch3TaskWindow : UIBaseWindow
         // Run after base.OpenWindow so the layout reflects the current line event.
         RefreshState(false);
         multipliers.Init();
+        CheckForFUE();
     }
 
     public override void CloseWindow()

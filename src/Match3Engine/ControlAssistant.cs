@@ -50,7 +50,8 @@ namespace Match3Engine
         public static void UnlockSwap() { _swapLocks = Mathf.Max(0, _swapLocks - 1); }
 
         /// <summary>
-        /// A tap on the field at a world point: the slot under it gets the click.
+        /// A tap on the field at a world point: the slot under it gets the click, unless its
+        /// collider is off (a tutorial step leaves on only the slots it asks for).
         /// </summary>
         public static bool Tap(Vector2 worldPoint)
         {
@@ -58,7 +59,8 @@ namespace Match3Engine
                 return false;
             foreach (var s in FieldAssistant.main.allSlotsForChip)
             {
-                if (s && Vector2.Distance(s.transform.position, worldPoint) < 0.4f)
+                var hit = s ? s.GetComponent<Collider2D>() : null;
+                if (hit && hit.enabled && Vector2.Distance(s.transform.position, worldPoint) < 0.4f)
                 {
                     s.OnClick();
                     return true;

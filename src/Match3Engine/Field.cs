@@ -66,9 +66,7 @@ namespace Match3Engine
 
         /// <summary>
         /// Resolves the stored values to chip ids (a cell without a slot holds none): id + 1 becomes id, and 0 (random) becomes a
-        /// random colour of the level that does not make a group with the cell's left and lower
-        /// neighbours, so a level never starts with random groups (when the level has more than
-        /// two colours to pick from).
+        /// random colour of the level's chip set.
         /// </summary>
         public void FirstChipGeneration()
         {
@@ -85,10 +83,7 @@ namespace Match3Engine
                         chips[x, y]--;
                         continue;
                     }
-                    int id = ChipSet.GetRandomSimpleChipId();
-                    for (int tries = 0; tries < 8 && (GetChip(x - 1, y) == id || GetChip(x, y - 1) == id); tries++)
-                        id = ChipSet.GetRandomSimpleChipId();
-                    chips[x, y] = id;
+                    chips[x, y] = ChipSet.GetRandomSimpleChipId();
                 }
             }
         }

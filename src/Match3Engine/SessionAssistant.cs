@@ -2,7 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Match3Engine.Core.EventSystem;
+using Assets.Scripts.Core;
+using EventManager = Match3Engine.Core.EventSystem.EventManager;
 using UnityEngine;
 
 namespace Match3Engine
@@ -42,6 +43,11 @@ namespace Match3Engine
         /// PlayerPrefs key (with mode and level) set once a level has been started.
         /// </summary>
         public const string LevelStartedKey = "Match3LevelStarted_";
+
+        /// <summary>
+        /// Resources folder of the levels' tutorials (FUESettingsItem assets).
+        /// </summary>
+        public const string TutorialsPath = "Match3/FUE";
 
         public int animate;
         public int matching;
@@ -132,18 +138,28 @@ namespace Match3Engine
             if (s._logicStarted && logic)
             {
                 logic.ResetAll();
+                foreach (var task in logic.TaskList.ToArray())
+                {
+                    logic.RemoveTask(task);
+                    task.Dispose();
+                }
                 foreach (var m in s.GetComponents<LevelMiniLogic>())
                     Destroy(m);
                 foreach (var b in s.GetComponents<BoosterBase>())
                     Destroy(b);
             }
             s._logicStarted = false;
+            // The HUD's goals, level and moves of the last level go with it.
+            if (HUDController.HasInstance)
+                HUDController.ResetToInitialState();
             s.animate = s.matching = s.processing = s.transporting = s.timerBomb = s.honey = 0;
             s.CannonBomb = s.CannonShotsCount = s.usedGoldValue = 0;
             s.impuls.Clear();
             s.PurchasedBoosters.Clear();
             s._nextMoveActions.Clear();
             s._paused = false;
+            // The locks of the last level's stop (its loop's and the pause's) go with it.
+            ControlAssistant.UnlockInput(true);
             s._moveInProgress = false;
             s._analyticsSent = false;
         }
@@ -165,6 +181,12 @@ namespace Match3Engine
                 l = _logic = gameObject.AddComponent<CollectLevelLogic>();
             l.Initialize(fd);
             _logicStarted = true;
+            HUDController.SetLevelNum(LevelLoadController.CurrentLevel);
+            // Leaving the level from here on costs a life (charged at the next start if the game
+            // is left mid-play).
+            if (StorageController.HasInstance)
+                StorageController.Instance.Match3LevelStarted(true);
+            StartTutorial();
             _lastMoves = MovesCount;
             _lastHintTime = Time.time;
             _paused = false;
@@ -179,6 +201,30 @@ namespace Match3Engine
                 PlayerPrefs.SetInt(startedKey, 1);
                 if (OnLevelWasStartedFirstTime != null)
                     OnLevelWasStartedFirstTime(LevelLoadController.CurrentLevel);
+            }
+        }
+
+        /// <summary>
+        /// The level's tutorial: the first tutorial item under Resources/Match3/FUE with a step for
+        /// this level runs its mechanic on an object of the session (which the level's finish
+        /// removes); FUEController skips one already done unless it repeats.
+        /// </summary>
+        private void StartTutorial()
+        {
+            var type = LevelLoadController.Match2Type;
+            var key = LevelLoadController.LevelKey ?? string.Empty;
+            var level = LevelLoadController.CurrentLevel;
+            var abGroup = LevelLoadController.CurrentABGroupId ?? string.Empty;
+            if (fue != null)
+                Destroy(fue);
+            foreach (var item in Resources.LoadAll<FUE.FUESettingsItem>(TutorialsPath))
+            {
+                if (!item.steps.Exists(x => x.condition.IsEqual(type, key, level) && x.condition.abGroup == abGroup))
+                    continue;
+                fue = new GameObject("FUE");
+                fue.transform.SetParent(transform);
+                fue.AddComponent<FUEController>().StartTutor(item.key, item.GetMechanic(level, type, key, abGroup), item.shouldRepeat);
+                return;
             }
         }
 
@@ -218,10 +264,18 @@ namespace Match3Engine
             ControlAssistant.LockInput();
         }
 
+        /// <summary>
+        /// Play goes on after a stop (moves or time bought in a fail window): the level's loop
+        /// watches the moves or time again, the field and HUD come back and the stop's input locks
+        /// (the loop's and the pause's) go.
+        /// </summary>
         public void ContinueSession()
         {
             _paused = false;
-            ControlAssistant.UnlockInput();
+            ControlAssistant.UnlockInput(true);
+            if (logic)
+                logic.SoftRestart();
+            HUDController.ShowField();
             RestartHint();
         }
 
