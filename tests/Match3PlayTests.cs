@@ -175,6 +175,35 @@ public class Match3PlayTests
     }
 
     /// <summary>
+    /// The HUD's quit pauses the level in its popup: going on resumes play; quitting costs a life
+    /// and returns to the garden.
+    /// </summary>
+    [Fact]
+    public void QuittingALevelCostsALife()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            StorageController.Instance.Progress.Match3Level = 2;
+            StartLevel(OpenLevelWindow());
+            var quit = Window<UIQuitMatch3Window>("QuitMatch3PopUp");
+            Assert.True(EventSystem.Click(HUDController.Instance.QuitButton.gameObject));
+            TestGame.RunUntil(() => quit.IsWindowCompletelyOpen(), "no quit popup");
+            Assert.False(SessionAssistant.IsPlaying);
+            Assert.Equal(1, quit.taskItemsContainer.childCount);
+            Click(quit, "Continue");
+            TestGame.RunUntil(() => SessionAssistant.Instance.CanIMatch() && FieldCamera.Instance.IsFieldShown, "play did not go on");
+
+            Assert.True(EventSystem.Click(HUDController.Instance.QuitButton.gameObject));
+            TestGame.RunUntil(() => quit.IsWindowCompletelyOpen(), "no quit popup the second time");
+            Click(quit, "Quit");
+            TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+            Assert.Equal(4, StorageController.Instance.Progress.Hearts);
+            Assert.False(StorageController.Instance.Progress.Match3LevelStarted);
+        });
+    }
+
+    /// <summary>
     /// At level 2 (boosters unlocked), with a mole won earlier: a cross bomb bought in the level's
     /// window is placed on the field and spent by the first move; the HUD's mole clears a colour.
     /// </summary>
