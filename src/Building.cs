@@ -394,7 +394,9 @@ public class Building
             SkinOptions.Add(skin.Name, skin);
         }
 
-        // Throws if the XML had no default skin.
+        // Throws if the XML had no default skin, which is the current skin until a save or a
+        // quest sets another.
+        CurrentSkin = DefaultSkin.Name;
         UpdateGameObjectSkin(DefaultSkin.Name, BuildingTransitionType.None);
         return true;
     }

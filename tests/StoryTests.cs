@@ -117,12 +117,13 @@ public class StoryTests
             Assert.Equal("Sunny", GameController.Instance.GetUserInput("ranch_name"));
             Assert.Equal(Building.State.Built, GameController.Instance.Locations.GetBuildingByName("L1_Bridge").CurrentState);
 
-            // The signboard quest, started (Building), plays its cutscene: the build waits for the
-            // quest's timer, which goes on after a restart.
+            // The signboard quest, started (Building), plays its cutscene: its skin is chosen, then the
+            // build waits for the quest's timer, which goes on after a restart.
             var signboard = QuestSystem.Instance.GetQuestByName("L1Q3BuildSignboard");
             signboard.Status = Quest.State.Building;
             Assert.True(ActionManager.Instance.ReadFromScriptableObject(signboard.ActionsOnStart, signboard));
             ActionManager.Instance.DoStart();
+            Tap(Find(UIMainController.Instance.GetWindow("CustomizeBuilding"), "Close"));
             Assert.True(signboard.TimerActive);
             Assert.Equal(Building.State.Building, GameController.Instance.Locations.GetBuildingByName("L1_Signboard").CurrentState);
             TestGame.RunUntil(() => new LocalStorage().GetLocalSaves().questData.quests.Exists(x => x.TimedBuilding == "L1_Signboard"), "the timer was not saved");
