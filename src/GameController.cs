@@ -413,6 +413,7 @@ public class GameController : MonoSingleton<GameController>
     IapController.Instance.ReadAdditionalProductsData();
 
     SpecialOffers = new SpecialOffersController();
+    InvokeRepeating("UpdateTimedOffers", 1f, 1f);
 
     SharingManager.CreateInstance();
 

@@ -65,6 +65,52 @@ public class BuildingsAndOffersTests
     }
 
     /// <summary>
+    /// A timed offer that the server serves shows its notification on the HUD and, not yet viewed,
+    /// its popup (the preset from "uibundle") once the welcome is over, whose buy goes to the store and is refused (unpaid):
+    /// no coins come; once its time is over the HUD's notification goes.
+    /// </summary>
+    [Fact]
+    public void ServedOfferShowsItsPopupWhoseBuyIsRefused()
+    {
+        long end = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 10;
+        string offers = "{ \"offers\": [ { \"id\": \"starter\", \"priority\": 1, \"location\": \"Default\", \"asset\": \"StarterOffer\", \"group\": \"\","
+            + " \"productKey\": { \"id\": \"starter_pack\", \"name\": \"starter_pack\", \"price\": 2.99 }, \"rewards\": [ { \"id\": \"Coins\", \"amount\": 2000 },"
+            + " { \"id\": \"BoosterTornado\", \"amount\": 2 } ], \"segments\": [], \"percent\": 50, \"max\": 1000000, \"end\": " + end + " } ] }";
+        TestGame.Run(offers, server =>
+        {
+            BootWithBundles(server);
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            var sale = hud.notificationsPanel.saleNotificationContainer;
+            Assert.Single(sale.GetComponentsInChildren<Button>());
+            StoryTests.TapThroughWelcome();
+            var popup = UIMainController.Instance.GetWindow<UISpecialOfferPopup>("SpecialOfferPopup");
+            TestGame.RunUntil(() => popup.IsWindowCompletelyOpen(), "the offer did not show");
+            Assert.Equal(Language.Get("StarterOffer.Title", "Shop"), StoryTests.Find(popup, "Title").GetComponent<TMPro.TMP_Text>().text);
+            Assert.Equal("x2", StoryTests.Find(popup, "Reward(Clone)").GetComponentInChildren<TMPro.TMP_Text>().text);
+
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            StoryTests.Tap(StoryTests.Find(popup, "Buy"));
+            Host.RunFrames(30);
+            Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.False(StorageController.Instance.IAPHistory.IsProductPurchased(IapController.Instance.ProductsStorage.GetItemByProductKey("starter_pack")));
+            StoryTests.Tap(StoryTests.Find(popup, "Close"));
+            TestGame.RunUntil(() => sale.GetComponentsInChildren<Button>().Length == 0, "the expired offer's notification stayed");
+        });
+    }
+
+    /// <summary>
+    /// Boots with the stand-in server listing the shipped bundles.
+    /// </summary>
+    private static void BootWithBundles(StandInServer.ServerHost server)
+    {
+        var bundles = System.IO.Path.Combine(Host.PersistentPath + "-server", "bundles");
+        System.IO.Directory.CreateDirectory(bundles);
+        foreach (var file in System.IO.Directory.GetFiles(System.IO.Path.Combine(Host.AssetsPath, "..", "stubs", "GameServer", "data", "bundles")))
+            System.IO.File.Copy(file, System.IO.Path.Combine(bundles, System.IO.Path.GetFileName(file)));
+        TestGame.Boot(server);
+    }
+
+    /// <summary>
     /// Picks the skin's card in the open skin window and taps its accept.
     /// </summary>
     private static void PickSkin(string skin)
