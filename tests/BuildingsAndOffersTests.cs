@@ -99,6 +99,40 @@ public class BuildingsAndOffersTests
     }
 
     /// <summary>
+    /// The HUD's chest: before its level BlastChestPopup names the level; from it RewardChestPopup
+    /// shows the chest's coins, opens and pays them once, and the next chest waits ten levels.
+    /// </summary>
+    [Fact]
+    public void HudChestOpensFromItsLevelAndPaysItsReward()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            StoryTests.Tap(StoryTests.Find(hud, "Chest"));
+            var locked = UIMainController.Instance.GetWindow<UIBlastChestPopup>("BlastChestPopup");
+            Assert.Equal(string.Format(Language.Get("BlastChestPopup.Description"), 20), locked.Description.text);
+            StoryTests.Tap(StoryTests.Find(locked, "Ok"));
+            Assert.False(locked.IsWindowVisible());
+
+            StorageController.Instance.Progress.Match3Level = 21;
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            StoryTests.Tap(StoryTests.Find(hud, "Chest"));
+            var chest = UIMainController.Instance.GetWindow<UIRewardChestPopup>("RewardChestPopup");
+            Assert.True(chest.IsWindowVisible());
+            Assert.Equal("100", chest.rewardAmountText[0].text);
+            StoryTests.Tap(chest.OpenButton);
+            StoryTests.Tap(chest.CollectButton);
+            Assert.False(chest.IsWindowVisible());
+            TestGame.RunUntil(() => GameController.Instance.GetCurrency(SoftCurrencyType.Coins) == coins + 100, "the chest's coins were not paid");
+            Host.RunFrames(120);
+            Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(30, GameController.Instance.NextChestLevel);
+        });
+    }
+
+    /// <summary>
     /// Boots with the stand-in server listing the shipped bundles.
     /// </summary>
     private static void BootWithBundles(StandInServer.ServerHost server)
