@@ -133,6 +133,33 @@ public class BuildingsAndOffersTests
     }
 
     /// <summary>
+    /// A lootbox that the server serves puts the lootbox icon on the HUD; its tap opens the lootbox
+    /// window's market with the box for sale, whose buy is refused (unpaid): no box comes.
+    /// </summary>
+    [Fact]
+    public void ServedLootboxIsOnSaleInTheLootboxWindow()
+    {
+        string lootboxes = "{ \"lootboxes\": [ { \"id\": \"lootbox_small\", \"productKey\": { \"id\": \"lootbox_small\", \"name\": \"lootbox_small\", \"price\": 1.99 }, \"segments\": [] } ] }";
+        TestGame.Run(lootboxes, server =>
+        {
+            TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            StoryTests.Tap(hud.GetComponentInChildren<Lootbox.UILootboxNotificationElement>().gameObject);
+            var window = UIMainController.Instance.GetWindow<Lootbox.UILootboxWindow>("LootboxPopup");
+            Assert.True(window.IsWindowVisible());
+            var box = window.GetComponentsInChildren<UILootboxElement>().Single();
+            Assert.Equal("x1", StoryTests.Find(box, "Multiplier").GetComponent<TMPro.TMP_Text>().text);
+
+            StoryTests.Tap(StoryTests.Find(box, "Buy"));
+            Host.RunFrames(30);
+            Assert.Equal(0, GameController.Instance.GetAllLootboxCount());
+            StoryTests.Tap(StoryTests.Find(window, "Info"));
+            Assert.True(UIMainController.Instance.GetWindow("LootboxInfoPopup").IsWindowVisible());
+        });
+    }
+
+    /// <summary>
     /// Boots with the stand-in server listing the shipped bundles.
     /// </summary>
     private static void BootWithBundles(StandInServer.ServerHost server)

@@ -18,6 +18,7 @@ namespace Lootbox
 		public LootboxControllerState State { get; private set; }
 
 		private LootboxSettings _settings;
+		private UnityEngine.GameObject _notification;
 
 		/// <summary>
 		/// Called by GameController when the controller is set.
@@ -80,7 +81,8 @@ namespace Lootbox
 		}
 
 		/// <summary>
-		/// Off below the settings' level; the market shows only while boxes are on sale.
+		/// Off below the settings' level; the market shows only while boxes are on sale. The HUD's
+		/// lootbox root shows while it is on, with the settings' icon put in it once.
 		/// </summary>
 		public void RefreshState()
 		{
@@ -97,6 +99,11 @@ namespace Lootbox
 			if (gameWindow != null)
 			{
 				gameWindow.notificationsPanel.SetActiveLootboxRoot(State != LootboxControllerState.Disable);
+				if (State != LootboxControllerState.Disable && _notification == null)
+				{
+					_notification = UnityEngine.Object.Instantiate(_settings.notificationPrefab);
+					gameWindow.notificationsPanel.AddLootboxNotification(_notification);
+				}
 			}
 		}
 

@@ -8,7 +8,7 @@ namespace Lootbox
 	/// <summary>
 	/// Settings asset of the lootboxes: from which level they show, the packs on sale (each named
 	/// by the server's lootbox id), the weighted contents of each box type, how many items a box
-	/// gives and the coins paid for an item the player already has.
+	/// gives, the coins paid for an item the player already has and the HUD's lootbox icon.
 	/// </summary>
 	[CreateAssetMenu(menuName = "Settings/LootboxSettings")]
 	public class LootboxSettings : ScriptableObject
@@ -25,5 +25,6 @@ namespace Lootbox
 		public List<LootboxProducts> availableLootboxProducts = new List<LootboxProducts>();
 		public int itemsCount = 3;
 		public int duplicateCompensation;
+		public GameObject notificationPrefab;
 	}
 }
