@@ -1,7 +1,11 @@
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Core;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Quests;
+using Match3Engine;
+using EventManager = Match3Engine.Core.EventSystem.EventManager;
+using Match3Level;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -89,8 +93,7 @@ public class BuildingsAndOffersTests
             Assert.Equal("x2", StoryTests.Find(popup, "Reward(Clone)").GetComponentInChildren<TMPro.TMP_Text>().text);
 
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
-            StoryTests.Tap(StoryTests.Find(popup, "Buy"));
-            Host.RunFrames(30);
+            StoreRefuses(() => StoryTests.Tap(StoryTests.Find(popup, "Buy")));
             Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.False(StorageController.Instance.IAPHistory.IsProductPurchased(IapController.Instance.ProductsStorage.GetItemByProductKey("starter_pack")));
             StoryTests.Tap(StoryTests.Find(popup, "Close"));
@@ -151,12 +154,82 @@ public class BuildingsAndOffersTests
             var box = window.GetComponentsInChildren<UILootboxElement>().Single();
             Assert.Equal("x1", StoryTests.Find(box, "Multiplier").GetComponent<TMPro.TMP_Text>().text);
 
-            StoryTests.Tap(StoryTests.Find(box, "Buy"));
-            Host.RunFrames(30);
+            StoreRefuses(() => StoryTests.Tap(StoryTests.Find(box, "Buy")));
             Assert.Equal(0, GameController.Instance.GetAllLootboxCount());
             StoryTests.Tap(StoryTests.Find(window, "Info"));
             Assert.True(UIMainController.Instance.GetWindow("LootboxInfoPopup").IsWindowVisible());
         });
+    }
+
+    /// <summary>
+    /// The served piggy bank: each won level puts twice its coins in; ready to break, its popup
+    /// asks for confirmation before the store (refused, unpaid: the coins stay in); filled, it
+    /// opens by itself back in the garden and its buy goes straight to the store.
+    /// </summary>
+    [Fact]
+    public void PiggyBankFilledByWonLevelsAndItsBuyRefused()
+    {
+        long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        TestGame.Run("{ \"events\": [ { \"id\": \"PiggyBank\", \"s\": " + (now - 60) + ", \"e\": " + (now + 86400) + " } ] }", server =>
+        {
+            TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
+            var piggy = (PiggyBank.PiggyBankEventItem) GameController.Instance.EventController.GetByKey("PiggyBank");
+            WinLevel();
+            Assert.Equal(100, piggy.Balance);
+            var popup = UIMainController.Instance.GetWindow<UIPiggyBankPopup>("PiggyBankPopup");
+            Assert.False(popup.IsWindowVisible());
+            popup.OpenWindow();
+            Assert.Equal(string.Format(Language.Get("PiggyBank.FullDescription", "Events"), 100), popup.descriptionText.text);
+            Assert.True(popup.buyButton.interactable);
+            StoryTests.Tap(popup.buyButton.gameObject);
+            var confirm = UIMainController.Instance.GetWindow<UIPiggyBankConfirmPopup>("PiggyBankConfirmPopup");
+            Assert.True(confirm.IsWindowVisible());
+            StoreRefuses(() => StoryTests.Tap(StoryTests.Find(confirm, "Continue")));
+            Assert.Equal(100, piggy.Balance);
+            StoryTests.Tap(StoryTests.Find(popup, "Close"));
+
+            WinLevel();
+            Assert.True(piggy.IsFull);
+            TestGame.RunUntil(() => popup.IsWindowCompletelyOpen(), "the full piggy bank did not open");
+            Assert.Equal(Language.Get("PiggyBank.Full", "Events"), popup.coinsText.text);
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            StoreRefuses(() => StoryTests.Tap(popup.buyButton.gameObject));
+            Assert.False(confirm.IsWindowVisible());
+            Assert.Equal(200, piggy.Balance);
+            Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+        });
+    }
+
+    /// <summary>
+    /// What the puzzle's end calls for a won level of 50 coins, then the garden's event update.
+    /// </summary>
+    private static void WinLevel()
+    {
+        var logics = GameController.Instance.EventController.GetMatch3TaskLogics();
+        var rewards = new List<LevelReward> { new LevelReward { type = SoftCurrencyType.Coins, count = 50 } };
+        EventManager.AddHandlers(logics);
+        EventManager.Notify<IMatch3TaskLogic>(x => x.SendRewardsBeforeConvert(rewards));
+        GameController.Instance.CompleteMatch3Level(rewards);
+        EventManager.Notify<IMatch3TaskLogic>(x => x.SendRewardsAfterConvert(rewards));
+        EventManager.RemoveHandlers(logics);
+        GameController.Instance.EventController.UpdateEvents();
+        Host.RunFrames(1);
+    }
+
+    /// <summary>
+    /// Runs the taps and waits until the store has been asked (the wait overlay opened) and has
+    /// answered (closed).
+    /// </summary>
+    private static void StoreRefuses(System.Action taps)
+    {
+        var wait = UIMainController.Instance.GetWindow("WaitBackground");
+        bool asked = false;
+        System.Action opened = () => asked = true;
+        wait.OnWindowOpen += opened;
+        taps();
+        TestGame.RunUntil(() => asked && wait.IsWindowCompletelyClosed(), "the store was not asked");
+        wait.OnWindowOpen -= opened;
     }
 
     /// <summary>

@@ -69,10 +69,11 @@ internal static class TestGame
     }
 
     // What a new process starts without: objects, the storage holder, the server client, cached
-    // settings, the Facebook SDK's init.
+    // settings, the Facebook SDK's init, the store's connection.
     private static void NewProcess()
     {
         Host.Reset();
+        typeof(MobileStorePaymentSystem).GetField("_mStoreController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         ResourceManager.ClearCache();
