@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Popup whose play button is wired up but performs no action.
+/// Offers the safes when no level is left to play: its play button answers Accepted.
 /// </summary>
 public class UINoLevelsTrySafesPopup : UIPopupWindow
 {
@@ -22,5 +22,6 @@ public class UINoLevelsTrySafesPopup : UIPopupWindow
 
     public void OnButtonPlayClick()
     {
+        CloseWindow(new PopupCallbackParameters { CallbackType = PopupCallbackType.Accepted });
     }
 }

@@ -202,6 +202,42 @@ public class BuildingsAndOffersTests
     }
 
     /// <summary>
+    /// Past the last level the HUD's play offers the safes (NoLevelsTrySafes); the safes window
+    /// shows the first safe locked with its keys and reward; after its safe level the window opens
+    /// the safe, mails its reward and makes the next safe current.
+    /// </summary>
+    [Fact]
+    public void SafeOpensWithTheKeysOfItsLevels()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
+            StorageController.Instance.Progress.Match3Level = ResourceManager.GetGameSettings().playableLevelsLimit + 1;
+            var play = StoryTests.Find(UIMainController.Instance.GetWindow("GameUI"), "playLevelButtonStandardAnimation");
+            StoryTests.Tap(play);
+            StoryTests.Tap(StoryTests.Find(UIMainController.Instance.GetWindow("NoLevelsTrySafes"), "Play"));
+            var window = UIMainController.Instance.GetWindow<UIOpenSafesWindow>("OpenSafes");
+            Assert.True(window.IsWindowVisible());
+            var safes = GameController.Instance.SafesController;
+            Assert.Equal("st001", safes.GetCurrentLevelKey());
+            Assert.Equal("0/1", StoryTests.Find(window, "Keys").GetComponent<TMPro.TMP_Text>().text);
+            Assert.True(StoryTests.Find(window, "Locked").activeSelf);
+            Assert.Equal("300", StoryTests.Find(window, "Rewards").GetComponentInChildren<UIRewardItem>().text.text);
+            StoryTests.Tap(StoryTests.Find(window, "Close"));
+
+            LevelLoadController.SetMatch3Type(Match2Type.Safe);
+            WinLevel();
+            Assert.True(safes.CanOpenCurrentSafe());
+            StoryTests.Tap(play);
+            TestGame.RunUntil(() => safes.CurrentSafeNum == 1, "the safe was not opened");
+            Assert.Equal(SafesController.SafeState.Devastated, safes.Safes[0].State);
+            Assert.Equal(SafesController.SafeState.Locked, safes.Safes[1].State);
+            Assert.Contains("safe_1", StorageController.Instance.Progress.Mails);
+        });
+    }
+
+    /// <summary>
     /// What the puzzle's end calls for a won level of 50 coins, then the garden's event update.
     /// </summary>
     private static void WinLevel()

@@ -30,8 +30,12 @@ namespace Assets.Scripts.Quests
 
 		public EventPackSettings eventSettings;
 
+		/// <summary>
+		/// The quests' progress outlives scene loads, as the GameController that drives it does.
+		/// </summary>
 		protected override void Init()
 		{
+			DontDestroyOnLoad(gameObject);
 		}
 
 		/// <summary>
