@@ -32,8 +32,13 @@ namespace Business
             _buildPanel.RemoveSetInteractable(false);
         }
 
+        /// <summary>
+        /// Takes the business items the fabrica made and the build zones of the loaded scene.
+        /// </summary>
         public void Init()
         {
+            items = MonoSingleton<GameController>.Instance.BusinessFabrica.Items;
+            zones = new List<BuildZone>(UnityEngine.Object.FindObjectsOfType<BuildZone>());
         }
 
         public BusinessItem GetItemWithName(string name)
