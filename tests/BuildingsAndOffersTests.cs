@@ -281,6 +281,27 @@ public class BuildingsAndOffersTests
     }
 
     /// <summary>
+    /// A building never saved has its default skin as its current one, so a timed build on it (a
+    /// quest's timer sped up) redraws it and waits for its tap.
+    /// </summary>
+    [Fact]
+    public void NeverSavedBuildingIsRedrawnAfterATimedBuild()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            var bridge = GameController.Instance.Locations.GetBuildingByName("L1_Bridge");
+            Assert.Equal("L1_Bridge_Broken", bridge.CurrentSkin);
+            var quest = QuestSystem.Instance.GetQuestByName("L1Q3BuildSignboard");
+            quest.TimedBuilding = bridge.buildingName;
+            quest.StartTimer();
+            Assert.True(quest.SkipTimer());
+            Assert.Equal(Building.State.WaitingForButton, bridge.CurrentState);
+            Assert.True(StoryTests.Find(bridge.Object, "L1_Bridge_Broken").activeSelf);
+        });
+    }
+
+    /// <summary>
     /// Picks the skin's card in the open skin window and taps its accept.
     /// </summary>
     private static void PickSkin(string skin)
