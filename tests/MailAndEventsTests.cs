@@ -1,0 +1,325 @@
+using System.Linq;
+using Assets.Scripts.Core;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Mail, the daily bonus, events, tournaments, achievements and notifications, with the game
+/// booted through the start against the stand-in server.
+/// </summary>
+public class MailAndEventsTests
+{
+    /// <summary>
+    /// A mail shows the HUD's mail notification; its tap opens the lives inbox with the mail's row,
+    /// whose tap claims it: the reward is paid once and the inbox closes empty.
+    /// </summary>
+    [Fact]
+    public void MailClaimedFromTheInboxPaysOnce()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            GameController.Instance.AddMail("achv_BuyLive");
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            var mail = hud.notificationsPanel.mailsNotificationElement;
+            Assert.True(mail.gameObject.activeInHierarchy);
+            Tap(mail.button.transform);
+            var inbox = UIMainController.Instance.GetWindow<UILivesInboxPopup>("LivesInboxPopup");
+            Assert.True(inbox.IsWindowVisible());
+            var row = inbox.RequestsContainer.GetAllItems().Values.Single();
+            Assert.Equal("Achievement reward", row.NameTextElement.text);
+            Assert.Equal("icon_mail", row.iconImage.sprite.name);
+            Tap(row.transform, "Button");
+            Host.RunFrames(120);
+            Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.False(inbox.IsWindowVisible());
+            Assert.Empty(GameController.Instance.GetMailIds());
+            Assert.False(mail.gameObject.activeSelf);
+
+            GameController.Instance.ClaimMail(GameController.Instance.MailSystem.GetMailById("achv_BuyLive"));
+            Host.RunFrames(120);
+            Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+        });
+    }
+
+    /// <summary>
+    /// A player past level 2 coming back on a new day gets the daily bonus once the loading screen
+    /// has closed: today is the day after the last one collected, and its collect pays that day
+    /// once; a check on the same day offers nothing.
+    /// </summary>
+    [Fact]
+    public void DailyBonusShowsOnANewDayAndPaysOnce()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
+            var progress = StorageController.Instance.Progress;
+            progress.Match3Level = 3;
+            progress.LastDailyBonusDay = 1;
+            progress.LastDailyBonusShowTime = DateTimeUtils.GetCurrentTime() - 25 * 3600;
+            StorageController.Instance.SaveAll();
+            TestGame.Restart(server);
+            var window = UIMainController.Instance.GetWindow<UIDailyBonusWindow>("DailyBonus");
+            TestGame.RunUntil(() => window.IsWindowVisible(), "no daily bonus");
+            var days = window.GetComponentsInChildren<UIDailyBonusReward>();
+            Assert.Equal(7, days.Length);
+            var today = days[1].GetComponentsInChildren<TMPro.TMP_Text>().Where(t => t.gameObject.activeSelf).Select(t => t.text).ToList();
+            Assert.Equal(new[] { "Day 2", "75" }, today);
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            Tap(window.transform, "Collect");
+            Host.RunFrames(120);
+            Assert.False(window.IsWindowVisible());
+            Assert.Equal(coins + 75, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(2, StorageController.Instance.Progress.LastDailyBonusDay);
+
+            GameController.Instance.DailyBonus.CheckDailyBonus(0);
+            Host.RunFrames(30);
+            Assert.False(window.IsWindowVisible());
+        });
+    }
+
+    /// <summary>
+    /// Leaving the game (the app paused) schedules the hearts-full reminder with its title and text
+    /// at the time the last missing heart comes back.
+    /// </summary>
+    [Fact]
+    public void LeavingTheGameSchedulesTheHeartsNotification()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            var log = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (text, stack, type) => log.Add(text);
+            GameController.Instance.TrySubstractHeart(false);
+            Host.RunFrames(1);
+            int time;
+            Assert.True(GameController.Instance.IsWaitingForNextHeart(out time));
+            Assert.DoesNotContain(log, l => l.StartsWith("[AndroidNotificationSystem]"));
+            Host.Pause(true);
+            Assert.Contains($"[AndroidNotificationSystem] Lives are full! at {time} (ic_heart_recovered): Your lives are restored. Come back and play!", log);
+        });
+    }
+
+    /// <summary>
+    /// A line event that the server serves starts at the boot: its notification sits at its
+    /// anchor on the HUD, and a tap on it opens the event's popup with the line's level points,
+    /// whose play starts the line's level. A lost event level sets the line back to the last check
+    /// point once the garden is back.
+    /// </summary>
+    [Fact]
+    public void ServedLineEventShowsItsPopupAndACheckPointSetsALostLevelBack()
+    {
+        long now = DateTimeUtils.GetCurrentTime();
+        TestGame.Run("{\"events\":[{\"id\":\"LineEvent\",\"s\":" + (now - 60) + ",\"e\":" + (now + 86400) + "}]}", server =>
+        {
+            TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
+            var item = (LineEvent.LineEventItem) GameController.Instance.EventController.GetByKey("LineEvent");
+            Assert.True(item.IsStarted());
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            var notification = hud.eventNotificationController.notifications["LineEvent"];
+            Assert.Equal("RightMiddle", notification.transform.parent.name);
+            Tap(notification.transform);
+            var popup = UIMainController.Instance.GetWindow<UILevelsEventPopup>("LevelsEventPopup");
+            Assert.True(popup.IsWindowVisible());
+            var points = popup.levelPoints.GetComponentsInChildren<UILevelPointStateElement>();
+            Assert.Equal(5, points.Length);
+            Assert.Equal(2, popup.giftPoints.GetComponentsInChildren<UIBaseProduct>().Length);
+            Tap(popup.transform, "Play");
+            Assert.False(popup.IsWindowVisible());
+            Assert.Equal(Match3Engine.Match2Type.Event, Match3Engine.LevelLoadController.Match2Type);
+            Assert.Equal("LineEvent", Match3Engine.LevelLoadController.LevelKey);
+
+            // Three event levels won, the fourth lost: the line goes back to check point 3.
+            for (int i = 0; i < 3; i++)
+                GameController.Instance.CompleteMatch3Level(new System.Collections.Generic.List<Match3Level.LevelReward>());
+            var line = GameController.Instance.GetMatch3Data("LineEvent", Match3Engine.Match2Type.Event);
+            Assert.Equal(4, line.level);
+            GameController.Instance.TrySubstractHeart(true);
+            GameController.Instance.QuitMatch3Level();
+            TestGame.RunUntil(() => line.level == 3, "the lost level was not set back");
+            Assert.Equal(3, item.CurrentLevel);
+        });
+    }
+
+    /// <summary>
+    /// A first life bought (hearts, then buy in GetMoreLives) completes the first tier of its
+    /// achievement: its reward mail arrives, the unlocked popup shows its title, and a tap
+    /// continues.
+    /// </summary>
+    [Fact]
+    public void AchievementCompletedShowsItsPopupAndMailsItsReward()
+    {
+        TestGame.Run(null, server =>
+        {
+            TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
+            GameController.Instance.TrySubstractHeart(false);
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            Tap(hud.transform, "Hearts");
+            Tap(UIMainController.Instance.GetWindow("GetMoreLives").transform, "Buy");
+            Assert.Equal(new[] { "achv_BuyLive" }, GameController.Instance.GetMailIds());
+            var popup = UIMainController.Instance.GetWindow<UIAchievementUnlockedPopup>("AchievementUnlockedPopup");
+            Assert.True(popup.IsWindowVisible());
+            Assert.Equal("Second wind", popup.AchievementTitleText.text);
+            Host.RunFrames(30);
+            Tap(popup.transform, "Background");
+            Host.RunFrames(60);
+            Assert.False(popup.IsWindowVisible());
+            Assert.Equal(1, StorageController.Instance.Progress.Achievements.Single(a => a.id == AchievementId.BuyLive).rewards);
+        });
+    }
+
+    /// <summary>
+    /// A served tournament event fetches the server's tournament state: the player's tournaments
+    /// with score and place; a tap on its notification opens the leaderboard, and so does the
+    /// garden's board once the tournament quest is done. A won level's score comes back with the
+    /// player's place.
+    /// </summary>
+    [Fact]
+    public void ServedTournamentKeepsThePlayersPlaceAndOpensTheLeaderboard()
+    {
+        long now = DateTimeUtils.GetCurrentTime();
+        TestGame.Run("{\"events\":[{\"id\":\"Tournament\",\"s\":" + (now - 60) + ",\"e\":" + (now + 86400) + "}],"
+            + "\"tournaments\":[{\"id\":\"day-1\",\"board\":\"day\",\"end\":" + (now + 86400) + "}]}", server =>
+        {
+            TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
+            TestGame.RunUntil(() => GameController.Instance.LastTournamentsResponse != null, "no tournament state");
+            var day = GameController.Instance.LastTournamentsResponse.active.Single();
+            Assert.Equal("day-1", day.id);
+            Assert.Equal(1, day.position);
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            var notification = hud.eventNotificationController.notifications["Tournament"];
+            Assert.Equal("LeftMiddle", notification.transform.parent.name);
+            Tap(notification.transform);
+            var leaderboard = UIMainController.Instance.GetWindow<UITournamentPopup>("TournamentLeaderboardPopup");
+            Assert.True(leaderboard.IsWindowVisible());
+            Tap(leaderboard.transform, "Close");
+            Assert.False(leaderboard.IsWindowVisible());
+
+            // The garden's leaderboard opens once the tournament quest is done.
+            var board = GameObject.Find("TournamentLeaderboard");
+            Tap(board.transform);
+            Assert.False(leaderboard.IsWindowVisible());
+            Assert.False(GameController.Instance.TournamentsActive);
+            Assets.Scripts.Quests.QuestSystem.Instance.GetQuestByName("Tourn_Leaderboard").Complete();
+            Assert.True(GameController.Instance.TournamentsActive);
+            Tap(board.transform);
+            Assert.True(leaderboard.IsWindowVisible());
+            Tap(leaderboard.transform, "Close");
+
+            // A level won with tournament points: its end sends the score, and back in the garden
+            // the tournament's state holds it with the player's place.
+            var level = new GameObject("Level").AddComponent<Match3Engine.TournamentMiniLogic>();
+            typeof(Match3Engine.TournamentMiniLogic).GetProperty("ReceivedScore").SetValue(level, 120);
+            level.FinishLogic();
+            GameController.Instance.CompleteMatch3Level(new System.Collections.Generic.List<Match3Level.LevelReward>());
+            GameController.Instance.QuitMatch3Level(true);
+            TestGame.RunUntil(() => GameController.Instance.LastTournamentsResponse.active.Single().score == 120, "the score did not come back");
+            Assert.Equal(1, GameController.Instance.LastTournamentsResponse.active.Single().position);
+        });
+    }
+
+    /// <summary>
+    /// A Facebook friend's gift of a life: the signed-in player's inbox (from the HUD's
+    /// notification, which the server's check lights) shows the friend's row beside a mail; a
+    /// gift from someone who is no friend is dropped. With the gift alone left the HUD shows the
+    /// hearts' own notification, and the row's tap gives a life and accepts the gift.
+    /// </summary>
+    [Fact]
+    public void FriendsGiftBecomesALife()
+    {
+        Facebook.Unity.FB.SetTestUser("fb-me");
+        Facebook.Unity.FB.SetTestFriends(new System.Collections.Generic.Dictionary<string, string> { { "fb-friend", "Ann" } });
+        try
+        {
+            TestGame.Run("{\"gifts\":[{\"from\":\"fb-friend\",\"to\":\"fb-me\"},{\"from\":\"fb-stranger\",\"to\":\"fb-me\"}]}", server =>
+            {
+                // A player who signed in to Facebook in an earlier session; a new process has no
+                // sign-in listeners of an earlier game.
+                typeof(FacebookActions).GetField("_onFbLogin", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+                Facebook.Unity.FB.LogInWithReadPermissions();
+                TestGame.Boot(server);
+                GameController.Instance.TrySubstractHeart(false);
+                var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+                var mail = hud.notificationsPanel.mailsNotificationElement;
+                TestGame.RunUntil(() => mail.gameObject.activeInHierarchy, "no gift notification");
+                Tap(mail.button.transform);
+                var inbox = UIMainController.Instance.GetWindow<UILivesInboxPopup>("LivesInboxPopup");
+                // The rows: the gift from the friend (the stranger's is dropped), and the mail of
+                // the sign-in's achievement.
+                TestGame.RunUntil(() => inbox.RequestsContainer.GetAllItems().Count == 2, "no gift row");
+                var rows = inbox.RequestsContainer.GetAllItems().Values.ToList();
+                Tap(rows.Single(r => r.Origin.Type == RequestInfo.RequestType.Mail).transform, "Button");
+                Tap(inbox.transform, "Close");
+
+                // Only the gift is left: at the server's next check the HUD shows the hearts' own
+                // notification instead.
+                var hearts = hud.notificationsPanel.heartsNotificationElement;
+                TestGame.RunUntil(() => hearts.gameObject.activeInHierarchy, "no hearts notification");
+                Assert.False(mail.gameObject.activeSelf);
+                Tap(hearts.transform);
+                TestGame.RunUntil(() => inbox.RequestsContainer.GetAllItems().Count == 1, "no gift row");
+                var row = inbox.RequestsContainer.GetAllItems().Values.Single();
+                Assert.Equal("Ann sent you a life!", row.OperationTextElement.text);
+                Tap(row.transform, "Button");
+                Assert.Equal(5, GameController.Instance.GetHearts());
+                Assert.False(inbox.IsWindowVisible());
+                Assert.False(hearts.gameObject.activeSelf);
+            });
+        }
+        finally
+        {
+            Facebook.Unity.FB.LogOut();
+            Facebook.Unity.FB.SetTestUser(null);
+            Facebook.Unity.FB.SetTestFriends(new System.Collections.Generic.Dictionary<string, string>());
+        }
+    }
+
+    /// <summary>
+    /// The served New Year event: until its quest is done its notification tells how to start
+    /// (NewYearStartPopup); then it opens the event's popup with a snowflake a reward level.
+    /// </summary>
+    [Fact]
+    public void NewYearNotificationWaitsForItsQuest()
+    {
+        long now = DateTimeUtils.GetCurrentTime();
+        TestGame.Run("{\"events\":[{\"id\":\"NewYear\",\"s\":" + (now - 60) + ",\"e\":" + (now + 86400) + "}]}", server =>
+        {
+            TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            var notification = hud.eventNotificationController.notifications["NewYear"];
+            Tap(notification.transform);
+            var start = UIMainController.Instance.GetWindow("NewYearStartPopup");
+            Assert.True(start.IsWindowVisible());
+            Assert.True(FindChild(start.transform, "HowToStart").gameObject.activeSelf);
+            Tap(start.transform, "Close");
+
+            Assets.Scripts.Quests.QuestSystem.Instance.GetQuestByName("L1Q1FixTheBridge_Tut").Complete();
+            Tap(notification.transform);
+            var popup = UIMainController.Instance.GetWindow("NewYearPopup");
+            Assert.True(popup.IsWindowVisible());
+            Assert.Equal(new[] { "3", "5" }, popup.GetComponentsInChildren<UISnowflake>().Select(f => FindChild(f.transform, "Level").GetComponent<TMPro.TMP_Text>().text));
+        });
+    }
+
+    private static Transform FindChild(Transform root, string name)
+    {
+        return root.GetComponentsInChildren<Transform>(true).First(t => t.name == name);
+    }
+
+    /// <summary>
+    /// Taps the object (or its child of that name) and lets half a second pass.
+    /// </summary>
+    private static void Tap(Transform target, string child = null)
+    {
+        Assert.True(EventSystem.Click((child == null ? target : FindChild(target, child)).gameObject));
+        Host.RunFrames(30);
+    }
+}
