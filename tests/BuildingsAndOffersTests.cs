@@ -163,7 +163,7 @@ public class BuildingsAndOffersTests
 
     /// <summary>
     /// The served piggy bank: each won level puts twice its coins in; ready to break, its popup
-    /// asks for confirmation before the store (refused, unpaid: the coins stay in); filled, it
+    /// (from the HUD's piggy bank) asks for confirmation before the store (refused, unpaid: the coins stay in); filled, it
     /// opens by itself back in the garden and its buy goes straight to the store.
     /// </summary>
     [Fact]
@@ -179,7 +179,9 @@ public class BuildingsAndOffersTests
             Assert.Equal(100, piggy.Balance);
             var popup = UIMainController.Instance.GetWindow<UIPiggyBankPopup>("PiggyBankPopup");
             Assert.False(popup.IsWindowVisible());
-            popup.OpenWindow();
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            StoryTests.Tap(hud.GetComponentInChildren<UIPiggyBankNotification>().gameObject);
+            TestGame.RunUntil(() => popup.IsWindowCompletelyOpen(), "the HUD's piggy bank did not open it");
             Assert.Equal(string.Format(Language.Get("PiggyBank.FullDescription", "Events"), 100), popup.descriptionText.text);
             Assert.True(popup.buyButton.interactable);
             StoryTests.Tap(popup.buyButton.gameObject);
