@@ -37,6 +37,7 @@ public static class Program
             int run = 0;
             while (run < frames && !Host.QuitRequested)
             {
+                AcceptPrivacyNotice();
                 run += Host.RunFrames(1);
                 Thread.Sleep(1); // lets the server's replies come in between frames
             }
@@ -61,6 +62,16 @@ public static class Program
         SceneManager.LoadScene("GameStart");
     }
 
+    /// <summary>
+    /// The player's tap on OK of the privacy notice, which a first start shows before the login.
+    /// </summary>
+    public static void AcceptPrivacyNotice()
+    {
+        if (!UIMainController.HasInstance || !UIMainController.Instance.HasWindow("BasicInfoPopup")) return;
+        var notice = UIMainController.Instance.GetWindow("BasicInfoPopup");
+        if (notice.IsWindowCompletelyOpen()) EventSystem.Click(notice.transform.Find("OK").gameObject);
+    }
+
     static void OnGameReady()
     {
         var progress = StorageController.Instance.Progress;
@@ -74,8 +85,6 @@ public static class Program
         if (scene.name == "GameStart")
         {
             new GameObject("Entry").AddComponent<Entry>();
-            // The scene's loader names the scene it sits in (the first load skips the bar delay).
-            new GameObject("SceneLoader").AddComponent<SceneLoader>().CurrentSceneName = "GameStart";
             new GameObject("EventSystem").AddComponent<EventSystem>();
             // The logo's animation ends with an event that calls OnLogoFinish; its listener is the
             // scene's wiring to SceneLoader.OnLogoShown.

@@ -413,6 +413,7 @@ public class GameController : MonoSingleton<GameController>
     IapController.Instance.ReadAdditionalProductsData();
 
     SpecialOffers = new SpecialOffersController();
+    InvokeRepeating("UpdateTimedOffers", 1f, 1f);
 
     SharingManager.CreateInstance();
 
@@ -2246,7 +2247,9 @@ public class GameController : MonoSingleton<GameController>
     {
       StorageController.Instance.WaitForReapply = false;
       QuestSystem.Instance.UpdateFromLoadScene();
-      QueueGardenWindows();
+      // The garden's windows wait until the loading screen has fully closed.
+      var loadingScreen = UIMainController.Instance.GetWindow<UISceneLoadingScreen>("SceneLoadingScreen");
+      this.AfterCondition(() => loadingScreen.IsWindowCompletelyClosed(), QueueGardenWindows);
     }
     if (sceneIsMatch3)
     {

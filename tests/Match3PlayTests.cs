@@ -22,6 +22,15 @@ public class Match3PlayTests
     }
 
     /// <summary>
+    /// A new game's start, its welcome tapped through, in the garden.
+    /// </summary>
+    internal static void Boot(StandInServer.ServerHost server)
+    {
+        TestGame.Boot(server);
+        StoryTests.TapThroughWelcome();
+    }
+
+    /// <summary>
     /// From the garden: the play button, then the level window's play (after its taps, if any).
     /// </summary>
     internal static UIMatch3TaskWindow OpenLevelWindow()
@@ -85,7 +94,7 @@ public class Match3PlayTests
     {
         TestGame.Run(null, server =>
         {
-            TestGame.Boot(server);
+            Boot(server);
             var tasks = OpenLevelWindow();
             Assert.Equal("Level 1", tasks.LevelNum.text);
             Assert.Equal(1, tasks.LevelTasksContainer.childCount);
@@ -128,7 +137,7 @@ public class Match3PlayTests
     {
         TestGame.Run(null, server =>
         {
-            TestGame.Boot(server);
+            Boot(server);
             StartLevel(OpenLevelWindow());
             var outOfMoves = Window<UIOutOfMovesWindow>("OutOfMoves");
             SessionAssistant.MovesCount = 1;
@@ -183,7 +192,7 @@ public class Match3PlayTests
     {
         TestGame.Run(null, server =>
         {
-            TestGame.Boot(server);
+            Boot(server);
             StorageController.Instance.Progress.Match3Level = 2;
             StartLevel(OpenLevelWindow());
             var quit = Window<UIQuitMatch3Window>("QuitMatch3PopUp");
@@ -212,7 +221,7 @@ public class Match3PlayTests
     {
         TestGame.Run(null, server =>
         {
-            TestGame.Boot(server);
+            Boot(server);
             StorageController.Instance.Progress.Match3Level = 2;
             GameController.Instance.AddBooster(BoosterType.Mole, 1);
             var tasks = OpenLevelWindow();
@@ -256,7 +265,7 @@ public class Match3PlayTests
     {
         TestGame.Run(null, server =>
         {
-            TestGame.Boot(server);
+            Boot(server);
             Click(OpenLevelWindow(), "mainPivot/Play");
             var popup = Window<UIMatch3FUEWindow>("Match3FUE");
             TestGame.RunUntil(() => popup.IsWindowCompletelyOpen() && SessionAssistant.IsPlaying, "no tutorial step");

@@ -14,7 +14,7 @@ public class Match3SessionTests
     {
         TestGame.Run(null, server =>
         {
-            TestGame.Boot(server);
+            Match3PlayTests.Boot(server);
             Assets.Scripts.Core.StorageController.Instance.SavesData.fueData.SaveFue("fue_level1");
             Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
             var fd = LevelLoadController.GetFieldData(1);

@@ -24,11 +24,7 @@ internal static class TestGame
     /// </summary>
     internal static void Run(string serverJson, Action<ServerHost> test)
     {
-        Host.Reset();
-        typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        ResourceManager.ClearCache();
-        typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
+        NewProcess();
         string persistent = Host.PersistentPath;
         Host.PersistentPath = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
         string data = null;
@@ -72,10 +68,35 @@ internal static class TestGame
         Assert.True(done(), failure);
     }
 
+    // What a new process starts without: objects, the storage holder, the server client, cached
+    // settings, the Facebook SDK's init, the store's connection.
+    private static void NewProcess()
+    {
+        Host.Reset();
+        typeof(MobileStorePaymentSystem).GetField("_mStoreController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        ResourceManager.ClearCache();
+        typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
+        // An earlier game's scene listeners (its GameController's, its AudioManager's) are gone too.
+        foreach (var field in typeof(SceneLoader).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+            if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
+    }
+
+    /// <summary>
+    /// Starts the game again on the same device (save folder) and server, as a second run would.
+    /// </summary>
+    internal static void Restart(ServerHost server)
+    {
+        NewProcess();
+        Ready = false;
+        Boot(server);
+    }
+
     internal static void Boot(ServerHost server)
     {
         Program.Boot(server.BaseUrl, "start-key");
-        RunUntil(() => Ready, "the game did not get ready");
+        RunUntil(() => { Program.AcceptPrivacyNotice(); return Ready; }, "the game did not get ready");
         Host.RunFrames(60);
     }
 }

@@ -3,9 +3,11 @@
 // maps keyed by the DataMember names; the older JSON client's calls (versions, bundle list, log)
 // as JSON. A request with a body must carry X-Signature, the lower-case hex HMAC-SHA256 of the
 // body keyed with the same key as the game's ConstantsNetwork.ServerKey; a bad one is refused.
-// Accounts, sessions, saves, scores and Facebook gifts are kept in memory. What the
+// Accounts, sessions, saves, scores and Facebook gifts are kept in memory; the tournaments of
+// server.json come back with the player's score and place (tournaments, tournaments/update). What the
 // server only hands out (versions, events, offers, lootboxes, tournaments) comes from
-// <data>/server.json; bundle files from <data>/bundles/ (a bundle file is a short text file holding
+// <data>/server.json, and so do the Facebook gifts waiting at the start ("gifts": [{from, to,
+// request}]); bundle files from <data>/bundles/ (a bundle file is a short text file holding
 // the bundle's name). It cannot verify a store receipt, so every deposit (purchase validation) is
 // refused (access denied).
 using System;
@@ -60,6 +62,8 @@ namespace StandInServer
             this.dataFolder = dataFolder;
             var file = dataFolder == null ? null : Path.Combine(dataFolder, "server.json");
             data = file != null && File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
+            foreach (var g in (data["gifts"] as JArray ?? new JArray()).OfType<JObject>())
+                gifts.Add(new Gift { From = (string)g["from"], To = (string)g["to"], Request = (bool?)g["request"] ?? false, Date = DateTime.UtcNow.ToString("o") });
         }
 
         /// <summary>Starts listening on 127.0.0.1:port and answers on a background thread.</summary>
@@ -194,7 +198,7 @@ namespace StandInServer
         {
             if (api == "login") return Login(p);
             if (api.StartsWith("versions/")) return Plain(Versions(api.Substring("versions/".Length)));
-            if (api == "events" || api == "offers" || api == "lootboxes" || api == "tournaments")
+            if (api == "events" || api == "offers" || api == "lootboxes")
                 return Plain(data[api] ?? new JArray());
 
             var user = users.FirstOrDefault(u => authorization != null && "Bearer " + u.Session == authorization);
@@ -224,8 +228,9 @@ namespace StandInServer
                     return null;
                 case "deposit":
                     throw new Fail(403, 5, "Store receipt not verified");
+                case "tournaments":
                 case "tournaments/update":
-                    user.Score = Long(p, "score");
+                    if (api == "tournaments/update") user.Score = Long(p, "score");
                     var active = new List<object>();
                     foreach (var t in (data["tournaments"] as JArray ?? new JArray()).OfType<JObject>())
                     {
@@ -234,7 +239,7 @@ namespace StandInServer
                         row["position"] = 1 + users.Count(u => u.Score > user.Score);
                         active.Add(row);
                     }
-                    return new Dictionary<string, object> { { "now", now }, { "active", active } };
+                    return new Dictionary<string, object> { { "now", now }, { "active", active }, { "completed", new List<object>() } };
                 case "fb/gifts":
                     return new Dictionary<string, object> { { "requests", GiftItems(user, true) }, { "gifts", GiftItems(user, false) } };
                 case "fb/gifts/send":

@@ -1,7 +1,8 @@
 // The frame driver that stands in for the Unity player's loop (not an engine type). The start and
 // the tests call RunFrames; input is fed through SetMouse/SetMouseButton/Touch/ReleaseTouch/SetKey/
 // SetAxis/SetButton and takes effect at the next frame.
-// Order of one frame: Time advances; input; pending scene loads; Start; FixedUpdate; Update;
+// Order of one frame: Time advances; input; pending scene loads; Start (not for what is to be
+// destroyed); FixedUpdate; Update;
 // Invoke; coroutines (null, WaitForSeconds, WaitUntil/While, nested ones, AsyncOperation);
 // LateUpdate; WaitForEndOfFrame; objects destroyed during the frame go.
 using System;
@@ -63,6 +64,8 @@ namespace UnityEngine
         public static void Touch(int fingerId, Vector2 position) => Input.fedTouches[fingerId] = position;
         /// <summary>Lifts a finger: it shows as Ended for one frame.</summary>
         public static void ReleaseTouch(int fingerId) => Input.fedTouches.Remove(fingerId);
+        /// <summary>The app goes to the background (true) or comes back (false): every behaviour gets OnApplicationPause, as Unity sends it.</summary>
+        public static void Pause(bool paused) { foreach (var b in behaviours.ToArray()) if (!b.destroyed) Messages.Call(b, "OnApplicationPause", paused); }
 
         /// <summary>Runs up to count frames, fewer if Application.Quit is called; returns the frames run.</summary>
         public static int RunFrames(int count)
@@ -83,7 +86,8 @@ namespace UnityEngine
             SceneManagement.SceneManager.RunPending();
             var list = behaviours.ToArray();
             foreach (var b in list)
-                if (!b.started && b.onEnabled && !b.destroyed)
+                // One destroyed before its first frame (a second singleton in its Awake) never starts.
+                if (!b.started && b.onEnabled && !b.destroyed && !toDestroy.Contains(b) && !toDestroy.Contains(b.go))
                 {
                     b.started = true;
                     if (Messages.Call(b, "Start") is IEnumerator e && b.go.activeInHierarchy) b.StartCoroutine(e);
