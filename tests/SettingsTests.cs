@@ -177,7 +177,7 @@ public class SettingsTests
     }
 
     /// <summary>
-    /// The settings' quit button asks first; the quit popup's quit ends the run with the game saved.
+    /// The back key in the garden asks first; the quit popup's quit ends the run with the game saved.
     /// </summary>
     [Fact]
     public void TheQuitPopupEndsTheRunWithTheGameSaved()
@@ -185,8 +185,11 @@ public class SettingsTests
         TestGame.Run(null, server =>
         {
             TestGame.Boot(server);
+            StoryTests.TapThroughWelcome();
             StorageController.Instance.Progress.Hearts = 3;
-            Assert.True(EventSystem.Click(OpenSettings().transform.Find("Quit").gameObject));
+            Host.SetKey(KeyCode.Escape, true);
+            Host.RunFrames(1);
+            Host.SetKey(KeyCode.Escape, false);
             Host.RunFrames(30);
             var popup = UIMainController.Instance.GetWindow("QuitGamePopup");
             Assert.True(popup.IsWindowCompletelyOpen());
