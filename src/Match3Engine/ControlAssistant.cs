@@ -3,8 +3,8 @@ using UnityEngine;
 namespace Match3Engine
 {
     /// <summary>
-    /// Input of the field: taps reach a slot's SlotForChip (OnClick) through the event system the
-    /// engine feeds; LockInput/UnlockInput nest (each lock needs its unlock), and while locked
+    /// Input of the field: each press of the pointer is a tap at its world point (through the field
+    /// camera), which the slot under it gets (SlotForChip.OnClick); LockInput/UnlockInput nest (each lock needs its unlock), and while locked
     /// no move starts. LockSwap/UnlockSwap hold chips in place while transporters move them.
     /// </summary>
     public class ControlAssistant : MonoBehaviour
@@ -35,6 +35,12 @@ namespace Match3Engine
                 main = null;
         }
 
+        private void Update()
+        {
+            if (Input.GetMouseButtonDown(0))
+                Tap(FieldCamera.ScreenToWorldPoint(Input.mousePosition));
+        }
+
         public static void LockInput() { _inputLocks++; }
         /// <summary>
         /// Takes back one lock; force takes back every lock at once.
@@ -44,7 +50,8 @@ namespace Match3Engine
         public static void UnlockSwap() { _swapLocks = Mathf.Max(0, _swapLocks - 1); }
 
         /// <summary>
-        /// A tap on the field at a world point: the slot under it gets the click.
+        /// A tap on the field at a world point: the slot under it gets the click, unless its
+        /// collider is off (a tutorial step leaves on only the slots it asks for).
         /// </summary>
         public static bool Tap(Vector2 worldPoint)
         {
@@ -52,7 +59,8 @@ namespace Match3Engine
                 return false;
             foreach (var s in FieldAssistant.main.allSlotsForChip)
             {
-                if (s && Vector2.Distance(s.transform.position, worldPoint) < 0.4f)
+                var hit = s ? s.GetComponent<Collider2D>() : null;
+                if (hit && hit.enabled && Vector2.Distance(s.transform.position, worldPoint) < 0.4f)
                 {
                     s.OnClick();
                     return true;
