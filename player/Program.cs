@@ -97,8 +97,16 @@ public static class Program
             new GameObject("EventSystem").AddComponent<EventSystem>();
             new GameObject("GameController").AddComponent<GameController>();
         }
-        // The scene's roots that hold serialized values (the garden's camera, ...) are data files.
-        foreach (var root in Resources.LoadAll<GameObject>("Scenes/" + scene.name))
+        CreateRoots(scene, scene.name);
+    }
+
+    /// <summary>
+    /// The scene's roots that hold serialized values (the garden's camera, ...): the prefab files
+    /// under Resources/Scenes/folder, put into the scene.
+    /// </summary>
+    public static void CreateRoots(Scene scene, string folder)
+    {
+        foreach (var root in Resources.LoadAll<GameObject>("Scenes/" + folder))
         {
             var go = UnityEngine.Object.Instantiate(root);
             go.name = root.name;

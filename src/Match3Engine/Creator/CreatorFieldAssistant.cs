@@ -54,5 +54,45 @@ namespace Match3Engine.Creator
             base.Awake();
             main = this;
         }
+
+        /// <summary>
+        /// Every slot of the creator's field takes the taps as a CreatorSlot, which starts from
+        /// what its cell holds.
+        /// </summary>
+        public override void GenerateSlots()
+        {
+            base.GenerateSlots();
+            foreach (var slot in allSlots)
+            {
+                var cell = fieldData.GetCell(slot.x, field.height - slot.y - 1);
+                var creatorSlot = slot.gameObject.AddComponent<CreatorSlot>();
+                creatorSlot.exist = cell.exists;
+                creatorSlot.passable = cell.passable;
+                creatorSlot.empty = cell.empty;
+                creatorSlot.isExitPoint = cell.isExitPoint;
+                creatorSlot.color = cell.color;
+                creatorSlot.exploidType = cell.exploidType;
+            }
+        }
+
+        /// <summary>
+        /// The level with the slots' edits written back into their cells, as the level file
+        /// (LevelLoadController.SaveFieldData) keeps them.
+        /// </summary>
+        public Match3Level.FieldData GetFieldData()
+        {
+            foreach (var slot in allSlots)
+            {
+                var cell = fieldData.GetCell(slot.x, field.height - slot.y - 1);
+                var creatorSlot = slot.GetComponent<CreatorSlot>();
+                cell.exists = creatorSlot.exist;
+                cell.passable = creatorSlot.passable;
+                cell.empty = creatorSlot.empty;
+                cell.isExitPoint = creatorSlot.isExitPoint;
+                cell.color = creatorSlot.color;
+                cell.exploidType = creatorSlot.exploidType;
+            }
+            return fieldData;
+        }
     }
 }
