@@ -543,6 +543,7 @@ public class GameController : MonoSingleton<GameController>
     try
     {
       FacebookActions.TryOpenFacebookReminder();
+      FacebookActions.CheckForInviteFriendsByLevelCompleted();
     }
     catch (Exception e)
     {

@@ -739,6 +739,8 @@ public class UIGameWindow : UISimpleWindow, ILocalize {
         // hint.
         if (currentScene == "Level_scene") {
             UpdateElements();
+            // The reminders of a won level wait until the garden is back in view.
+            this.After(2f, AnimationsCompleted);
         }
 
         TryShowPlayLevelHint();

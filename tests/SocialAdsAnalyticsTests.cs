@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -118,6 +119,74 @@ public class SocialAdsAnalyticsTests
             StoryTests.Tap(rate.transform.Find("Close").gameObject);
             TestGame.RunUntil(() => rate.IsWindowCompletelyClosed(), "the rating window did not close");
         });
+    }
+
+    /// <summary>
+    /// A level played from the garden to a win hands its start and its end, with the level's
+    /// number and moves, to the analytics stand-ins, each once, and the level's coins as received.
+    /// </summary>
+    [Fact]
+    public void ALevelPlayedFromTheGardenIsTracked()
+    {
+        TestGame.Run(null, server =>
+        {
+            Match3PlayTests.Boot(server);
+            int events = UnityEngine.Analytics.Analytics.Events.Count, calls = PluginCallLog.Calls.Count;
+            int movesLeft = WinLevelOne();
+
+            var tracked = UnityEngine.Analytics.Analytics.Events.Skip(events).ToList();
+            Assert.Equal(1, Assert.Single(tracked, e => e.Key == "OnLevelStart").Value["levelId"]);
+            var end = Assert.Single(tracked, e => e.Key == "OnLevelEnd").Value;
+            Assert.Equal(new object[] { 1, true, movesLeft }, new[] { end["levelId"], end["won"], end["movesLeft"] });
+            var sdk = PluginCallLog.Calls.Skip(calls).ToList();
+            Assert.Contains("[steps_lim, 20]", Assert.Single(sdk, c => c.StartsWith("DevToDev.CustomEvent(level_setup,")));
+            var attempt = Assert.Single(sdk, c => c.StartsWith("DevToDev.CustomEvent(level_attempts2,"));
+            Assert.Contains("[level_id, 1]", attempt);
+            Assert.Contains("[completed, 1]", attempt);
+            Assert.Contains(sdk, c => c.StartsWith("DevToDev.CustomEvent(coins_received, [source_id, LevelComplete]"));
+        });
+    }
+
+    /// <summary>
+    /// Back in the garden from a won level at the settings' reminder level, the Facebook sign-in
+    /// is offered and the invite reminder counted.
+    /// </summary>
+    [Fact]
+    public void AWonLevelAtTheReminderLevelOffersTheSignIn()
+    {
+        TestGame.Run(null, server =>
+        {
+            Match3PlayTests.Boot(server);
+            ResourceManager.GetGameSettings().facebook_reminder_min_level = 2;
+            ResourceManager.GetGameSettings().inviteFriendsMinLevel = 2;
+            WinLevelOne();
+            var signIn = UIMainController.Instance.GetWindow<UIFacebookloginPopUp>("FacebookSignIn");
+            TestGame.RunUntil(() => signIn.IsWindowCompletelyOpen(), "no sign-in reminder");
+            var progress = Assets.Scripts.Core.StorageController.Instance.Progress;
+            Assert.Equal(new[] { 2, 1, 2, 1 }, new[] { progress.LastLevelWithFacebookReminder, progress.FacebookReminderAttemtsCount,
+                progress.LastLevelWithInviteFriends, progress.InviteFriendsAttemtsCount });
+        });
+    }
+
+    /// <summary>
+    /// Level 1 played from the garden to a win and back to the garden; gives the moves left at
+    /// the win.
+    /// </summary>
+    static int WinLevelOne()
+    {
+        Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
+        var complete = Match3PlayTests.Window<UILevelCompleteWindow>("LevelComplete");
+        while (!Match3Engine.SessionAssistant.logic.IsCompleteWithoutFly)
+            Match3PlayTests.PlayMove(0);
+        int movesLeft = Match3Engine.SessionAssistant.MovesCount;
+        TestGame.RunUntil(() => complete.IsWindowCompletelyOpen(), "the win opened no LevelComplete");
+        Host.RunFrames(120);
+        Match3PlayTests.Click(complete, "mainPivot/mainFrame/ContinueButton");
+        var unlocked = Match3PlayTests.Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
+        TestGame.RunUntil(() => unlocked.IsWindowCompletelyOpen(), "no booster unlocked popup");
+        Match3PlayTests.Click(unlocked, "Ok");
+        TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+        return movesLeft;
     }
 
     static T OpenFromSettings<T>(string button, string nameId) where T : UIBaseWindow

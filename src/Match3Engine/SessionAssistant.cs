@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Core;
 using EventManager = Match3Engine.Core.EventSystem.EventManager;
+using RanchoBlastAnalytics;
 using UnityEngine;
 
 namespace Match3Engine
@@ -122,6 +123,7 @@ namespace Match3Engine
         {
             EventCount = 0;
             coinsSpent = 0;
+            LevelAttemptsAnalyticsObject.Clear();
             // A new session is about to start: what the last level marked for it goes now, before
             // the new field is built.
             if (OnNextSessionStart != null)
@@ -194,6 +196,11 @@ namespace Match3Engine
                 OnLogicInitialized();
             if (OnSessionStart != null)
                 OnSessionStart();
+            if (AnalyticsController.HasInstance)
+                AnalyticsController.Instance.TrackLevelStart(GameController.Instance.GetMatch3Level());
+            LevelAttemptsAnalyticsObject.AddTasks();
+            if (RanchoBlastAnalyticsController.HasInstance)
+                RanchoBlastAnalyticsController.Instance.TrackLevelSetup();
             IsTutorialTry = false;
             string startedKey = LevelStartedKey + LevelLoadController.Match2Type + "_" + LevelLoadController.CurrentLevel;
             if (PlayerPrefs.GetInt(startedKey, 0) == 0)
@@ -292,15 +299,20 @@ namespace Match3Engine
             }
         }
 
+        /// <summary>
+        /// Hands the level's attempt (goals, moves, boosters, the result) to the game's analytics,
+        /// once a session; the level's own end events are sent where it is won or given up.
+        /// </summary>
         public void TrySendAnalytics()
         {
             if (_analyticsSent || !logic)
                 return;
             _analyticsSent = true;
-            if (logic.IsComplete)
-                logic.TrackLevelCompleted();
-            else
-                logic.TrackLevelFailed();
+            if (RanchoBlastAnalyticsController.HasInstance)
+            {
+                RanchoBlastAnalyticsController.Instance.TrackLevelAttempts();
+                RanchoBlastAnalyticsController.Instance.TrackNativeLevelAttempts();
+            }
         }
 
         public void TrackPurchasedBooster(BoosterType type, int count)
