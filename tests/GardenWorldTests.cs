@@ -49,14 +49,15 @@ public class GardenWorldTests
     }
 
     /// <summary>
-    /// Tapping the garden's chicken coop opens its window with its quests and its progress.
+    /// Tapping the garden's chicken coop opens its window with its quests and its progress; its
+    /// play opens the area's first level, which starts with the area's moves.
     /// </summary>
     [Fact]
-    public void AnimalAreaOpensItsWindow()
+    public void AnimalAreaOpensItsWindowAndPlaysItsLevel()
     {
         TestGame.Run(null, server =>
         {
-            TestGame.Boot(server);
+            Match3PlayTests.Boot(server);
             StoryTests.Tap(GameObject.Find("ChickenCoop"));
             var window = UIMainController.Instance.GetWindow<UIAnimalAreaWindow>("AnimalArea");
             Assert.True(window.IsWindowVisible());
@@ -65,6 +66,15 @@ public class GardenWorldTests
             Assert.Equal(new[] { "AA_ChickenFeed" }, System.Array.ConvertAll(rows, x => x.name));
             Assert.Equal(2, window.dailyQuestProgress.GetComponent<Slider>().maxValue);
             Assert.Same(GameController.Instance.AnimalAreaController.GetData("chicken_coop"), GameObject.Find("ChickenCoop").GetComponent<AnimalArea>().data);
+
+            Match3PlayTests.Click(window, "Play");
+            Host.RunFrames(30);
+            var tasks = Match3PlayTests.Window<UIMatch3TaskWindow>("TasksForLevel");
+            Assert.True(tasks.IsWindowCompletelyOpen());
+            Assert.Equal("Level 1", tasks.LevelNum.text);
+            Match3PlayTests.StartLevel(tasks);
+            Assert.Equal(Match3Engine.Match2Type.Area, Match3Engine.LevelLoadController.Match2Type);
+            Assert.Equal(15, Match3Engine.SessionAssistant.MovesCount);
         });
     }
 
