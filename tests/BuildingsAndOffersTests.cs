@@ -162,7 +162,8 @@ public class BuildingsAndOffersTests
     }
 
     /// <summary>
-    /// The served piggy bank: each won level puts twice its coins in; ready to break, its popup
+    /// The served piggy bank: each won level puts twice its coins in, which the level played from
+    /// the garden shows in its puzzle part; ready to break, its popup
     /// (from the HUD's piggy bank) asks for confirmation before the store (refused, unpaid: the coins stay in); filled, it
     /// opens by itself back in the garden and its buy goes straight to the store.
     /// </summary>
@@ -172,23 +173,31 @@ public class BuildingsAndOffersTests
         long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         TestGame.Run("{ \"events\": [ { \"id\": \"PiggyBank\", \"s\": " + (now - 60) + ", \"e\": " + (now + 86400) + " } ] }", server =>
         {
-            TestGame.Boot(server);
-            StoryTests.TapThroughWelcome();
+            Match3PlayTests.Boot(server);
             var piggy = (PiggyBank.PiggyBankEventItem) GameController.Instance.EventController.GetByKey("PiggyBank");
-            WinLevel();
-            Assert.Equal(100, piggy.Balance);
+            Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
+            var part = UIMainController.Instance.GetWindow<PiggyBank.UIPiggyBankMatch3Part>("PiggyBankMatch3Part");
+            while (!SessionAssistant.logic.IsCompleteWithoutFly)
+                Match3PlayTests.PlayMove(0);
+            TestGame.RunUntil(() => part.IsWindowCompletelyOpen(), "the level's piggy bank part did not show");
+            Host.RunFrames(150);
+            int balance = piggy.Balance;
+            Assert.InRange(balance, 100, 199);
+            Assert.Equal((balance / 2).ToString(), StoryTests.Find(part, "Earned").GetComponent<TMPro.TMP_Text>().text);
+            Assert.Equal(balance.ToString(), StoryTests.Find(part, "Balance").GetComponent<TMPro.TMP_Text>().text);
+            Match3PlayTests.WinFirstLevelToTheGarden();
             var popup = UIMainController.Instance.GetWindow<UIPiggyBankPopup>("PiggyBankPopup");
             Assert.False(popup.IsWindowVisible());
             var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
             StoryTests.Tap(hud.GetComponentInChildren<UIPiggyBankNotification>().gameObject);
             TestGame.RunUntil(() => popup.IsWindowCompletelyOpen(), "the HUD's piggy bank did not open it");
-            Assert.Equal(string.Format(Language.Get("PiggyBank.FullDescription", "Events"), 100), popup.descriptionText.text);
+            Assert.Equal(string.Format(Language.Get("PiggyBank.FullDescription", "Events"), balance), popup.descriptionText.text);
             Assert.True(popup.buyButton.interactable);
             StoryTests.Tap(popup.buyButton.gameObject);
             var confirm = UIMainController.Instance.GetWindow<UIPiggyBankConfirmPopup>("PiggyBankConfirmPopup");
             Assert.True(confirm.IsWindowVisible());
             StoreRefuses(() => StoryTests.Tap(StoryTests.Find(confirm, "Continue")));
-            Assert.Equal(100, piggy.Balance);
+            Assert.Equal(balance, piggy.Balance);
             StoryTests.Tap(StoryTests.Find(popup, "Close"));
 
             WinLevel();

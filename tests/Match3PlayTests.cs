@@ -89,6 +89,33 @@ public class Match3PlayTests
         Host.RunFrames(5);
     }
 
+    /// <summary>
+    /// Plays the started first level to its win, then taps LevelComplete's continue and the
+    /// booster popup of level 2 back to the garden, where the won level's achievements are tapped
+    /// away.
+    /// </summary>
+    internal static void WinFirstLevelToTheGarden()
+    {
+        while (!SessionAssistant.logic.IsCompleteWithoutFly)
+            PlayMove(0);
+        var complete = Window<UILevelCompleteWindow>("LevelComplete");
+        TestGame.RunUntil(() => complete.IsWindowCompletelyOpen(), "the win opened no LevelComplete");
+        Host.RunFrames(120);
+        Click(complete, "mainPivot/mainFrame/ContinueButton");
+        var unlocked = Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
+        TestGame.RunUntil(() => unlocked.IsWindowCompletelyOpen(), "no booster unlocked popup");
+        Click(unlocked, "Ok");
+        TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+        var achievement = Window<UIAchievementUnlockedPopup>("AchievementUnlockedPopup");
+        TestGame.RunUntil(() => achievement.IsWindowCompletelyOpen(), "no achievement popup");
+        while (achievement.IsWindowVisible())
+        {
+            Host.RunFrames(60);
+            Click(achievement, "Background");
+            Host.RunFrames(60);
+        }
+    }
+
     [Fact]
     public void WinningALevelPaysAndReturnsToTheGarden()
     {
