@@ -213,6 +213,41 @@ public class BuildingsAndOffersTests
     }
 
     /// <summary>
+    /// The served chest event: level 1 won from the garden readies the main levels' chest; the
+    /// HUD's chest notification opens the chests' popup, whose chest opens on its tap and shows
+    /// its coins on a card; a tap on the backdrop sends them, paid once, and the chest waits again.
+    /// </summary>
+    [Fact]
+    public void ChestReadiedByAWonLevelOpensAndPaysItsCoins()
+    {
+        long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        TestGame.Run("{ \"events\": [ { \"id\": \"Chests\", \"s\": " + (now - 60) + ", \"e\": " + (now + 86400) + " } ] }", server =>
+        {
+            Match3PlayTests.Boot(server);
+            var part = ((Chests.ChestEventItem) GameController.Instance.EventController.GetByKey("Chests")).GetActiveChestPart(Match2Type.Default, string.Empty);
+            Assert.False(part.CanGetReward);
+            Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
+            Match3PlayTests.WinFirstLevelToTheGarden();
+            Assert.True(part.CanGetReward);
+
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            StoryTests.Tap(hud.GetComponentInChildren<ChestNotification>().gameObject);
+            var popup = UIMainController.Instance.GetWindow<UIChestPopup>("ChestPopup");
+            TestGame.RunUntil(() => popup.IsWindowCompletelyOpen(), "the chests' popup did not open");
+            var chest = popup.GetComponentInChildren<UIAnimatedSendingChest>();
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            StoryTests.Tap(StoryTests.Find(chest, "Open"));
+            TestGame.RunUntil(() => chest.cards[0].UIProduct != null, "the chest did not open");
+            Assert.Equal("x100", chest.cards[0].UIProduct.text.text);
+            StoryTests.Tap(StoryTests.Find(popup, "Back"));
+            Assert.False(StoryTests.Find(popup, "Back").activeSelf);
+            TestGame.RunUntil(() => popup.IsWindowCompletelyClosed(), "the chests' popup did not close");
+            Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.False(part.CanGetReward);
+        });
+    }
+
+    /// <summary>
     /// Past the last level the HUD's play offers the safes (NoLevelsTrySafes); the safes window
     /// shows the first safe locked with its keys and reward; after its safe level the window opens
     /// the safe, mails its reward and makes the next safe current.

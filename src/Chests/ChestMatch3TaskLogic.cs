@@ -18,6 +18,16 @@ namespace Chests
 			m_ChestItem = (ChestEventItem)EventItem;
 		}
 
+		/// <summary>
+		/// A won level of the chest's own track (type and key) locks its chest, ready to open, on
+		/// every step-th level; the level counter has already moved on here.
+		/// </summary>
+		public override void SendRewardsAfterConvert(System.Collections.Generic.List<Match3Level.LevelReward> rewards)
+		{
+			base.SendRewardsAfterConvert(rewards);
+			m_ChestItem.SetChestState(Match3Engine.LevelLoadController.Match2Type, Match3Engine.LevelLoadController.LevelKey);
+		}
+
 		public override IEnumerator FinishLevelRoutine()
 		{
 			UILevelCompleteWindow window =
