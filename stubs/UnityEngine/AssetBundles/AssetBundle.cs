@@ -83,12 +83,14 @@ namespace UnityEngine
         bool Alive() => loaded.Contains(this);
         static string Strip(string name) => Path.ChangeExtension(name.Replace('\\', '/'), null);
 
-        // Where the bundle holds an asset of this file name (any folder, any case).
+        // Where the bundle holds an asset of this file name (any folder, any case); of several, first one
+        // whose folders end the asked path (for ".../Levels/st001", "Levels/st001" before "Levels/x/st001").
         string ByName(string name)
         {
             var stem = Path.GetFileName(Strip(name));
             var file = Directory.GetFiles(folder, "*", SearchOption.AllDirectories).OrderBy(f => f)
-                .FirstOrDefault(f => !f.EndsWith(".meta") && string.Equals(Path.GetFileNameWithoutExtension(f), stem, StringComparison.OrdinalIgnoreCase));
+                .Where(f => !f.EndsWith(".meta") && string.Equals(Path.GetFileNameWithoutExtension(f), stem, StringComparison.OrdinalIgnoreCase))
+                .OrderByDescending(f => ("/" + Strip(name)).EndsWith("/" + Strip(Path.GetRelativePath(folder, f)), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
             return file == null ? stem : Strip(Path.GetRelativePath(folder, file));
         }
 
