@@ -162,7 +162,8 @@ public class BuildingsAndOffersTests
     }
 
     /// <summary>
-    /// The served piggy bank: each won level puts twice its coins in; ready to break, its popup
+    /// The served piggy bank: each won level puts twice its coins in, which the level played from
+    /// the garden shows in its puzzle part; ready to break, its popup
     /// (from the HUD's piggy bank) asks for confirmation before the store (refused, unpaid: the coins stay in); filled, it
     /// opens by itself back in the garden and its buy goes straight to the store.
     /// </summary>
@@ -172,23 +173,31 @@ public class BuildingsAndOffersTests
         long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         TestGame.Run("{ \"events\": [ { \"id\": \"PiggyBank\", \"s\": " + (now - 60) + ", \"e\": " + (now + 86400) + " } ] }", server =>
         {
-            TestGame.Boot(server);
-            StoryTests.TapThroughWelcome();
+            Match3PlayTests.Boot(server);
             var piggy = (PiggyBank.PiggyBankEventItem) GameController.Instance.EventController.GetByKey("PiggyBank");
-            WinLevel();
-            Assert.Equal(100, piggy.Balance);
+            Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
+            var part = UIMainController.Instance.GetWindow<PiggyBank.UIPiggyBankMatch3Part>("PiggyBankMatch3Part");
+            while (!SessionAssistant.logic.IsCompleteWithoutFly)
+                Match3PlayTests.PlayMove(0);
+            TestGame.RunUntil(() => part.IsWindowCompletelyOpen(), "the level's piggy bank part did not show");
+            Host.RunFrames(150);
+            int balance = piggy.Balance;
+            Assert.InRange(balance, 100, 199);
+            Assert.Equal((balance / 2).ToString(), StoryTests.Find(part, "Earned").GetComponent<TMPro.TMP_Text>().text);
+            Assert.Equal(balance.ToString(), StoryTests.Find(part, "Balance").GetComponent<TMPro.TMP_Text>().text);
+            Match3PlayTests.WinFirstLevelToTheGarden();
             var popup = UIMainController.Instance.GetWindow<UIPiggyBankPopup>("PiggyBankPopup");
             Assert.False(popup.IsWindowVisible());
             var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
             StoryTests.Tap(hud.GetComponentInChildren<UIPiggyBankNotification>().gameObject);
             TestGame.RunUntil(() => popup.IsWindowCompletelyOpen(), "the HUD's piggy bank did not open it");
-            Assert.Equal(string.Format(Language.Get("PiggyBank.FullDescription", "Events"), 100), popup.descriptionText.text);
+            Assert.Equal(string.Format(Language.Get("PiggyBank.FullDescription", "Events"), balance), popup.descriptionText.text);
             Assert.True(popup.buyButton.interactable);
             StoryTests.Tap(popup.buyButton.gameObject);
             var confirm = UIMainController.Instance.GetWindow<UIPiggyBankConfirmPopup>("PiggyBankConfirmPopup");
             Assert.True(confirm.IsWindowVisible());
             StoreRefuses(() => StoryTests.Tap(StoryTests.Find(confirm, "Continue")));
-            Assert.Equal(100, piggy.Balance);
+            Assert.Equal(balance, piggy.Balance);
             StoryTests.Tap(StoryTests.Find(popup, "Close"));
 
             WinLevel();
@@ -200,6 +209,41 @@ public class BuildingsAndOffersTests
             Assert.False(confirm.IsWindowVisible());
             Assert.Equal(200, piggy.Balance);
             Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+        });
+    }
+
+    /// <summary>
+    /// The served chest event: level 1 won from the garden readies the main levels' chest; the
+    /// HUD's chest notification opens the chests' popup, whose chest opens on its tap and shows
+    /// its coins on a card; a tap on the backdrop sends them, paid once, and the chest waits again.
+    /// </summary>
+    [Fact]
+    public void ChestReadiedByAWonLevelOpensAndPaysItsCoins()
+    {
+        long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        TestGame.Run("{ \"events\": [ { \"id\": \"Chests\", \"s\": " + (now - 60) + ", \"e\": " + (now + 86400) + " } ] }", server =>
+        {
+            Match3PlayTests.Boot(server);
+            var part = ((Chests.ChestEventItem) GameController.Instance.EventController.GetByKey("Chests")).GetActiveChestPart(Match2Type.Default, string.Empty);
+            Assert.False(part.CanGetReward);
+            Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
+            Match3PlayTests.WinFirstLevelToTheGarden();
+            Assert.True(part.CanGetReward);
+
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            StoryTests.Tap(hud.GetComponentInChildren<ChestNotification>().gameObject);
+            var popup = UIMainController.Instance.GetWindow<UIChestPopup>("ChestPopup");
+            TestGame.RunUntil(() => popup.IsWindowCompletelyOpen(), "the chests' popup did not open");
+            var chest = popup.GetComponentInChildren<UIAnimatedSendingChest>();
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            StoryTests.Tap(StoryTests.Find(chest, "Open"));
+            TestGame.RunUntil(() => chest.cards[0].UIProduct != null, "the chest did not open");
+            Assert.Equal("x100", chest.cards[0].UIProduct.text.text);
+            StoryTests.Tap(StoryTests.Find(popup, "Back"));
+            Assert.False(StoryTests.Find(popup, "Back").activeSelf);
+            TestGame.RunUntil(() => popup.IsWindowCompletelyClosed(), "the chests' popup did not close");
+            Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.False(part.CanGetReward);
         });
     }
 
