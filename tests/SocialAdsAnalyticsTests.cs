@@ -175,17 +175,10 @@ public class SocialAdsAnalyticsTests
     static int WinLevelOne()
     {
         Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
-        var complete = Match3PlayTests.Window<UILevelCompleteWindow>("LevelComplete");
         while (!Match3Engine.SessionAssistant.logic.IsCompleteWithoutFly)
             Match3PlayTests.PlayMove(0);
         int movesLeft = Match3Engine.SessionAssistant.MovesCount;
-        TestGame.RunUntil(() => complete.IsWindowCompletelyOpen(), "the win opened no LevelComplete");
-        Host.RunFrames(120);
-        Match3PlayTests.Click(complete, "mainPivot/mainFrame/ContinueButton");
-        var unlocked = Match3PlayTests.Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
-        TestGame.RunUntil(() => unlocked.IsWindowCompletelyOpen(), "no booster unlocked popup");
-        Match3PlayTests.Click(unlocked, "Ok");
-        TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+        Match3PlayTests.WinFirstLevelToTheGarden();
         return movesLeft;
     }
 
