@@ -1,11 +1,5 @@
 using System;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using Assets.Scripts.Core;
-using StandInServer;
 using UnityEngine;
 using Xunit;
 
@@ -40,57 +34,17 @@ public class ShopTests
     {
         TXN_RESULT? result = null;
         IapController.Instance.BuyProductID(product, (p, r) => result = r);
-        RunUntil(() => result == TXN_RESULT.Refused || result == TXN_RESULT.Authorized, "no purchase answer");
+        TestGame.RunUntil(() => result == TXN_RESULT.Refused || result == TXN_RESULT.Authorized, "no purchase answer");
         return result;
     }
 
     private static void InBootedGame(Action test)
     {
-        Host.Reset();
-        // A new process has no storage holder (it keeps its save folder), no server client (it
-        // keeps its account) and no cached settings.
-        typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        ResourceManager.ClearCache();
-        // The store connection and its ready flag are static in the game's code; a game booted
-        // earlier in the run must not lend this one its store.
-        foreach (var name in new[] { "_mStoreController", "_mStoreExtensionProvider" })
-            typeof(MobileStorePaymentSystem).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        IapController.IsInit = false;
-        // A start begins with the Facebook SDK not initialized (the boot waits for its init).
-        typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
-        string persistent = Host.PersistentPath;
-        Host.PersistentPath = Path.Combine(Path.GetTempPath(), "shop-test-" + Guid.NewGuid().ToString("N"));
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint) probe.LocalEndpoint).Port;
-        probe.Stop();
-        try
+        TestGame.Run(null, server =>
         {
-            using (var server = ServerHost.Start(port, "shop-key"))
-            {
-                Program.Boot(server.BaseUrl, "shop-key");
-                RunUntil(() => { Program.AcceptPrivacyNotice(); return IapController.IsInit && GameController.Instance != null && GameController.Instance.GameStarted; }, "the store did not start");
-                test();
-            }
-        }
-        finally
-        {
-            Host.Reset();
-            ConstantsNetwork.ServerKey = string.Empty;
-            Directory.Delete(Host.PersistentPath, true);
-            Host.PersistentPath = persistent;
-        }
-    }
-
-    private static void RunUntil(Func<bool> done, string message)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done() && clock.Elapsed.TotalSeconds < 30)
-        {
-            Host.RunFrames(1);
-            System.Threading.Thread.Sleep(1);
-        }
-        Assert.True(done(), message);
+            TestGame.Boot(server);
+            TestGame.RunUntil(() => IapController.IsInit, "the store did not start");
+            test();
+        });
     }
 }

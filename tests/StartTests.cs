@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Collections.Generic;
 using Assets.Scripts.Core;
 using GS.Models.Responses;
@@ -33,13 +32,9 @@ public class StartTests
             // What the game saved on the device reads back as the progress it plays with.
             GameController.Instance.AddRewardCoins(250, CurrencySource.Chest);
             SaveUserData saved = null;
-            var clock = Stopwatch.StartNew();
-            while (clock.Elapsed.TotalSeconds < 5 && (saved == null || saved.progressData.GetCurrency(SoftCurrencyType.Coins) == 1000))
-            {
-                Host.RunFrames(1);
-                System.Threading.Thread.Sleep(10);
-                saved = new LocalStorage().GetLocalSaves(); // saves are written off the main thread
-            }
+            // Saves are written off the main thread.
+            TestGame.RunUntil(() => (saved = new LocalStorage().GetLocalSaves()) != null && saved.progressData.GetCurrency(SoftCurrencyType.Coins) != 1000,
+                "the save was not written");
             Assert.True(SceneLoader.IsLocalSaveExists);
             Assert.Equal(1250, saved.progressData.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(5, saved.progressData.Hearts);

@@ -69,11 +69,13 @@ internal static class TestGame
     }
 
     // What a new process starts without: objects, the storage holder, the server client, cached
-    // settings, the Facebook SDK's init, the store's connection.
+    // settings, the Facebook SDK's init, the store's connection and its ready flag.
     private static void NewProcess()
     {
         Host.Reset();
-        typeof(MobileStorePaymentSystem).GetField("_mStoreController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        foreach (var name in new[] { "_mStoreController", "_mStoreExtensionProvider" })
+            typeof(MobileStorePaymentSystem).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        IapController.IsInit = false;
         typeof(GlobalStorageController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         ResourceManager.ClearCache();
