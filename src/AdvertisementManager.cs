@@ -25,6 +25,8 @@ public class AdvertisementManager : MonoSingleton<AdvertisementManager>
 
     private readonly Dictionary<AdsProvider, IAdvertisement> _providers = new Dictionary<AdsProvider, IAdvertisement>();
     private PlayType _currentPlayType;
+    private Action<AdsProvider> _onCompleted;
+    private Action<AdsProvider> _onFailed;
 
     protected override void Init()
     {
@@ -82,6 +84,25 @@ public class AdvertisementManager : MonoSingleton<AdvertisementManager>
         return placement.placementProvider.Find(x => x.adsProvider == adsProvider).placementID;
     }
 
+    /// <summary>
+    /// Shows the place's video on the first network of its settings that has one ready; that
+    /// network's result is handed once to onCompleted or onFailed. Nothing is shown when none is ready.
+    /// </summary>
+    public void ShowRewardedVideo(PlayType playType, Action<AdsProvider> onCompleted, Action<AdsProvider> onFailed)
+    {
+        AdsProvider adsProvider;
+        if (!TryGetReadyProvider(playType, true, out adsProvider))
+        {
+            DebugHelper.Log("[AdvertisementManager] no video ready " + playType, DebugLogType.Advertisement);
+            return;
+        }
+
+        _currentPlayType = playType;
+        _onCompleted = onCompleted;
+        _onFailed = onFailed;
+        _providers[adsProvider].Show(playType);
+    }
+
     public void OnRewardedCompleted(AdsProvider adsProvider)
     {
         DebugHelper.Log("[AdvertisementManager] rewarded " + adsProvider + " " + _currentPlayType, DebugLogType.Advertisement);
@@ -92,12 +113,25 @@ public class AdvertisementManager : MonoSingleton<AdvertisementManager>
 
         if (OnRewardCompleteEvent != null)
             OnRewardCompleteEvent();
+        HandResult(_onCompleted, adsProvider);
     }
 
     public void OnRewardedFailed(AdsProvider adsProvider)
     {
         DebugHelper.Log("[AdvertisementManager] failed " + adsProvider + " " + _currentPlayType, DebugLogType.Advertisement);
         TrackRewardedVideo(ShowResult.Failed);
+        HandResult(_onFailed, adsProvider);
+    }
+
+    /// <summary>
+    /// Hands the shown video's result on to the one who showed it, once.
+    /// </summary>
+    private void HandResult(Action<AdsProvider> handler, AdsProvider adsProvider)
+    {
+        _onCompleted = null;
+        _onFailed = null;
+        if (handler != null)
+            handler(adsProvider);
     }
 
     private void TrackRewardedVideo(ShowResult result)

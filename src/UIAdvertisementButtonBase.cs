@@ -1,11 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the buttons that reward the player for watching an advert: subclasses react to the
-/// advert's result (completed, failed, skipped) as the ad provider reports it.
+/// Base of the buttons that reward the player for watching an advert: a tap shows the place's
+/// video, and subclasses react to the advert's result (completed, failed, skipped) as the ad
+/// provider reports it.
 /// </summary>
 public class UIAdvertisementButtonBase : MonoBehaviour
 {
+    [SerializeField] private PlayType playType;
+
+    public void OnAdsButtonClick()
+    {
+        MonoSingleton<AdvertisementManager>.Instance.ShowRewardedVideo(playType, AdsCompleted, AdsFailed);
+    }
+
     protected virtual void AdsCompleted(AdsProvider eventSource)
     {
         Debug.LogFormat("Advert completed ({0})", eventSource);

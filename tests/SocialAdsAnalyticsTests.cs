@@ -89,10 +89,11 @@ public class SocialAdsAnalyticsTests
 
     /// <summary>
     /// With the server's versions turning the journal's ad card on and no video ready, the
-    /// journal opens with the card hidden.
+    /// journal opens with the card hidden; with a video ready on GuruTraff alone (the place's
+    /// second network), the card shows, and its tap shows that video and pays the card's coins once.
     /// </summary>
     [Fact]
-    public void TheJournalsAdCardStaysHiddenWithNoVideoReady()
+    public void TheJournalsAdCardShowsAReadyVideoAndPaysItsCoinsOnce()
     {
         TestGame.Run("{\"versions\":{\"latest\":\"0\",\"least\":\"0\",\"EnableAdsOnJournal\":true}}", server =>
         {
@@ -100,7 +101,27 @@ public class SocialAdsAnalyticsTests
             StoryTests.TapThroughWelcome();
             var journal = StoryTests.OpenJournal();
             Assert.True(Assets.Scripts.Core.StorageController.Instance.enableAdsOnJournal);
-            Assert.False(journal.AdsOnJournalElement.gameObject.activeSelf);
+            var card = journal.AdsOnJournalElement.gameObject;
+            Assert.False(card.activeSelf);
+            StoryTests.Tap(journal.transform.Find("Close").gameObject);
+            TestGame.RunUntil(() => journal.IsWindowCompletelyClosed(), "the journal did not close");
+
+            GuruTraffSDK.GuruTraff.NextVideoRewarded = true;
+            try
+            {
+                StoryTests.OpenJournal();
+                Assert.True(card.activeSelf);
+                int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+                StoryTests.Tap(StoryTests.Find(card.transform, "AdsButton"));
+                Assert.Contains("GuruTraff.ShowVideo(OnJournal)", PluginCallLog.Calls);
+                TestGame.RunUntil(() => !card.activeSelf && GameController.Instance.GetCurrency(SoftCurrencyType.Coins) > coins, "the video paid nothing");
+                Host.RunFrames(120);
+                Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            }
+            finally
+            {
+                GuruTraffSDK.GuruTraff.NextVideoRewarded = null;
+            }
         });
     }
 

@@ -1,5 +1,6 @@
-// Stands in for the GuruTraff ads SDK (GuruTraffSDK.GuruTraff, AdError). Ads: no video is ever ready;
-// caching loads nothing, and showing one raises VideoDidFailToLoad. Calls are kept and logged
+// Stands in for the GuruTraff ads SDK (GuruTraffSDK.GuruTraff, AdError). Ads: no video is ready
+// unless a test's own call sets GuruTraff.NextVideoRewarded (see there); caching loads nothing, and
+// showing one that isn't ready raises VideoDidFailToLoad. Calls are kept and logged
 // (PluginCallLog); nothing is sent.
 using System;
 
@@ -18,14 +19,28 @@ namespace GuruTraffSDK
 
         public static void Initialize(string appId) { PluginCallLog.Keep("GuruTraff", "Initialize", appId); }
         public static void CacheVideo(string placement) { PluginCallLog.Keep("GuruTraff", "CacheVideo", placement); }
-        public static bool IsReadyVideo(string placement) { return false; }
+        /// <summary>Test-only switch: when a test sets it, a video is ready for every placement, and
+        /// the next ShowVideo plays it to its reward (true: displayed, rewarded, closed) or fails to
+        /// load it (false); that show resets it. Nothing in the program sets it.</summary>
+        public static bool? NextVideoRewarded { get; set; }
+
+        public static bool IsReadyVideo(string placement) { return NextVideoRewarded.HasValue; }
         /// <summary>product: the store's product (UnityEngine.Purchasing.Product); only kept.</summary>
         public static void PurchaseEvent(object product) { PluginCallLog.Keep("GuruTraff", "PurchaseEvent", product); }
 
         public static void ShowVideo(string placement)
         {
             PluginCallLog.Keep("GuruTraff", "ShowVideo", placement);
-            if (VideoDidFailToLoad != null) VideoDidFailToLoad(placement, AdError.NoFill);
+            bool rewarded = NextVideoRewarded == true;
+            NextVideoRewarded = null;
+            if (!rewarded)
+            {
+                if (VideoDidFailToLoad != null) VideoDidFailToLoad(placement, AdError.NoFill);
+                return;
+            }
+            if (VideoWindowWillDisplay != null) VideoWindowWillDisplay(placement);
+            if (VideoReceiveReward != null) VideoReceiveReward(placement);
+            if (VideoWindowDidClose != null) VideoWindowDidClose(placement);
         }
     }
 }
