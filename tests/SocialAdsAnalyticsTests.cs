@@ -127,7 +127,8 @@ public class SocialAdsAnalyticsTests
 
     /// <summary>
     /// The settings' rate button opens the rating window, told that the player asked from the
-    /// settings; its close button closes it.
+    /// settings; its close button closes it; its rate button opens the store's page (Google Play
+    /// on the stand-in's platform), tracks the rating from the settings and closes.
     /// </summary>
     [Fact]
     public void RateUsFromTheSettingsOpensTheRatingWindow()
@@ -139,7 +140,20 @@ public class SocialAdsAnalyticsTests
             Assert.Equal("settings", rate.AnalyticsSource);
             StoryTests.Tap(rate.transform.Find("Close").gameObject);
             TestGame.RunUntil(() => rate.IsWindowCompletelyClosed(), "the rating window did not close");
+
+            RateFromTheSettings();
         });
+    }
+
+    static void RateFromTheSettings()
+    {
+        var rate = OpenFromSettings<UIRateTheGameWindow>("RateUs", "RateTheGame");
+        int calls = PluginCallLog.Calls.Count;
+        StoryTests.Tap(rate.transform.Find("Rate").gameObject);
+        TestGame.RunUntil(() => rate.IsWindowCompletelyClosed(), "the rating window did not close after rating");
+        Assert.Equal(Constants.LINK_RATE_US_GOOGLE_PLAY, Host.OpenedUrls.Last());
+        Assert.Contains(PluginCallLog.Calls.Skip(calls), c => c.StartsWith("DevToDev.CustomEvent(rate_app, [screen_id, settings], [trigered_by, user]"));
+        Assert.Contains(UnityEngine.Analytics.Analytics.Events, e => e.Key == "OnUserRateAppFromSettings");
     }
 
     /// <summary>
