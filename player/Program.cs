@@ -86,6 +86,7 @@ public static class Program
         {
             new GameObject("Entry").AddComponent<Entry>();
             new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("EventBusCommon").AddComponent<EventBus.EventBusCommon>();
             // The logo's animation ends with an event that calls OnLogoFinish; its listener is the
             // scene's wiring to SceneLoader.OnLogoShown.
             var logo = new GameObject("Logo").AddComponent<LogoManager>();

@@ -4,8 +4,9 @@
 // as JSON. A request with a body must carry X-Signature, the lower-case hex HMAC-SHA256 of the
 // body keyed with the same key as the game's ConstantsNetwork.ServerKey; a bad one is refused.
 // Accounts, sessions, saves, scores and Facebook gifts are kept in memory; the tournaments of
-// server.json come back with the player's score and place (tournaments, tournaments/update). What the
-// server only hands out (versions, events, offers, lootboxes, tournaments) comes from
+// server.json come back with the player's score (the levels' points summed) and place
+// (tournaments, tournaments/update). What the server only hands out (versions, events, offers,
+// lootboxes, tournaments) comes from
 // <data>/server.json, and so do the Facebook gifts waiting at the start ("gifts": [{from, to,
 // request}]); bundle files from <data>/bundles/ (a bundle file is a short text file holding
 // the bundle's name). It cannot verify a store receipt, so every deposit (purchase validation) is
@@ -230,7 +231,8 @@ namespace StandInServer
                     throw new Fail(403, 5, "Store receipt not verified");
                 case "tournaments":
                 case "tournaments/update":
-                    if (api == "tournaments/update") user.Score = Long(p, "score");
+                    // A won level sends its own points; they add to the player's tournament score.
+                    if (api == "tournaments/update") user.Score += Long(p, "score");
                     var active = new List<object>();
                     foreach (var t in (data["tournaments"] as JArray ?? new JArray()).OfType<JObject>())
                     {
