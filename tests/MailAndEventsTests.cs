@@ -1,5 +1,6 @@
 using System.Linq;
 using Assets.Scripts.Core;
+using Match3Engine;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -177,15 +178,16 @@ public class MailAndEventsTests
     /// <summary>
     /// A served tournament event fetches the server's tournament state: the player's tournaments
     /// with score and place; a tap on its notification opens the leaderboard, and so does the
-    /// garden's board once the tournament quest is done. A won level's score comes back with the
-    /// player's place.
+    /// garden's board once the tournament quest is done. A level won with a bomb set off scores
+    /// it: LevelComplete shows the points, the server holds them, and the leaderboard shows the
+    /// score and place that came back.
     /// </summary>
     [Fact]
     public void ServedTournamentKeepsThePlayersPlaceAndOpensTheLeaderboard()
     {
         long now = DateTimeUtils.GetCurrentTime();
         TestGame.Run("{\"events\":[{\"id\":\"Tournament\",\"s\":" + (now - 60) + ",\"e\":" + (now + 86400) + "}],"
-            + "\"tournaments\":[{\"id\":\"day-1\",\"board\":\"day\",\"end\":" + (now + 86400) + "}]}", server =>
+            + "\"tournaments\":[{\"id\":\"day-1\",\"board\":\"day\",\"end\":" + (now + 5400) + "}]}", server =>
         {
             TestGame.Boot(server);
             StoryTests.TapThroughWelcome();
@@ -199,6 +201,9 @@ public class MailAndEventsTests
             Tap(notification.transform);
             var leaderboard = UIMainController.Instance.GetWindow<UITournamentPopup>("TournamentLeaderboardPopup");
             Assert.True(leaderboard.IsWindowVisible());
+            Assert.Equal("Daily tournament", leaderboard.descriptionText.text);
+            Assert.Equal("Score: 0", leaderboard.scoreText.text);
+            Assert.StartsWith("1h ", leaderboard.timerText.text);
             Tap(leaderboard.transform, "Close");
             Assert.False(leaderboard.IsWindowVisible());
 
@@ -209,19 +214,29 @@ public class MailAndEventsTests
             Assert.False(GameController.Instance.TournamentsActive);
             Assets.Scripts.Quests.QuestSystem.Instance.GetQuestByName("Tourn_Leaderboard").Complete();
             Assert.True(GameController.Instance.TournamentsActive);
+
+            // Level 1 played for a group of five, whose bomb is then set off: its points count.
+            Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
+            var points = SessionAssistant.logic.GetMiniLogic<TournamentMiniLogic>();
+            Slot five;
+            while ((five = FieldAssistant.main.allSlots.FirstOrDefault(s => s.GetChip() && s.GetChip().powerup == Chip.PowerupType.Empty
+                && s.FindWayForSlot() != null && s.FindWayForSlot().Count >= 5)) == null)
+                Match3PlayTests.PlayMove(0, avoid: true);
+            Match3PlayTests.PlayMove(five);
+            Match3PlayTests.PlayMove(FieldAssistant.main.allSlots.Single(s => s.GetChip() && s.GetChip().powerup == Chip.PowerupType.Bomb));
+            Assert.Equal(10, points.ReceivedScore);
+
+            // Won: LevelComplete shows the level's points, its end sends them, and back in the
+            // garden the server's answer holds them with the player's place.
+            Match3PlayTests.WinFirstLevelToTheGarden();
+            var complete = UIMainController.Instance.GetWindow<UILevelCompleteWindow>("LevelComplete");
+            Assert.Equal(points.ReceivedScore.ToString(), complete.mainFrame.GetComponent<Tournaments.UI.UITournamentBlastScoreboard>().ScoreText.text);
+            TestGame.RunUntil(() => GameController.Instance.LastTournamentsResponse.active.Single().score == points.ReceivedScore, "the score did not come back");
+            Assert.Equal(1, GameController.Instance.LastTournamentsResponse.active.Single().position);
             Tap(board.transform);
             Assert.True(leaderboard.IsWindowVisible());
-            Tap(leaderboard.transform, "Close");
-
-            // A level won with tournament points: its end sends the score, and back in the garden
-            // the tournament's state holds it with the player's place.
-            var level = new GameObject("Level").AddComponent<Match3Engine.TournamentMiniLogic>();
-            typeof(Match3Engine.TournamentMiniLogic).GetProperty("ReceivedScore").SetValue(level, 120);
-            level.FinishLogic();
-            GameController.Instance.CompleteMatch3Level(new System.Collections.Generic.List<Match3Level.LevelReward>());
-            GameController.Instance.QuitMatch3Level(true);
-            TestGame.RunUntil(() => GameController.Instance.LastTournamentsResponse.active.Single().score == 120, "the score did not come back");
-            Assert.Equal(1, GameController.Instance.LastTournamentsResponse.active.Single().position);
+            Assert.Equal("Score: " + points.ReceivedScore, leaderboard.scoreText.text);
+            Assert.Equal("Place: 1", leaderboard.placeText.text);
         });
     }
 
