@@ -48,6 +48,9 @@ public class SettingsTests
             Assert.False(AudioManager.Instance.IsMusicOn());
             Assert.False(AudioManager.Instance.uiAudioSource.enabled);
 
+            Assert.True(EventSystem.Click(settings.transform.Find("ReportIssue").gameObject));
+            Assert.StartsWith("mailto:support@game-studio.example?subject=Issue%20report&body=", Host.OpenedUrls[Host.OpenedUrls.Count - 1]);
+
             Assert.True(EventSystem.Click(settings.transform.Find("Language").gameObject));
             Host.RunFrames(2);
             var menu = settings.transform.Find("LanguageMenu");
