@@ -128,6 +128,7 @@ public class Match3PlayTests
             StartLevel(tasks);
             Assert.Equal(19, SessionAssistant.MovesCount);
             Assert.True(StorageController.Instance.Progress.Match3LevelStarted);
+            Assert.False(HUDController.Instance.transform.Find("LevelCompleter").gameObject.activeSelf);
 
             var complete = Window<UILevelCompleteWindow>("LevelComplete");
             while (!SessionAssistant.logic.IsCompleteWithoutFly)
@@ -156,6 +157,30 @@ public class Match3PlayTests
             Assert.Null(Object.FindObjectOfType<HUDController>());
             Assert.Null(Object.FindObjectOfType<SlotForChip>());
             Assert.NotNull(Object.FindObjectOfType<LevelSceneObjects>());
+        });
+    }
+
+    /// <summary>
+    /// With cheats on (the general settings), the HUD's level-complete cheat wins the level on a tap.
+    /// </summary>
+    [Fact]
+    public void TheCheatButtonWinsTheLevel()
+    {
+        TestGame.Run(null, server =>
+        {
+            JsonUtility.FromJsonOverwrite("{\"_isEnableCheats\":true}", ResourceManager.GetGeneralSettings());
+            try
+            {
+                Boot(server);
+                StartLevel(OpenLevelWindow());
+                Assert.True(EventSystem.Click(HUDController.Instance.transform.Find("LevelCompleter").gameObject));
+                TestGame.RunUntil(() => Window<UILevelCompleteWindow>("LevelComplete").IsWindowCompletelyOpen(), "the cheat opened no LevelComplete");
+                Assert.Equal(2, StorageController.Instance.Progress.Match3Level);
+            }
+            finally
+            {
+                JsonUtility.FromJsonOverwrite("{\"_isEnableCheats\":false}", ResourceManager.GetGeneralSettings());
+            }
         });
     }
 
