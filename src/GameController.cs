@@ -2263,6 +2263,9 @@ public class GameController : MonoSingleton<GameController>
       {
         LoadNavigationPointsToScene();
         Locations.LoadLocationAssets();
+        // A reloaded garden (a save taken from the journal) shows the HUD's default panel, as a
+        // return from the puzzle does: the journal and the HUD's other windows close.
+        UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").ShowDefaultPanel();
       }
 
       if (_mainCharacter != null)
@@ -2385,7 +2388,7 @@ public class GameController : MonoSingleton<GameController>
       }
       else if (sceneIsMatch3)
       {
-        if (prevWasBlastMatch3 || prevWasStartGame)
+        if (prevWasBlastMatch3 || prevWasStartGame || prevWasMatch3)
         {
           SceneLoader.Instance.CloseLoadingScreenAfterDelay("SceneLoadingScreen", 0.5f);
         }

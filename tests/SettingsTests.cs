@@ -74,7 +74,8 @@ public class SettingsTests
 
     /// <summary>
     /// Another device saves level 12 on the same account; the journal's save check opens the
-    /// resolver, and the server's game, chosen, is reloaded into the garden and kept on the server.
+    /// resolver, and the server's game, chosen, is reloaded into the garden (the loading screen and the
+    /// journal closed) and kept on the server.
     /// </summary>
     [Fact]
     public void AServerSaveFromAnotherDeviceIsChosenInTheResolver()
@@ -120,6 +121,12 @@ public class SettingsTests
             Assert.False(SceneLoader.Instance.IsLoadingQueue);
             Assert.Equal(12, StorageController.Instance.Progress.Match3Level);
             Assert.Equal("12", UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").levelMatch3TextElement.text);
+            // The reload ends in the garden: the loading screen and the journal closed, the HUD's journal answers.
+            var journal = UIMainController.Instance.GetWindow<UIQuestJournalWindow>("Journal");
+            Assert.False(UIMainController.Instance.GetWindow("SceneLoadingScreen").IsWindowVisible());
+            Assert.False(journal.IsWindowVisible());
+            Assert.True(EventSystem.Click(hud.transform.Find("journalButtonAnimation/Journal").gameObject));
+            TestGame.RunUntil(() => journal.IsWindowCompletelyOpen(), "the HUD's journal did not open");
             ResponseCheck serverCheck = null;
             ServerAPI.Check((error, check) => serverCheck = check);
             TestGame.RunUntil(() => serverCheck != null, "the server did not answer");
