@@ -2383,7 +2383,7 @@ public class GameController : MonoSingleton<GameController>
         }
 
         // Each loading screen closes after its own fixed delay: 1.7 seconds when entering the
-        // blast scene, 0.5 seconds on returning from it.
+        // blast scene, 0.5 seconds on a load of the garden (from the start, the puzzle or the garden).
         SceneLoader.Instance.CloseLoadingScreenAfterDelay("SceneLoadingScreenBlast", 1.7f);
       }
       else if (sceneIsMatch3)
