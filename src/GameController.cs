@@ -2263,6 +2263,9 @@ public class GameController : MonoSingleton<GameController>
       {
         LoadNavigationPointsToScene();
         Locations.LoadLocationAssets();
+        // A reloaded garden (a save taken from the journal) shows the HUD's default panel, as a
+        // return from the puzzle does: the journal and the HUD's other windows close.
+        UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").ShowDefaultPanel();
       }
 
       if (_mainCharacter != null)
@@ -2380,12 +2383,12 @@ public class GameController : MonoSingleton<GameController>
         }
 
         // Each loading screen closes after its own fixed delay: 1.7 seconds when entering the
-        // blast scene, 0.5 seconds on returning from it.
+        // blast scene, 0.5 seconds on a load of the garden (from the start, the puzzle or the garden).
         SceneLoader.Instance.CloseLoadingScreenAfterDelay("SceneLoadingScreenBlast", 1.7f);
       }
       else if (sceneIsMatch3)
       {
-        if (prevWasBlastMatch3 || prevWasStartGame)
+        if (prevWasBlastMatch3 || prevWasStartGame || prevWasMatch3)
         {
           SceneLoader.Instance.CloseLoadingScreenAfterDelay("SceneLoadingScreen", 0.5f);
         }
