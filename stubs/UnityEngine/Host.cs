@@ -173,7 +173,7 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
-        /// <summary>Destroys every object and clears Time, PlayerPrefs in memory (the file stays), Input, the log filter and the quit flag.</summary>
+        /// <summary>Destroys every object and clears the loaded bundles, Time, PlayerPrefs in memory (the file stays), Input, the log filter and the quit flag.</summary>
         public static void Reset()
         {
             foreach (var go in GameObject.sceneObjects.Where(g => g.transform.parent == null).ToList()) go.DestroyNow();
@@ -182,6 +182,7 @@ namespace UnityEngine
             ScriptableObject.live.Clear();
             behaviours.Clear(); coroutines.Clear(); invokes.Clear(); timed.Clear(); toDestroy.Clear(); OpenedUrls.Clear();
             AssetFiles.cache.Clear();
+            AssetBundle.loaded.Clear();
             Time.Clear();
             Input.Clear();
             Debug.unityLogger.logEnabled = true;

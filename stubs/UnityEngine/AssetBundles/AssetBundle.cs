@@ -3,8 +3,9 @@
 // takes that folder itself, or a bundle file (as shipped or downloaded: a short text file holding the
 // bundle's name), or a path whose last part is the name; null (and an error) if none is there.
 // LoadAsset returns what such a file holds ("Assets/x/Name.asset" is looked up as "Assets/x/Name",
-// then as a file "Name.*" anywhere in the bundle, any case), or null. A bundle loads once until
-// unloaded; Unload(true) destroys the assets taken from it.
+// then as the bundle's file, any case, whose folders and name end that path, e.g. "x/Name.*" or
+// "Name.*"), or null, as Unity gives, where none does. A bundle loads once until unloaded;
+// Unload(true) destroys the assets taken from it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,7 +15,7 @@ namespace UnityEngine
 {
     public class AssetBundle : Object
     {
-        static readonly List<AssetBundle> loaded = new List<AssetBundle>();
+        internal static readonly List<AssetBundle> loaded = new List<AssetBundle>();
         readonly string folder;
         readonly HashSet<Object> taken = new HashSet<Object>();
 
@@ -60,7 +61,8 @@ namespace UnityEngine
         public Object LoadAsset(string name, Type type)
         {
             if (!Alive() || string.IsNullOrEmpty(name)) return null;
-            return Take(AssetFiles.Load(folder, Strip(name), type) ?? AssetFiles.Load(folder, ByName(name), type));
+            var file = ByName(name);
+            return Take(AssetFiles.Load(folder, Strip(name), type) ?? (file == null ? null : AssetFiles.Load(folder, file, type)));
         }
 
         // The asset and what its folder holds (an atlas's sprites as files in a folder of its name).
@@ -68,7 +70,8 @@ namespace UnityEngine
         {
             if (!Alive() || string.IsNullOrEmpty(name)) return new T[0];
             var all = AssetFiles.LoadAll(folder, Strip(name), typeof(T));
-            if (all.Length == 0) all = AssetFiles.LoadAll(folder, ByName(name), typeof(T));
+            var file = ByName(name);
+            if (all.Length == 0 && file != null) all = AssetFiles.LoadAll(folder, file, typeof(T));
             return all.Select(Take).OfType<T>().ToArray();
         }
 
@@ -83,15 +86,15 @@ namespace UnityEngine
         bool Alive() => loaded.Contains(this);
         static string Strip(string name) => Path.ChangeExtension(name.Replace('\\', '/'), null);
 
-        // Where the bundle holds an asset of this file name (any folder, any case); of several, first one
-        // whose folders end the asked path (for ".../Levels/st001", "Levels/st001" before "Levels/x/st001").
+        // The bundle's file (any case) whose folders and name end the asked path, the longest such
+        // ("Levels/st001" for ".../Levels/st001"), or null: a file of the same name in other folders
+        // ("Levels/st001" for ".../Levels/Safe/st001") is not the asked asset.
         string ByName(string name)
         {
-            var stem = Path.GetFileName(Strip(name));
-            var file = Directory.GetFiles(folder, "*", SearchOption.AllDirectories).OrderBy(f => f)
-                .Where(f => !f.EndsWith(".meta") && string.Equals(Path.GetFileNameWithoutExtension(f), stem, StringComparison.OrdinalIgnoreCase))
-                .OrderByDescending(f => ("/" + Strip(name)).EndsWith("/" + Strip(Path.GetRelativePath(folder, f)), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
-            return file == null ? stem : Strip(Path.GetRelativePath(folder, file));
+            var asked = "/" + Strip(name);
+            return Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Where(f => !f.EndsWith(".meta"))
+                .Select(f => Strip(Path.GetRelativePath(folder, f))).OrderByDescending(f => f.Length).ThenBy(f => f)
+                .FirstOrDefault(f => asked.EndsWith("/" + f, StringComparison.OrdinalIgnoreCase));
         }
 
         Object Take(Object asset)
