@@ -248,38 +248,75 @@ public class BuildingsAndOffersTests
     }
 
     /// <summary>
-    /// Past the last level the HUD's play offers the safes (NoLevelsTrySafes); the safes window
-    /// shows the first safe locked with its keys and reward; after its safe level the window opens
-    /// the safe, mails its reward and makes the next safe current.
+    /// With the shipped bundles, past the last level the HUD's play offers the safes
+    /// (NoLevelsTrySafes); the safes window shows the first safe locked with its keys and reward,
+    /// and its play opens the safe's level, played on the field. Lost, it gives no key; retried and
+    /// won, it gives the key and pays once; back in the garden, the HUD's play opens the safes
+    /// window, which opens the safe and mails its reward, claimed in the inbox.
     /// </summary>
     [Fact]
-    public void SafeOpensWithTheKeysOfItsLevels()
+    public void SafeOpensWithTheKeyOfItsLevelPlayedOnTheField()
     {
-        TestGame.Run(null, server =>
+        TestGame.Run("{}", server =>
         {
-            TestGame.Boot(server);
+            BootWithBundles(server);
             StoryTests.TapThroughWelcome();
+            Assert.True(AssetBundlesLoader.Instance.IsAssetBundleLoaded("settings"));
             StorageController.Instance.Progress.Match3Level = ResourceManager.GetGameSettings().playableLevelsLimit + 1;
             var play = StoryTests.Find(UIMainController.Instance.GetWindow("GameUI"), "playLevelButtonStandardAnimation");
             StoryTests.Tap(play);
             StoryTests.Tap(StoryTests.Find(UIMainController.Instance.GetWindow("NoLevelsTrySafes"), "Play"));
             var window = UIMainController.Instance.GetWindow<UIOpenSafesWindow>("OpenSafes");
             Assert.True(window.IsWindowVisible());
-            var safes = GameController.Instance.SafesController;
-            Assert.Equal("st001", safes.GetCurrentLevelKey());
             Assert.Equal("0/1", StoryTests.Find(window, "Keys").GetComponent<TMPro.TMP_Text>().text);
             Assert.True(StoryTests.Find(window, "Locked").activeSelf);
             Assert.Equal("300", StoryTests.Find(window, "Rewards").GetComponentInChildren<UIRewardItem>().text.text);
-            StoryTests.Tap(StoryTests.Find(window, "Close"));
 
-            LevelLoadController.SetMatch3Type(Match2Type.Safe);
-            WinLevel();
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+            StoryTests.Tap(StoryTests.Find(window, "Play"));
+            Host.RunFrames(30);
+            var tasks = Match3PlayTests.Window<UIMatch3TaskWindow>("TasksForLevel");
+            Assert.True(tasks.IsWindowCompletelyOpen());
+            Match3PlayTests.StartLevel(tasks);
+            Assert.Equal(20, SessionAssistant.MovesCount);
+            // Lost (out of moves, given up), it gives no key; the retry plays it again.
+            var safes = GameController.Instance.SafesController;
+            SessionAssistant.MovesCount = 1;
+            Match3PlayTests.PlayMove(3, avoid: true);
+            var outOfMoves = Match3PlayTests.Window<UIOutOfMovesWindow>("OutOfMoves");
+            TestGame.RunUntil(() => outOfMoves.IsWindowCompletelyOpen(), "no OutOfMoves");
+            Match3PlayTests.Click(outOfMoves, "Close");
+            var again = Match3PlayTests.Window<UITryLevelAgainWindow>("TryLevelAgain");
+            TestGame.RunUntil(() => again.IsWindowCompletelyOpen(), "no TryLevelAgain");
+            Assert.Equal(0, safes.CollectedKeysAmount);
+            Match3PlayTests.Click(again, "Retry");
+            TestGame.RunUntil(() => SessionAssistant.Instance.CanIMatch(), "the retry takes no taps");
+            while (!SessionAssistant.logic.IsCompleteWithoutFly)
+                Match3PlayTests.PlayMove(3);
+            var complete = Match3PlayTests.Window<UILevelCompleteWindow>("LevelComplete");
+            TestGame.RunUntil(() => complete.IsWindowCompletelyOpen(), "the win opened no LevelComplete");
+            Host.RunFrames(120);
+            Match3PlayTests.Click(complete, "mainPivot/mainFrame/ContinueButton");
+            TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+            Host.RunFrames(120);
             Assert.True(safes.CanOpenCurrentSafe());
+            Assert.Equal(3, StorageController.Instance.Progress.Match3Level);
+            Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+
             StoryTests.Tap(play);
+            Assert.Equal("1/1", StoryTests.Find(window, "Keys").GetComponent<TMPro.TMP_Text>().text);
             TestGame.RunUntil(() => safes.CurrentSafeNum == 1, "the safe was not opened");
             Assert.Equal(SafesController.SafeState.Devastated, safes.Safes[0].State);
             Assert.Equal(SafesController.SafeState.Locked, safes.Safes[1].State);
-            Assert.Contains("safe_1", StorageController.Instance.Progress.Mails);
+            Host.RunFrames(120);
+            StoryTests.Tap(StoryTests.Find(window, "Close"));
+            var mail = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").notificationsPanel.mailsNotificationElement;
+            StoryTests.Tap(mail.button.gameObject);
+            var inbox = UIMainController.Instance.GetWindow<UILivesInboxPopup>("LivesInboxPopup");
+            var row = inbox.RequestsContainer.GetAllItems().Values.Single(r => r.Origin.MailId == "safe_1");
+            StoryTests.Tap(StoryTests.Find(row, "Button"));
+            Host.RunFrames(120);
+            Assert.Equal(coins + 350, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
         });
     }
 

@@ -167,6 +167,8 @@ namespace Match3Engine
         public virtual void Initialize(Match3Level.FieldData fd)
         {
             var lb = LevelLoadController.currLevelBalance;
+            // A retry initializes the same logic again; its rewards start afresh.
+            _rewards = new List<Match3Level.LevelReward>();
             if (lb != null)
             {
                 _movesCount = lb.movesLimit;
