@@ -15,7 +15,7 @@ public class UISaleNotificationContainer : MonoBehaviour
 	public void AddNotification(GameObject prefab, SpecialOffer offer)
 	{
 		var item = Instantiate(prefab, _itemsRoot != null ? _itemsRoot : transform, false);
-		var button = item.GetComponentInChildren<Button>();
+		var button = item.GetComponentInChildren<Button>(true);
 		if (button != null)
 		{
 			button.onClick.AddListener(() => MonoSingleton<GameController>.Instance.SpecialOffers.ShowSpecialOffer(offer));

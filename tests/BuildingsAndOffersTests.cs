@@ -102,6 +102,27 @@ public class BuildingsAndOffersTests
     }
 
     /// <summary>
+    /// The shipped starter offer has no end time, so it shows no popup by itself; the tap on its
+    /// HUD notification opens it.
+    /// </summary>
+    [Fact]
+    public void ShippedOfferOpensFromItsHudNotification()
+    {
+        TestGame.Run(System.IO.File.ReadAllText(System.IO.Path.Combine(Host.AssetsPath, "..", "stubs", "GameServer", "data", "server.json")), server =>
+        {
+            BootWithBundles(server);
+            StoryTests.TapThroughWelcome();
+            Host.RunFrames(60);
+            Assert.False(UIMainController.Instance.HasWindow("SpecialOfferPopup"));
+            var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+            StoryTests.Tap(hud.notificationsPanel.saleNotificationContainer.GetComponentInChildren<Button>().gameObject);
+            TestGame.RunUntil(() => UIMainController.Instance.HasWindow("SpecialOfferPopup") && UIMainController.Instance.GetWindow("SpecialOfferPopup").IsWindowCompletelyOpen(), "the HUD's notification did not open the offer");
+            var popup = UIMainController.Instance.GetWindow("SpecialOfferPopup");
+            Assert.Equal(Language.Get("StarterOffer.Title", "Shop"), StoryTests.Find(popup, "Title").GetComponent<TMPro.TMP_Text>().text);
+        });
+    }
+
+    /// <summary>
     /// The HUD's chest: before its level BlastChestPopup names the level; from it RewardChestPopup
     /// shows the chest's coins, opens and pays them once, and the next chest waits ten levels.
     /// </summary>

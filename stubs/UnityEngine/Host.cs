@@ -182,6 +182,7 @@ namespace UnityEngine
             ScriptableObject.live.Clear();
             behaviours.Clear(); coroutines.Clear(); invokes.Clear(); timed.Clear(); toDestroy.Clear(); OpenedUrls.Clear();
             AssetFiles.cache.Clear();
+            AssetBundle.Clear();
             Time.Clear();
             Input.Clear();
             Debug.unityLogger.logEnabled = true;

@@ -4,7 +4,7 @@
 // bundle's name), or a path whose last part is the name; null (and an error) if none is there.
 // LoadAsset returns what such a file holds ("Assets/x/Name.asset" is looked up as "Assets/x/Name",
 // then as a file "Name.*" anywhere in the bundle, any case), or null. A bundle loads once until
-// unloaded; Unload(true) destroys the assets taken from it.
+// unloaded (a new start, Host.Reset, has none loaded); Unload(true) destroys the assets taken from it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,6 +81,7 @@ namespace UnityEngine
         }
 
         bool Alive() => loaded.Contains(this);
+        internal static void Clear() => loaded.Clear();
         static string Strip(string name) => Path.ChangeExtension(name.Replace('\\', '/'), null);
 
         // Where the bundle holds an asset of this file name (any folder, any case); of several, first one
