@@ -240,8 +240,9 @@ public class Match3PlayTests
     }
 
     /// <summary>
-    /// At level 2 (boosters unlocked), with a mole won earlier: a cross bomb bought in the level's
-    /// window is placed on the field and spent by the first move; the HUD's mole clears a colour.
+    /// At level 2 (pre-level boosters unlocked): a cross bomb bought in the level's window is
+    /// placed on the field and spent by the first move; the won level unlocks the mole (level 3),
+    /// which the HUD's mole then clears a colour with in the chicken coop's level.
     /// </summary>
     [Fact]
     public void BoostersBoughtBeforeAndUsedInTheLevel()
@@ -250,7 +251,6 @@ public class Match3PlayTests
         {
             Boot(server);
             StorageController.Instance.Progress.Match3Level = 2;
-            GameController.Instance.AddBooster(BoosterType.Mole, 1);
             var tasks = OpenLevelWindow();
             Click(tasks, "mainPivot/BoosterB");
             var buy = Window<UIBuyBoosterWindow>("BuyBooster");
@@ -263,7 +263,7 @@ public class Match3PlayTests
             // The save's booster slots go to the analytics in the order of the level report.
             var sent = new System.Collections.Generic.Dictionary<string, object>();
             RanchoBlastAnalytics.RanchoBlastAnalyticsController.AddBoosterParams(sent);
-            Assert.Equal(new object[] { 0, 3, 0, 0, 0, 0, 1, 0 }, sent.Values);
+            Assert.Equal(new object[] { 0, 3, 0, 0, 0, 0, 0, 0 }, sent.Values);
 
             StartLevel(tasks);
             var cross = Assert.Single(FieldAssistant.main.allBombs);
@@ -271,6 +271,23 @@ public class Match3PlayTests
             PlayMove(1);
             Assert.Equal(2, StorageController.Instance.Progress.GetBooster(BoosterType.Bomb_Cross));
 
+            while (!SessionAssistant.logic.IsCompleteWithoutFly)
+                PlayMove(1);
+            var complete = Window<UILevelCompleteWindow>("LevelComplete");
+            TestGame.RunUntil(() => complete.IsWindowCompletelyOpen(), "the win opened no LevelComplete");
+            Host.RunFrames(120);
+            Click(complete, "mainPivot/mainFrame/ContinueButton");
+            var unlocked = Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
+            TestGame.RunUntil(() => unlocked.IsWindowCompletelyOpen(), "no booster unlocked popup");
+            Assert.Equal(BoosterType.Mole, unlocked.Booster);
+            Click(unlocked, "Ok");
+            TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+            Assert.Equal(1, StorageController.Instance.Progress.GetBooster(BoosterType.Mole));
+
+            StoryTests.Tap(GameObject.Find("ChickenCoop"));
+            Click(Window<UIAnimalAreaWindow>("AnimalArea"), "Play");
+            Host.RunFrames(30);
+            StartLevel(Window<UIMatch3TaskWindow>("TasksForLevel"));
             var mole = HUDController.Instance.PanelBoosters.Single(b => b.boosterType == BoosterType.Mole);
             Assert.True(EventSystem.Click(mole.gameObject));
             Assert.True(SessionAssistant.logic.IsBoosterSelected(BoosterType.Mole));
