@@ -96,16 +96,7 @@ public class Match3PlayTests
     /// </summary>
     internal static void WinFirstLevelToTheGarden()
     {
-        while (!SessionAssistant.logic.IsCompleteWithoutFly)
-            PlayMove(0);
-        var complete = Window<UILevelCompleteWindow>("LevelComplete");
-        TestGame.RunUntil(() => complete.IsWindowCompletelyOpen(), "the win opened no LevelComplete");
-        Host.RunFrames(120);
-        Click(complete, "mainPivot/mainFrame/ContinueButton");
-        var unlocked = Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
-        TestGame.RunUntil(() => unlocked.IsWindowCompletelyOpen(), "no booster unlocked popup");
-        Click(unlocked, "Ok");
-        TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+        WinLevelToTheGarden(0);
         var achievement = Window<UIAchievementUnlockedPopup>("AchievementUnlockedPopup");
         TestGame.RunUntil(() => achievement.IsWindowCompletelyOpen(), "no achievement popup");
         while (achievement.IsWindowVisible())
@@ -114,6 +105,37 @@ public class Match3PlayTests
             Click(achievement, "Background");
             Host.RunFrames(60);
         }
+    }
+
+    /// <summary>
+    /// Plays the started level (of levels 1 and 2, which unlock a booster) to its win, then taps
+    /// LevelComplete's continue and the unlocked booster's popup back to the garden; returns that
+    /// booster.
+    /// </summary>
+    internal static BoosterType WinLevelToTheGarden(int colour)
+    {
+        while (!SessionAssistant.logic.IsCompleteWithoutFly)
+            PlayMove(colour);
+        var complete = Window<UILevelCompleteWindow>("LevelComplete");
+        TestGame.RunUntil(() => complete.IsWindowCompletelyOpen(), "the win opened no LevelComplete");
+        Host.RunFrames(120);
+        Click(complete, "mainPivot/mainFrame/ContinueButton");
+        var unlocked = Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
+        TestGame.RunUntil(() => unlocked.IsWindowCompletelyOpen(), "no booster unlocked popup");
+        Click(unlocked, "Ok");
+        TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+        return unlocked.Booster;
+    }
+
+    /// <summary>
+    /// The chicken coop's level from the garden: the coop's window, its play, the level's window.
+    /// </summary>
+    internal static void StartChickenCoopLevel()
+    {
+        StoryTests.Tap(GameObject.Find("ChickenCoop"));
+        Click(Window<UIAnimalAreaWindow>("AnimalArea"), "Play");
+        Host.RunFrames(30);
+        StartLevel(Window<UIMatch3TaskWindow>("TasksForLevel"));
     }
 
     [Fact]
@@ -212,7 +234,7 @@ public class Match3PlayTests
 
     /// <summary>
     /// The HUD's quit pauses the level in its popup: going on resumes play; quitting costs a life
-    /// and returns to the garden.
+    /// and returns to the garden, but none while the daily bonus's unlimited lives last.
     /// </summary>
     [Fact]
     public void QuittingALevelCostsALife()
@@ -230,12 +252,31 @@ public class Match3PlayTests
             Click(quit, "Continue");
             TestGame.RunUntil(() => SessionAssistant.Instance.CanIMatch() && FieldCamera.Instance.IsFieldShown, "play did not go on");
 
-            Assert.True(EventSystem.Click(HUDController.Instance.QuitButton.gameObject));
-            TestGame.RunUntil(() => quit.IsWindowCompletelyOpen(), "no quit popup the second time");
-            Click(quit, "Quit");
-            TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+            System.Action giveUp = () =>
+            {
+                Assert.True(EventSystem.Click(HUDController.Instance.QuitButton.gameObject));
+                TestGame.RunUntil(() => quit.IsWindowCompletelyOpen(), "no quit popup to give up");
+                Click(quit, "Quit");
+                TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+            };
+            giveUp();
             Assert.Equal(4, StorageController.Instance.Progress.Hearts);
             Assert.False(StorageController.Instance.Progress.Match3LevelStarted);
+
+            // A day on, level 2 won: back in the garden the daily bonus's first day gives an hour
+            // of unlimited lives, which the HUD shows; while they last a level given up costs no heart.
+            StorageController.Instance.Progress.LastDailyBonusShowTime = DateTimeUtils.GetCurrentTime() - 25 * 3600;
+            StartLevel(OpenLevelWindow());
+            WinLevelToTheGarden(1);
+            var bonus = Window<UIDailyBonusWindow>("DailyBonus");
+            TestGame.RunUntil(() => bonus.IsWindowCompletelyOpen(), "no daily bonus");
+            Click(bonus, "Collect");
+            var hud = Window<UIGameWindow>("GameUI");
+            TestGame.RunUntil(() => hud.heartsInfinitySign.activeInHierarchy, "the HUD shows no unlimited lives");
+            StartChickenCoopLevel();
+            giveUp();
+            Assert.Equal(4, StorageController.Instance.Progress.Hearts);
+            Assert.True(GameController.Instance.IsUnlimitedLivesActive);
         });
     }
 
@@ -271,23 +312,10 @@ public class Match3PlayTests
             PlayMove(1);
             Assert.Equal(2, StorageController.Instance.Progress.GetBooster(BoosterType.Bomb_Cross));
 
-            while (!SessionAssistant.logic.IsCompleteWithoutFly)
-                PlayMove(1);
-            var complete = Window<UILevelCompleteWindow>("LevelComplete");
-            TestGame.RunUntil(() => complete.IsWindowCompletelyOpen(), "the win opened no LevelComplete");
-            Host.RunFrames(120);
-            Click(complete, "mainPivot/mainFrame/ContinueButton");
-            var unlocked = Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
-            TestGame.RunUntil(() => unlocked.IsWindowCompletelyOpen(), "no booster unlocked popup");
-            Assert.Equal(BoosterType.Mole, unlocked.Booster);
-            Click(unlocked, "Ok");
-            TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+            Assert.Equal(BoosterType.Mole, WinLevelToTheGarden(1));
             Assert.Equal(1, StorageController.Instance.Progress.GetBooster(BoosterType.Mole));
 
-            StoryTests.Tap(GameObject.Find("ChickenCoop"));
-            Click(Window<UIAnimalAreaWindow>("AnimalArea"), "Play");
-            Host.RunFrames(30);
-            StartLevel(Window<UIMatch3TaskWindow>("TasksForLevel"));
+            StartChickenCoopLevel();
             var mole = HUDController.Instance.PanelBoosters.Single(b => b.boosterType == BoosterType.Mole);
             Assert.True(EventSystem.Click(mole.gameObject));
             Assert.True(SessionAssistant.logic.IsBoosterSelected(BoosterType.Mole));
