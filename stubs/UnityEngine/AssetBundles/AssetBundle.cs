@@ -4,8 +4,8 @@
 // bundle's name), or a path whose last part is the name; null (and an error) if none is there.
 // LoadAsset returns what such a file holds ("Assets/x/Name.asset" is looked up as "Assets/x/Name",
 // then as the bundle's file, any case, whose folders and name end that path, e.g. "x/Name.*" or
-// "Name.*"), or null, as Unity gives, where none does. A bundle loads once until unloaded;
-// Unload(true) destroys the assets taken from it.
+// "Name.*"), or null, as Unity gives, where none does. A bundle loads once until unloaded
+// (a new start, Host.Reset, has none loaded); Unload(true) destroys the assets taken from it.
 using System;
 using System.Collections.Generic;
 using System.IO;
