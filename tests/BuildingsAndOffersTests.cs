@@ -312,13 +312,8 @@ public class BuildingsAndOffersTests
             Assert.Equal(0, safes.CollectedKeysAmount);
             Match3PlayTests.Click(again, "Retry");
             TestGame.RunUntil(() => SessionAssistant.Instance.CanIMatch(), "the retry takes no taps");
-            while (!SessionAssistant.logic.IsCompleteWithoutFly)
-                Match3PlayTests.PlayMove(3);
-            var complete = Match3PlayTests.Window<UILevelCompleteWindow>("LevelComplete");
-            TestGame.RunUntil(() => complete.IsWindowCompletelyOpen(), "the win opened no LevelComplete");
-            Host.RunFrames(120);
-            Match3PlayTests.Click(complete, "mainPivot/mainFrame/ContinueButton");
-            TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+            // Level 3 unlocks the mole, whose popup follows the won level.
+            Assert.Equal(BoosterType.Mole, Match3PlayTests.WinLevelToTheGarden(3));
             Host.RunFrames(120);
             Assert.True(safes.CanOpenCurrentSafe());
             Assert.Equal(3, StorageController.Instance.Progress.Match3Level);
