@@ -441,6 +441,7 @@ public class SceneLoader : MonoSingleton<SceneLoader>
                 LevelSceneObjects.Instance.SetAllActive(true);
             }
 			HUDController.HideInventory();
+			HUDController.HideAlice();
 
 			GameController.Instance.EnableCharacters(true);
 

@@ -107,17 +107,18 @@ public class MailAndEventsTests
     /// <summary>
     /// A line event that the server serves starts at the boot: its notification sits at its
     /// anchor on the HUD, and a tap on it opens the event's popup with the line's level points,
-    /// whose play starts the line's level. A lost event level sets the line back to the last check
-    /// point once the garden is back.
+    /// whose play starts the line's level. Each level won on the field moves the line on, and back
+    /// in the garden the event lets the next one start; reaching level 3 pays its coin pack. The
+    /// fourth level given up (out of moves, closed) asks at check point 3, whose exit sets the line
+    /// back to 3 without paying the pack again.
     /// </summary>
     [Fact]
-    public void ServedLineEventShowsItsPopupAndACheckPointSetsALostLevelBack()
+    public void ServedLineEventIsPlayedToACheckPointAndPaysItsPackOnce()
     {
         long now = DateTimeUtils.GetCurrentTime();
         TestGame.Run("{\"events\":[{\"id\":\"LineEvent\",\"s\":" + (now - 60) + ",\"e\":" + (now + 86400) + "}]}", server =>
         {
-            TestGame.Boot(server);
-            StoryTests.TapThroughWelcome();
+            Match3PlayTests.Boot(server);
             var item = (LineEvent.LineEventItem) GameController.Instance.EventController.GetByKey("LineEvent");
             Assert.True(item.IsStarted());
             var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
@@ -126,24 +127,86 @@ public class MailAndEventsTests
             Tap(notification.transform);
             var popup = UIMainController.Instance.GetWindow<UILevelsEventPopup>("LevelsEventPopup");
             Assert.True(popup.IsWindowVisible());
-            var points = popup.levelPoints.GetComponentsInChildren<UILevelPointStateElement>();
-            Assert.Equal(5, points.Length);
+            Assert.Equal(5, popup.levelPoints.GetComponentsInChildren<UILevelPointStateElement>().Length);
             Assert.Equal(2, popup.giftPoints.GetComponentsInChildren<UIBaseProduct>().Length);
-            Tap(popup.transform, "Play");
-            Assert.False(popup.IsWindowVisible());
-            Assert.Equal(Match3Engine.Match2Type.Event, Match3Engine.LevelLoadController.Match2Type);
-            Assert.Equal("LineEvent", Match3Engine.LevelLoadController.LevelKey);
 
-            // Three event levels won, the fourth lost: the line goes back to check point 3.
-            for (int i = 0; i < 3; i++)
-                GameController.Instance.CompleteMatch3Level(new System.Collections.Generic.List<Match3Level.LevelReward>());
-            var line = GameController.Instance.GetMatch3Data("LineEvent", Match3Engine.Match2Type.Event);
-            Assert.Equal(4, line.level);
-            GameController.Instance.TrySubstractHeart(true);
-            GameController.Instance.QuitMatch3Level();
-            TestGame.RunUntil(() => line.level == 3, "the lost level was not set back");
+            int packs = 0;
+            for (int level = 1; level <= 4; level++)
+            {
+                packs += BackToTheLinePopup();
+                Tap(popup.transform, "Play");
+                Assert.False(popup.IsWindowVisible());
+                var tasks = Match3PlayTests.Window<UIMatch3TaskWindow>("TasksForLevel");
+                Assert.Equal("Level " + level, tasks.LevelNum.text);
+                Match3PlayTests.StartLevel(tasks);
+                Assert.Equal("LineEvent", Match3Engine.LevelLoadController.LevelKey);
+                Assert.Equal(15, Match3Engine.SessionAssistant.MovesCount);
+                int colour = Match3Engine.SessionAssistant.logic.TaskList[0].TargetId;
+                if (level == 4)
+                {
+                    Match3Engine.SessionAssistant.MovesCount = 1;
+                    Match3PlayTests.PlayMove(colour, avoid: true);
+                    break;
+                }
+                while (!Match3Engine.SessionAssistant.logic.IsCompleteWithoutFly)
+                    Match3PlayTests.PlayMove(colour);
+                var complete = Match3PlayTests.Window<UILevelCompleteWindow>("LevelComplete");
+                TestGame.RunUntil(() => complete.IsWindowCompletelyOpen(), "the win opened no LevelComplete");
+                Host.RunFrames(120);
+                Match3PlayTests.Click(complete, "mainPivot/mainFrame/ContinueButton");
+                var unlocked = Match3PlayTests.Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
+                TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" || unlocked.IsWindowCompletelyOpen(), "no way back to the garden");
+                if (unlocked.IsWindowVisible())
+                    Match3PlayTests.Click(unlocked, "Ok");
+                TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+                Assert.False(UIMainController.Instance.GetWindow("Match3Alice").IsWindowVisible());
+                Assert.Equal(level + 1, item.CurrentLevel);
+            }
+            Assert.Equal(1, packs);
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+
+            var outOfMoves = Match3PlayTests.Window<UIOutOfMovesWindow>("OutOfMoves");
+            TestGame.RunUntil(() => outOfMoves.IsWindowCompletelyOpen(), "no OutOfMoves");
+            Match3PlayTests.Click(outOfMoves, "Close");
+            var checkPoint = UIMainController.Instance.GetWindow("CheckPointPopup");
+            TestGame.RunUntil(() => checkPoint.IsWindowCompletelyOpen(), "no check point");
+            Tap(checkPoint.transform, "Exit");
+            TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+            Assert.Equal(0, BackToTheLinePopup());
             Assert.Equal(3, item.CurrentLevel);
+            Assert.Equal(3, GameController.Instance.GetMatch3Data("LineEvent", Match3Engine.Match2Type.Event).level);
+            Assert.Equal(coins, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
         });
+    }
+
+    /// <summary>
+    /// Back in the garden, taps away what shows (achievements, the journal, the line's coin pack,
+    /// opened and collected: 100 coins paid) until the line event's popup is open, tapping the
+    /// event's notification once nothing else is; gives the coin packs collected.
+    /// </summary>
+    private static int BackToTheLinePopup()
+    {
+        var popup = UIMainController.Instance.GetWindow("LevelsEventPopup");
+        var chest = UIMainController.Instance.GetWindow<UIRewardChestPopup>("RewardChestPopup");
+        int packs = 0;
+        for (int i = 0; i < 40 && !popup.IsWindowCompletelyOpen(); i++)
+        {
+            Host.RunFrames(30);
+            var shown = UIMainController.Instance.OpenedWindows.FirstOrDefault(w => w.nameId != "GameUI" && w.nameId != "RewardDisplayer" && w.nameId != "LevelsEventPopup");
+            if (chest.IsWindowCompletelyOpen())
+            {
+                int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
+                StoryTests.Tap(chest.OpenButton);
+                StoryTests.Tap(chest.CollectButton);
+                TestGame.RunUntil(() => GameController.Instance.GetCurrency(SoftCurrencyType.Coins) == coins + 100, "the pack's coins were not paid");
+                packs++;
+            }
+            else if (shown != null)
+                Tap(shown.transform, shown.nameId == "Journal" ? "Close" : "Background");
+            else if (!popup.IsWindowVisible())
+                Tap(UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").eventNotificationController.notifications["LineEvent"].transform);
+        }
+        return packs;
     }
 
     /// <summary>

@@ -69,10 +69,12 @@ internal static class TestGame
     }
 
     // What a new process starts without: objects, the storage holder, the server client, cached
-    // settings, the Facebook SDK's init, the store's connection and its ready flag.
+    // settings, the Facebook SDK's init, the store's connection and its ready flag, a group event's
+    // level group.
     private static void NewProcess()
     {
         Host.Reset();
+        Match3Engine.LevelLoadController.AdditionGroup = null;
         foreach (var name in new[] { "_mStoreController", "_mStoreExtensionProvider" })
             typeof(MobileStorePaymentSystem).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         IapController.IsInit = false;
