@@ -346,7 +346,9 @@ public class MailAndEventsTests
 
     /// <summary>
     /// The served New Year event: until its quest is done its notification tells how to start
-    /// (NewYearStartPopup); then it opens the event's popup with a snowflake a reward level.
+    /// (NewYearStartPopup, with its text); once level 1 is won and its star fixes the bridge in
+    /// the journal, it opens the event's popup with a snowflake a reward level, whose play starts
+    /// the New Year's level line.
     /// </summary>
     [Fact]
     public void NewYearNotificationWaitsForItsQuest()
@@ -354,21 +356,29 @@ public class MailAndEventsTests
         long now = DateTimeUtils.GetCurrentTime();
         TestGame.Run("{\"events\":[{\"id\":\"NewYear\",\"s\":" + (now - 60) + ",\"e\":" + (now + 86400) + "}]}", server =>
         {
-            TestGame.Boot(server);
-            StoryTests.TapThroughWelcome();
+            Match3PlayTests.Boot(server);
             var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
-            var notification = hud.eventNotificationController.notifications["NewYear"];
-            Tap(notification.transform);
+            Tap(hud.eventNotificationController.notifications["NewYear"].transform);
             var start = UIMainController.Instance.GetWindow("NewYearStartPopup");
             Assert.True(start.IsWindowVisible());
-            Assert.True(FindChild(start.transform, "HowToStart").gameObject.activeSelf);
+            Assert.NotEmpty(FindChild(FindChild(start.transform, "HowToStart"), "Text").GetComponent<TMPro.TMP_Text>().text);
+            Assert.True(FindChild(start.transform, "HowToStart").gameObject.activeInHierarchy);
             Tap(start.transform, "Close");
 
-            Assets.Scripts.Quests.QuestSystem.Instance.GetQuestByName("L1Q1FixTheBridge_Tut").Complete();
-            Tap(notification.transform);
+            Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
+            Match3PlayTests.WinFirstLevelToTheGarden();
+            StoryTests.Tap(StoryTests.Rows(StoryTests.OpenJournal())[0].goCompleteButton);
+            StoryTests.TapThroughDialogue();
+            TestGame.RunUntil(() => !Assets.Scripts.Cutscene.ActionManager.Instance.IsRunning, "the cutscene did not end");
+            Tap(hud.eventNotificationController.notifications["NewYear"].transform);
             var popup = UIMainController.Instance.GetWindow("NewYearPopup");
             Assert.True(popup.IsWindowVisible());
             Assert.Equal(new[] { "3", "5" }, popup.GetComponentsInChildren<UISnowflake>().Select(f => FindChild(f.transform, "Level").GetComponent<TMPro.TMP_Text>().text));
+            Tap(popup.transform, "Play");
+            Match3PlayTests.StartLevel(Match3PlayTests.Window<UIMatch3TaskWindow>("TasksForLevel"));
+            Assert.Equal(Match3Engine.Match2Type.Event, Match3Engine.LevelLoadController.Match2Type);
+            Assert.Equal("NewYear", Match3Engine.LevelLoadController.LevelKey);
+            Assert.Equal(15, Match3Engine.SessionAssistant.MovesCount);
         });
     }
 

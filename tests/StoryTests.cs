@@ -192,7 +192,7 @@ public class StoryTests
     /// Taps the cutscene's line until it is accepted and waits for the cutscene window to close;
     /// gives the line's text.
     /// </summary>
-    private static string TapThroughDialogue()
+    internal static string TapThroughDialogue()
     {
         var dialogue = UIMainController.Instance.GetWindow<UICharacterDialogueWindow>("CharacterDialogue");
         TestGame.RunUntil(() => dialogue.goAcceptButton.activeInHierarchy, "no line to tap");

@@ -49,6 +49,7 @@ namespace LineEvent.NewYearEvent {
           CloseWindow();
  
           LevelLoadController.SetMatch3Type(Match2Type.Event);
+          LevelLoadController.LevelKey = newYearEventItem.id;
           var window = UIMainController.Instance.GetWindow("TasksForLevel");
           window.OpenWindow();
           UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").HideBottomElements();
