@@ -76,19 +76,21 @@ public class UIQuestsContainer : MonoBehaviour
     public virtual void AddAvalailableQuests(bool needAnimation)
     {
         _availableQuests = QuestPack.GetAvailableQuestGroups();
-        List<UIQuestElement> elements = GetElements();
 
         foreach (QuestGroup questGroup in _availableQuests)
         {
-            if (!elements.Exists(x => x.GetQuestGroup() == questGroup))
-            {
-                AddQuestElement(questGroup, needAnimation);
-            }
+            AddQuestElement(questGroup, needAnimation);
         }
     }
 
+    /// <summary>
+    /// A group that has its row already keeps it (a page that lists its groups on every open shows
+    /// each once).
+    /// </summary>
     protected void AddQuestElement(QuestGroup questGroup, bool needAnimation)
     {
+        if (GetElements().Exists(x => x.GetQuestGroup() == questGroup))
+            return;
         UIQuestElement element = Instantiate(elementTemplate, elementsRoot, false);
         element.ParentWindow = _journal;
         element.gameObject.SetActive(true);
