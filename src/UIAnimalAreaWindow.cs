@@ -15,6 +15,8 @@ public class UIAnimalAreaWindow : UIBaseJournalWindow
     protected override void CreateWindow()
     {        
         base.CreateWindow();
+        // The quest rows take their purchases to the window's journal part, as the journal's do.
+        questJournal.Init(this);
     }
 
     public override void OpenWindow()
