@@ -598,6 +598,12 @@ public class GameController : MonoSingleton<GameController>
   public void CompleteMatch3Level(System.Collections.Generic.List<Match3Level.LevelReward> rewards)
   {
     var type = Match3Engine.LevelLoadController.Match2Type;
+    if (type == Match3Engine.Match2Type.Area)
+    {
+      // An area level only advances its area, as the other overload does.
+      CompleteMatch3Level(0, 0);
+      return;
+    }
     this.SetMatch3Fails(Match3Engine.LevelLoadController.LevelKey, type, 0);
     if (ResourceManager.GetGeneralSettings().DebugMode2)
     {

@@ -1,4 +1,5 @@
 using Assets.Scripts.Core;
+using Assets.Scripts.Quests;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -50,7 +51,8 @@ public class GardenWorldTests
 
     /// <summary>
     /// Tapping the garden's chicken coop opens its window with its quests and its progress; its
-    /// play opens the area's first level, which starts with the area's moves.
+    /// play opens the area's first level, whose win advances the area and not the main level; the
+    /// window opened again lists its quest once, which the star of level 1 buys.
     /// </summary>
     [Fact]
     public void AnimalAreaOpensItsWindowAndPlaysItsLevel()
@@ -58,14 +60,16 @@ public class GardenWorldTests
         TestGame.Run(null, server =>
         {
             Match3PlayTests.Boot(server);
+            Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
+            Match3PlayTests.WinFirstLevelToTheGarden();
             StoryTests.Tap(GameObject.Find("ChickenCoop"));
             var window = UIMainController.Instance.GetWindow<UIAnimalAreaWindow>("AnimalArea");
             Assert.True(window.IsWindowVisible());
             Assert.Equal(Language.Get("Day.chicken_coop", "Quests"), window.DayNumberText.text);
-            var rows = window.questsContainer.elementsRoot.GetComponentsInChildren<UIQuestElement>();
-            Assert.Equal(new[] { "AA_ChickenFeed" }, System.Array.ConvertAll(rows, x => x.name));
+            Assert.Equal(new[] { "AA_ChickenFeed" }, Rows(window));
             Assert.Equal(2, window.dailyQuestProgress.GetComponent<Slider>().maxValue);
-            Assert.Same(GameController.Instance.AnimalAreaController.GetData("chicken_coop"), GameObject.Find("ChickenCoop").GetComponent<AnimalArea>().data);
+            var area = GameController.Instance.AnimalAreaController.GetData("chicken_coop");
+            Assert.Same(area, GameObject.Find("ChickenCoop").GetComponent<AnimalArea>().data);
 
             Match3PlayTests.Click(window, "Play");
             Host.RunFrames(30);
@@ -75,7 +79,21 @@ public class GardenWorldTests
             Match3PlayTests.StartLevel(tasks);
             Assert.Equal(Match3Engine.Match2Type.Area, Match3Engine.LevelLoadController.Match2Type);
             Assert.Equal(15, Match3Engine.SessionAssistant.MovesCount);
+            Match3PlayTests.WinFirstLevelToTheGarden(2, achievements: false);
+            Assert.Equal(1, area.currentLevel);
+            Assert.Equal(2, StorageController.Instance.Progress.Match3Level);
+
+            StoryTests.Tap(GameObject.Find("ChickenCoop"));
+            Assert.Equal(new[] { "AA_ChickenFeed" }, Rows(window));
+            StoryTests.Tap(window.questsContainer.elementsRoot.GetComponentInChildren<UIQuestElement>().goCompleteButton);
+            TestGame.RunUntil(() => QuestSystem.Instance.GetQuestByName("AA_ChickenFeed").Status == Quest.State.Complete, "the area's quest was not bought");
+            Assert.Equal(0, GameController.Instance.GetCurrency(SoftCurrencyType.Stars));
         });
+    }
+
+    private static string[] Rows(UIAnimalAreaWindow window)
+    {
+        return System.Array.ConvertAll(window.questsContainer.elementsRoot.GetComponentsInChildren<UIQuestElement>(), x => x.name);
     }
 
     /// <summary>

@@ -90,22 +90,25 @@ public class Match3PlayTests
     }
 
     /// <summary>
-    /// Plays the started first level to its win, then taps LevelComplete's continue and the
-    /// booster popup of level 2 back to the garden, where the won level's achievements are tapped
-    /// away.
+    /// Plays the started first level to its win (taps on the colour's groups), then taps
+    /// LevelComplete's continue and the booster popup (at level 2) back to the garden, where the
+    /// won level's achievements, if asked for, are tapped away.
     /// </summary>
-    internal static void WinFirstLevelToTheGarden()
+    internal static void WinFirstLevelToTheGarden(int colour = 0, bool achievements = true)
     {
         while (!SessionAssistant.logic.IsCompleteWithoutFly)
-            PlayMove(0);
+            PlayMove(colour);
         var complete = Window<UILevelCompleteWindow>("LevelComplete");
         TestGame.RunUntil(() => complete.IsWindowCompletelyOpen(), "the win opened no LevelComplete");
         Host.RunFrames(120);
         Click(complete, "mainPivot/mainFrame/ContinueButton");
         var unlocked = Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
-        TestGame.RunUntil(() => unlocked.IsWindowCompletelyOpen(), "no booster unlocked popup");
-        Click(unlocked, "Ok");
+        TestGame.RunUntil(() => unlocked.IsWindowCompletelyOpen() || SceneLoader.Instance.CurrentSceneName == "Level_scene", "no booster unlocked popup");
+        if (unlocked.IsWindowCompletelyOpen())
+            Click(unlocked, "Ok");
         TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+        if (!achievements)
+            return;
         var achievement = Window<UIAchievementUnlockedPopup>("AchievementUnlockedPopup");
         TestGame.RunUntil(() => achievement.IsWindowCompletelyOpen(), "no achievement popup");
         while (achievement.IsWindowVisible())
