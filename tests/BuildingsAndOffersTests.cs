@@ -350,7 +350,7 @@ public class BuildingsAndOffersTests
     /// <summary>
     /// Picks the skin's card in the open skin window and taps its accept.
     /// </summary>
-    private static void PickSkin(string skin)
+    internal static void PickSkin(string skin)
     {
         var window = UIMainController.Instance.GetWindow<UICustomizeBuildingWindow>("CustomizeBuilding");
         TestGame.RunUntil(() => window.IsWindowCompletelyOpen(), "the skin window did not open");

@@ -14,14 +14,16 @@ using Xunit;
 public class StoryTests
 {
     /// <summary>
-    /// The HUD's journal shows the day's quest; without a star it is refused with "NotEnoughKeys"
-    /// (in the journal's place);
-    /// paid with a star it plays its dialogue (tapped through), walks Alice to the bridge,
+    /// The first chapter bought with what the shipped levels pay. The HUD's journal shows the
+    /// day's quest; without a star it is refused with "NotEnoughKeys" (in the journal's place);
+    /// paid with level 1's star it plays its dialogue (tapped through), walks Alice to the bridge,
     /// progresses the bridge and opens the next two quests, which a restart keeps; one is paid in
-    /// coins, and the quest that both open waits for the other.
+    /// coins, and the quest that both open waits for the other. Level 2's star builds the
+    /// signboard (its timer sped up), the letter opens the second day, and the coins left pay its
+    /// tournament quest.
     /// </summary>
     [Fact]
-    public void QuestPaidInStarsPlaysItsDialogueAndStandsAfterARestart()
+    public void FirstChapterIsBoughtWithWhatTheLevelsPay()
     {
         TestGame.Run(null, server =>
         {
@@ -37,7 +39,8 @@ public class StoryTests
             Assert.Equal(Quest.State.Available, QuestSystem.Instance.GetQuestByName("L1Q1FixTheBridge_Tut").Status);
             Tap(Find(notEnough, "Close"));
 
-            GameController.Instance.AddCurrency(1, SoftCurrencyType.Stars);
+            Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
+            Match3PlayTests.WinFirstLevelToTheGarden();
             Tap(Rows(OpenJournal())[0].goCompleteButton);
             Assert.Equal(Language.Get("L1Q1FixTheBridge_Tut.1", "Dialogues"), TapThroughDialogue());
             TestGame.RunUntil(() => !ActionManager.Instance.IsRunning, "the cutscene did not end");
@@ -55,10 +58,29 @@ public class StoryTests
             Assert.Equal(next, Rows(journal).Select(x => x.name));
 
             // The clean-up is paid in coins; the letter still waits for the signboard.
+            int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             Tap(Rows(journal)[0].goMoneyButton);
             TestGame.RunUntil(() => QuestSystem.Instance.GetQuestByName("L1Q2CleanUp_Tut").Status == Quest.State.Complete, "the coin quest did not complete");
-            Assert.Equal(800, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
+            Assert.Equal(coins - 200, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(Quest.State.Locked, QuestSystem.Instance.GetQuestByName("L1Q4ReadTheLetter").Status);
+
+            Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
+            Match3PlayTests.WinFirstLevelToTheGarden(1, achievements: false);
+            // Past level 2 the journal opens by itself.
+            TestGame.RunUntil(() => journal.IsWindowCompletelyOpen(), "the journal did not open after the level");
+            Tap(Rows(journal).Single(x => x.name == "L1Q3BuildSignboard").goCompleteButton);
+            BuildingsAndOffersTests.PickSkin("L1_Signboard_Wood");
+            var speedUp = UIMainController.Instance.GetWindow("SpeedUpPopup");
+            TestGame.RunUntil(() => speedUp.IsWindowCompletelyOpen(), "SpeedUpPopup did not open");
+            Tap(Find(speedUp, "SpeedUp"));
+            Tap(UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").iconsContainer.GetComponentInChildren<UnityEngine.UI.Button>().gameObject);
+            TestGame.RunUntil(() => !ActionManager.Instance.IsRunning, "the signboard's end did not play");
+            Assert.Equal(Quest.State.Available, QuestSystem.Instance.GetQuestByName("L1Q4ReadTheLetter").Status);
+
+            Tap(Rows(OpenJournal()).Single().goMoneyButton);
+            TestGame.RunUntil(() => QuestSystem.Instance.GetCurrentChapter().CurrentDayId == 2 && !ActionManager.Instance.IsRunning && !journal.questJournal.IsStartingQuest, "the second day did not come");
+            Tap(Rows(OpenJournal()).Single(x => x.name == "Tourn_Leaderboard").goMoneyButton);
+            TestGame.RunUntil(() => QuestSystem.Instance.GetQuestByName("Tourn_Leaderboard").Status == Quest.State.Complete, "the tournament quest was not done");
         });
     }
 
@@ -167,7 +189,8 @@ public class StoryTests
     {
         Tap(Find(UIMainController.Instance.GetWindow("GameUI"), "Journal"));
         var journal = UIMainController.Instance.GetWindow<UIQuestJournalWindow>("Journal");
-        TestGame.RunUntil(() => journal.IsWindowCompletelyOpen(), "the journal did not open");
+        // Open, and its new rows' spawn done (it takes taps).
+        TestGame.RunUntil(() => journal.IsWindowCompletelyOpen() && !journal.IsBlockInput(), "the journal did not open");
         return journal;
     }
 
