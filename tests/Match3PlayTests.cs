@@ -90,13 +90,15 @@ public class Match3PlayTests
     }
 
     /// <summary>
-    /// Plays the started first level to its win, then taps LevelComplete's continue and the
-    /// booster popup of level 2 back to the garden, where the won level's achievements are tapped
-    /// away.
+    /// Plays the started first level to its win (taps on the colour's groups), then taps
+    /// LevelComplete's continue and the booster popup (at level 2) back to the garden, where the
+    /// won level's achievements, if asked for, are tapped away.
     /// </summary>
-    internal static void WinFirstLevelToTheGarden()
+    internal static void WinFirstLevelToTheGarden(int colour = 0, bool achievements = true)
     {
-        WinLevelToTheGarden(0);
+        WinLevelToTheGarden(colour);
+        if (!achievements)
+            return;
         var achievement = Window<UIAchievementUnlockedPopup>("AchievementUnlockedPopup");
         TestGame.RunUntil(() => achievement.IsWindowCompletelyOpen(), "no achievement popup");
         while (achievement.IsWindowVisible())
@@ -108,11 +110,10 @@ public class Match3PlayTests
     }
 
     /// <summary>
-    /// Plays the started level (of levels 1 and 2, which unlock a booster) to its win, then taps
-    /// LevelComplete's continue and the unlocked booster's popup back to the garden; returns that
-    /// booster.
+    /// Plays the started level to its win, then taps LevelComplete's continue and the unlocked
+    /// booster's popup, if one opens, back to the garden; returns that booster.
     /// </summary>
-    internal static BoosterType WinLevelToTheGarden(int colour)
+    internal static BoosterType? WinLevelToTheGarden(int colour)
     {
         while (!SessionAssistant.logic.IsCompleteWithoutFly)
             PlayMove(colour);
@@ -121,10 +122,12 @@ public class Match3PlayTests
         Host.RunFrames(120);
         Click(complete, "mainPivot/mainFrame/ContinueButton");
         var unlocked = Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
-        TestGame.RunUntil(() => unlocked.IsWindowCompletelyOpen(), "no booster unlocked popup");
-        Click(unlocked, "Ok");
+        TestGame.RunUntil(() => unlocked.IsWindowCompletelyOpen() || SceneLoader.Instance.CurrentSceneName == "Level_scene", "no booster unlocked popup");
+        bool opened = unlocked.IsWindowCompletelyOpen();
+        if (opened)
+            Click(unlocked, "Ok");
         TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
-        return unlocked.Booster;
+        return opened ? unlocked.Booster : (BoosterType?) null;
     }
 
     /// <summary>
