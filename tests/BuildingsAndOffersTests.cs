@@ -123,24 +123,34 @@ public class BuildingsAndOffersTests
     }
 
     /// <summary>
-    /// The HUD's chest: before its level BlastChestPopup names the level; from it RewardChestPopup
-    /// shows the chest's coins, opens and pays them once, and the next chest waits ten levels.
+    /// The HUD's chest: before its level BlastChestPopup names the level; the shipped levels won
+    /// on the field up to it, RewardChestPopup shows the chest's coins, opens and pays them once,
+    /// and the next chest waits ten levels.
     /// </summary>
     [Fact]
     public void HudChestOpensFromItsLevelAndPaysItsReward()
     {
         TestGame.Run(null, server =>
         {
-            TestGame.Boot(server);
-            StoryTests.TapThroughWelcome();
+            Match3PlayTests.Boot(server);
             var hud = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
             StoryTests.Tap(StoryTests.Find(hud, "Chest"));
             var locked = UIMainController.Instance.GetWindow<UIBlastChestPopup>("BlastChestPopup");
-            Assert.Equal(string.Format(Language.Get("BlastChestPopup.Description"), 20), locked.Description.text);
+            Assert.Equal(string.Format(Language.Get("BlastChestPopup.Description"), 10), locked.Description.text);
             StoryTests.Tap(StoryTests.Find(locked, "Ok"));
             Assert.False(locked.IsWindowVisible());
 
-            StorageController.Instance.Progress.Match3Level = 21;
+            Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
+            Match3PlayTests.WinFirstLevelToTheGarden();
+            while (StorageController.Instance.Progress.Match3Level < 10)
+            {
+                Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
+                Match3PlayTests.WinLevelToTheGarden(FieldAssistant.main.fieldData.collectChip1.colorId);
+            }
+            // Level 10 is the reminders' level: the sign-in is offered, then closed.
+            var signIn = UIMainController.Instance.GetWindow("FacebookSignIn");
+            TestGame.RunUntil(() => signIn.IsWindowCompletelyOpen(), "no sign-in reminder at level 10");
+            StoryTests.Tap(StoryTests.Find(signIn, "Close"));
             int coins = GameController.Instance.GetCurrency(SoftCurrencyType.Coins);
             StoryTests.Tap(StoryTests.Find(hud, "Chest"));
             var chest = UIMainController.Instance.GetWindow<UIRewardChestPopup>("RewardChestPopup");
@@ -152,7 +162,7 @@ public class BuildingsAndOffersTests
             TestGame.RunUntil(() => GameController.Instance.GetCurrency(SoftCurrencyType.Coins) == coins + 100, "the chest's coins were not paid");
             Host.RunFrames(120);
             Assert.Equal(coins + 100, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
-            Assert.Equal(30, GameController.Instance.NextChestLevel);
+            Assert.Equal(20, GameController.Instance.NextChestLevel);
         });
     }
 
@@ -312,11 +322,10 @@ public class BuildingsAndOffersTests
             Assert.Equal(0, safes.CollectedKeysAmount);
             Match3PlayTests.Click(again, "Retry");
             TestGame.RunUntil(() => SessionAssistant.Instance.CanIMatch(), "the retry takes no taps");
-            // Level 3 unlocks the mole, whose popup follows the won level.
-            Assert.Equal(BoosterType.Mole, Match3PlayTests.WinLevelToTheGarden(3));
+            Match3PlayTests.WinLevelToTheGarden(3);
             Host.RunFrames(120);
             Assert.True(safes.CanOpenCurrentSafe());
-            Assert.Equal(3, StorageController.Instance.Progress.Match3Level);
+            Assert.Equal(ResourceManager.GetGameSettings().playableLevelsLimit + 1, StorageController.Instance.Progress.Match3Level);
             Assert.Equal(coins + 50, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
 
             StoryTests.Tap(play);

@@ -96,7 +96,7 @@ public class Match3PlayTests
     /// </summary>
     internal static void WinFirstLevelToTheGarden()
     {
-        WinLevelToTheGarden(0);
+        Assert.NotNull(WinLevelToTheGarden(0));
         var achievement = Window<UIAchievementUnlockedPopup>("AchievementUnlockedPopup");
         TestGame.RunUntil(() => achievement.IsWindowCompletelyOpen(), "no achievement popup");
         while (achievement.IsWindowVisible())
@@ -108,11 +108,11 @@ public class Match3PlayTests
     }
 
     /// <summary>
-    /// Plays the started level (of levels 1 and 2, which unlock a booster) to its win, then taps
-    /// LevelComplete's continue and the unlocked booster's popup back to the garden; returns that
-    /// booster.
+    /// Plays the started level to its win, then taps LevelComplete's continue and the unlocked
+    /// booster's popup, if the won level unlocks one (levels 1 and 2), back to the garden; returns
+    /// that booster (null when none).
     /// </summary>
-    internal static BoosterType WinLevelToTheGarden(int colour)
+    internal static BoosterType? WinLevelToTheGarden(int colour)
     {
         while (!SessionAssistant.logic.IsCompleteWithoutFly)
             PlayMove(colour);
@@ -121,9 +121,12 @@ public class Match3PlayTests
         Host.RunFrames(120);
         Click(complete, "mainPivot/mainFrame/ContinueButton");
         var unlocked = Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
-        TestGame.RunUntil(() => unlocked.IsWindowCompletelyOpen(), "no booster unlocked popup");
+        System.Func<bool> inGarden = () => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue;
+        TestGame.RunUntil(() => unlocked.IsWindowCompletelyOpen() || inGarden(), "no booster unlocked popup nor way back to the garden");
+        if (inGarden())
+            return null;
         Click(unlocked, "Ok");
-        TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+        TestGame.RunUntil(inGarden, "no way back to the garden");
         return unlocked.Booster;
     }
 
@@ -308,7 +311,7 @@ public class Match3PlayTests
     /// <summary>
     /// At level 2 (pre-level boosters unlocked): a cross bomb bought in the level's window is
     /// placed on the field and spent by the first move; the won level unlocks the mole (level 3),
-    /// which the HUD's mole then clears a colour with in the chicken coop's level.
+    /// which the HUD's mole then clears a colour with in level 3.
     /// </summary>
     [Fact]
     public void BoostersBoughtBeforeAndUsedInTheLevel()
@@ -340,7 +343,7 @@ public class Match3PlayTests
             Assert.Equal(BoosterType.Mole, WinLevelToTheGarden(1));
             Assert.Equal(1, StorageController.Instance.Progress.GetBooster(BoosterType.Mole));
 
-            StartChickenCoopLevel();
+            StartLevel(OpenLevelWindow());
             var mole = HUDController.Instance.PanelBoosters.Single(b => b.boosterType == BoosterType.Mole);
             Assert.True(EventSystem.Click(mole.gameObject));
             Assert.True(SessionAssistant.logic.IsBoosterSelected(BoosterType.Mole));
