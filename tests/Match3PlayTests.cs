@@ -311,7 +311,7 @@ public class Match3PlayTests
     /// <summary>
     /// At level 2 (pre-level boosters unlocked): a cross bomb bought in the level's window is
     /// placed on the field and spent by the first move; the won level unlocks the mole (level 3),
-    /// which the HUD's mole then clears a colour with in the chicken coop's level.
+    /// which the HUD's mole then clears a colour with in level 3.
     /// </summary>
     [Fact]
     public void BoostersBoughtBeforeAndUsedInTheLevel()
@@ -343,7 +343,7 @@ public class Match3PlayTests
             Assert.Equal(BoosterType.Mole, WinLevelToTheGarden(1));
             Assert.Equal(1, StorageController.Instance.Progress.GetBooster(BoosterType.Mole));
 
-            StartChickenCoopLevel();
+            StartLevel(OpenLevelWindow());
             var mole = HUDController.Instance.PanelBoosters.Single(b => b.boosterType == BoosterType.Mole);
             Assert.True(EventSystem.Click(mole.gameObject));
             Assert.True(SessionAssistant.logic.IsBoosterSelected(BoosterType.Mole));
