@@ -19,8 +19,8 @@ public class StoryTests
     /// paid with level 1's star it plays its dialogue (tapped through), walks Alice to the bridge,
     /// progresses the bridge and opens the next two quests, which a restart keeps; one is paid in
     /// coins, and the quest that both open waits for the other. Level 2's star builds the
-    /// signboard (its timer sped up), the letter opens the second day, and the coins left pay its
-    /// tournament quest.
+    /// signboard (its timer sped up), level 3's the letter, which opens the second day, and level 4's
+    /// its tournament quest.
     /// </summary>
     [Fact]
     public void FirstChapterIsBoughtWithWhatTheLevelsPay()
@@ -64,10 +64,7 @@ public class StoryTests
             Assert.Equal(coins - 200, GameController.Instance.GetCurrency(SoftCurrencyType.Coins));
             Assert.Equal(Quest.State.Locked, QuestSystem.Instance.GetQuestByName("L1Q4ReadTheLetter").Status);
 
-            Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
-            Match3PlayTests.WinFirstLevelToTheGarden(1, achievements: false);
-            // Past level 2 the journal opens by itself.
-            TestGame.RunUntil(() => journal.IsWindowCompletelyOpen(), "the journal did not open after the level");
+            WinLevelAndOpenTheJournal(1);
             Tap(Rows(journal).Single(x => x.name == "L1Q3BuildSignboard").goCompleteButton);
             BuildingsAndOffersTests.PickSkin("L1_Signboard_Wood");
             var speedUp = UIMainController.Instance.GetWindow("SpeedUpPopup");
@@ -77,9 +74,12 @@ public class StoryTests
             TestGame.RunUntil(() => !ActionManager.Instance.IsRunning, "the signboard's end did not play");
             Assert.Equal(Quest.State.Available, QuestSystem.Instance.GetQuestByName("L1Q4ReadTheLetter").Status);
 
-            Tap(Rows(OpenJournal()).Single().goMoneyButton);
+            // The letter and the tournament quest take the stars of levels 3 and 4.
+            WinLevelAndOpenTheJournal(2);
+            Tap(Rows(journal).Single().goCompleteButton);
             TestGame.RunUntil(() => QuestSystem.Instance.GetCurrentChapter().CurrentDayId == 2 && !ActionManager.Instance.IsRunning && !journal.questJournal.IsStartingQuest, "the second day did not come");
-            Tap(Rows(OpenJournal()).Single(x => x.name == "Tourn_Leaderboard").goMoneyButton);
+            WinLevelAndOpenTheJournal(3);
+            Tap(Rows(journal).Single(x => x.name == "Tourn_Leaderboard").goCompleteButton);
             TestGame.RunUntil(() => QuestSystem.Instance.GetQuestByName("Tourn_Leaderboard").Status == Quest.State.Complete, "the tournament quest was not done");
         });
     }
@@ -192,6 +192,18 @@ public class StoryTests
         // Open, and its new rows' spawn done (it takes taps).
         TestGame.RunUntil(() => journal.IsWindowCompletelyOpen() && !journal.IsBlockInput(), "the journal did not open");
         return journal;
+    }
+
+    /// <summary>
+    /// Plays the next main level from the garden to its win (taps on the colour's groups); past
+    /// level 2 the journal opens by itself after it.
+    /// </summary>
+    private static void WinLevelAndOpenTheJournal(int colour)
+    {
+        Match3PlayTests.StartLevel(Match3PlayTests.OpenLevelWindow());
+        Match3PlayTests.WinLevelToTheGarden(colour);
+        var journal = UIMainController.Instance.GetWindow<UIQuestJournalWindow>("Journal");
+        TestGame.RunUntil(() => journal.IsWindowCompletelyOpen() && !journal.IsBlockInput(), "the journal did not open after the level");
     }
 
     internal static List<UIQuestElement> Rows(UIQuestJournalWindow journal)
