@@ -79,7 +79,7 @@ public class GardenWorldTests
             Match3PlayTests.StartLevel(tasks);
             Assert.Equal(Match3Engine.Match2Type.Area, Match3Engine.LevelLoadController.Match2Type);
             Assert.Equal(15, Match3Engine.SessionAssistant.MovesCount);
-            Match3PlayTests.WinFirstLevelToTheGarden(2, achievements: false);
+            Match3PlayTests.WinLevelToTheGarden(2);
             Assert.Equal(1, area.currentLevel);
             Assert.Equal(2, StorageController.Instance.Progress.Match3Level);
 

@@ -149,17 +149,7 @@ public class MailAndEventsTests
                     Match3PlayTests.PlayMove(colour, avoid: true);
                     break;
                 }
-                while (!Match3Engine.SessionAssistant.logic.IsCompleteWithoutFly)
-                    Match3PlayTests.PlayMove(colour);
-                var complete = Match3PlayTests.Window<UILevelCompleteWindow>("LevelComplete");
-                TestGame.RunUntil(() => complete.IsWindowCompletelyOpen(), "the win opened no LevelComplete");
-                Host.RunFrames(120);
-                Match3PlayTests.Click(complete, "mainPivot/mainFrame/ContinueButton");
-                var unlocked = Match3PlayTests.Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
-                TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" || unlocked.IsWindowCompletelyOpen(), "no way back to the garden");
-                if (unlocked.IsWindowVisible())
-                    Match3PlayTests.Click(unlocked, "Ok");
-                TestGame.RunUntil(() => SceneLoader.Instance.CurrentSceneName == "Level_scene" && !SceneLoader.Instance.IsLoadingQueue, "no way back to the garden");
+                Match3PlayTests.WinLevelToTheGarden(colour);
                 Assert.False(UIMainController.Instance.GetWindow("Match3Alice").IsWindowVisible());
                 Assert.Equal(level + 1, item.CurrentLevel);
             }

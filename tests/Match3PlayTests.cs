@@ -90,15 +90,13 @@ public class Match3PlayTests
     }
 
     /// <summary>
-    /// Plays the started first level to its win (taps on the colour's groups), then taps
-    /// LevelComplete's continue and the booster popup (at level 2) back to the garden, where the
-    /// won level's achievements, if asked for, are tapped away.
+    /// Plays the started first level to its win, then taps LevelComplete's continue and the
+    /// booster popup of level 2 back to the garden, where the won level's achievements are tapped
+    /// away.
     /// </summary>
-    internal static void WinFirstLevelToTheGarden(int colour = 0, bool achievements = true)
+    internal static void WinFirstLevelToTheGarden()
     {
-        WinLevelToTheGarden(colour);
-        if (!achievements)
-            return;
+        Assert.NotNull(WinLevelToTheGarden(0));
         var achievement = Window<UIAchievementUnlockedPopup>("AchievementUnlockedPopup");
         TestGame.RunUntil(() => achievement.IsWindowCompletelyOpen(), "no achievement popup");
         while (achievement.IsWindowVisible())

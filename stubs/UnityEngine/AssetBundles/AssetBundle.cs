@@ -61,8 +61,7 @@ namespace UnityEngine
         public Object LoadAsset(string name, Type type)
         {
             if (!Alive() || string.IsNullOrEmpty(name)) return null;
-            var file = ByName(name);
-            return Take(AssetFiles.Load(folder, Strip(name), type) ?? (file == null ? null : AssetFiles.Load(folder, file, type)));
+            return Take(AssetFiles.Load(folder, Strip(name), type) ?? (ByName(name) is string file ? AssetFiles.Load(folder, file, type) : null));
         }
 
         // The asset and what its folder holds (an atlas's sprites as files in a folder of its name).
@@ -70,8 +69,7 @@ namespace UnityEngine
         {
             if (!Alive() || string.IsNullOrEmpty(name)) return new T[0];
             var all = AssetFiles.LoadAll(folder, Strip(name), typeof(T));
-            var file = ByName(name);
-            if (all.Length == 0 && file != null) all = AssetFiles.LoadAll(folder, file, typeof(T));
+            if (all.Length == 0 && ByName(name) is string file) all = AssetFiles.LoadAll(folder, file, typeof(T));
             return all.Select(Take).OfType<T>().ToArray();
         }
 
