@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Assets.Scripts.Core;
 using GS.Models.Responses;
 using UnityEngine;
@@ -75,7 +76,7 @@ public class SettingsTests
     /// <summary>
     /// Another device saves level 12 on the same account; the journal's save check opens the
     /// resolver, and the server's game, chosen, is reloaded into the garden (the loading screen and the
-    /// journal closed) and kept on the server.
+    /// journal closed) and kept on the server; the journal then lists that game's quest alone.
     /// </summary>
     [Fact]
     public void AServerSaveFromAnotherDeviceIsChosenInTheResolver()
@@ -90,6 +91,7 @@ public class SettingsTests
             var other = new LocalStorage().GetLocalSaves();
             other.deviceUniqueId = "another-device";
             other.progressData.Match3Level = 12;
+            other.progressData.SetAndAddCurrency(1); // a star for the bridge
             long saved = 0;
             ServerAPI.Check((error, check) => ServerAPI.Save(new GS.Models.Requests.RequestSave
             {
@@ -125,12 +127,17 @@ public class SettingsTests
             var journal = UIMainController.Instance.GetWindow<UIQuestJournalWindow>("Journal");
             Assert.False(UIMainController.Instance.GetWindow("SceneLoadingScreen").IsWindowVisible());
             Assert.False(journal.IsWindowVisible());
-            Assert.True(EventSystem.Click(hud.transform.Find("journalButtonAnimation/Journal").gameObject));
-            TestGame.RunUntil(() => journal.IsWindowCompletelyOpen(), "the HUD's journal did not open");
+            // Its first open lists the kept game's quest once, not beside the replaced game's rows.
+            Assert.Same(journal, StoryTests.OpenJournal());
+            Assert.Equal(new[] { "L1Q1FixTheBridge_Tut" }, StoryTests.Rows(journal).Select(x => x.name));
             ResponseCheck serverCheck = null;
             ServerAPI.Check((error, check) => serverCheck = check);
             TestGame.RunUntil(() => serverCheck != null, "the server did not answer");
             Assert.Equal(serverCheck.Check, new LocalStorage().GetLocalSaves().Check);
+            // The row buys its quest with the kept game's star.
+            StoryTests.Tap(StoryTests.Rows(journal)[0].goCompleteButton);
+            Assert.Equal(Language.Get("L1Q1FixTheBridge_Tut.1", "Dialogues"), StoryTests.TapThroughDialogue());
+            Assert.Equal(0, GameController.Instance.GetCurrency(SoftCurrencyType.Stars));
         });
     }
 
