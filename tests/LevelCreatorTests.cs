@@ -29,6 +29,17 @@ public class LevelCreatorTests
             Assert.False(level.GetCell(1, 3).exists);
             // A cell left alone keeps its chip.
             Assert.Equal(0, level.GetCell(1, 4).color);
+
+            // Reopened, the cell switched off is switched on again; a tap beside the field hits nothing.
+            LevelCreator.Open(1);
+            LevelCreator.TapTool("Slot");
+            LevelCreator.TapSlot(1, 1);
+            LevelCreator.TapSlot(9, 9);
+            LevelCreator.Save();
+
+            level = LevelLoadController.GetCreatorFieldData(1, "");
+            Assert.True(level.GetCell(1, 3).exists);
+            Assert.Equal((int) Match3Engine.Constants.SimpleChipType.Tomato, level.GetCell(0, 4).color);
         }
         finally
         {

@@ -70,11 +70,13 @@ public static class LevelCreator
     }
 
     /// <summary>
-    /// A tap on the slot at x, y (0, 0 the bottom left): the current tool applies to it.
+    /// A tap on the slot at x, y (0, 0 the bottom left): the current tool applies to it. A tap
+    /// where the field has no cell hits nothing, as a click beside the field.
     /// </summary>
     public static void TapSlot(int x, int y)
     {
-        EventSystem.Click(FieldAssistant.main.slots[new Vector2(x, y)].gameObject);
+        if (FieldAssistant.main.slots.TryGetValue(new Vector2(x, y), out var slot))
+            EventSystem.Click(slot.gameObject);
         Host.RunFrames(1);
     }
 

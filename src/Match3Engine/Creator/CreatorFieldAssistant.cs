@@ -56,12 +56,24 @@ namespace Match3Engine.Creator
         }
 
         /// <summary>
-        /// Every slot of the creator's field takes the taps as a CreatorSlot, which starts from
-        /// what its cell holds.
+        /// Every cell of the creator's field has a slot (a missing cell's is off, out of the field)
+        /// that takes the taps as a CreatorSlot, which starts from what its cell holds.
         /// </summary>
         public override void GenerateSlots()
         {
             base.GenerateSlots();
+            for (var x = 0; x < field.width; x++)
+                for (var y = 0; y < field.height; y++)
+                    if (!slots.ContainsKey(new Vector2(x, y)))
+                    {
+                        var slot = ContentAssistant.main.GetItem<Slot>("SlotEmpty", new Vector3(GetSlotPosX(x), GetSlotPosY(y)));
+                        slot.name = "Slot_" + x + "x" + y;
+                        slot.transform.parent = slotFolder.transform;
+                        slot.x = x;
+                        slot.y = y;
+                        slots.Add(new Vector2(x, y), slot);
+                        allSlots.Add(slot);
+                    }
             foreach (var slot in allSlots)
             {
                 var cell = fieldData.GetCell(slot.x, field.height - slot.y - 1);
