@@ -532,6 +532,7 @@ public class Achievements : MonoSingleton<Achievements>
     public void ResetProgress()
     {
         StopAllCoroutines();
+        _queueRoutineRef = null;
         _achievements = new Dictionary<int, Achievement>();
         _testAchievements = new Dictionary<int, Achievement>();
         _deferedQueue = new Queue<Achievement>();
@@ -659,6 +660,8 @@ public class Achievements : MonoSingleton<Achievements>
     /// </summary>
     private IEnumerator PopupsQueueRoutine(float delay = 0f)
     {
+        yield return null;
+
         if (_deferedQueue.Count == 0)
         {
             _queueRoutineRef = null;
