@@ -44,13 +44,11 @@ public class ActionAddCharacterWithBox : ActionBase {
         GameObject taskObject = GameObject.Instantiate(prefab) as GameObject;
         taskObject.transform.position = new Vector3(characterPosition.x, characterPosition.y, characterPosition.z);
 
-        // With direction -1 no rotation is applied and no completion handler is attached, so Start
-        // alone never reaches AddCharacter.
-        if (direction == -1) {
-            return;
+        // With direction -1 no rotation is applied.
+        if (direction != -1) {
+            taskObject.transform.rotation = Quaternion.Euler(0f, MovementController.GetAngleFromDirection(direction), 0f);
         }
 
-        taskObject.transform.rotation = Quaternion.Euler(0f, MovementController.GetAngleFromDirection(direction), 0f);
         spawnBox = taskObject.GetComponent<SpawnBox>();
         // AddCharacter, and so Finish, runs when the box raises OnComplete.
         spawnBox.OnComplete += AddCharacter;
