@@ -85,7 +85,7 @@ public class AnalyticsWeb : MonoBehaviour
         StartCoroutine(Request("CreateAccount", json, (resp, error) =>
         {
             var respJSON = JSONNode.Parse(resp);
-            var success = respJSON["success"].AsBool;
+            var success = respJSON != null && respJSON["success"].AsBool;
 
             if(callBack != null)
             {
