@@ -1,5 +1,6 @@
 using System.Xml;
 using System;
+using System.Globalization;
 using UnityEngine;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Quests;
@@ -78,13 +79,13 @@ namespace Assets.Scripts.Cutscene {
                     case "positionx":
                         // The XML uses x/y for the ground plane: positiony goes to z and
                         // positionUp to height y.
-                        characterPosition.x = Convert.ToSingle (value);
+                        characterPosition.x = Convert.ToSingle (value, CultureInfo.InvariantCulture);
                         break;
                     case "positiony":
-                        characterPosition.z = Convert.ToSingle (value);
+                        characterPosition.z = Convert.ToSingle (value, CultureInfo.InvariantCulture);
                         break;
                     case "positionUp":
-                        characterPosition.y = Convert.ToSingle (value);
+                        characterPosition.y = Convert.ToSingle (value, CultureInfo.InvariantCulture);
                         break;
                     case "donotwaitforfinish":
                         DoNotWaitForFinish = Convert.ToBoolean (value);
