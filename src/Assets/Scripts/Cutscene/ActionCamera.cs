@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using Assets.Scripts.Quests;
 using UnityEngine;
@@ -41,6 +42,13 @@ namespace Assets.Scripts.Cutscene
                 if (charTransform)
                 {
                     _cameraController.SetTargetTransform(charTransform.transform, _cameraController.defaultLerpValue * Speed);
+                }
+                else
+                {
+                    Debug.LogErrorFormat("[ActionCamera.Start] Character {0} not found", CharacterToFollow);
+                    _cameraController.ResetCamera(DetachCamera);
+                    Finish();
+                    return;
                 }
             }
             else
@@ -85,9 +93,9 @@ namespace Assets.Scripts.Cutscene
                     value = subtree.Value;
                     switch (name)
                     {
-                        case "targetx": Target.x = Convert.ToSingle(value);
+                        case "targetx": Target.x = Convert.ToSingle(value, CultureInfo.InvariantCulture);
                             break;
-                        case "targety": Target.y = Convert.ToSingle(value);
+                        case "targety": Target.y = Convert.ToSingle(value, CultureInfo.InvariantCulture);
                             break;
                         case "charactertofollow": CharacterToFollow = value;
                             break;
