@@ -73,7 +73,7 @@ namespace Assets.Scripts.Cutscene
                     value = subtree.Value;
                     switch (name)
                     {
-                        case "zoomvalue": zoomValue = Convert.ToSingle(value);
+                        case "zoomvalue": zoomValue = Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         case "immediately": immediately = Convert.ToBoolean(value);
                             break;
