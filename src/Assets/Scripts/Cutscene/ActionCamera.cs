@@ -101,9 +101,9 @@ namespace Assets.Scripts.Cutscene
                             break;
                         case "detachcamera": DetachCamera = Convert.ToBoolean(value);
                             break;
-                        // The time value is parsed as an integer and multiplies the lerp factor;
-                        // "time" 2 gives twice defaultLerpValue.
-                        case "time": Speed = Convert.ToInt32(value);
+                        // The time value multiplies the lerp factor; "time" 2 gives twice
+                        // defaultLerpValue.
+                        case "time": Speed = Convert.ToSingle(value, CultureInfo.InvariantCulture);
                             break;
                         case "donotwaitforfinish": DoNotWaitForFinish = Convert.ToBoolean(value);
                             break;

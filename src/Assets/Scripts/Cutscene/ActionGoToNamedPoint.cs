@@ -1,5 +1,6 @@
 using CharacterSystem;
 using System;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -93,12 +94,11 @@ namespace Assets.Scripts.Cutscene
                             DirectionToLookAfter = Convert.ToInt32(val);
                             break;
                         case "time":
-                            // Time and speed are parsed as integers, so "1.5" raises a format
-                            // error and the read fails.
-                            Time = Convert.ToInt32(val);
+                            // Time and speed are parsed as floats with an invariant decimal point.
+                            Time = Convert.ToSingle(val, CultureInfo.InvariantCulture);
                             break;
                         case "speed":
-                            Speed = Convert.ToInt32(val);
+                            Speed = Convert.ToSingle(val, CultureInfo.InvariantCulture);
                             break;
                         case "donotwaitforfinish":
                             DoNotWaitForFinish = Convert.ToBoolean(val);
