@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using Assets.Scripts.Quests;
 using UnityEngine;
@@ -107,12 +108,12 @@ namespace Assets.Scripts.Cutscene
                             DirectionToLookAfter = Convert.ToInt32(value);
                             break;
                         case "time":
-                            // time and speed go through Convert.ToInt32, so fractional values in
-                            // the data throw and the read fails.
-                            Time = Convert.ToInt32(value);
+                            // time and speed are read as decimals with an invariant decimal point,
+                            // so fractional values in the data are accepted.
+                            Time = (float)Convert.ToDouble(value, CultureInfo.InvariantCulture);
                             break;
                         case "speed":
-                            Speed = Convert.ToInt32(value);
+                            Speed = (float)Convert.ToDouble(value, CultureInfo.InvariantCulture);
                             break;
                         case "donotwaitforfinish":
                             DoNotWaitForFinish = Convert.ToBoolean(value);
@@ -130,13 +131,13 @@ namespace Assets.Scripts.Cutscene
                             // ReadToFollowing move past this vector.
                             subtree.ReadToFollowing("x");
                             subtree.Read();
-                            v.x = (float)Convert.ToDouble(subtree.Value);
+                            v.x = (float)Convert.ToDouble(subtree.Value, CultureInfo.InvariantCulture);
                             subtree.ReadToFollowing("y");
                             subtree.Read();
-                            v.y = (float)Convert.ToDouble(subtree.Value);
+                            v.y = (float)Convert.ToDouble(subtree.Value, CultureInfo.InvariantCulture);
                             subtree.ReadToFollowing("z");
                             subtree.Read();
-                            v.z = (float)Convert.ToDouble(subtree.Value);
+                            v.z = (float)Convert.ToDouble(subtree.Value, CultureInfo.InvariantCulture);
                             points.Add(v);
                             break;
                         }
