@@ -40,7 +40,10 @@ namespace Assets.Scripts.Cutscene
             base.Finish();
             // Closes the journal at finish; journalWindow is null if the Journal window was not
             // found.
-            journalWindow.CloseWindow();
+            if (journalWindow != null)
+            {
+                journalWindow.CloseWindow();
+            }
         }
 
         private void OpenJournal()
