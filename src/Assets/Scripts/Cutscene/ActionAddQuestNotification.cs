@@ -96,7 +96,7 @@ namespace Assets.Scripts.Cutscene
                             newQuestName = value;
                             break;
                         case "duration":
-                            duration = Convert.ToSingle(value);
+                            duration = Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         case "animationtype":
                             // Parsing ignores case, so "right" and "Right" both match.
