@@ -47,12 +47,12 @@ namespace Assets.Scripts.Cutscene
                 {
                     _videoWindow.SetSubtitleStartText(subtitleStartText);
                 }
-                // subtitles and sounds must not be null here; ReadXml never fills them.
-                if (subtitles.Length > 0)
+                // subtitles and sounds may be null here; ReadXml never fills them.
+                if (subtitles != null && subtitles.Length > 0)
                 {
                     _videoWindow.SetSubtitles(subtitles); 
                 }
-                if (sounds.Length > 0)
+                if (sounds != null && sounds.Length > 0)
                 {
                     _videoWindow.SetSounds(sounds);
                 }
