@@ -304,10 +304,11 @@ namespace Assets.Scripts.Quests
 
 				Building b;
 				b = GameController.Instance.Locations.GetBuildingByName(TimedBuilding);
-				// Coins have been spent by this point, yet without a building the quest is neither
-				// saved nor tracked.
+				// Coins have been spent by this point; without a building the quest completes here
+				// and is not tracked.
 				if (b == null)
 				{
+					Complete();
 					return true;
 				}
 
@@ -405,7 +406,7 @@ namespace Assets.Scripts.Quests
 				return;
 
 			RequiredQuests--;
-			if (RequiredQuests <= 0)
+			if (RequiredQuests <= 0 && Status != State.Building)
 			{
 				Status = State.Available;
 
