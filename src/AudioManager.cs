@@ -129,8 +129,12 @@ public class AudioManager : MonoSingleton<AudioManager>
         if (ac != null)
         {
             var audioData = ac.GetAudioData(clipName);
+            // If the container has no matching clip name, audioData is null and nothing plays.
+            if (audioData == null)
+            {
+                return;
+            }
             AudioClip clip = AssetBundlesLoader.Instance.GetSoundByAudioData(audioData);
-            // If the container has no matching clip name, audioData is null.
             PlayUISound(clip, audioData.volumeScale);
         }
     }
