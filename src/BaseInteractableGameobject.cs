@@ -114,11 +114,12 @@ public abstract class BaseInteractableGameobject : MonoBehaviour, IPointerEvents
 
     private void BreakPress()
     {
-        // A press that already ran out still has its coroutine reference set, so OnBreakPress can
-        // be raised twice for one press.
+        // A press that already ran out has its coroutine reference cleared, so OnBreakPress is
+        // raised once per press.
         if (_pressCoroutine != null)
         {
             StopCoroutine(_pressCoroutine);
+            _pressCoroutine = null;
             OnBreakPress(_pressPointerData, Time.time - _pressStartTime);
         }
     }
@@ -135,6 +136,7 @@ public abstract class BaseInteractableGameobject : MonoBehaviour, IPointerEvents
             yield return null;
             OnPointerPress(_pressPointerData);
         }
+        _pressCoroutine = null;
         OnBreakPress(_pressPointerData, Time.time - _pressStartTime);
     }
 
