@@ -301,6 +301,7 @@ public class BeehiveFull : MonoBehaviour, IUnityPoolable
             var targetSlot = targetChips[i];
             // Bees are detached so they fly in world space while the hive is tweening away, then
             // reattached on landing.
+            var beeLocalPos = bee.transform.localPosition;
             bee.transform.SetParent(null);
 
             var seq = _beeFlySet.Apply(bee.transform, new TweenSet.Args
@@ -312,7 +313,8 @@ public class BeehiveFull : MonoBehaviour, IUnityPoolable
             seq.OnComplete(() =>
             {
                 bee.gameObject.SetActive(false);
-                bee.transform.SetParent(transform);
+                bee.transform.SetParent(_beesRoot);
+                bee.transform.localPosition = beeLocalPos;
 
                 targetSlot.ProcessMatch(true);
             });
