@@ -78,7 +78,7 @@ public class BigToyPart : ChipBehaviour
             foreach (BigToyPart bigToyPart in ConnectedParts)
             {
                 bigToyPart.matching = false;
-                if (chip.parentSlot) chip.parentSlot.slot.SetBigToyPart(null);
+                if (bigToyPart.chip.parentSlot) bigToyPart.chip.parentSlot.slot.SetBigToyPart(null);
                 bigToyPart.GetChip().ParentRemove();
                 Destroy(bigToyPart.gameObject);
             }
