@@ -100,7 +100,7 @@ public class Building
         {
             // The state is set before the skin so GetCurrentBuildingSkin looks the name up in
             // SkinProgress.
-            SetState(State.Built);
+            SetState(State.Progress);
             ChangeProgressSkin(name);
         }
     }

@@ -20,7 +20,7 @@ public class LocationTests
         Assert.False(skins[1].activeSelf);
 
         GameController.Instance.Locations.ProgressBuilding("L1_Bridge", "L1_Bridge_Repairing");
-        Assert.Equal(Building.State.Built, bridge.CurrentState);
+        Assert.Equal(Building.State.Progress, bridge.CurrentState);
         Assert.False(skins[0].activeSelf);
         Assert.True(skins[1].activeSelf);
 
