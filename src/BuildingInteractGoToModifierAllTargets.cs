@@ -8,7 +8,9 @@ public class BuildingInteractGoToModifierAllTargets : BuildingInteractGoToModifi
     /// </summary>
     public override void Action()
     {
-        // Throws when stagesByWeight is empty, since Random.Range(0, 0) returns 0.
+        // Nothing to send when stagesByWeight is empty, since Random.Range(0, 0) returns 0.
+        if (stagesByWeight.Count == 0)
+            return;
         var action = stagesByWeight[Random.Range(0, stagesByWeight.Count)];
         if (!string.IsNullOrEmpty(pointName))
         {
