@@ -15,6 +15,7 @@ public class BuildingSkinFadeComponent : BuildingSkinComponent
     public override void ForceSetSkin(bool value)
     {
         _value = value;
+        if (value) RestoreAlpha();
         base.ForceSetSkin(value);
     }
 
@@ -27,6 +28,7 @@ public class BuildingSkinFadeComponent : BuildingSkinComponent
         _value = value;
         if (value)
         {
+            RestoreAlpha();
             OnComplete();
         }
         else
@@ -48,6 +50,20 @@ public class BuildingSkinFadeComponent : BuildingSkinComponent
     public override void OnComplete()
     {
         gameObject.SetActive(_value);
+    }
+
+    /// <summary>
+    /// Undoes a finished hide fade, which leaves every renderer fully transparent.
+    /// </summary>
+    private void RestoreAlpha()
+    {
+        for (int i = 0; i < renderers.Length; i++)
+        {
+            var render = renderers[i].GetComponent<SpriteRenderer>();
+            var color = render.color;
+            color.a = 1f;
+            render.color = color;
+        }
     }
 
     [ContextMenu("FindAllSpriteRenderers")]
