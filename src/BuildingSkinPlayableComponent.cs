@@ -43,6 +43,9 @@ public class BuildingSkinPlayableComponent : BuildingSkinComponent
                 return;
             }
 
+            if (m_Playable.IsValid())
+                m_Playable.Destroy();
+
             m_Playable = PlayableGraph.Create();
 
             var playableOutput = AnimationPlayableOutput.Create(m_Playable, "Animation", animator);
@@ -119,6 +122,9 @@ public class BuildingSkinPlayableComponent : BuildingSkinComponent
                 // active with no completion.
                 return;
             }
+
+            if (m_Playable.IsValid())
+                m_Playable.Destroy();
 
             m_Playable = PlayableGraph.Create();
             // GameTime mode ties the clip to Time.timeScale.
