@@ -141,7 +141,7 @@ namespace CharacterSystem
                 if (wp != null && !string.IsNullOrEmpty(wp.building))
                 {
                     var b = GameController.Instance.Locations.GetBuildingByName(wp.building);
-                    if (b != null && b.Customizing)
+                    if (!_ignoreBuildings && b != null && b.Customizing)
                     {
                         Vector3 currentPos = GetPosition();
                         Vector3 nearPoint = currentPos;
