@@ -10,9 +10,10 @@ using UnityEngine;
 public class ConstantsStorage : ScriptableObject {
 	#region Classes
 	/// <summary>
-	/// The generic base is not marked serializable, so each closed subclass below carries the
+	/// The generic base and each closed subclass below carry the serializable
 	/// attribute.
 	/// </summary>
+	[Serializable]
 	public class KeyPair<T1,T2> {
 		public T1 key;
 		public T2 value;
