@@ -63,9 +63,9 @@ namespace CustomTween
 			}
 			
 			points = new Vector3[curve.keys.Length];
-			// Vector3.Angle returns degrees, and Mathf.Cos and Mathf.Sin read that number as
-			// radians.
-			float angle = Vector3.Angle(startPoint, endPoint);
+			// The offset is turned a right angle from the line, given in radians as Mathf.Cos and
+			// Mathf.Sin expect.
+			float angle = 90f * Mathf.Deg2Rad;
 			Vector3 vector = endPoint - startPoint;
 			for (int i = 0; i < curve.keys.Length; i++)
 			{
