@@ -15,8 +15,8 @@ public class ExtendedDataMemberSerializer<T> : DataMemberSerializer<T>
         _propertyType = propertyType;
         _options = options;
 
-        // The type code comes from the JSON type. The casts below assume the getter returns that
-        // exact type.
+        // The type code comes from the JSON type. The getter result is converted to that type
+        // before the casts below.
         _typeCode = Type.GetTypeCode(serializeType);
         _deserializeType = deserializeType;
     }
@@ -31,15 +31,15 @@ public class ExtendedDataMemberSerializer<T> : DataMemberSerializer<T>
             switch (_typeCode)
             {
                 case TypeCode.Int32:
-                    return (int)_getter(obj) == 0;
+                    return (int)GetJsonValue(obj) == 0;
                 case TypeCode.Int64:
-                    return (long)_getter(obj) == 0;
+                    return (long)GetJsonValue(obj) == 0;
                 case TypeCode.Boolean:
-                    return (bool)_getter(obj) == false;
+                    return (bool)GetJsonValue(obj) == false;
                 case TypeCode.Single:
-                    return (float)_getter(obj) == 0;
+                    return (float)GetJsonValue(obj) == 0;
                 case TypeCode.String:
-                    return string.IsNullOrEmpty((string)_getter(obj));
+                    return string.IsNullOrEmpty((string)GetJsonValue(obj));
                 default:
                     // Other types, including enums and doubles, are skipped only when null.
                     return _getter(obj) == null;
@@ -47,6 +47,12 @@ public class ExtendedDataMemberSerializer<T> : DataMemberSerializer<T>
         }
 
         return false;
+    }
+
+    private object GetJsonValue(T obj)
+    {
+        var value = _getter(obj);
+        return _propertyType != _serializeType ? Convert.ChangeType(value, _serializeType) : value;
     }
 
     protected override void WriteValue(T obj, IJsonWriter writer)
