@@ -12,6 +12,7 @@ public class FUECircleMask : MonoBehaviour {
 
     public float delay = 0f;
     private float time = 0f;
+    private bool _completed = false;
 
     /// <summary>
     /// Reads the main UI canvas for its scaleFactor, which turns rect sizes into screen pixels.
@@ -34,9 +35,12 @@ public class FUECircleMask : MonoBehaviour {
             targetImage.material.SetFloat("_CircleCenterY", uiY);
             targetImage.material.SetFloat("_CircleRadius", radius);
     
-            // Once the delay has passed this block runs every frame, so onComplete fires every
-            // frame too.
-            EventHelper.SafeCall(onComplete);
+            // Once the delay has passed this block runs every frame, but onComplete fires only
+            // the first time.
+            if(!_completed) {
+                _completed = true;
+                EventHelper.SafeCall(onComplete);
+            }
         }
         time += Time.deltaTime;
     }
