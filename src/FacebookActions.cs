@@ -254,8 +254,11 @@ public static class FacebookActions
 		{
 			if (res)
 			{
-                // fbBackground is used here without the null check made above.
-                fbBackground.isFbStarted = true;
+                // fbBackground may be null here, as above.
+                if (fbBackground != null)
+                {
+                    fbBackground.isFbStarted = true;
+                }
 			    LoginToFb();
 			}
 			else
@@ -283,7 +286,10 @@ public static class FacebookActions
             EventHelper.SafeCall(checkInternetCallback, res);
             if (res)
 			{
-                fbBackground.isFbStarted = true;
+                if (fbBackground != null)
+                {
+                    fbBackground.isFbStarted = true;
+                }
                 LoginToFb();
 			}
 			else
