@@ -133,9 +133,9 @@ namespace GS
 
             return req =>
             {
-                // The untyped callback checks only the status code, so a network error reports
-                // success here.
-                if (req.responseCode < 400)
+                // The untyped callback checks the status code and network errors, so a failed
+                // connection is reported as an error.
+                if (req.responseCode < 400 && !req.isNetworkError)
                 {
                     cb(null);
                     return;
