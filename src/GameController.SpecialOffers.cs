@@ -108,9 +108,13 @@ public class SpecialOffersController
         }
         else
         {
-            // GetOfferSO may return null when the offer has no asset name; this branch assumes one
-            // is present.
+            // GetOfferSO may return null when the offer has no asset name; nothing is shown or
+            // recorded then.
             SpecialOfferSO so = offer.GetOfferSO();
+            if (so == null)
+            {
+                return;
+            }
             so.ShowPopup(offer);
             StorageController.Instance.IAPHistory.AddOfferView(offer);
         }
