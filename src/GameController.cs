@@ -2515,14 +2515,18 @@ public class GameController : MonoSingleton<GameController>
     List<string> groupIds = GameServer.Instance.GetABTestGroupIds();
     string groupIdStorage = GetABTestGroupId();
 
-    // A server group list always picks a fresh random group and resets the level. An empty list
+    // A server group list keeps the debug group, or a stored group that the list contains.
+    // Otherwise it picks a random group and resets the level. An empty list
     // clears the group. The value handed to analytics then falls back to the debug group or the
     // previous stored group.
     if (groupIds.Count > 0)
     {
-      groupIdStorage = groupIds[UnityEngine.Random.Range(0, groupIds.Count)];
-      abData.groupId = groupIdStorage;
-      abData.level = 0;
+      if (_debugAbGroup == null && !groupIds.Contains(groupIdStorage))
+      {
+        groupIdStorage = groupIds[UnityEngine.Random.Range(0, groupIds.Count)];
+        abData.groupId = groupIdStorage;
+        abData.level = 0;
+      }
     }
     else
     {
