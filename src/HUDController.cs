@@ -356,7 +356,7 @@ public class HUDController : MonoSingleton<HUDController>
 			HUDController.Instance.ProgressPanel.SetLevelNum(0);
 			HUDController.Instance.ProgressPanel.SetMovesCount(0);
 			HUDController.Instance.ProgressPanel.SetGoalsText("BlastGameUI.Goals");
-			HUDController.Instance._gunShown = true;
+			ShowGun();
 			HUDController.Instance.ProgressPanel.ResetAll();
 		}
 	}
