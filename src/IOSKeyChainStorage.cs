@@ -50,7 +50,7 @@ public class IOSKeyChainStorage
         string data;
         KeyChainBinding.GetKeyChainData(out error, out data);
 
-        if (error != null)
+        if (string.IsNullOrEmpty(error))
         {
             try
             {
