@@ -94,14 +94,14 @@ public class JournalController
     }
 
     /// <summary>
-    /// The pool is not built here, so this relies on GetRandomPhotoFragment having run at least
-    /// once. Every call saves all progress, so unlocking a batch saves once per fragment.
+    /// The pool is not built here; if it does not exist yet, it will leave this fragment out when
+    /// built. Every call saves all progress, so unlocking a batch saves once per fragment.
     /// </summary>
     public void UnlockPhotoFragment(PhotoFragment photoFragment)
     {
         photoFragment.Unlocked = true;
 
-        _lockedFragments.Remove(photoFragment);
+        _lockedFragments?.Remove(photoFragment);
 
         MonoSingleton<StorageController>.Instance.SaveAll();
     }
