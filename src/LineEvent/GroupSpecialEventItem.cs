@@ -70,9 +70,13 @@ namespace LineEvent
                 return;
             }
 
-            // Group and FUE flag are published before the availability check, so they are set even
-            // if the event does not start.
+            // With no group available yet the event waits for one. Group and FUE flag are published
+            // before the availability check, so they are set even if the event does not start.
             GroupPart activePart = this.GetPart<GroupPart>( x => x.IsAvailable );
+            if (activePart == null)
+            {
+                return;
+            }
             CurrentGroup = activePart.GroupId;
             LevelLoadController.AdditionGroup = CurrentGroup;
             LevelLoadController.IsFUEEvent = IsFue;
