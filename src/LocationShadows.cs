@@ -98,7 +98,11 @@ public class LocationShadows : MonoBehaviour
 
 	IEnumerator ChangeSpritesColorInTime(Color startColor, Color endColor, float time)
 	{
-		SpriteRenderer[] sprites = GetComponentsInChildren<SpriteRenderer>();
+		List<SpriteRenderer> spriteList = new List<SpriteRenderer>(GetComponentsInChildren<SpriteRenderer>());
+		for (int i = 0; i < parentsToNotShadow.Length; i++)
+			foreach (var excluded in parentsToNotShadow[i].GetComponentsInChildren<SpriteRenderer>())
+				spriteList.Remove(excluded);
+		SpriteRenderer[] sprites = spriteList.ToArray();
 		float currTime = 0;
 		// The do-while paints at least once, so a time of zero still sets the end color in one
 		// frame.
