@@ -98,14 +98,15 @@ namespace Lootbox
 			lootboxDataList.ForEach(lootboxData =>
 			{
 				// The element is instantiated before the product lookup, so a pack with no
-				// matching IAP product still leaves an instance under spawnContainer that is not
-				// tracked in lootboxesUIList and is never destroyed by the cleanup above.
+				// matching IAP product destroys its instance at once, since it is not
+				// tracked in lootboxesUIList and would be missed by the cleanup above.
 				var newGo = Instantiate(smallLootbox, spawnContainer)
 					.GetComponent<UILootboxElement>();
 				
 				IAPProduct iapProduct = MonoSingleton<IapController>.Instance.ProductsStorage.GetItemByProductKey(currentData.availableSalePacks[lootboxData].Id);
 				if (iapProduct == null)
 				{
+					Destroy(newGo.gameObject);
 					return;
 				}
 				
@@ -118,18 +119,18 @@ namespace Lootbox
 		}
 
 		/// <summary>
-		/// The game HUD is hidden even when the Disable state returns early and base.OpenWindow
-		/// never runs.
+		/// The game HUD is hidden only after the Disable state check, so an early return leaves
+		/// it shown.
 		/// </summary>
 		public override void OpenWindow()
 		{
-			UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").HideHUD();
-			
 			if (currentData.state == LootboxControllerState.Disable)
 			{
 				Debug.LogError("Lootboxes state is disable");
 				return;
 			}
+			
+			UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").HideHUD();
 			
 			// Hide points depend on this window's height, so they are computed once, on first
 			// open, when the rect has its size.
