@@ -404,9 +404,9 @@ public class MainCharacterAI : MonoBehaviour, IActionOwner
                     }
                 }
 
-                // A stage that just finished is started again, so it keeps running until something
-                // replaces it.
-                if (!(current.IsRunning))
+                // A stage that has not started yet is started here; a finished stage is not
+                // restarted.
+                if (!(current.IsRunning) && !current.IsFinished)
                 {
                     current.Start();
                 }
