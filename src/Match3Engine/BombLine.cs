@@ -63,10 +63,10 @@ namespace Match3Engine {
             var x = chipView.transform.localScale.x;
             var y = chipView.transform.localScale.y;
             var z = chipView.transform.localScale.z;
-            // The current x scale is negated, so two calls with true undo each other, and a call
-            // with false keeps the scale as it is.
-            if (flip) chipView.transform.localScale = new Vector3(-x, y, z);
-            else chipView.transform.localScale = new Vector3(x, y, z);
+            // The x scale is made negative for a flip and positive otherwise, so repeated calls
+            // keep the same state.
+            if (flip) chipView.transform.localScale = new Vector3(-Mathf.Abs(x), y, z);
+            else chipView.transform.localScale = new Vector3(Mathf.Abs(x), y, z);
         }
 
         /// <summary>
