@@ -68,12 +68,12 @@ namespace Match3Engine
                 }
             }
 
-            // i only moves when a usable slot is found, so misses from GetRandomSlot are simply
-            // tried again.
+            // i only moves when a usable slot is found; the loop ends early once GetRandomSlot
+            // finds no usable slot.
             for (int i = 0; i < pointsCount;)
             {
                 Slot maskSlot = FieldAssistant.main.GetRandomSlot(
-                    (slot) => { return (!usedSlots.ContainsKey(slot) && slot.GetChip() && (ids.IndexOf(slot.GetChip().id) == -1)); },
+                    (slot) => { return (!usedSlots.ContainsKey(slot) && slot.GetChip() && (ids.IndexOf(slot.GetChip().id) == -1) && NonCollectionItem(slot.GetChip())); },
                     (slot) => { return SessionAssistant.CanReplaceChip(slot, true, false, false); }
                 );
 
@@ -85,6 +85,10 @@ namespace Match3Engine
                         usedSlots.Add(maskSlot, null);
                         i++;
                     }
+                }
+                else
+                {
+                    break;
                 }
             }
 
@@ -200,6 +204,10 @@ namespace Match3Engine
                         i++;
                     }
                 }
+                else
+                {
+                    break;
+                }
             }
 
             MonoSingleton<SessionAssistant>.Instance.matching++;
@@ -229,6 +237,10 @@ namespace Match3Engine
                     particle.transform.SetParent(usedSlots[targetSlot].transform, false);
                     particles.Add(particle);
                     counter++;
+                }
+                else
+                {
+                    usedSlots.Remove(targetSlot);
                 }
             }
 
