@@ -777,6 +777,11 @@ public class CreatorSlot : MonoBehaviour, IPointerClickHandler
                      !child.name.Contains("Transporter") &&
                      !child.name.Contains("Portal"))
             {
+                var groundChild = child.GetComponent<Ground>();
+                if (groundChild)
+                {
+                    FieldAssistant.main.allGrounds.Remove(groundChild);
+                }
                 Destroy(child.gameObject);
             }
         }
@@ -789,6 +794,7 @@ public class CreatorSlot : MonoBehaviour, IPointerClickHandler
         empty = false;
         hasOccupant = false;
         hasGoodsKit = false;
+        hasFlowerbed = false;
 
     }
 
