@@ -1360,10 +1360,10 @@ namespace Match3Engine
                         {
                             Chip addPowerup;
 
-                            // The bomb is placed with exploidType - 1 and covered by soil with
+                            // The bomb is placed with exploidType and covered by soil with
                             // power 1. AddPowerup returns null for types it rejects, and SetShell
                             // would then throw.
-                            addPowerup = AddPowerup(x, y, cell.exploidType - 1, 0, 0);
+                            addPowerup = AddPowerup(x, y, cell.exploidType, 0, 0);
                             Shell soil = ContentAssistant.main.GetItem<Shell>("Soil");
                             soil.SetPower(1);
                             addPowerup.SetShell(soil);
