@@ -103,6 +103,7 @@ namespace Match3Engine
             if (!(gnome == null))
             {
                 FieldAssistant.main.RemoveCachedItem(gnome);
+                _collectedCount++;
                 CollectLevelLogic logic = SessionAssistant.logic;
                 CollectItemData itemData = new CollectItemData();
                 itemData.id = 11;
