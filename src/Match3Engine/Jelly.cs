@@ -76,7 +76,10 @@ namespace Match3Engine
             {
                 --level;
                 // Level goes from 3 to 2, showing sprites[1].
-                sr.sprite = sprites[level - 1];
+                if (level - 1 < sprites.Length)
+                {
+                    sr.sprite = sprites[level - 1];
+                }
             }
         }
     }
