@@ -103,6 +103,7 @@ namespace Match3Engine {
             base.OnPoolEnter();
 
             matching = false;
+            _doubleCollectBlock = false;
             chip.animController.Stop();
             StopAllCoroutines();
 
