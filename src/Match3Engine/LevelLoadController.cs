@@ -128,6 +128,11 @@ namespace Match3Engine
                 fieldData = GetCreatorFieldData(levelNum, abGroupId);
             }
 
+            if (fieldData == null)
+            {
+                return null;
+            }
+
             return GetFieldDataTasks(fieldData);
         }
 
@@ -528,7 +533,7 @@ namespace Match3Engine
                 }
 
                 //for match3
-                if (!string.IsNullOrEmpty(newLevelKey) && !string.IsNullOrEmpty(AdditionGroup) && _levelsBalance.groups[i].key != newLevelKey + AdditionGroup)
+                if (!string.IsNullOrEmpty(newLevelKey) && _levelsBalance.groups[i].key != newLevelKey + AdditionGroup)
                 {
                     continue;
                 }
