@@ -49,7 +49,7 @@ namespace Match3Engine
       
             if (_inputStream == null)
             {
-                _inputStream = new FileStream(_filename, FileMode.Open);
+                _inputStream = new FileStream(_filename, FileMode.Open, FileAccess.Read);
             }
 
             XmlReaderSettings settings = new XmlReaderSettings();
