@@ -1131,6 +1131,8 @@ namespace Match3Engine
             outOfMovesWindow.SetData(SessionAssistant.logic.GetMainTaskList(), SessionAssistant.logic.FailsCount, true);
             outOfMovesWindow.OpenWindow();
 
+            if (_mainRoutineRef != null)
+                StopCoroutine(_mainRoutineRef);
             _mainRoutineRef = null;
         }
 
