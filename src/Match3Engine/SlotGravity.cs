@@ -74,7 +74,7 @@ namespace Match3Engine {
         }
 
         private bool MoveBottom(Slot bottomSlot) {
-            if (bottomSlot && bottomSlot.gravity && !bottomSlot.GetChip()) {
+            if (bottomSlot && bottomSlot.gravity && bottomSlot.waitChip <= 0 && !bottomSlot.GetChip()) {
                 if (bottomSlot.passable) {
                     return MoveBottom(bottomSlot.bottomSlot);
                 }
