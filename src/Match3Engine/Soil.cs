@@ -199,8 +199,8 @@ namespace Match3Engine
                 MonoSingleton<PoolManager>.Instance.SoilCrushEffect_Pool.GetObject().Spawn(null, transform.position);
                 AudioAssistant.Shot(CrushSoundName, 0.5f);
 
-                // The last layer restores the chip's locks, clears its shell, lowers its sorting
-                // back by 40 and plays the idle animation before the soil is destroyed.
+                // The last layer restores the chip's locks, clears its shell, lowers any raised
+                // sorting back by 40 and plays the idle animation before the soil is destroyed.
                 if (power == 0)
                 {
                     _chip.lockSwap = _defChipLockSwap;
@@ -208,17 +208,18 @@ namespace Match3Engine
                     _chip.lockReplace = _defChipLockReplace;
 
                     _chip.shell = null;
+                    int sortingShift = (_chip.id != 20) ? 40 : 0;
                     SpriteRenderer[] srs = _chip.GetComponentsInChildren<SpriteRenderer>();
                     foreach (var spr in srs)
                     {
-                        spr.sortingOrder -= 40;
+                        spr.sortingOrder -= sortingShift;
                     }
 
                     ParticleSystem[] parts = _chip.GetComponentsInChildren<ParticleSystem>(false);
                     foreach (var p in parts)
                     {
                         var psr = p.GetComponent<Renderer>();
-                        psr.sortingOrder -= 40;
+                        psr.sortingOrder -= sortingShift;
                     }
 
                     gameObject.SetActive(false);
