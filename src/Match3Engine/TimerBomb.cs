@@ -105,7 +105,7 @@ namespace Match3Engine
             }
 
             // With no moves left the level ends another way, so the timer explosion is skipped.
-            if (MovesLeft == 0 && SessionAssistant.MovesCount > 0)
+            if (canExpire && MovesLeft == 0 && SessionAssistant.MovesCount > 0)
             {
                 StartCoroutine(ExplosionRoutine());
                 AudioAssistant.Shot("TimerExplosion", .5f);
