@@ -55,7 +55,7 @@ namespace Match3Engine
         {
             // The check runs every frame, so the toy must be exactly at its slot position and not
             // swapping, and gravity must be allowed before collection starts.
-            if (chip.parentSlot && transform.position == chip.parentSlot.transform.position && !chip.swappingAnim && chip.parentSlot.slot && chip.parentSlot.slot.GetCollector() && SessionAssistant.Instance.CanIGravity())
+            if (!matching && chip.parentSlot && transform.position == chip.parentSlot.transform.position && !chip.swappingAnim && chip.parentSlot.slot && chip.parentSlot.slot.GetCollector() && SessionAssistant.Instance.CanIGravity())
             {
                 StartCoroutine(CollectChipFunction());
             }
