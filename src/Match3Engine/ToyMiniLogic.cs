@@ -191,7 +191,7 @@ namespace Match3Engine
             {
                 slot = FieldAssistant.main.GetRandomSlotToReplaceChip( true, true, false, null );
             }
-            while( slot != null );
+            while( slot == null );
 
 
             if( slot.GetChip() )
