@@ -90,6 +90,7 @@ namespace Match3Engine {
             if (SessionAssistant.MovesCount <= 0) {
                 _moveCoroutineRef = null;
                 SessionAssistant.Instance.transporting--;
+                ControlAssistant.UnlockSwap();
 
                 yield break;
             }
