@@ -72,7 +72,7 @@ namespace Match3Engine
             var temp = slot.GetChip();
             if (temp != null && !temp.lockDestroy)
                 ActivateForChips(temp.id);
-            else if (temp != null) temp.destroing = false;
+            else if (temp != null) chip.destroing = false;
         }
 
         public void ActivateForChips(int id)
