@@ -224,6 +224,7 @@ public class MessagesManager : SimpleMonoSingleton<MessagesManager>
                     else
                     {
                         isCheckFacebookStarted = false;
+                        OnGetResponseFromServer(true);
                     }
                 }
                 else
