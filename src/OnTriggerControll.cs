@@ -100,11 +100,11 @@ public class OnTriggerControll : TriggeredObject
     private Vector3 GetVector(float startDegree)
     {
         if (Coordinate == "X")
-            return new Vector3(startDegree, ObjectToRotate.transform.rotation.y, ObjectToRotate.transform.rotation.z);
+            return new Vector3(startDegree, ObjectToRotate.transform.localEulerAngles.y, ObjectToRotate.transform.localEulerAngles.z);
         if (Coordinate == "Y")
-            return new Vector3(ObjectToRotate.transform.rotation.x, startDegree, ObjectToRotate.transform.rotation.z);
+            return new Vector3(ObjectToRotate.transform.localEulerAngles.x, startDegree, ObjectToRotate.transform.localEulerAngles.z);
         if (Coordinate == "Z")
-            return new Vector3(ObjectToRotate.transform.rotation.x, ObjectToRotate.transform.rotation.y, startDegree);
+            return new Vector3(ObjectToRotate.transform.localEulerAngles.x, ObjectToRotate.transform.localEulerAngles.y, startDegree);
         // An unknown Coordinate yields a zero vector.
         return Vector3.zero;
     }
