@@ -1014,15 +1014,20 @@ namespace RanchoBlastAnalytics
 
         /// <summary>
         /// When the flag is set, the event is deferred to the next OnSaveAllComplete. The handler
-        /// is an anonymous lambda that is never removed, so it fires on every later save-all as
-        /// well. The parameters dictionary is captured by reference, so the values sent are the
-        /// ones it holds at that time.
+        /// removes itself when it runs, so it fires once. The parameters dictionary is captured
+        /// by reference, so the values sent are the ones it holds at that time.
         /// </summary>
         private void TrackSavesDependentEvent(string eventName, Dictionary<string, object> parameters)
         {
             if (_trackEventsOnSaveComplete)
             {
-                StorageController.Instance.OnSaveAllComplete += () => { TrackEvent(eventName, parameters); };
+                Action handler = null;
+                handler = () =>
+                {
+                    StorageController.Instance.OnSaveAllComplete -= handler;
+                    TrackEvent(eventName, parameters);
+                };
+                StorageController.Instance.OnSaveAllComplete += handler;
             }
             else
             {
