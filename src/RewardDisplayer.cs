@@ -119,8 +119,8 @@ public class RewardDisplayer : UIBaseWindow
     }
 
     /// <summary>
-    /// Entries that are not Products.Product become null after the cast, and SendRewards does not
-    /// check items for null.
+    /// Entries that are not Products.Product become null after the cast, and SendRewards skips
+    /// null items.
     /// </summary>
     public void QueueRewardsList(List<Products.BaseProduct> rewards)
     {
@@ -143,6 +143,8 @@ public class RewardDisplayer : UIBaseWindow
 		for (var i = 0; i < rewards.Count; i++)
         {
             var reward = rewards[i];
+            if (reward == null)
+                continue;
 
             if (reward.Source is Products.CurrencyPSource)
             {
