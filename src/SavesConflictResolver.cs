@@ -91,8 +91,8 @@ public class SavesConflictResolver
     private void ResolveSaveConflict(ConflictCase cc)
     {
         Scene scene = SceneLoader.GetActiveScene();
-        // On the start scene this blocks a second check while one is in flight. Because the status
-        // is only reset on resolution, a check that deferred below leaves the start scene blocked.
+        // On the start scene this blocks a second check while one is in flight. The status is reset
+        // on resolution and when a check defers below, so a later check can run again.
         if (scene.name == "GameStart" && CurrentResolveStatus != ResolveStatus.Resolved)
         {
             Debug.Log("[ResolveSaveConflict]: START_SCENE ResolveStatus != Resolved");
@@ -181,7 +181,8 @@ public class SavesConflictResolver
 
             // The popup is not shown during the first-time flow, while actions are running, while
             // a quest is starting, or while scenes are loading. These returns leave the callback
-            // uncalled and the status unresolved, so the check has to be triggered again.
+            // uncalled and the status Resolved, so the check has to be triggered again.
+            CurrentResolveStatus = ResolveStatus.Resolved;
             if (MonoSingleton<ActionManager>.HasInstance)
             {
                 if (MonoSingleton<ActionManager>.Instance.IsFUERunning)
@@ -218,6 +219,7 @@ public class SavesConflictResolver
                 Debug.Log("[GameServer.LoadSave.callback]: ShowResolvePopup");
             }
             
+            CurrentResolveStatus = cc.behaviour.GetResolvingStatus();
             ShowResolvePopup(cc);
         });
     }
@@ -325,6 +327,12 @@ public class SavesConflictResolver
         {
             // The account is switched before local storage is overwritten with that account's
             // save.
+            if (acc.serverSave.response.state.progressData.MinSupportedVersion > ResourceManager.GetGeneralSettings().GetBuildNumber())
+            {
+                Debug.Log($"[SavesConflictResolver.OnAccountConflictResolved] Not support saves version, show update popup!");
+                ShowHardUpdatePopup(acc);
+                return;
+            }
             GameServer.Instance.ChangeAccount(acc.conflictAccount);
             acc.serverSave.response.state.progressData.UpdateSyncValue();
             GlobalStorageController.Instance.LocalStorage.SaveUserProgress(acc.serverSave.response.state);
