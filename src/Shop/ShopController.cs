@@ -153,9 +153,8 @@ namespace Shop
             {
                 var shopItem = shopItems[i];
                 var checkCond = true;
-                // Only locked items are checked. The item is unlocked when at least one
-                // condition's GetState is false; with no conditions checkCond stays true and the
-                // item stays locked.
+                // Only locked items are checked. The item is unlocked when every condition's
+                // GetState is true; with no conditions the item stays locked.
                 if (shopItem.status == Status.locked)
                 {
                     for (var index = 0; index < shopItem.conditions.Count; index++)
@@ -165,7 +164,7 @@ namespace Shop
                         checkCond = checkCond && condition.GetState();
                     }
 
-                    if (!checkCond)
+                    if (checkCond && shopItem.conditions.Count > 0)
                         shopItem.status = Status.unlocked;
                 }
             }
