@@ -99,8 +99,9 @@ namespace Shop
                 onClickAction = null;
             };
 					
-            // Listeners are added without clearing, so each refresh of a bought item adds another
-            // call to BoughtAction.
+            // Old listeners are removed so one click runs BoughtAction only once after repeated
+            // refreshes.
+            boughtButton.onClick.RemoveAllListeners();
             boughtButton.onClick.AddListener( onClickAction );
         }
         
