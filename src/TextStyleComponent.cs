@@ -37,7 +37,7 @@ public class TextStyleComponent : MonoBehaviour
 		if ( applyToChilds )
 		{
 			// Unlike the single-text branch, this branch does not check _cachedStyle for null.
-			foreach ( var text in _childTexts )
+			foreach ( var text in _childTexts ?? ( _childTexts = GetComponentsInChildren<TMP_Text>().ToList() ) )
 			{
 				_cachedStyle.ApplyStyle( text );
 				text.ForceMeshUpdate();
