@@ -150,6 +150,7 @@ public class UIAnimatedSendingChest : UISendingChest
     {
         if (!state)
         {
+	        stateSetter.SafeCall(true);
 	        List<RewardDisplayer.BoosterStartAndTarget> boostersStartAndTargets =
 		        new List<RewardDisplayer.BoosterStartAndTarget>();
 			// Indexes cards with the product index, so cards needs at least as many entries as
