@@ -11,6 +11,7 @@ public class UIChangeCanvasRendererMode : MonoBehaviour
 	protected Canvas m_Canvas;
 	protected RenderMode m_Mode;
 	protected string m_SortingLayerName;
+	private bool m_AppliedInAwake;
 	/// <summary>
 	/// Does nothing when no UIMainController exists. m_Canvas then stays null, and the teardown
 	/// methods skip as well.
@@ -31,6 +32,7 @@ public class UIChangeCanvasRendererMode : MonoBehaviour
 		m_Canvas.worldCamera = canvasCamera;
 		m_Canvas.sortingOrder = layer;
 		m_Canvas.sortingLayerName = sortingLayerName;
+		m_AppliedInAwake = true;
 		DebugHelper.Log("UIChangeCanvasRendererMode.Awake()", DebugLogType.UI);
 	}
 	/// <summary>
@@ -44,7 +46,11 @@ public class UIChangeCanvasRendererMode : MonoBehaviour
 		}
 		m_Canvas = UIMainController.Instance.GetComponent<Canvas>();
 		m_Mode = RenderMode.ScreenSpaceOverlay;
-		m_SortingLayerName = m_Canvas.sortingLayerName;
+		if (!m_AppliedInAwake)
+		{
+			m_SortingLayerName = m_Canvas.sortingLayerName;
+		}
+		m_AppliedInAwake = false;
 		m_Canvas.renderMode = RenderMode.ScreenSpaceCamera;
 		m_Canvas.worldCamera = canvasCamera;
 		m_Canvas.sortingOrder = layer;
