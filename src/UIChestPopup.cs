@@ -22,6 +22,7 @@ public class UIChestPopup : UISpecialEventPopup {
     protected RectTransform m_ChestsProductsRoot;
 
     protected List<UISendingChest> m_UIItems = new List<UISendingChest>();
+    private List<int> m_UIItemPartIndexes = new List<int>();
 
     private float[] cachedAnimOffset;
     private float openOffset = 1.5f;
@@ -80,6 +81,7 @@ public class UIChestPopup : UISpecialEventPopup {
             cachedAnimOffset[i] = chest.animOffset;
             
             m_UIItems.Add(chest);
+            m_UIItemPartIndexes.Add(i);
         }
     }
 
@@ -200,14 +202,15 @@ public class UIChestPopup : UISpecialEventPopup {
 		        
 		        if (part.IsChestAvailable)
 		        {
-			        // Creates a chest that became available later; this only lines up when chests
-			        // become available in part order.
-			        if (m_UIItems.Count == i)
+			        // Creates a chest that became available later.
+			        int itemIndex = m_UIItemPartIndexes.IndexOf(i);
+			        if (itemIndex == -1)
 			        {
 				        CreateChest(part, i, true);
+				        itemIndex = m_UIItems.Count - 1;
 			        }
 			        
-			        UISendingChest chest = m_UIItems[i];
+			        UISendingChest chest = m_UIItems[itemIndex];
 
 			        if (part.CanGetReward && chest.useButton)
 			        {
@@ -268,7 +271,7 @@ public class UIChestPopup : UISpecialEventPopup {
 				{
 					UIAnimatedSendingChest chest = m_UIItems[i] as UIAnimatedSendingChest;
 					
-					if (i != chestToOpenIndex)
+					if (m_UIItemPartIndexes[i] != chestToOpenIndex)
 					{
 						chest.gameObject.SetActive(false);
 						continue;
@@ -291,7 +294,7 @@ public class UIChestPopup : UISpecialEventPopup {
 				{
 					UIAnimatedSendingChest chest = m_UIItems[i] as UIAnimatedSendingChest;
 
-					chest.animOffset = cachedAnimOffset[i];
+					chest.animOffset = cachedAnimOffset[m_UIItemPartIndexes[i]];
 					// Re-initializing rebuilds the skeleton, so it is done only when the skin
 					// actually changes.
 					if ( chest.skeletonGraphic.initialSkinName 
