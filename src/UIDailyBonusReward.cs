@@ -28,6 +28,8 @@ public class UIDailyBonusReward : MonoBehaviour
 	[SerializeField]
 	private GameObject _notActualDayBg;
 
+	private GameObject _rewardObject;
+
 	/// <summary>
 	/// Resets every optional element so that SetData only has to switch on the ones its state uses.
 	/// </summary>
@@ -54,7 +56,10 @@ public class UIDailyBonusReward : MonoBehaviour
 			
 		// Carriage returns are stripped from the localized text so the title stays on one line.
 		dayTitle = dayTitle.Replace("\r", "");
+		if (_rewardObject != null)
+			Destroy(_rewardObject);
 		var reward = Object.Instantiate(data.UIBaseProduct, _rewardRoot);
+		_rewardObject = reward.gameObject;
 		// The reward prefab's own label is hidden; the amount is shown in the counter texts
 		// instead.
 		reward.text.gameObject.SetActive(false);
