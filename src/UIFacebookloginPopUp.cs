@@ -21,7 +21,7 @@ public class UIFacebookloginPopUp : UIBaseWindow
             _needShowButton = (bool) paramsData;
         }
         // Calls the parameterless overload, which also fills in the reward label.
-        base.OpenWindow();
+        OpenWindow();
     }
 
     public override void OpenWindow()
