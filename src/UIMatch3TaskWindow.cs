@@ -34,6 +34,7 @@ public class UIMatch3TaskWindow : UIBaseWindow
         BlockInput.SetActive(false);
         // Reset so the start button works again each time the window opens.
         _blockStart = false;
+        _levelLoadingStarted = false;
         int currentLevelNum;
         // Safe levels keep their own level counter, separate from the main match-3 progress.
         if (LevelLoadController.Match2Type == Match2Type.Safe)
