@@ -191,6 +191,7 @@ public class UIOutOfMovesWindow : UIBaseWindow
                 TimerBombMoves = _actualDeal.moves
             };
             SessionAssistant.logic.ApplyGoods(extraBundle);
+            SessionAssistant.logic.ResetFailFromTimerBomb();
             HUDController.HideAlice(false);
             CloseWindow();
         }
