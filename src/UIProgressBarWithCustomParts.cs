@@ -40,10 +40,10 @@ public class UIProgressBarWithCustomParts : UIProgressBar
                 return;
             }
 
-            // Values at or below the minimum leave the slider unchanged.
+            // Values at or below the minimum clamp to the slider minimum.
             if (value <= _slider.minValue)
             {
-                _slider.value = _slider.value;
+                _slider.value = _slider.minValue;
                 return;
             }
 
