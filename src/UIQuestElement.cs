@@ -74,6 +74,7 @@ public class UIQuestElement : MonoBehaviour, IPoolableObject
     public ProductsPack rewards;
     public GameObject boosterPanel;
     public GameObject endlessPanel;
+    private GameObject _rewardIcon;
 
     public Product Reward =>
         string.IsNullOrEmpty(Quest.reward) ? null : rewards.Products.Find(x => x.Source.ProductName == Quest.reward);
@@ -223,9 +224,12 @@ public class UIQuestElement : MonoBehaviour, IPoolableObject
         {
             var uiProduct = Reward.Source.GetUI();
             uiProduct.text.gameObject.SetActive(false);
-            // Adds another icon instance under rewardRect on every call, so repeated UpdateElement
-            // calls stack copies.
+            // Replaces the previous icon instance under rewardRect, so repeated UpdateElement
+            // calls keep a single copy.
+            if (_rewardIcon != null)
+                Destroy(_rewardIcon);
             var go = Instantiate(uiProduct.gameObject, rewardRect, false);
+            _rewardIcon = go;
             Reward.Count = Quest.rewardAmount;
             if (Reward.Source is InfinityLivesSource)
             {
@@ -250,6 +254,10 @@ public class UIQuestElement : MonoBehaviour, IPoolableObject
             }
 
             rewardObj.SetActive(true);
+        }
+        else if (rewardObj != null)
+        {
+            rewardObj.SetActive(false);
         }
     }
 
@@ -328,6 +336,10 @@ public class UIQuestElement : MonoBehaviour, IPoolableObject
                 if (_currencys.Count == 0)
                 {
                     goFinishZeroQuest.SetActive(true);
+                }
+                else
+                {
+                    goFinishZeroQuest.SetActive(false);
                 }
 
                 break;
