@@ -49,6 +49,7 @@ public class UIStandardButtonAnimation : MonoBehaviour
 
         if (FadeOnClick)
         {
+            _button.image.DOComplete();
             _button.image.DOFade(0.5f, 0.2f)
                 .SetLoops(2, LoopType.Yoyo)
                 .SetEase(Ease.InOutSine);

@@ -127,5 +127,7 @@ namespace DG.Tweening
         }
 
         public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
+        // As in DOTween, a null target completes nothing (not every tween).
+        public static int DOComplete(this Component target, bool withCallbacks = false) { return target == null ? 0 : DOTween.Complete(target, withCallbacks); }
     }
 }
