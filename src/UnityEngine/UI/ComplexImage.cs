@@ -99,11 +99,11 @@ namespace UnityEngine.UI
 							if (!yUvs.Contains(newUV))
 							{
 								yUvs.Add(newUV);
+								yPositions.Add(y);
 							}
+							break;
 						}
 					}
-
-					yPositions.Add(y);
 				}
 			}
 
@@ -114,8 +114,8 @@ namespace UnityEngine.UI
 
 
 			var previousSprite = sprites[0];
-			// Needs at least one entry in sprites besides the base, or this index throws.
-			var uvSprite = sprites[1];
+			// Falls back to the base part when sprites holds no other entry.
+			var uvSprite = sprites.Count > 1 ? sprites[1] : sprites[0];
 
 			for (int j = 0; j < yPositions.Count - 1; j++)
 			{
