@@ -341,6 +341,14 @@ public class Match3PlayTests
             Assert.Equal(BoosterType.Mole, WinLevelToTheGarden(1));
             Assert.Equal(1, StorageController.Instance.Progress.GetBooster(BoosterType.Mole));
 
+            // A cross bomb chosen in the level's window, closed without playing, stays unchosen.
+            tasks = OpenLevelWindow();
+            Click(tasks, "mainPivot/BoosterB");
+            Assert.True(GameController.Instance.IsBoosterSelected(BoosterType.Bomb_Cross));
+            Click(tasks, "mainPivot/Close");
+            Host.RunFrames(30);
+            Assert.False(GameController.Instance.IsBoosterSelected(BoosterType.Bomb_Cross));
+
             StartLevel(OpenLevelWindow());
             var mole = HUDController.Instance.PanelBoosters.Single(b => b.boosterType == BoosterType.Mole);
             Assert.True(EventSystem.Click(mole.gameObject));
