@@ -184,7 +184,7 @@ public class SocialAdsAnalyticsTests
 
     /// <summary>
     /// Back in the garden from a won level at the settings' reminder level, the Facebook sign-in
-    /// is offered and the invite reminder counted.
+    /// is offered with its reward shown and the invite reminder counted.
     /// </summary>
     [Fact]
     public void AWonLevelAtTheReminderLevelOffersTheSignIn()
@@ -197,6 +197,7 @@ public class SocialAdsAnalyticsTests
             WinLevelOne();
             var signIn = UIMainController.Instance.GetWindow<UIFacebookloginPopUp>("FacebookSignIn");
             TestGame.RunUntil(() => signIn.IsWindowCompletelyOpen(), "no sign-in reminder");
+            Assert.Equal("1000", signIn.transform.Find("Reward").GetComponent<TMPro.TMP_Text>().text);
             var progress = Assets.Scripts.Core.StorageController.Instance.Progress;
             Assert.Equal(new[] { 2, 1, 2, 1 }, new[] { progress.LastLevelWithFacebookReminder, progress.FacebookReminderAttemtsCount,
                 progress.LastLevelWithInviteFriends, progress.InviteFriendsAttemtsCount });
