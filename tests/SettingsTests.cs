@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>
-/// The jobs of issue 27 played from the start: the privacy notice, the settings window (sound,
+/// The settings and start-up jobs played from the start: the privacy notice, the settings window (sound,
 /// music, language), the back key and the quit popup, the save conflict and the asset bundles.
 /// </summary>
 public class SettingsTests

@@ -7,7 +7,7 @@ using UnityEngine.SocialPlatforms;
 using Xunit;
 
 /// <summary>
-/// The jobs of issue 28 played from the start: the Facebook and Play Games sign-ins, the
+/// The social, ad and analytics jobs played from the start: the Facebook and Play Games sign-ins, the
 /// rewarded-ad places with no video ready, the analytics of play.
 /// </summary>
 public class SocialAdsAnalyticsTests
