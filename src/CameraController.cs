@@ -96,7 +96,7 @@ public class CameraController : MonoBehaviour
 	private bool isSD;
 
 	private float _currentAdditionalDrag;
-	private float timet;
+	private float lastZeroLimitsLogTime;
 
 	#region Main
 
@@ -531,9 +531,9 @@ public class CameraController : MonoBehaviour
 	{
 		if (_drag)
 		{
-			if (_currentCameraRectLimits.size == Vector2.zero && Time.time - timet > 5)
+			if (_currentCameraRectLimits.size == Vector2.zero && Time.time - lastZeroLimitsLogTime > 5)
 			{
-				timet = Time.time;
+				lastZeroLimitsLogTime = Time.time;
 				if (ResourceManager.GetGeneralSettings().DebugMode2)
 				{
 					Debug.LogError("_currentCameraRectLimits size zero");

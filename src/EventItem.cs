@@ -41,7 +41,7 @@ public class EventItem : Node
     [NonSerialized]
     private long m_EndDate;
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private Action cbm;
+    private Action m_OnUpdateEvent;
     [NonSerialized]
     private EventData.SEvent m_SaveEventData;
     public string popupName;
@@ -58,23 +58,23 @@ public class EventItem : Node
     {
         add
         {
-            Action action = cbm;
+            Action action = m_OnUpdateEvent;
             Action action2;
             do
             {
                 action2 = action;
-                action = Interlocked.CompareExchange(ref cbm, (Action)Delegate.Combine(action2, value), action);
+                action = Interlocked.CompareExchange(ref m_OnUpdateEvent, (Action)Delegate.Combine(action2, value), action);
             }
             while ((object)action != action2);
         }
         remove
         {
-            Action action = cbm;
+            Action action = m_OnUpdateEvent;
             Action action2;
             do
             {
                 action2 = action;
-                action = Interlocked.CompareExchange(ref cbm, (Action)Delegate.Remove(action2, value), action);
+                action = Interlocked.CompareExchange(ref m_OnUpdateEvent, (Action)Delegate.Remove(action2, value), action);
             }
             while ((object)action != action2);
         }
@@ -153,7 +153,7 @@ public class EventItem : Node
     /// </summary>
     protected void OnUpdateEventCall()
     {
-        EventHelper.SafeCall(cbm);
+        EventHelper.SafeCall(m_OnUpdateEvent);
     }
 
     public virtual void ShowNotificationItem()

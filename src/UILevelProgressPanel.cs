@@ -140,19 +140,19 @@ public class UILevelProgressPanel : MonoBehaviour
 	private string ToTimerFormat(float t)
 	{
 		string str = string.Empty;
-		int num = Mathf.FloorToInt(t / 60);
-		int num2 = Mathf.FloorToInt(t - (float)(60 * num));
-		str += num;
+		int minutes = Mathf.FloorToInt(t / 60);
+		int seconds = Mathf.FloorToInt(t - (float)(60 * minutes));
+		str += minutes;
 		if (str.Length < 2)
 		{
 			str = "0" + str;
 		}
 		str += ":";
-		if (num2.ToString().Length < 2)
+		if (seconds.ToString().Length < 2)
 		{
 			str += "0";
 		}
-		str += num2;
+		str += seconds;
 		return str;
 	}
 

@@ -26,12 +26,12 @@ namespace Match3Engine
         /// </summary>
         public static event System.Action<SlotGenerator> GenerationHandler
         {
-            add { doe += value; }
-            remove { doe -= value; }
+            add { generationHandler += value; }
+            remove { generationHandler -= value; }
         }
 
         [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-        private static System.Action<SlotGenerator> doe;
+        private static System.Action<SlotGenerator> generationHandler;
 
         public Slot slot;
 
@@ -139,9 +139,9 @@ namespace Match3Engine
             // starts at y = 5.2, with 2 at 6.4.
             _index++;
             
-            if (doe != null)
+            if (generationHandler != null)
             {
-                doe.Invoke(this);
+                generationHandler.Invoke(this);
                 return;
             }
 
@@ -160,7 +160,7 @@ namespace Match3Engine
         /// </summary>
         public static void ResetEvents()
         {
-            doe = null;
+            generationHandler = null;
         }
     }
 }

@@ -49,11 +49,11 @@ namespace Match3Engine.Creator
             if (!f.GetSlot(slotVal.x, slotVal.y) || f.GetWater(slotVal.x, slotVal.y) || slot.passable)
                 return;
 
-            bool tempC = f.collectors[slotVal.x, slotVal.y] == 1;
+            bool hasCollector = f.collectors[slotVal.x, slotVal.y] == 1;
             if (value)
             {
                 // Adding twice is a no-op, so no second collector object is created.
-                if (tempC)
+                if (hasCollector)
                     return;
 
                 // A collector is only placed where the cell below (y - 1) is missing or water,
@@ -77,7 +77,7 @@ namespace Match3Engine.Creator
             }
             else
             {
-                if (!tempC)
+                if (!hasCollector)
                     return;
 
                 f.collectors[slotVal.x, slotVal.y] = 0;
