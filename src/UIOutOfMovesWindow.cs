@@ -82,10 +82,10 @@ public class UIOutOfMovesWindow : UIBaseWindow
         foreach (CollectingTask collectingTask in progress)
         {
             // Negative target ids are skipped and get no row.
-            if ((int)collectingTask.TargetId >= 0)
+            if (collectingTask.TargetId >= 0)
             {
                 GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(TaskItemTemplate, TaskItemsContainer, false);
-                gameObject.GetComponent<UICollectTaskInfo>().SetIcon((int)collectingTask.TargetId);
+                gameObject.GetComponent<UICollectTaskInfo>().SetIcon(collectingTask.TargetId);
                 gameObject.GetComponent<UICollectTaskInfo>().SetData(collectingTask.Collected, collectingTask.Need);
             }
         }

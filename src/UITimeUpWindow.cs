@@ -74,10 +74,10 @@ public class UITimeUpWindow : UIBaseWindow
         }
         foreach (CollectingTask collectingTask in progress)
         {
-            if ((int)collectingTask.TargetId >= 0)
+            if (collectingTask.TargetId >= 0)
             {
                 GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(TaskItemTemplate, TaskItemsContainer, false);
-                gameObject.GetComponent<UICollectTaskInfo>().SetIcon((int)collectingTask.TargetId);
+                gameObject.GetComponent<UICollectTaskInfo>().SetIcon(collectingTask.TargetId);
                 gameObject.GetComponent<UICollectTaskInfo>().SetData(collectingTask.Collected, collectingTask.Need);
             }
         }

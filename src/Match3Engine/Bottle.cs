@@ -30,7 +30,7 @@ namespace Match3Engine
             eventCountBorn = SessionAssistant.EventCount;
             MonoSingleton<PoolManager>.Instance.BottleCrushEffect_Pool.GetObject().Spawn(null, transform.position);
             GetComponent<Animation>().Play("DestroyAnim");
-            var logic = SessionAssistant.logic as CollectLevelLogic;
+            var logic = SessionAssistant.logic;
             var cargo = new CollectItemData();
             cargo.id = 13;
             cargo.item = transform;

@@ -76,7 +76,7 @@ namespace Match3Engine.FUE
         /// </summary>
         protected virtual void ShowPopup(Vector2 showPos, Vector2 hidePos, string textKey, List<GameObject> additionalIcons = null)
         {
-            var tween = popup.tween as UITweenMoveAnimation;
+            var tween = popup.tween;
 
             // A tween still running from a previous step would fight the new placement below, so
             // it is killed first.

@@ -42,7 +42,7 @@ public class EventManager
 
    public static void AddHandlers<T>(IEnumerable<T> handlers) where T : IEventHandler
    {
-      Instance.Add((IEnumerable<T>)handlers);
+      Instance.Add(handlers);
    }
 
    public static void RemoveHandler(IEventHandler handler)
@@ -52,7 +52,7 @@ public class EventManager
 
    public static void RemoveHandlers<T>(IEnumerable<T> handlers) where T : IEventHandler
    {
-      Instance.Remove((IEnumerable<T>)handlers);
+      Instance.Remove(handlers);
    }
 
 
