@@ -17,8 +17,7 @@ public class AudioDataBase : AssetDataBase<AudioClip, AssetBundleAudioClip>
 
 	public AssetBundleAudioClip GetAudioData( string name )
 	{
-		var item = assetDatas.FirstOrDefault( e => e.name == name );
-		return item;
+		return assetDatas.FirstOrDefault( e => e.name == name );
 	}
 
 	public AudioClip GetRandomClip()

@@ -486,8 +486,7 @@ public class HUDController : MonoSingleton<HUDController>
 	{
 		if (HUDController.Instance != null)
 		{
-			var slot = HUDController.Instance.ProgressPanel.GetSlot(id);
-			return slot;
+			return HUDController.Instance.ProgressPanel.GetSlot(id);
 		}
 
 		return null;

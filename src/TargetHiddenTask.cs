@@ -25,8 +25,7 @@ public class TargetHiddenTask : CollectingTask
     {
         get
         {
-            var comp = Need <= _collectedWithoutFly;
-            return comp;
+            return Need <= _collectedWithoutFly;
         }
     }
 
@@ -34,8 +33,7 @@ public class TargetHiddenTask : CollectingTask
     {
         get
         {
-            var comp = Need <= Collected;
-            return comp;
+            return Need <= Collected;
         }
     }
 

@@ -25,8 +25,7 @@ namespace Assets.Scripts.Cutscene
         /// </summary>
         public virtual Node Clone()
         {
-            Node n = Instantiate(this);
-            return n;
+            return Instantiate(this);
         }
     }
 }
