@@ -203,7 +203,7 @@ public class GameController : MonoSingleton<GameController>
     {
       // Chests open every 10 main-branch levels, and never below MinChestLevel. Example:
       // NextRewardChestTake 3 with minimum 15 gives level 30.
-      return Mathf.Max(StorageController.Instance.NextRewardChestTake * 10, ChestsRewardsSettings.MinChestLevel);
+      return Mathf.Max(StorageController.Instance.NextRewardChestTake * Constants.REWARD_CHEST_LEVEL_STEP, ChestsRewardsSettings.MinChestLevel);
     }
   }
 

@@ -195,7 +195,7 @@ public class UIGameWindow : UISimpleWindow, ILocalize {
         // Runs once per save: the taken counter starts at the level divided by 10 with integer
         // division (level 37 gives 3). This keeps chests for levels already passed from becoming
         // claimable at once. It saves locally only.
-        StorageController.Instance.Progress.RewardChestTaked = GameController.Instance.GetMatch3Level(false, false) / 10;
+        StorageController.Instance.Progress.RewardChestTaked = GameController.Instance.GetMatch3Level(false, false) / Constants.REWARD_CHEST_LEVEL_STEP;
         StorageController.Instance.Progress.RewardChestInitialized = true;
         StorageController.Instance.SaveAll(withGameServer: false);
     }
@@ -421,7 +421,7 @@ public class UIGameWindow : UISimpleWindow, ILocalize {
             AvailableChestText.text = Language.Get("RewardChest.Claim", "Common");
 
             // The open-chest hint is shown only up to level 21 while a chest is claimable.
-            needOpenChestHint.SetActive((GameController.Instance.GetMatch3Level() <= 21));
+            needOpenChestHint.SetActive((GameController.Instance.GetMatch3Level() <= Constants.MAX_LEVEL_TO_HINT_CHEST));
 
         } else if (LevelLoadController.Match2Type == Match2Type.Default) {
             RewardChestAnimator.SetBool("Pumping", false);

@@ -496,7 +496,7 @@ public class UIQuestJournalWindow : UIBaseJournalWindow
     private void TryHintFirstQuestToComplete()
     {
         // The completion hint is offered only below match-3 level 10.
-        if (GameController.Instance.GetMatch3Level(false, true) >= 10)
+        if (GameController.Instance.GetMatch3Level(false, true) >= Constants.HINT_QUETS_LEVEL_LIMIT)
             return;
 
         // "First" means the first UIQuestElement found in hierarchy order under elementsRoot.

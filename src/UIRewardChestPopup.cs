@@ -31,7 +31,7 @@ public class UIRewardChestPopup : UIBaseWindow
 	/// Hints (the background lock and open/collect prompts) are shown only while the player's
 	/// match-3 level is 21 or lower.
 	/// </summary>
-	public static bool HintEnabled => GameController.Instance.GetMatch3Level(false, true) <= 21;
+	public static bool HintEnabled => GameController.Instance.GetMatch3Level(false, true) <= Constants.MAX_LEVEL_TO_HINT_CHEST;
 
 	protected override void CreateWindow()
 	{
@@ -155,7 +155,7 @@ public class UIRewardChestPopup : UIBaseWindow
 		{
 			// Stores the level band the chest was taken in, e.g. level 47 gives 4, so the same
 			// chest is not offered again within that band of ten levels.
-			StorageController.Instance.Progress.RewardChestTaked = GameController.Instance.GetMatch3Level(false, false) / 10;
+			StorageController.Instance.Progress.RewardChestTaked = GameController.Instance.GetMatch3Level(false, false) / Constants.REWARD_CHEST_LEVEL_STEP;
 			UIGameWindow window = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
 			window.UpdateRewardChestButton();
 			window.RefreshChestButton();

@@ -132,7 +132,7 @@ namespace Match3Engine
                 var cLogic = SessionAssistant.logic;
                 var crushData = new CollectItemData
                 {
-                    id = 16,
+                    id = OccupantContainer.OccupantType.Honey,
                     item = transform,
                     bornPos = transform.position,
                     prefabName = "FlyHoney",
