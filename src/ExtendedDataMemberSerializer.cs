@@ -60,8 +60,7 @@ public class ExtendedDataMemberSerializer<T> : DataMemberSerializer<T>
         // Converts to the JSON type before writing. This fails if the value is not IConvertible.
         if (_propertyType != _serializeType)
         {
-            var value = _getter(obj);
-            writer.WriteValue(Convert.ChangeType(value, _serializeType), _serializeType);
+            writer.WriteValue(GetJsonValue(obj), _serializeType);
         }
         else
         {
