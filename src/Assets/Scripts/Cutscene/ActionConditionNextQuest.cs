@@ -24,11 +24,10 @@ namespace Assets.Scripts.Cutscene
             // Re-evaluated on every Update, so the state follows quest availability as it changes.
             List<Assets.Scripts.Quests.Quest> availableQuests = MonoSingleton<QuestSystem>.Instance.GetCurrentChapter().GetCurrentDay().GetAvailableQuests();
 
+            // Only a matching id leaves the state true; an empty list leaves it false.
+            _state = false;
             foreach (Quest q in availableQuests)
             {
-                // Reset per item so only a matching id leaves the state true; with an empty list
-                // the loop never runs and the previous state stays.
-                _state = false;
                 if (q.Id == NextQuestName)
                 {
                     _state = true;
