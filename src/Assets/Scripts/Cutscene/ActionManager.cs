@@ -316,16 +316,15 @@ namespace Assets.Scripts.Cutscene
 
         public bool Stop(bool save = true)
         {
-            // The queue is cleared before the callbacks run. IsRunning is set false after them, so
-            // a callback that calls DoStart ends up with IsRunning false.
+            // The queue is cleared and IsRunning set false before the callbacks run, so a callback
+            // that calls DoStart keeps its new queue running.
             StageQueue.Clear();
+            IsRunning = false;
 
             if (OnQueueFinished != null)
                 OnQueueFinished();
 
             EventHelper.SafeCall(OnFinishCallback);
-
-            IsRunning = false;
 
 
             // Saves by default, but only when a StorageController exists.
