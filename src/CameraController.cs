@@ -345,11 +345,11 @@ public class CameraController : MonoBehaviour
 				bool isInteractButtonRequest = !CheckUIRaycast(Input.mousePosition);
 				if (inputController.ZoomOut)
 				{
-					if (isInteractButtonRequest) _targetOrthograpicSize -= zoomSpeed;
+					if (isInteractButtonRequest) _targetOrthograpicSize += zoomSpeed;
 				}
 				if (inputController.ZoomIn)
 				{
-					if (isInteractButtonRequest) _targetOrthograpicSize += zoomSpeed;
+					if (isInteractButtonRequest) _targetOrthograpicSize -= zoomSpeed;
 				}
 				// Arrow keys pan the camera by movingSpeed units a second.
 				Vector2 move = new Vector2((inputController.MovingRight ? 1 : 0) - (inputController.MovingLeft ? 1 : 0),

@@ -12,7 +12,8 @@ public class GardenWorldTests
 {
     /// <summary>
     /// A new game keeps the scene's visible rect (its save holds no view yet): a drag pans the
-    /// camera up to the rect's limit, a zoom out pulls it back inside, and the arrow keys pan it.
+    /// camera up to the rect's limit, a zoom out (the wheel turned down) pulls it back inside, and
+    /// the arrow keys pan it.
     /// </summary>
     [Fact]
     public void DragZoomAndArrowsMoveTheCameraWithinItsLimits()
@@ -34,7 +35,7 @@ public class GardenWorldTests
             Assert.Equal(-20 + 10 * 0.5625f, camera.transform.position.x, 2);
             Assert.Equal(0, camera.transform.position.y, 2);
 
-            Host.SetAxis("Mouse ScrollWheel", 0.5f);
+            Host.SetAxis("Mouse ScrollWheel", -0.5f);
             Host.RunFrames(60);
             Host.SetAxis("Mouse ScrollWheel", 0);
             Host.RunFrames(120);
