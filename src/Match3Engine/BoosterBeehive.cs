@@ -96,10 +96,8 @@ namespace Match3Engine
                 if (matchChip.Key != null)
                 {
                     matchChip.Key.lockMatch = matchChip.Value;
+                    matchChip.Key.animController.Stop();
                 }
-
-                // This runs outside the null check, so a destroyed chip key would throw here.
-                matchChip.Key.animController.Stop();
             }
 
             foreach (var slot in slotList)
