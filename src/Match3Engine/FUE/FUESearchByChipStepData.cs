@@ -9,8 +9,8 @@ namespace Match3Engine.FUE
         public int idChip;
 
         /// <summary>
-        /// Fills the position list with the world positions of every chip with id idChip, then lets
-        /// the base class finish it. No matches gives an empty list.
+        /// Fills the position list with the screen positions of every chip with id idChip, then lets
+        /// the base class turn them into world points. No matches gives an empty list.
         /// </summary>
         public override List<Vector2> GetPositions()
         {
@@ -18,7 +18,7 @@ namespace Match3Engine.FUE
             List<Chip> chips = FieldAssistant.main.allChips.FindAll(x => x.id == idChip);
 
             for (int i = 0; i < chips.Count; i++)
-                positions.Add(chips[i].transform.position);
+                positions.Add(FieldCamera.WorldToScreenPoint(chips[i].transform.position));
 
             return base.GetPositions();
         }
