@@ -276,6 +276,14 @@ public class Match3PlayTests
             Assert.False(SessionAssistant.IsPlaying);
             Assert.Equal(1, quit.taskItemsContainer.childCount);
             Click(quit, "Continue");
+            // Quit again while the field is still coming back: it goes out of sight all the same.
+            TestGame.RunUntil(() => quit.IsWindowCompletelyClosed(), "the quit popup stayed");
+            Assert.False(FieldCamera.Instance.IsFieldShown);
+            Assert.True(EventSystem.Click(HUDController.Instance.QuitButton.gameObject));
+            TestGame.RunUntil(() => quit.IsWindowCompletelyOpen(), "no quit popup while the field came back");
+            Host.RunFrames(180);
+            Assert.False(FieldCamera.Instance.IsFieldShown);
+            Click(quit, "Continue");
             TestGame.RunUntil(() => SessionAssistant.Instance.CanIMatch() && FieldCamera.Instance.IsFieldShown, "play did not go on");
 
             System.Action giveUp = () =>

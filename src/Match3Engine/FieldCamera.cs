@@ -158,10 +158,10 @@ namespace Match3Engine
 
         public void ShowField()
         {
-            // Ignored if the field is already shown or a show tween is running; a running hide is
-            // finished at once so the two tweens never fight.
-            if (IsFieldShown || _showSequence != null) return;
+            // A running hide is finished at once so the two tweens never fight; then it is ignored
+            // if the field is already shown or a show tween is running.
             if (_hideSequence != null) _hideSequence.Complete();
+            if (IsFieldShown || _showSequence != null) return;
             // Holds the target orthographic size rather than a change in size.
             float deltaFOV = GetFieldSize();
 
@@ -183,8 +183,8 @@ namespace Match3Engine
         {
             // Hiding only works from the fully shown state; a show still in progress is completed
             // first, and that sets IsFieldShown before the hide starts.
-            if (!IsFieldShown || _hideSequence != null) return;
             if (_showSequence != null) _showSequence.Complete();
+            if (!IsFieldShown || _hideSequence != null) return;
 
             _hideSequence = DOTween.Sequence();
 
