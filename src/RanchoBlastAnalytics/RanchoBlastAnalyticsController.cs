@@ -515,6 +515,8 @@ namespace RanchoBlastAnalytics
                 {"reward_id_w", TournamentAnalyticsObject.reward_id_w},
                 {"reward_id_m", TournamentAnalyticsObject.reward_id_m}
             };
+
+            TrackEvent("tournament_result", parameters);
         }
 
         /// <summary>
