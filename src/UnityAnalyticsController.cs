@@ -15,9 +15,7 @@ public class UnityAnalyticsController : UnityEngine.MonoBehaviour, IAnalyticsSys
 
 	public void OnUserSNConnect(AnalyticsEnums.SNTypeEnum connectedSNType, string userId)
 	{
-		// This event is sent under the name "OnUserLivesAction", so in the reports it is grouped
-		// with the lives events sent by OnUserLivesAction.
-		var eventName = "OnUserLivesAction";
+		var eventName = "OnUserSNConnect";
 		var values = new Dictionary<string, object>
 		{
 			{ "connectedSNType", (int) connectedSNType },
