@@ -23,11 +23,11 @@ public class WeightedList<T> : List<T> where T : IWeightObject
 		}
 	}
 	/// <summary>
-	/// Weights are read into the cache once and reused on later calls.
+	/// Weights are read into the cache once and reused while the item count stays the same.
 	/// </summary>
 	public T GetRandomWeightedItem()
 	{
-		if (_weights == null || _weights.Length == 0)
+		if (_weights == null || _weights.Length != base.Count)
 		{
 			Init();
 		}
@@ -37,7 +37,7 @@ public class WeightedList<T> : List<T> where T : IWeightObject
 	}
 	public T GetRandomItem()
 	{
-		if (_weights == null || _weights.Length == 0)
+		if (_weights == null || _weights.Length != base.Count)
 		{
 			Init();
 		}
@@ -50,7 +50,7 @@ public class WeightedList<T> : List<T> where T : IWeightObject
 	/// </summary>
 	public T GetRandomWeightedItem(out int index)
 	{
-		if (_weights == null || _weights.Length == 0)
+		if (_weights == null || _weights.Length != base.Count)
 		{
 			Init();
 		}
@@ -59,7 +59,7 @@ public class WeightedList<T> : List<T> where T : IWeightObject
 	}
 	public T GetRandomItem(out int index)
 	{
-		if (_weights == null || _weights.Length == 0)
+		if (_weights == null || _weights.Length != base.Count)
 		{
 			Init();
 		}
